@@ -1,0 +1,4 @@
+namespace Rendania.Buildings {
+public class HubView : MB {
+}
+}

@@ -1,0 +1,6 @@
+namespace Rendania.Services.DevSaves
+{
+  public class DevSavesServiceRelease : Service, IDevSavesService
+  {
+  }
+}

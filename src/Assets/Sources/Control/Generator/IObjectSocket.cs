@@ -1,0 +1,11 @@
+using Rendania.Model.Configs.Generator;
+using UnityEngine;
+
+namespace Rendania.Controller.Generator
+{
+    public interface IObjectSocket
+    {
+        Vector2Int Field { get; set; }
+        string Label { get; }
+    }
+}

@@ -1,0 +1,11 @@
+using Rendania.Services;
+
+namespace Rendania.Controller
+{
+    public interface IMetaController
+    {
+        IMetaServices MetaServices { get; }
+
+        void DestroyController();
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Rendania.Model.Configs
+{
+    [Serializable]
+    public enum BuildPlatform
+    {
+        Clean,
+        Steam,
+        GOG,
+        Epic,
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Rendania.Model.Configs
+{
+    [Serializable]
+    public enum BuildType
+    {
+        Development,
+        InternalDevelopment,
+        Release,
+    }
+}

@@ -1,0 +1,9 @@
+namespace Rendania.Model
+{
+    public enum DepositType
+    {
+        Small,
+        Large,
+        Gigantic,
+    }
+}

@@ -1,0 +1,13 @@
+namespace Rendania.Model
+{
+    public enum EffectRarity
+    {
+        None,
+        Common,
+        Uncommon,
+        Rare,
+        Epic,
+        Legendary,
+        Mythic,
+    }
+}

@@ -1,0 +1,10 @@
+namespace Rendania.Model.Effects
+{
+    public enum EffectContextType
+    {
+        None,
+        Building,
+        Villager,
+        Deposit,
+    }
+}

@@ -1,0 +1,9 @@
+namespace Rendania.Model.Effects.Hooked
+{
+    public enum SourceType
+    {
+        Hook,
+        InstantEffect,
+        HookedEffect
+    }
+}

@@ -1,0 +1,13 @@
+namespace Rendania.Model.Effects
+{
+    public enum TextArgType
+    {
+        Amount,
+        Description,
+        RawAmount,
+        NestedArg0,
+        NestedArg1,
+        NestedArg2,
+        NestedArg3,
+    }
+}

@@ -1,0 +1,9 @@
+namespace Rendania.Model.Effects
+{
+    public enum VillagerSpeedRewardType
+    {
+        Global,
+        Roads,
+        OffRoads,
+    }
+}

@@ -1,0 +1,8 @@
+namespace Rendania.Services.Twitch.Networking {
+public enum TwitchErrorDecision {
+
+  Retry,
+  Logout
+
+}
+}

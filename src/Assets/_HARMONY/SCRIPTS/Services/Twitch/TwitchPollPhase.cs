@@ -1,0 +1,11 @@
+namespace Rendania.Services.Twitch {
+public enum TwitchPollPhase {
+
+  None,
+  Creating, 
+  InProgress,
+  ObtainingResults,
+  Done
+
+}
+}

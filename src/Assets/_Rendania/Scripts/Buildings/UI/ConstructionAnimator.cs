@@ -1,0 +1,14 @@
+using Rendania.Services;
+using System;
+using UnityEngine;
+
+namespace Rendania.Buildings
+{
+    public abstract class ConstructionAnimator : GameMB, IDisposable
+    {
+        public abstract bool IsReady { get; }
+        public abstract void SetUpBuildingProcess(Vector2Int size);
+        public abstract void UpdateScaffoldings(float buildingProgress);
+        public abstract void Dispose();
+    }
+}

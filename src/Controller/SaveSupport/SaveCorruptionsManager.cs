@@ -1,0 +1,8 @@
+namespace Rendania.Model.SaveSupport
+{
+    public enum SaveCorruptionDecision
+    {
+        Backup,
+        Delete,
+    }
+}

@@ -1,0 +1,90 @@
+using Rendania.MVC;
+using Rendania.WorldMap.ConditionsCreator;
+using System;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Rendania.WorldMap.UI.CustomGames
+{
+    public class ModifiersCategorySlot : WorldMB
+    {
+        [SerializeField] private Button button;
+        [SerializeField] private GameObject activeMarker;
+        [SerializeField] private GameObject inactiveMarker;
+        [SerializeField] private TMP_Text label;
+
+        private bool isOn;
+        private ModifierType type;
+        private Action<ModifiersCategorySlot> callback;
+
+        private void Start()
+        {
+            button.AddCallback(OnClick);
+        }
+
+        public void SetUp(ModifierType type, bool isOn, Action<ModifiersCategorySlot> callback)
+        {
+            this.type = type;
+            this.isOn = isOn;
+            this.callback = callback;
+
+            SetUpLabel();
+            AdjustContent();
+
+            SetAsLast();
+            SetActive(true);
+        }
+
+        private void SetUpLabel()
+        {
+            label.text = GetText(GetLabelKeyFromType());
+        }
+
+        private string GetLabelKeyFromType()
+        {
+            switch (type)
+            {
+                case ModifierType.WorldMap:
+                    return "WorldUI_CustomGames_Modifiers_WorldMap";
+                case ModifierType.Daily:
+                    return "WorldUI_CustomGames_Modifiers_Daily";
+                case ModifierType.Difficulty:
+                    return "WorldUI_CustomGames_Modifiers_Difficulty";
+                default:
+                    throw new NotImplementedException(type.ToString());
+            }
+        }
+
+        private void AdjustContent()
+        {
+            activeMarker.SetActive(isOn);
+            inactiveMarker.SetActive(!isOn);
+        }
+
+        private void OnClick()
+        {
+            isOn = !isOn;
+            AdjustContent();
+            callback(this);
+        }
+
+        public bool IsOn()
+        {
+            return isOn;
+        }
+
+        public ModifierType GetModifierType()
+        {
+            return type;
+        }
+
+        private void EditorSetUp()
+        {
+            this.EnsureComponent(button, out button);
+            this.EnsureComponent(label, out label, "Label");
+            EnsureComponent(activeMarker, out activeMarker, "ActiveMarker");
+            EnsureComponent(inactiveMarker, out inactiveMarker, "InactiveMarker");
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Rendania.Model
+{
+    public interface IWeightable<T>
+    {
+        int Weight { get; }
+        T Value { get; }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Rendania.Buildings
+{
+    public class ConstructionScaffolding : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Rendania.Services;
+using UnityEngine;
+using UnityEngine.Assertions;
+
+namespace Rendania.Tools.Runtime
+{
+	public class CustomGameRuntimeTools : Serviceable
+	{
+		public static void ShowPopup() => WorldBlackboardService.CustomGamePopupRequested.OnNext(true);
+	}
+}

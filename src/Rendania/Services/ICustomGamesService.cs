@@ -1,0 +1,11 @@
+using Rendania.Model.State.CustomGames;
+
+namespace Rendania.Services
+{
+    public interface ICustomGamesService : IMetaService
+    {
+        CustomGamesState State { get; }
+
+        void SaveLayout(CustomGameLayout layout);
+    }
+}

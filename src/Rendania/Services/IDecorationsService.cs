@@ -1,0 +1,10 @@
+using Rendania.Buildings;
+
+namespace Rendania.Services
+{
+    public interface IDecorationsService : IGameService
+    {
+        void Register(Decoration decoration);
+        void Unregister(Decoration decoration);
+    }
+}

@@ -1,0 +1,26 @@
+using Rendania.MapObjects;
+using UnityEngine;
+
+namespace Rendania.Buildings
+{
+    public class RoadView : BuildingView
+    {
+        [SerializeField] SimplePlanOverlay planOverlay;
+
+        public void ShowPlacingStarted(Building building)
+        {
+            planOverlay.Show(building);
+        }
+
+        public void ShowPlaced()
+        {
+            planOverlay.Hide();
+        }
+
+        public override void EditorSetUp()
+        {
+            this.EnsureComponent(planOverlay, out planOverlay);
+            base.EditorSetUp();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Rendania.Model
+{
+    [Serializable]
+    public class GoodsSet
+    {
+        public GoodRef[] goods;
+    }
+}

@@ -1,0 +1,23 @@
+using Rendania.Services;
+using UnityEngine;
+
+namespace Rendania.Model
+{
+    [System.Serializable]
+    public class LocaText
+    {
+        [SerializeField][AllowedNull] public string key;
+
+        public string Text => TextsGatekeeper.GetText(key);
+        public bool HasText => !string.IsNullOrEmpty(key);
+
+        public string GetText() => Text;
+
+        public override string ToString() => Text;
+
+        public string GetTextOrNull() => IsNotNone() ? GetText() : null;
+
+        public bool IsNotNone() => key.IsNotNone();
+
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Rendania.Model
+{
+    [CreateAssetMenu(menuName = "Rendania/Tag")]
+    public class ModelTag : SO
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using Rendania.Buildings;
+using UnityEngine;
+
+namespace Rendania.Model.Configs {
+    [CreateAssetMenu(menuName = "Rendania/Configs/Rainpunk Config")]
+    public class RainpunkConfig : SO {
+        public WikiTopic rainpunkWikiTopic;
+        public ExtractorModel extractor;
+        public int waterPerCyst = 24;
+        public BuildingModel[] buildingsToUnlock;
+    }
+}

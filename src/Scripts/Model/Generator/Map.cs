@@ -1,0 +1,45 @@
+using UnityEngine;
+using UnityEngine.Assertions;
+
+namespace Rendania.Controller.Generator {
+	public class Map<T> {
+
+		public int height;
+		public int width;
+		public T[] objects;
+
+		public Map() { }
+
+		public Map(int width, int height) {
+			this.width = width;
+			this.height = height;
+			objects = new T[width * height];
+		}
+
+		public T Get(Vector2Int pos) {
+			return Get(pos.x, pos.y);
+		}
+
+		public T Get(int x, int y) {
+			if (DebugModes.Assertions) {
+				Assert.IsTrue(InBounds(x, y), $" X: {x} Y: {y}");
+			}
+			return objects[height * x + y];
+		}
+
+		public void Set(int x, int y, T obj) {
+			if (DebugModes.Assertions) {
+				Assert.IsTrue(InBounds(x, y), $" X: {x} Y: {y}");
+			}
+			objects[height * x + y] = obj;
+		}
+
+		public bool InBounds(Vector2Int pos) {
+			return InBounds(pos.x, pos.y);
+		}
+
+		public bool InBounds(int x, int y) {
+			return x >= 0 && y >= 0 && x < width && y < height;
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace Rendania.Services
+{
+public interface IGameGoalsService : IGameService
+{
+  void RecalculateGameGoals();
+  void MarkGoalsAsShown();
+  List<string> GetUnshownCompletedGoals();
+}
+}

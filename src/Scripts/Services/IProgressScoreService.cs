@@ -1,0 +1,7 @@
+namespace Rendania.Services
+{
+    public interface IProgressScoreService : IGameService
+    {
+        int GetScore();
+    }
+}

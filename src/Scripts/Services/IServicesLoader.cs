@@ -1,0 +1,9 @@
+using Cysharp.Threading.Tasks;
+
+namespace Rendania.Services
+{
+    public interface IServicesLoader
+    {
+        UniTask Load();
+    }
+}

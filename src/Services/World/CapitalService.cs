@@ -1,0 +1,102 @@
+namespace Rendania.Services.World
+{
+  using System;
+  using System.Linq;
+  using Rendania.Model.Meta;
+  using Rendania.WorldMap;
+  using UnityEngine.Assertions;
+
+  public class CapitalService : Service, ICapitalService
+  {
+    public int GetStructureLevel(CapitalStructureModel structure)
+    {
+      return structure.upgrades.Count(IsUnlocked);
+    }
+    
+    public bool IsUnlocked(CapitalUpgradeModel upgrade)
+    {
+      return MetaStateService.Capital.unlockedUpgrades.Contains(upgrade.Name);
+    }
+
+    LevelModel GetLevel(int level)
+    {
+      if (DebugModes.Assertions)
+        Assert.IsTrue(level < Settings.metaConfig.levels.Length, $"There is no config defined for level {level}");
+      return Settings.metaConfig.levels[level];
+    }
+
+    public int CountUnlockedUpgrades()
+    {
+      return MetaStateService.Capital.unlockedUpgrades.Count;
+    }
+
+    public bool AnyUpgradeBought()
+    {
+      return CountUnlockedUpgrades() > 0;
+    }
+
+    public bool IsLevelCurrentInProgress(int level)
+    {
+      if (CanUnlockUpgradesFromLevel(level))
+        return false;
+
+      return (IsFirst(level) || CanUnlockUpgradesFromLevel(level - 1)) &&
+             (IsLast(level) || !CanUnlockUpgradesFromLevel(level + 1));
+    }
+
+    bool IsFirst(int level)
+    {
+      return level == 1;
+    }
+    
+    bool IsLast(int level)
+    {
+      return level == Settings.metaConfig.levels.Length - 1;
+    }
+
+    public bool CanBeBought(CapitalStructureModel structure, CapitalUpgradeModel upgrade)
+    {
+      return IsReached(structure, upgrade) && CanAffordUnlock(upgrade);
+    }
+
+    public bool IsReached(CapitalStructureModel structure, CapitalUpgradeModel upgrade)
+    {
+      return AllPreviousBought(structure, upgrade) && IsLevelCompleted(upgrade.requiredLevel);
+    }
+
+    public bool CanUnlockUpgradesFromLevel(int level)
+    {
+      return IsLevelCompleted(level);
+    }
+
+    bool IsLevelCompleted(int level)
+    {
+      return MetaStateService.Level.level >= level;
+    }
+    
+    bool AllPreviousBought(CapitalStructureModel structure, CapitalUpgradeModel model)
+    {
+      foreach (var upgrade in structure.upgrades)
+      {
+        if (upgrade == model)
+          return true;
+        if (!IsUnlocked(upgrade))
+          return false;
+      }
+
+      throw new Exception($"{model.Name} is not upgrade for {structure.Name}");
+    }
+
+    bool CanAffordUnlock(CapitalUpgradeModel model)
+    {
+      return MetaEconomyService.Have(model.price);
+    }
+
+    public int GetUpgradeLevel(CapitalUpgradeModel upgrade)
+    {
+      var structure = Settings.capitalStructures
+        .First(s => s.upgrades.Contains(upgrade));
+      return Array.IndexOf(structure.upgrades, upgrade) + 1;
+    }
+  }
+}

@@ -1,0 +1,8 @@
+namespace Rendania.Model
+{
+    public interface IDrop<T>
+    {
+        float Chance { get; }
+        T Value { get; }
+    }
+}

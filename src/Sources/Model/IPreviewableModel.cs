@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Rendania.Model
+{
+    public interface IPreviewableModel
+    {
+        Sprite Icon { get; }
+    }
+}

@@ -1,0 +1,72 @@
+using Rendania.Characters.Villagers;
+using Rendania.Model;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Rendania.Buildings.UI
+{
+  public class CollectorProductionSlot : BuildingProductionSlot
+  {
+    private Collector collector;
+    private CollectorWorker worker;
+
+    public void UpdateSlot(Collector collector, CollectorWorker worker)
+    {
+      if (worker == null)
+      {
+        Hide();
+      }
+      else
+      {
+        this.collector = collector;
+        this.worker = worker;
+        SetUp(worker.Id);
+        AdjustToState();
+      }
+    }
+
+    private void AdjustToState()
+    {
+      if (IsFulfillngNeeds())
+        ShowFulfillingNeeds();
+      else if (worker.Producing > CollectorWorker.ProducingPhase.Null)
+        ShowProducing();
+      else if (worker.Storing > CollectorWorker.StoringPhase.Null)
+        ShowStoring();
+      else
+        ShowIdling();
+    }
+
+    private void ShowProducing()
+    {
+      switch (worker.Producing)
+      {
+        case CollectorWorker.ProducingPhase.GoingToCollector:
+          ShowSimpleMoving(new System.Func<string>(GetMovingToProduceDesc));
+          break;
+        case CollectorWorker.ProducingPhase.Producing:
+          ShowOngoingProduction(collector.GetProductionFor(worker.Id));
+          break;
+        default:
+          throw new System.NotImplementedException(worker.Producing.ToString());
+      }
+    }
+
+    private void ShowStoring()
+    {
+      switch (worker.Storing)
+      {
+        case CollectorWorker.StoringPhase.GoingToCollector:
+          ShowSimpleMoving(new System.Func<string>(GetMovingToStoreDesc));
+          break;
+        case CollectorWorker.StoringPhase.ReturningToStorage:
+          ShowTransportingGood(worker.CarriedGood, new System.Func<string>(GetStoringDesc));
+          break;
+        default:
+          throw new System.NotImplementedException(worker.Storing.ToString());
+      }
+    }
+
+    private void ShowOngoingProduction(CollectorProductionState production) => ShowProduction(production.product, production.progress, new System.Func<string>(GetProducingDesc));
+  }
+}

@@ -1,0 +1,8 @@
+namespace Rendania.View.HUD
+{
+    public interface IHighlight
+    {
+        void Highlight();
+        void Unhighlight();
+    }
+}

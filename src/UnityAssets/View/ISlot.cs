@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Rendania.View
+{
+    public interface ISlot : IMB
+    {
+        RectTransform RectTransform { get; }
+        Vector2 GetRectSize();
+    }
+}

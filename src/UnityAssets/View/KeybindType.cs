@@ -1,0 +1,7 @@
+namespace Rendania.View
+{
+    public enum KeybindType
+    {
+        InputModifierMore, InputModifierAlternative, ResetRecipesPopup, RemovalButton
+    }
+}

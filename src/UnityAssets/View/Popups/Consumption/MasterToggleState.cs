@@ -1,0 +1,4 @@
+namespace Rendania.View.Popups.Consumption
+{
+    public enum MasterToggleState { None, Mixed, All }
+}

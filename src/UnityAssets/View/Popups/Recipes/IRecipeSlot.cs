@@ -1,0 +1,11 @@
+using Rendania.Buildings;
+
+namespace Rendania.View.Popups.Recipes
+{
+    public interface IRecipeSlot
+    {
+        void Pick();
+        void Unpick();
+        WorkshopRecipeModel GetRecipe();
+    }
+}

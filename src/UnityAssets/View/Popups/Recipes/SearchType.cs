@@ -1,0 +1,4 @@
+namespace Rendania.View.Popups.Recipes
+{
+    public enum SearchType { Result, Ingredient, All };
+}

@@ -1,0 +1,4 @@
+namespace Rendania.View.UI
+{
+    public enum HUDPart { LowerLeft, LowerRight, UpperLeft, UpperRight, Full }
+}

@@ -1,0 +1,7 @@
+namespace Rendania.View.UI
+{
+    public interface IHUDView
+    {
+        void Hide();
+    }
+}

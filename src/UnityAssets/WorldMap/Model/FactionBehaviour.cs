@@ -1,0 +1,7 @@
+namespace Rendania.WorldMap.Model
+{
+    public enum FactionBehaviour
+    {
+        Agricultural, Prosperous, Reckless
+    }
+}

@@ -1,0 +1,8 @@
+namespace Rendania.Services.Monitors {
+public enum AlertSeverity {
+  None,
+  Info,
+  Warning,
+  Critical
+}
+}

@@ -1,0 +1,12 @@
+namespace Rendania.Services {
+public enum MonitorIndicatorLocation {
+  None,
+  OrdersButton,
+  SeasonRewardsButton,
+  ReputationRewardsButton,
+  NewcomersButton,
+  MarkTreesButton,
+  HostilityHUD,
+  UnmarkTreesButton
+}
+}

@@ -1,0 +1,7 @@
+namespace Rendania.Services{
+  public enum ReputationChangeSource {
+    Other,
+    Order,
+    Resolve
+  }
+}
