@@ -1,0 +1,176 @@
+// Stand-in for Unity's serializer as far as the game needs it: which fields are serialized, their
+// never-null defaults, the copy that Instantiate makes, and the blank placeholders that stand where a scene
+// or prefab would hold an object (Unity's scene and prefab files are not part of this project).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public static class Serializer
+    {
+        const int MaxDepth = 7;
+        static readonly Dictionary<Type, FieldInfo[]> fieldsCache = new Dictionary<Type, FieldInfo[]>();
+
+        /// The fields Unity serializes: public ones and [SerializeField] ones, not static, readonly or [NonSerialized].
+        public static FieldInfo[] SerializedFields(Type type)
+        {
+            if (fieldsCache.TryGetValue(type, out var fields))
+                return fields;
+            var list = new List<FieldInfo>();
+            for (var t = type; t != null && t != typeof(object) && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            {
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || f.IsNotSerialized || f.Name.Contains("k__BackingField") && !f.IsDefined(typeof(SerializeField), false))
+                        continue;
+                    if (f.IsPublic || f.IsDefined(typeof(SerializeField), false) || f.IsDefined(typeof(SerializeReference), false))
+                        list.Add(f);
+                }
+            }
+            fieldsCache[type] = fields = list.ToArray();
+            return fields;
+        }
+
+        static bool IsSerializableClass(Type type)
+            => type.IsClass && !type.IsAbstract && type.IsSerializable && !typeof(Object).IsAssignableFrom(type)
+               && !typeof(Delegate).IsAssignableFrom(type) && type != typeof(string) && !IsCollection(type)
+               && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
+
+        static bool IsCollection(Type type) => type.IsArray || IsList(type);
+
+        static bool IsList(Type type) => type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>);
+
+        static Type ElementType(Type type) => type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+
+        /// Unity never leaves a serialized string, array, list or serializable class null.
+        public static void ApplyDefaults(object target) => ApplyDefaults(target, 0);
+
+        static void ApplyDefaults(object target, int depth)
+        {
+            if (depth > MaxDepth)
+                return;
+            foreach (var f in SerializedFields(target.GetType()))
+            {
+                if (f.GetValue(target) != null)
+                    continue;
+                var type = f.FieldType;
+                if (type == typeof(string))
+                    f.SetValue(target, "");
+                else if (type.IsArray)
+                    f.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
+                else if (IsList(type))
+                    f.SetValue(target, Activator.CreateInstance(type));
+                else if (IsSerializableClass(type) && !f.IsDefined(typeof(SerializeReference), false))
+                {
+                    var value = Activator.CreateInstance(type, true);
+                    ApplyDefaults(value, depth + 1);
+                    f.SetValue(target, value);
+                }
+            }
+        }
+
+        /// Copies the serialized state of one object onto another, as Instantiate does; references to objects
+        /// inside the copied hierarchy point at their copies.
+        public static void CopySerialized(object source, object target, Dictionary<Object, Object> map)
+        {
+            foreach (var f in SerializedFields(source.GetType()))
+                f.SetValue(target, CopyValue(f.GetValue(source), f.FieldType, map, 0));
+        }
+
+        static object CopyValue(object value, Type declared, Dictionary<Object, Object> map, int depth)
+        {
+            switch (value)
+            {
+                case null:
+                    return null;
+                case Object o:
+                    return map.TryGetValue(o, out var copy) ? copy : o;
+                case string _:
+                    return value;
+                case Array array:
+                {
+                    var result = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
+                    for (var i = 0; i < array.Length; i++)
+                        result.SetValue(CopyValue(array.GetValue(i), array.GetType().GetElementType(), map, depth + 1), i);
+                    return result;
+                }
+            }
+            var type = value.GetType();
+            if (type.IsPrimitive || type.IsEnum || type.IsValueType)
+                return value;
+            if (IsList(type))
+            {
+                var result = (IList)Activator.CreateInstance(type);
+                foreach (var item in (IList)value)
+                    result.Add(CopyValue(item, ElementType(type), map, depth + 1));
+                return result;
+            }
+            if (depth < MaxDepth && IsSerializableClass(type))
+            {
+                var result = Activator.CreateInstance(type, true);
+                foreach (var f in SerializedFields(type))
+                    f.SetValue(result, CopyValue(f.GetValue(value), f.FieldType, map, depth + 1));
+                return result;
+            }
+            return value;
+        }
+
+        // PLACEHOLDERS
+
+        /// A blank object of the given component type, active in the current scene, with blank placeholders in
+        /// its serialized component fields, as a scene would have wired them.
+        public static T Placeholder<T>(string name = null, Transform parent = null) where T : Component
+            => (T)Placeholder(typeof(T), name, parent);
+
+        public static Component Placeholder(Type type, string name = null, Transform parent = null)
+        {
+            var go = new GameObject(name ?? type.Name, typeof(RectTransform));
+            go.SetActive(false);
+            go.transform.SetParentRaw(parent);
+            var component = Fill(go, type, new HashSet<Type>(), 0);
+            go.SetActive(true);
+            return component;
+        }
+
+        /// A prefab: an inactive template of the given component type that Instantiate copies.
+        public static Component Prefab(Type type, string name = null)
+        {
+            var go = new GameObject(name ?? type.Name, typeof(RectTransform)) { isPrefab = true };
+            return Fill(go, type, new HashSet<Type>(), 0);
+        }
+
+        static Component Fill(GameObject go, Type type, HashSet<Type> path, int depth)
+        {
+            var component = type == typeof(Transform) || type == typeof(RectTransform)
+                ? go.transform
+                : go.GetComponent(type) ?? go.AddComponent(type);
+            if (depth >= MaxDepth || !path.Add(type))
+                return component;
+            foreach (var f in SerializedFields(type))
+            {
+                var fieldType = f.FieldType;
+                if (f.GetValue(component) != null && !(f.GetValue(component) is Object o && o == null))
+                    continue;
+                if (fieldType == typeof(GameObject))
+                {
+                    var child = new GameObject(f.Name, typeof(RectTransform));
+                    child.transform.SetParentRaw(go.transform);
+                    f.SetValue(component, child);
+                }
+                else if (typeof(Component).IsAssignableFrom(fieldType) && !fieldType.IsAbstract && !path.Contains(fieldType))
+                {
+                    var isPrefab = f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+                    var child = new GameObject(f.Name, typeof(RectTransform)) { isPrefab = isPrefab };
+                    if (!isPrefab)
+                        child.transform.SetParentRaw(go.transform);
+                    f.SetValue(component, Fill(child, fieldType, path, depth + 1));
+                }
+            }
+            path.Remove(type);
+            return component;
+        }
+    }
+}

@@ -1,0 +1,41 @@
+// Stand-in for Unity's UnityEngine.Time: the clock that the frame loop advances, one frame at a time.
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public static float timeScale { get; set; } = 1f;
+        public static float deltaTime { get; private set; }
+        public static float unscaledDeltaTime { get; private set; }
+        public static float smoothDeltaTime => deltaTime;
+        public static float time { get; private set; }
+        public static float unscaledTime { get; private set; }
+        public static float realtimeSinceStartup => unscaledTime;
+        public static double timeAsDouble => time;
+        public static double unscaledTimeAsDouble => unscaledTime;
+        public static float timeSinceLevelLoad => time - levelLoadTime;
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedTime => time;
+        public static float maximumDeltaTime { get; set; } = 0.3333333f;
+        public static int frameCount { get; private set; }
+
+        static float levelLoadTime;
+
+        internal static void Advance(float frameTime)
+        {
+            frameCount++;
+            unscaledDeltaTime = frameTime;
+            unscaledTime += frameTime;
+            deltaTime = frameTime * timeScale;
+            time += deltaTime;
+        }
+
+        internal static void LevelLoaded() => levelLoadTime = time;
+
+        internal static void ResetClock()
+        {
+            timeScale = 1f;
+            deltaTime = unscaledDeltaTime = time = unscaledTime = levelLoadTime = 0f;
+            frameCount = 0;
+        }
+    }
+}
