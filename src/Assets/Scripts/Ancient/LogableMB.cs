@@ -1,0 +1,6 @@
+namespace Rendania
+{
+    public abstract class LogableMB : GameMB
+    {
+    }
+}

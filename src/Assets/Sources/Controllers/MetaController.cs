@@ -1,0 +1,60 @@
+using Cysharp.Threading.Tasks;
+using Rendania.Services;
+
+namespace Rendania.Controller
+{
+    public class MetaController : MB, IMetaController
+    {
+        public static IMetaController Instance { get; private set; }
+
+        public new IMetaServices MetaServices { get; private set; }
+
+        private void Awake()
+        {
+            if (!EnforceSingleton())
+                return;
+
+            DontDestroyOnLoad(gameObject);
+            CallWhenControllerReady(() => InitServices().Forget());
+        }
+
+        private bool EnforceSingleton()
+        {
+            if (Instance != null && !Instance.Equals(this))
+            {
+                Destroy(gameObject);
+                return false;
+            }
+
+            Instance = this;
+            return true;
+        }
+
+        private async UniTaskVoid InitServices()
+        {
+            MetaServices = new Rendania.Services.MetaServices();
+            MetaServices.CreateServices();
+            Controller.ShowLoadingScreen(this);
+            await MetaServices.Load();
+            Controller.HideLoadingScreen(this);
+        }
+
+        public void DestroyController()
+        {
+            Release();
+            Destroy(gameObject);
+        }
+
+        private void OnDestroy() => Release();
+
+        private void Release()
+        {
+            if (!Equals(Instance))
+                return;
+
+            Instance = null;
+            MetaServices?.Destroy();
+            Controller?.HideLoadingScreen(this);
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Rendania.Services
+{
+    public abstract class MetaService : Service, IMetaService
+    {
+    }
+}
