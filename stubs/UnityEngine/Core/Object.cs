@@ -23,7 +23,7 @@ namespace UnityEngine
     public class Object
     {
         static int nextId;
-        readonly int instanceId = Interlocked.Increment(ref nextId);
+        int instanceId = Interlocked.Increment(ref nextId);
         string objectName;
 
         internal bool isDestroyed;
@@ -94,7 +94,14 @@ namespace UnityEngine
 
             var sourceGo = original as GameObject ?? (original as Component)?.gameObject;
             if (sourceGo == null)
-                throw new ArgumentException($"Can't instantiate {original.GetType().Name}");
+            {
+                var copyConstructor = original.GetType().GetConstructor(new[] { original.GetType() });
+                var copy = copyConstructor != null ? (Object)copyConstructor.Invoke(new object[] { original }) : (Object)original.MemberwiseClone();
+                copy.instanceId = Interlocked.Increment(ref nextId);
+                copy.Destroyed = null;
+                copy.name = original.name + "(Clone)";
+                return copy;
+            }
 
             var map = new Dictionary<Object, Object>();
             var clone = GameObject.CloneShell(sourceGo, map);

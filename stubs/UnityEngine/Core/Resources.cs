@@ -138,6 +138,7 @@ namespace UnityEngine
             return asset;
         }
 
+        /// The type a JSON object names with "$type" (a short or full name), else the requested type.
         static Type AssetType(JObject json, Type requested)
         {
             if (!json.TryGetValue("$type", out var typeName))
@@ -146,14 +147,14 @@ namespace UnityEngine
             if (assetTypes == null)
             {
                 assetTypes = new Dictionary<string, Type>();
-                foreach (var t in AppDomain.CurrentDomain.GetAssemblies().SelectMany(SafeTypes)
-                             .Where(t => typeof(ScriptableObject).IsAssignableFrom(t)))
+                foreach (var t in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(SafeTypes)
+                             .Where(t => t.IsClass && !t.IsAbstract))
                 {
                     assetTypes[t.FullName] = t;
                     assetTypes.TryAdd(t.Name, t);
                 }
             }
-            return assetTypes.TryGetValue((string)typeName, out var type) ? type : null;
+            return assetTypes.TryGetValue((string)typeName, out var type) && requested.IsAssignableFrom(type) ? type : null;
         }
 
         static IEnumerable<Type> SafeTypes(Assembly assembly)
@@ -171,7 +172,7 @@ namespace UnityEngine
         public static JsonSerializerSettings Settings { get; } = new JsonSerializerSettings
         {
             ContractResolver = new UnityContractResolver(),
-            Converters = { new AssetReferenceConverter() },
+            Converters = { new AssetReferenceConverter(), new PolymorphicConverter() },
             ObjectCreationHandling = ObjectCreationHandling.Replace,
         };
 
@@ -233,6 +234,33 @@ namespace UnityEngine
                 }
                 return property;
             }
+        }
+
+        /// A field of an abstract serializable class (Odin and [SerializeReference] write these): "$type" names the class.
+        sealed class PolymorphicConverter : JsonConverter
+        {
+            public override bool CanConvert(Type objectType)
+                => (objectType.IsAbstract || objectType.IsInterface) && !typeof(Object).IsAssignableFrom(objectType)
+                   && !typeof(System.Collections.IEnumerable).IsAssignableFrom(objectType) && objectType.Namespace?.StartsWith("System") != true;
+
+            public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+            {
+                if (reader.TokenType == JsonToken.Null)
+                    return null;
+                var json = JObject.Load(reader);
+                var type = AssetType(json, objectType);
+                if (type == null)
+                    return null;
+                var value = Activator.CreateInstance(type, true);
+                Serializer.ApplyDefaults(value);
+                using var inner = json.CreateReader();
+                serializer.Populate(inner, value);
+                return value;
+            }
+
+            public override bool CanWrite => false;
+
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) => throw new NotSupportedException();
         }
 
         /// A reference to another asset: its path, or the asset written inline.

@@ -12,6 +12,13 @@ namespace UnityEngine
     public static class Serializer
     {
         const int MaxDepth = 7;
+        static readonly HashSet<Type> engineBases = new HashSet<Type>
+        {
+            typeof(object), typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(ScriptableObject)
+        };
+
+        /// Odin's serializer (SerializedScriptableObject) also writes the fields marked [OdinSerialize].
+        static bool IsOdinSerialized(FieldInfo f) => f.GetCustomAttributes(false).Any(a => a.GetType().Name == "OdinSerializeAttribute");
         static readonly Dictionary<Type, FieldInfo[]> fieldsCache = new Dictionary<Type, FieldInfo[]>();
 
         /// The fields Unity serializes: public ones and [SerializeField] ones, not static, readonly or [NonSerialized].
@@ -20,13 +27,15 @@ namespace UnityEngine
             if (fieldsCache.TryGetValue(type, out var fields))
                 return fields;
             var list = new List<FieldInfo>();
-            for (var t = type; t != null && t != typeof(object) && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            for (var t = type; t != null && !engineBases.Contains(t); t = t.BaseType)
             {
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized || f.Name.Contains("k__BackingField") && !f.IsDefined(typeof(SerializeField), false))
+                    if (f.IsInitOnly || f.Name.Contains("k__BackingField") && !f.IsDefined(typeof(SerializeField), false))
                         continue;
-                    if (f.IsPublic || f.IsDefined(typeof(SerializeField), false) || f.IsDefined(typeof(SerializeReference), false))
+                    if (f.IsNotSerialized && !IsOdinSerialized(f))
+                        continue;
+                    if (f.IsPublic || f.IsDefined(typeof(SerializeField), false) || f.IsDefined(typeof(SerializeReference), false) || IsOdinSerialized(f))
                         list.Add(f);
                 }
             }
@@ -142,23 +151,53 @@ namespace UnityEngine
             return Fill(go, type, new HashSet<Type>(), 0);
         }
 
+        static bool IsComponentCollection(Type type, out Type elementType)
+        {
+            elementType = IsCollection(type) ? ElementType(type) : null;
+            return elementType != null && typeof(Component).IsAssignableFrom(elementType) && !elementType.IsAbstract
+                   && elementType != typeof(Transform) && elementType != typeof(RectTransform);
+        }
+
         static Component Fill(GameObject go, Type type, HashSet<Type> path, int depth)
         {
             var component = type == typeof(Transform) || type == typeof(RectTransform)
                 ? go.transform
                 : go.GetComponent(type) ?? go.AddComponent(type);
-            if (depth >= MaxDepth || !path.Add(type))
+            if (depth >= MaxDepth || type.Assembly == typeof(Object).Assembly || !path.Add(type))
                 return component;
             foreach (var f in SerializedFields(type))
             {
                 var fieldType = f.FieldType;
-                if (f.GetValue(component) != null && !(f.GetValue(component) is Object o && o == null))
+                var current = f.GetValue(component);
+                if (current is ICollection collection ? collection.Count > 0 : current != null && !(current is Object o && o == null))
                     continue;
                 if (fieldType == typeof(GameObject))
                 {
                     var child = new GameObject(f.Name, typeof(RectTransform));
                     child.transform.SetParentRaw(go.transform);
                     f.SetValue(component, child);
+                }
+                else if (typeof(ScriptableObject).IsAssignableFrom(fieldType) || typeof(Object).IsAssignableFrom(fieldType) && !typeof(Component).IsAssignableFrom(fieldType))
+                {
+                    f.SetValue(component, Resources.Load(fieldType.Name, fieldType));
+                }
+                else if (IsComponentCollection(fieldType, out var elementType) && !path.Contains(elementType))
+                {
+                    var child = new GameObject(f.Name, typeof(RectTransform));
+                    child.transform.SetParentRaw(go.transform);
+                    var element = Fill(child, elementType, path, depth + 1);
+                    if (fieldType.IsArray)
+                    {
+                        var array = Array.CreateInstance(elementType, 1);
+                        array.SetValue(element, 0);
+                        f.SetValue(component, array);
+                    }
+                    else
+                    {
+                        var list = (IList)Activator.CreateInstance(fieldType);
+                        list.Add(element);
+                        f.SetValue(component, list);
+                    }
                 }
                 else if (typeof(Component).IsAssignableFrom(fieldType) && !fieldType.IsAbstract && !path.Contains(fieldType))
                 {
