@@ -135,13 +135,18 @@ namespace UnityEngine
             => (T)Placeholder(typeof(T), name, parent);
 
         public static Component Placeholder(Type type, string name = null, Transform parent = null)
+            => Placeholder(name ?? type.Name, parent, type).GetComponent(type);
+
+        /// A blank active object holding the given component types (their Awake runs once all are added).
+        public static GameObject Placeholder(string name, Transform parent, params Type[] types)
         {
-            var go = new GameObject(name ?? type.Name, typeof(RectTransform));
+            var go = new GameObject(name, typeof(RectTransform));
             go.SetActive(false);
             go.transform.SetParentRaw(parent);
-            var component = Fill(go, type, new HashSet<Type>(), 0);
+            foreach (var type in types)
+                Fill(go, type, new HashSet<Type>(), 0);
             go.SetActive(true);
-            return component;
+            return go;
         }
 
         /// A prefab: an inactive template of the given component type that Instantiate copies.

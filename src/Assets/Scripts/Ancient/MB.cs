@@ -151,6 +151,36 @@ namespace Rendania
 
         protected DecisionPopup GetDecisionPopup() => BlackboardService.DecisionPopup.Value;
 
+        #region CHILDREN
+
+        public void EnsureComponent<T>(T current, out T result, string path = null, int depth = 0) where T : Component
+        {
+            var parent = path == null ? transform : transform.Find(path);
+            result = current != null || parent == null
+                ? current
+                : depth > 0 ? parent.GetComponentInChildren<T>(true) : parent.GetComponent<T>();
+        }
+
+        public void EnsureArray<T>(List<T> current, out List<T> result, string path = null, int depth = 0) where T : Component
+        {
+            EnsureArray(current?.ToArray(), out T[] found, path, depth);
+            result = current != null && current.Count > 0 ? current : new List<T>(found);
+        }
+
+        public void EnsureArray<T>(T[] current, out T[] result, string path = null, int depth = 0) where T : Component
+        {
+            var parent = path == null ? transform : transform.Find(path);
+            result = current != null && current.Length > 0 || parent == null
+                ? current
+                : parent.GetComponentsInChildren<T>(true);
+        }
+
+        public T GetOrCreate<T>(List<T> slots, int index) where T : Component => slots.GetOrCreate(index);
+
+        public void HideRest<T>(List<T> slots, int index) where T : Component => slots.HideRest(index);
+
+        #endregion
+
         #region TEXTS
 
         public string GetText(string key) => TextsGatekeeper.GetText(key);

@@ -1,0 +1,184 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using QFSW.QC;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.InputSystem;
+using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
+
+namespace Rendania.Host
+{
+    /// Unity's part: loads the first scene, runs the frame loop, and turns the player's lines into input:
+    ///   screen                 the texts on the screen and the buttons that can be clicked
+    ///   click NAME             a click on the UI object with that name (or the end of its path)
+    ///   key ACTION             an input action (InputConfig's name, e.g. Pause) or a key path (e.g. <Keyboard>/escape)
+    ///   type NAME TEXT         text typed into an input field
+    ///   slide NAME VALUE       a slider moved
+    ///   choose NAME INDEX      a dropdown option picked
+    ///   wait SECONDS           game time passes
+    ///   quit                   the application quits
+    ///   anything else          a dev console command (the console is on in debug builds only)
+    public class GameHost
+    {
+        const int MaxSettleFrames = 60 * 120;
+        const int FramesAfterCommand = 30;
+
+        readonly TextWriter output;
+        readonly ConcurrentQueue<string> lines = new ConcurrentQueue<string>();
+
+        public GameHost(TextWriter output)
+        {
+            this.output = output;
+        }
+
+        public void Boot()
+        {
+            FrameLoop.Reset();
+            Scenes.Register();
+            SceneManager.LoadScene(Scenes.First);
+            Settle();
+        }
+
+        public void Run(TextReader input, bool interactive)
+        {
+            var reading = true;
+            var reader = new Thread(() =>
+            {
+                string line;
+                while ((line = input.ReadLine()) != null)
+                    lines.Enqueue(line);
+                reading = false;
+            }) { IsBackground = true };
+            reader.Start();
+            if (interactive)
+                output.WriteLine("Rendania is running. Commands: screen, click NAME, key ACTION, type NAME TEXT, slide NAME VALUE, choose NAME INDEX, wait SECONDS, quit; other lines go to the dev console.");
+
+            while (!FrameLoop.QuitRequested)
+            {
+                if (lines.TryDequeue(out var line))
+                {
+                    Execute(line);
+                    continue;
+                }
+                if (!reading)
+                    break;
+                FrameLoop.RunFrame();
+                if (interactive)
+                    Thread.Sleep((int)(FrameLoop.FrameTime * 1000));
+            }
+            if (!FrameLoop.QuitRequested)
+                Application.Quit();
+        }
+
+        /// Runs one line; the game first settles (scenes loaded, loading screen gone), and afterwards runs a moment.
+        public void Execute(string line)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#"))
+                return;
+            Settle();
+            var parts = line.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            var verb = parts[0].ToLowerInvariant();
+            var rest = parts.Length > 1 ? parts[1].Trim() : "";
+            switch (verb)
+            {
+                case "screen":
+                    PrintScreen();
+                    return;
+                case "click":
+                    Act(rest, go => UIInput.Click(go), "clicked");
+                    break;
+                case "key":
+                    Report(InputSimulation.Trigger(rest) || InputSimulation.PressPath(rest), $"key {rest}", $"no enabled action or key '{rest}'");
+                    break;
+                case "type":
+                    var typed = rest.Split(' ', 2);
+                    Act(typed[0], go => UIInput.Type(go, typed.Length > 1 ? typed[1] : ""), "typed into");
+                    break;
+                case "slide":
+                    var slid = rest.Split(' ', 2);
+                    Act(slid[0], go => UIInput.Slide(go, float.Parse(slid[1], CultureInfo.InvariantCulture)), "moved");
+                    break;
+                case "choose":
+                    var chosen = rest.Split(' ', 2);
+                    Act(chosen[0], go => UIInput.Choose(go, int.Parse(chosen[1], CultureInfo.InvariantCulture)), "chose on");
+                    break;
+                case "wait":
+                    FrameLoop.RunFrames((int)(float.Parse(rest, CultureInfo.InvariantCulture) / FrameLoop.FrameTime));
+                    return;
+                case "quit":
+                    Application.Quit();
+                    return;
+                default:
+                    RunConsoleCommand(line);
+                    break;
+            }
+            FrameLoop.RunFrames(FramesAfterCommand);
+        }
+
+        /// Frames run until no scene is loading and no loading screen is shown (or a time limit passes).
+        public void Settle()
+        {
+            FrameLoop.RunFrames(2);
+            FrameLoop.RunUntil(() => !IsBusy(), MaxSettleFrames);
+        }
+
+        static bool IsBusy() => Object.FindObjectsOfType<MonoBehaviour>().Any(b => b.GetType().Name == "LoadingScreen" && b.isActiveAndEnabled);
+
+        void RunConsoleCommand(string line)
+        {
+            var console = Object.FindObjectOfType<QuantumConsole>();
+            if (console == null || !console.enabled)
+            {
+                output.WriteLine($"Unknown command '{line}' (the dev console is on in debug builds only).");
+                return;
+            }
+            var result = QuantumConsoleProcessor.InvokeCommand(line);
+            if (!string.IsNullOrEmpty(result))
+                output.WriteLine(result);
+        }
+
+        void Act(string name, Func<GameObject, bool> action, string done)
+        {
+            var target = Find(name);
+            if (target == null)
+                output.WriteLine($"No object '{name}' on the screen.");
+            else
+                Report(action(target), $"{done} {PathOf(target.transform)}", $"'{name}' does not take that");
+        }
+
+        void Report(bool ok, string done, string failed) => output.WriteLine(ok ? done : failed);
+
+        /// An active object whose name, or the end of whose path, is the given name; clickable ones first.
+        static GameObject Find(string name)
+        {
+            var matches = Object.FindObjectsOfType<Transform>()
+                .Where(t => t.name == name || PathOf(t).EndsWith("/" + name, StringComparison.Ordinal))
+                .Select(t => t.gameObject)
+                .ToList();
+            return matches.FirstOrDefault(g => g.GetComponent<IPointerClickHandler>() != null) ?? matches.FirstOrDefault();
+        }
+
+        void PrintScreen()
+        {
+            output.WriteLine("== screen ==");
+            foreach (var (path, text) in ScreenText.Visible())
+                output.WriteLine($"{path}: {text.Replace("\n", " ")}");
+            var buttons = Object.FindObjectsOfType<MonoBehaviour>()
+                .Where(b => b is IPointerClickHandler && b.isActiveAndEnabled)
+                .Select(b => PathOf(b.transform))
+                .Distinct()
+                .ToList();
+            output.WriteLine("-- clickable: " + (buttons.Count == 0 ? "none" : string.Join(", ", buttons)));
+        }
+
+        static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+    }
+}

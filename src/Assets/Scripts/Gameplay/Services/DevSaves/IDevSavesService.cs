@@ -1,0 +1,6 @@
+namespace Rendania.Services.DevSaves
+{
+  public interface IDevSavesService : IService
+  {
+  }
+}

@@ -1,0 +1,4 @@
+namespace Rendania.Services {
+public interface IAchivsService : IMetaService {
+}
+}
