@@ -1,5 +1,6 @@
 using Cysharp.Threading.Tasks;
 using Rendania.Model.Configs;
+using Rendania.Services;
 using Newtonsoft.Json;
 using System;
 using TMPro;

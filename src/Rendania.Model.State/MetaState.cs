@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Rendania.Bazaar;
-using Rendania.Model.Conditions;
 using Rendania.View.HUD;
 using Rendania.WorldMap;
 using UnityEngine;

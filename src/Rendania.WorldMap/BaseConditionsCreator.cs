@@ -8,7 +8,7 @@ namespace Rendania.WorldMap
 {
     public abstract class BaseConditionsCreator : Serviceable
     {
-        protected Model.State.MetaConditionsState Conditions => MetaStateService.GameConditions;
+        protected Rendania.Model.State.MetaConditionsState Conditions => MetaStateService.GameConditions;
 
 
         protected void SetUpBlight(DifficultyModel difficulty)

@@ -17,7 +17,7 @@ namespace Rendania.WorldMap
 
         public void CreateConditions()
         {
-            MetaStateService.State.gameConditions = new Model.State.MetaConditionsState();
+            MetaStateService.State.gameConditions = new Rendania.Model.State.MetaConditionsState();
 
             SetUpDifficulty();
             SetUpField(FindBestFieldFor());

@@ -29,7 +29,7 @@ namespace Rendania.WorldMap
                 .RandomElement().field;
         }
 
-        Model.State.EmbarkCaravanState GenerateRandomCaravan()
+        Rendania.Model.State.EmbarkCaravanState GenerateRandomCaravan()
         {
             return new CaravanGenerator(RNG.Int(), 1).Generate().First();
         }

@@ -7,10 +7,10 @@ namespace Rendania.WorldMap
 {
     public class RegularGameConditionsCreator : BaseConditionsCreator
     {
-        public void CreateConditions(BiomeModel biome, Model.State.EmbarkCaravanState caravan,
+        public void CreateConditions(BiomeModel biome, Rendania.Model.State.EmbarkCaravanState caravan,
             DifficultyModel difficulty, Vector3Int field, int embarkPointsUsed)
         {
-            MetaStateService.State.gameConditions = new Model.State.MetaConditionsState();
+            MetaStateService.State.gameConditions = new Rendania.Model.State.MetaConditionsState();
 
             SetUpDifficulty(difficulty);
             SetUpField(biome, field);
@@ -30,7 +30,7 @@ namespace Rendania.WorldMap
             Conditions.difficulty = difficulty.Name;
         }
 
-        void SetUpEmbarkBonuses(Model.State.EmbarkCaravanState caravan)
+        void SetUpEmbarkBonuses(Rendania.Model.State.EmbarkCaravanState caravan)
         {
             Conditions.embarkBuildings = MetaStateService.EmbarkBonuses.buildingsPicked.Select(e => e.name).ToList();
             Conditions.embarkEffects = MetaStateService.EmbarkBonuses.rewardsPicked.Select(e => e.name)
@@ -54,7 +54,7 @@ namespace Rendania.WorldMap
             Conditions.seed = GetNextSeed();
         }
 
-        void SetUpRaces(Model.State.EmbarkCaravanState caravan)
+        void SetUpRaces(Rendania.Model.State.EmbarkCaravanState caravan)
         {
             Conditions.races = caravan.races.ToList();
             Conditions.initialVillagers = caravan.villagers.ToList();

@@ -1,4 +1,5 @@
 #nullable disable
+using UniRx;
 namespace Rendania.WorldMap.UI {
   public class WorldCycleEndPopup : Rendania.View.Popups.Popup, IWorldObject, IObject {
     [UnityEngine.SerializeField]

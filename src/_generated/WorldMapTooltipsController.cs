@@ -1,4 +1,5 @@
 #nullable disable
+using UniRx;
 namespace Rendania.WorldMap.UI {
   public class WorldMapTooltipsController : WorldMB {
     [UnityEngine.SerializeField]

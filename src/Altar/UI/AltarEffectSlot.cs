@@ -120,7 +120,7 @@ namespace Rendania.Buildings.UI.Altar
 
         private async Cysharp.Threading.Tasks.UniTaskVoid ShowEffectAsync(int index)
         {
-            await Tasks.DelaySec(initialDelay + index * delay + effectDelay, GetDestroyToken(), timeScaleAffected: DOTween.defaultTimeScaleIndependent);
+            await Tasks.DelaySec(initialDelay + index * delay + effectDelay, GetDestroyToken(), ignoreTimeScale: DOTween.defaultTimeScaleIndependent);
             ShowEffect();
         }
 

@@ -1,4 +1,3 @@
-using Rendania.Buildings.UI.Tooltips;
 using Rendania.MapObjects.Tooltips;
 using Rendania.Model;
 using Rendania.Model.Configs;

@@ -1,7 +1,6 @@
 using Rendania.Model;
 using Rendania.Model.Configs;
 using Rendania.Model.Effects;
-using Rendania.Model.Hazards;
 using Rendania.Model.State;
 using UnityEngine;
 

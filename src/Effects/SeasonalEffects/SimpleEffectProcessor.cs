@@ -1,6 +1,5 @@
 using Rendania.Model;
 using Rendania.Model.Configs;
-using Rendania.Model.Conditions;
 using Rendania.Model.Effects;
 using Rendania.Model.State;
 using UnityEngine;

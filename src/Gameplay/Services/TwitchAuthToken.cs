@@ -21,5 +21,9 @@ public class TwitchAuthToken {
 
     public DateTime expireDate;
 
+    // the app the token was issued to; sent as Client-Id with every Helix call
+    [JsonProperty("client_id")]
+    public string clientId;
+
 }
 }

@@ -5,7 +5,6 @@ using Rendania.Model.Meta;
 using Rendania.Model.State;
 using Rendania.Services;
 using Rendania.Services.Meta;
-using Rendania.Views;
 using Rendania.WorldMap;
 using UnityEngine;
 using UnityEngine.Assertions;

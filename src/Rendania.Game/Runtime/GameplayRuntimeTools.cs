@@ -1,11 +1,8 @@
 using Cysharp.Threading.Tasks;
 using Rendania.Buildings;
-using Rendania.Model.Entities;
 using Rendania.Model.Orders;
 using Rendania.Services;
 using Rendania.Services.Orders;
-using Rendania.Tweaks;
-using Rendania.View.HUD.SelectedTile.Description;
 using UnityEngine;
 
 namespace Rendania.Tools.Runtime

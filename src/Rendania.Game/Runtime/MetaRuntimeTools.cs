@@ -6,8 +6,6 @@ using Rendania.Model.Goals;
 using Rendania.Model.Meta;
 using Rendania.Services;
 using Rendania.Services.Meta;
-using Rendania.Tweaks;
-using Rendania.View.Popups.Profile;
 using Rendania.WorldMap;
 using QFSW.QC;
 using System;

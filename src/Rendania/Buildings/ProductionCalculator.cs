@@ -12,7 +12,7 @@ namespace Rendania.Buildings
 
     public Good GetResult( Building building, Good baseProduction, RecipeModel recipe, bool isExtra )
     {
-      Good rawBonus = GetRawProductionBonusFor( baseProduction.name );
+      int rawBonus = GetRawProductionBonusFor( baseProduction.name );
       Good result = baseProduction + rawBonus;
       result *= GetProductionFactor( building, recipe, isExtra );
 
@@ -21,7 +21,7 @@ namespace Rendania.Buildings
 
     public Good GetResult( Building building, Good baseProduction )
     {
-      Good rawBonus = GetRawProductionBonusFor( baseProduction.name );
+      int rawBonus = GetRawProductionBonusFor( baseProduction.name );
       Good result = baseProduction + rawBonus;
       result *= GetProductionFactor( building, null, false );
 

@@ -141,7 +141,7 @@ namespace Rendania.Services
             Serviceable.MetaStateService.SaveState();
         }
 
-        static string GetWorldSavePath() => Path.Combine(Serviceable.ProfilesService.GetFolderPath(), WorldStateService.WorldMapSaveFileName);
+        static string GetWorldSavePath() => Path.Combine(Serviceable.ProfilesService.GetFolderPath(), Rendania.Services.WorldStateService.WorldMapSaveFileName);
         static string GetGameSavePath() => Path.Combine(Serviceable.ProfilesService.GetFolderPath(), "Save.save");
 
 

@@ -6,7 +6,7 @@ namespace Rendania.View
 {
     public class RandomMaterial : MonoBehaviour
     {
-        static readonly Random rng = new Random();
+        static readonly System.Random rng = new System.Random();
 
         [SerializeField] Material[] materials;
         [SerializeField] MeshRenderer mesh;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Text;
 using Cysharp.Threading.Tasks;
 using Rendania.Characters.Villagers;
-using Rendania.Extras;
 using Rendania.MapObjects;
 using Rendania.MapObjects.Tooltips;
 using Rendania.Model;

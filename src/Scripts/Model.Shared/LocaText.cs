@@ -15,6 +15,8 @@ namespace Rendania.Model
 
         public override string ToString() => Text;
 
+        public static implicit operator string(LocaText text) => text.Text;
+
         public string GetTextOrNull() => IsNotNone() ? GetText() : null;
 
         public bool IsNotNone() => key.IsNotNone();

@@ -72,6 +72,10 @@ namespace Rendania.Model
             return weight;
         }
 
+        public static T GetWeightedRandomOrDefault<T>(this IWeightable<T>[] weights, Predicate<T> predicate,
+            System.Random rng = null) =>
+            weights.GetWeightedRandomOrDefault<T, IWeightable<T>>(predicate, rng);
+
         public static TResult GetWeightedRandomOrDefault<TResult, TWeightable>(this IList<TWeightable> weights,
             Predicate<TResult> predicate, System.Random rng = null) where TWeightable : IWeightable<TResult>
         {
@@ -107,6 +111,10 @@ namespace Rendania.Model
 
             return weight;
         }
+
+        public static List<T> GetWeightedList<T>(this IWeightable<T>[] weights, int amount, Predicate<T> predicate,
+            System.Random rng = null) =>
+            weights.GetWeightedList<T, IWeightable<T>>(amount, predicate, rng);
 
         public static List<TResult> GetWeightedList<TResult, TWeightable>(this IList<TWeightable> weights, int amount, Predicate<TResult> predicate,
             System.Random rng = null) where TWeightable : IWeightable<TResult>

@@ -1,7 +1,6 @@
 using System;
 using Rendania.Controller;
 using Rendania.Controller.Generator;
-using Rendania.Controller.Utilities;
 using Rendania.Model.State;
 using UnityEngine;
 

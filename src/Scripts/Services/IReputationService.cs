@@ -19,11 +19,11 @@ namespace Rendania.Services
         float GetReputationPenaltyPerSec();
         bool IsValidReputationGain(float amount);
         void AddReputationPoints(float amount,
-            ReputationChangeSource source,
+            ReputationChangeSource source = ReputationChangeSource.Other,
             string reason = null);
         void AddReputationPenalty(float amount,
             ReputationChangeSource source,
-            bool force,
+            bool force = false,
             string reason = null);
         int GetReputationToWin();
         int GetReputationPenaltyToLoose();

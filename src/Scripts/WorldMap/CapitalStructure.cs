@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using Rendania.Model;
 using Rendania.Services;

@@ -17,7 +17,7 @@ namespace Rendania.WorldMap
             MerchantGuild   = 60,
         }
 
-        public Model.LocaText displayName;
+        public Rendania.Model.LocaText displayName;
         public string        descKey;
         public StructureLogic logic;
         public Sprite         icon;

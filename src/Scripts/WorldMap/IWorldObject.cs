@@ -3,6 +3,10 @@ using Rendania.Services.World;
 
 namespace Rendania.WorldMap
 {
+    public interface IWorldObject
+    {
+    }
+
     public static class IWorldObjectExtensions
     {
         public static IWorldController GetWorldController(this IWorldObject obj) => WorldController.Instance;

@@ -4,7 +4,7 @@ using System.Linq;
 using Cysharp.Threading.Tasks;
 using Rendania.WorldMap.Controllers.Generator;
 using Rendania.WorldMap.Model;
-using Rendania.WorldMap.Services;
+using Rendania.Services;
 using UniRx;
 using UnityEngine;
 
@@ -237,7 +237,7 @@ namespace Rendania.WorldMap
 
     private bool CanBePicked(WorldField field)
     {
-      return WorldMB.WorldMapService.CanBePicked(field);
+      return WorldMB.WorldMapService.CanBePicked(field, null);
     }
 
     private void Pick(WorldField field)

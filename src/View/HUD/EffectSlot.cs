@@ -69,6 +69,12 @@ namespace Rendania.View.HUD
             SetUpGlow(isPositive);
         }
 
+        public void SetUp(EffectModel model, EffectContextType contextType, int contextId, bool isPositive)
+        {
+            SetUp(model, contextType, contextId);
+            SetUpGlow(isPositive);
+        }
+
         private void SetUpText(string text) { amountText.SetText(text); }
 
         private void SetUpIcon() { icon.sprite = model.GetIcon(); }

@@ -22,6 +22,11 @@ public class RainpunkEngineModel
     public RainpunkEngineLevel[] levels;
 }
 
+// The kind of a rainpunk engine; the kinds are set in the engines' data.
+public enum EngineType
+{
+}
+
 [System.Serializable]
 public class RainpunkEngineLevel
 {

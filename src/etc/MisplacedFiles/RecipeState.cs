@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using Rendania.Buildings;
 using Rendania;
 using Rendania.Services;
-using Rendania.Services.UI;
 using Rendania.Buildings.UI;
 using UnityEngine;
 using UnityEngine.Assertions;

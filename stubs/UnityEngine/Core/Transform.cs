@@ -170,6 +170,9 @@ namespace UnityEngine
 
         public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
 
+        public void Translate(Vector3 translation, Transform relativeTo)
+            => position += relativeTo != null ? relativeTo.TransformDirection(translation) : translation;
+
         public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
 
         public void Rotate(Vector3 eulers, Space relativeTo)

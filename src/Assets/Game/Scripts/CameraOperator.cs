@@ -1,5 +1,6 @@
 using Cinemachine;
 using Cysharp.Threading.Tasks;
+using Rendania.Services;
 using System;
 using System.Linq;
 using UnityEngine;

@@ -11,6 +11,7 @@ namespace Rendania
         public static ITrendsService TrendsService => GameServices.TrendsService;
         public static IHUDService HUDService => GameServices.HUDService;
         public static IOreService OreService => GameServices.OreService;
+        public static IPoolService PoolService => GameServices.PoolService;
 
         protected void CallWhenGameReady(Action callback) => CallWhen(() => IsGameActive, callback);
 

@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using Cysharp.Threading.Tasks;
+using Rendania.Model;
+using Rendania.Model.Effects;
 using Rendania.Services;
 using Rendania.Services.World;
 using Rendania.View;
+using Rendania.View.HUD;
 using UniRx;
 using UnityEngine;
 
@@ -139,9 +143,11 @@ namespace Rendania
 
         public virtual Vector2 GetRectSize() => RectTransform.sizeDelta;
 
-        public void SetActive(bool value) => gameObject.SetActive(value);
+        public void SetActive(bool active) => gameObject.SetActive(active);
 
         public void Destroy() => Destroy(gameObject);
+
+        public void Destroy(float delay) => Destroy(gameObject, delay);
 
         public void SetAsLast() => transform.SetAsLastSibling();
 
@@ -153,31 +159,136 @@ namespace Rendania
 
         #region CHILDREN
 
-        public void EnsureComponent<T>(T current, out T result, string path = null, int depth = 0) where T : Component
+        // Editor set-up helpers: keep a serialized reference, or find it under this object
+        // (path from an ancestor parentDepth levels up, or a child by index or name; a suffix filters by object name).
+        public void EnsureComponent<T>(T current, out T result, string path = null, int parentDepth = 0,
+            string gameObjectSuffix = null, int index = -1, string name = null) where T : UnityEngine.Object
         {
-            var parent = path == null ? transform : transform.Find(path);
-            result = current != null || parent == null
+            var parent = FindParent(path, parentDepth, index, name);
+            result = current != null || parent == null ? current : FindIn<T>(parent, gameObjectSuffix).FirstOrDefault();
+        }
+
+        public void EnsureComponent<T>(ref T current, string path = null, int forcePosition = -1) where T : UnityEngine.Object
+            => EnsureComponent(current, out current, path, index: forcePosition);
+
+        public void EnsureArray<T>(List<T> current, out List<T> result, string path = null, int parentDepth = 0,
+            string gameObjectSuffix = null) where T : UnityEngine.Object
+        {
+            var parent = FindParent(path, parentDepth, -1, null);
+            result = current != null && current.Count > 0 || parent == null
                 ? current
-                : depth > 0 ? parent.GetComponentInChildren<T>(true) : parent.GetComponent<T>();
+                : FindIn<T>(parent, gameObjectSuffix).ToList();
         }
 
-        public void EnsureArray<T>(List<T> current, out List<T> result, string path = null, int depth = 0) where T : Component
+        public void EnsureArray<T>(T[] current, out T[] result, string path = null, int parentDepth = 0,
+            string gameObjectSuffix = null) where T : UnityEngine.Object
         {
-            EnsureArray(current?.ToArray(), out T[] found, path, depth);
-            result = current != null && current.Count > 0 ? current : new List<T>(found);
-        }
-
-        public void EnsureArray<T>(T[] current, out T[] result, string path = null, int depth = 0) where T : Component
-        {
-            var parent = path == null ? transform : transform.Find(path);
+            var parent = FindParent(path, parentDepth, -1, null);
             result = current != null && current.Length > 0 || parent == null
                 ? current
-                : parent.GetComponentsInChildren<T>(true);
+                : FindIn<T>(parent, gameObjectSuffix).ToArray();
+        }
+
+        public void EnsureArray<T>(ref List<T> current, string path = null) where T : UnityEngine.Object
+            => EnsureArray(current, out current, path);
+
+        public void EnsureArray<T>(ref T[] current, string path = null) where T : UnityEngine.Object
+            => EnsureArray(current, out current, path);
+
+        private Transform FindParent(string path, int parentDepth, int index, string name)
+        {
+            var parent = transform;
+            for (var i = 0; i < parentDepth && parent != null; i++)
+                parent = parent.parent;
+
+            if (parent != null && path != null)
+                parent = parent.Find(path);
+            if (parent != null && index >= 0)
+                parent = index < parent.childCount ? parent.GetChild(index) : null;
+            if (parent != null && name != null)
+                parent = parent.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == name);
+
+            return parent;
+        }
+
+        private static IEnumerable<T> FindIn<T>(Transform parent, string gameObjectSuffix) where T : UnityEngine.Object
+        {
+            if (typeof(T) == typeof(GameObject))
+                return gameObjectSuffix == null
+                    ? new[] { parent.gameObject as T }
+                    : parent.GetComponentsInChildren<Transform>(true)
+                        .Where(t => t.name.EndsWith(gameObjectSuffix))
+                        .Select(t => t.gameObject as T);
+
+            var found = gameObjectSuffix == null
+                ? parent.GetComponents<Component>().OfType<T>()
+                : Enumerable.Empty<T>();
+            return found.Any()
+                ? found
+                : parent.GetComponentsInChildren<Component>(true)
+                    .Where(c => gameObjectSuffix == null || c.name.EndsWith(gameObjectSuffix))
+                    .OfType<T>();
         }
 
         public T GetOrCreate<T>(List<T> slots, int index) where T : Component => slots.GetOrCreate(index);
 
-        public void HideRest<T>(List<T> slots, int index) where T : Component => slots.HideRest(index);
+        public void HideRest<T>(List<T> slots, int index = 0) where T : Component => slots.HideRest(index);
+
+        public void HideRest<T>(T[] slots, int index = 0) where T : Component
+        {
+            for (var i = index; i < slots.Length; i++)
+                slots[i].gameObject.SetActive(false);
+        }
+
+        protected void SetAsDirty(UnityEngine.Object target = null)
+        {
+#if UNITY_EDITOR
+            UnityEditor.EditorUtility.SetDirty(target != null ? target : this);
+#endif
+        }
+
+        #endregion
+
+        #region SLOTS
+
+        protected void SetUpEffects(List<EffectSlot> slots, IEnumerable<EffectModel> effects)
+        {
+            var index = 0;
+            foreach (var effect in effects)
+                GetOrCreate(slots, index++).SetUp(effect);
+            HideRest(slots, index);
+        }
+
+        protected void SetUpEffects(List<EffectSlot> slots, IEnumerable<EffectModel> effects, bool isPositive)
+        {
+            var index = 0;
+            foreach (var effect in effects)
+                GetOrCreate(slots, index++).SetUp(effect, isPositive);
+            HideRest(slots, index);
+        }
+
+        protected void SetUpEffects(List<EffectSlot> slots, IEnumerable<string> effects)
+            => SetUpEffects(slots, effects.Select(Settings.GetEffect));
+
+        protected void SetUpEffects(List<EffectSlot> slots, IEnumerable<string> effects, bool isPositive)
+            => SetUpEffects(slots, effects.Select(Settings.GetEffect), isPositive);
+
+        protected void SetUpEffects(List<EffectSlot> slots, IEnumerable<EffectModel> effects,
+            EffectContextType contextType, int contextId, bool isPositive)
+        {
+            var index = 0;
+            foreach (var effect in effects)
+                GetOrCreate(slots, index++).SetUp(effect, contextType, contextId, isPositive);
+            HideRest(slots, index);
+        }
+
+        protected void SetUpGoods(List<GoodSlot> slots, IEnumerable<Good> goods)
+        {
+            var index = 0;
+            foreach (var good in goods)
+                GetOrCreate(slots, index++).SetUp(good);
+            HideRest(slots, index);
+        }
 
         #endregion
 

@@ -4,11 +4,8 @@ using Rendania.Model;
 using Rendania.Model.State;
 using Rendania.Services;
 using Rendania.Services.World;
-using Rendania.Tweaks;
-using Rendania.Tweaks.World;
 using Rendania.View.Cameras;
 using Rendania.WorldMap;
-using Rendania.WorldMap.Events;
 using UnityEngine;
 
 namespace Rendania.Controller {

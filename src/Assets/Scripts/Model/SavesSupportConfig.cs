@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Rendania.OS;
 using Rendania.Services;
 using Rendania.WorldMap;
 using UnityEngine;
@@ -18,7 +17,7 @@ namespace Rendania.Model.Configs
         public MetaCurrencyRef[] defaultGameRewards;
         public List<CapitalUpgradeRefund> upgradesRefunds;
         public string NextUpdateDate =>
-            TimeService.epoch.AddMilliseconds(nextUpdateTimestamp).ToString("ddd dd MMM yyy HH':'mm");
+            TimeService.Epoch.AddMilliseconds(nextUpdateTimestamp).ToString("ddd dd MMM yyy HH':'mm");
 
         private void UpdateRefunds()
         {

@@ -1,5 +1,4 @@
 using System;
-using Rendania.OS;
 using UnityEngine;
 
 namespace Rendania.Model.Configs

@@ -53,7 +53,7 @@ public class ResolveService : GameService, IResolveService {
 		return base.OnLoading();
 	}
 
-	protected override IService[] GetDependencies() => new[] {
+	protected override IService[] GetDependencies() => new IService[] {
 		Serviceable.VillagersService,
 		Serviceable.StateService,
 	};

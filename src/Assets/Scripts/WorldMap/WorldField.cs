@@ -197,7 +197,7 @@ namespace Rendania.WorldMap
 
 		public void Highlight(bool isNearby)
 		{
-			view.ShowBaseCurrency(MB.MetaEconomyService.GetCurrencyFor(State, isNearby), CubicPos, !State.taken);
+			view.ShowBaseCurrency(MB.MetaEconomyService.GetCurrencyFor(State, isNearby, null), CubicPos, !State.taken);
 			if (Biome.canBePicked)
 				view.Highlight(!State.taken);
 		}

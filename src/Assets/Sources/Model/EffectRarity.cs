@@ -9,5 +9,6 @@ namespace Rendania.Model
         Epic,
         Legendary,
         Mythic,
+        Altar,
     }
 }

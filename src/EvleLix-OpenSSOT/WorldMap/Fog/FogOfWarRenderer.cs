@@ -2,6 +2,7 @@ using UnityEngine;
 using UniRx;
 using System;
 using Cysharp.Threading.Tasks;
+using Rendania.Services;
 
 namespace Rendania.WorldMap.Fog
 {

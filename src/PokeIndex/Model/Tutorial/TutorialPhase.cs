@@ -41,5 +41,15 @@ namespace Rendania.Tutorial.Model
         EmbarkPoints = 390,
         WorldCTA = 395,
         WorldEnd = 400,
+
+        // bounds of the tutorial parts as the tutorial services name them
+        IntroStart = CameraControl,
+        WaitingAfterIntro = Tut1End,
+        WorldEnd1 = Tut1End,
+        BonfiresIntro = Tut2End,
+        Tut2Start = Tut2End,
+        BonfiresEnd = WorldEnd,
+        TrainerIntro1 = WorldEnd,
+        CraftingEnd = WorldEnd,
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Rendania.Model.Configs;
 using Rendania.Services;
-using Rendania.Unlockables;
 using MyBox;
 using UnityEngine;
 using UnityEngine.Assertions;

@@ -12,7 +12,7 @@ namespace Rendania.Model.Effects {
 		}
 
 		protected override void OnRemove(EffectContextType contextType, int contextId) {
-			SO.BlightService.RemoveCystsActivator(Name);
+			SO.BlightService.RemoveCystsActivator(Name, true);
 		}
 
 		public override string GetAmountText() => null;

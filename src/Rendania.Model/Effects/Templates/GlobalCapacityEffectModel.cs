@@ -1,5 +1,4 @@
 using Rendania.Buildings;
-using Rendania.Model.Localization;
 using Rendania.Services;
 using MyBox;
 using UnityEngine;

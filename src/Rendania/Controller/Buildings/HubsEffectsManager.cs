@@ -8,9 +8,9 @@ namespace Rendania.Controller.Buildings
     public class HubsEffectsManager : BaseBuildingsEffectsController
     {
         protected override IEnumerable<BuildingSizeAsset> EffectsPrefabs =>
-            GameMB.BiomService.Graphics.buildingUpgradedEffects;
+            GameMB.BiomeService.Graphics.buildingUpgradedEffects;
 
-        protected override float Lenght => GameMB.BiomService.Graphics.buildingUpgradedEffectsLenght;
+        protected override float Lenght => GameMB.BiomeService.Graphics.buildingUpgradedEffectsLenght;
 
 
         protected override void PrepareForEvents()

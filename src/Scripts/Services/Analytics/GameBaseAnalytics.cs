@@ -1,5 +1,4 @@
 using System;
-using Rendania.Tutorial.Services;
 using UniRx;
 
 namespace Rendania.Services.Analytics

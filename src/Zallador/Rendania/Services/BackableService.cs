@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Cysharp.Threading.Tasks;
-using Rendania.Model.Save;
 using Rendania.Model.State;
 using UniRx;
 using UnityEngine;

@@ -8,9 +8,9 @@ namespace Rendania.Tools.Runtime
             => ReputationService.AddReputationPoints(amount, ReputationChangeSource.Other);
 
         public static void AddResolveReputation(float amount)
-            => ReputationService.AddReputationPoints(amount, Services.ReputationChangeSource.Resolve);
+            => ReputationService.AddReputationPoints(amount, ReputationChangeSource.Resolve);
 
         public static void AddReputationPenalty(float amount)
-            => ReputationService.AddReputationPenalty(amount, Services.ReputationChangeSource.Other);
+            => ReputationService.AddReputationPenalty(amount, ReputationChangeSource.Other);
     }
 }

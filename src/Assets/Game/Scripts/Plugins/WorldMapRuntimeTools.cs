@@ -1,5 +1,4 @@
 using Rendania.Buildings.UI;
-using Rendania.Characters.Villagers.UI;
 using Rendania.Model;
 using Rendania.Services;
 using Rendania.WorldMap;

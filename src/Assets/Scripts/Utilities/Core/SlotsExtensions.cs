@@ -16,7 +16,7 @@ namespace Rendania
             return slot;
         }
 
-        public static void HideRest<T>(this List<T> slots, int index) where T : Component
+        public static void HideRest<T>(this List<T> slots, int index = 0) where T : Component
         {
             for (var i = index; i < slots.Count; i++)
                 slots[i].gameObject.SetActive(false);

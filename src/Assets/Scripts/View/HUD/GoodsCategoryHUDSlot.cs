@@ -1,3 +1,4 @@
+using UniRx;
 using System;
 using System.Collections.Generic;
 using System.Linq;

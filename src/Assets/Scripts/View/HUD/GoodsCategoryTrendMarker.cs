@@ -1,3 +1,4 @@
+using UniRx;
 using Rendania.Model;
 using Rendania.View.UI;
 using UnityEngine;

@@ -1,3 +1,4 @@
+using UniRx;
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;

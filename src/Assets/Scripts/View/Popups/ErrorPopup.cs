@@ -1,3 +1,6 @@
+using Rendania;
+using Rendania.Controller;
+using Rendania.Services;
 using UnityEngine;
 using TMPro;
 using System;
@@ -77,7 +80,7 @@ public class ErrorPopup : MB {
 		try {
 			MetaStateService.SaveState();
 			WorldStateService.SaveState();
-			GameController.Instance.GameServices.StateService.ForceSaveState(); 
+			GameController.GameServices.StateService.ForceSaveState(); 
 		} catch (Exception e) {
 			Log.Exception(e);
 		}

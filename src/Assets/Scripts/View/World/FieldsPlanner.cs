@@ -1,3 +1,5 @@
+using Rendania;
+using Rendania.Controller;
 using Rendania.WorldMap;
 using Rendania.Model;
 using System;

@@ -1,3 +1,4 @@
+using Rendania;
 using Rendania.Model.State;
 using Rendania.View.Utils;
 using System.Collections.Generic;

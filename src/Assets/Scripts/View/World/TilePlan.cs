@@ -1,3 +1,4 @@
+using Rendania;
 using Pathfinding;
 using UnityEngine;
 

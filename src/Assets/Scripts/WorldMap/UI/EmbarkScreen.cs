@@ -8,7 +8,6 @@ using Rendania.Services;
 using Rendania.View;
 using Rendania.View.Menu.Pick;
 using Rendania.WorldMap;
-using Rendania.WorldMap.Services;
 using Rendania.WorldMap.UI;
 using QFSW.QC.Utilities;
 using TMPro;
@@ -141,7 +140,7 @@ public class EmbarkScreen : WorldMB {
           biome: field.Biome,
           caravan: GetPickedCaravan(),
           difficulty: GetPickedDifficulty(),
-          fieldPos: field.CubicPos,
+          field: field.CubicPos,
           embarkPointsUsed: GetEmbarkPointsUsed()
         );
     }

@@ -6,7 +6,6 @@ using Rendania.View;
 using Rendania.View.HUD;
 using Rendania.View.HUD.SeasonConditions;
 using Rendania.View.Menu.Pick;
-using Rendania.WorldMap.Services;
 using Rendania.WorldMap.UI.FieldPanel;
 using TMPro;
 using UnityEngine;

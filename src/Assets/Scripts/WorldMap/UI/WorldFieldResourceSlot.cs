@@ -2,7 +2,6 @@ using DG.Tweening;
 using Rendania.Model;
 using Rendania.View;
 using Rendania.View.HUD;
-using Rendania.WorldMap.Services;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using Rendania.Model.Configs.Generator;
 using UnityEngine;
 
 namespace Rendania.Controller.Generator

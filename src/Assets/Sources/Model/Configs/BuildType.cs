@@ -8,5 +8,7 @@ namespace Rendania.Model.Configs
         Development,
         InternalDevelopment,
         Release,
+        LocalDebug,
+        RemoteDebug,
     }
 }

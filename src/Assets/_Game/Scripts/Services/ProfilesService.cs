@@ -8,8 +8,6 @@ using UniRx;
 using UnityEngine.Assertions;
 using Rendania.Buildings.UI;
 using Rendania.Controller;
-using Rendania.MetaControl;
-using Rendania.MetaControl.UI;
 using Rendania.Model.State;
 using Rendania.Tools;
 using Newtonsoft.Json;

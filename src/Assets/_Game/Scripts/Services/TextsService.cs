@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Rendania.Core;
 using Rendania.Model;
 using Rendania.Model.Configs;
 using UnityEngine;

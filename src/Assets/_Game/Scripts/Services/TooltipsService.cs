@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Rendania.Core;
 using UnityEngine;
 using UnityEngine.Assertions;
 

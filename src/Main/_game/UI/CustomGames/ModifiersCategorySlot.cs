@@ -1,4 +1,3 @@
-using Rendania.MVC;
 using Rendania.WorldMap.ConditionsCreator;
 using System;
 using TMPro;

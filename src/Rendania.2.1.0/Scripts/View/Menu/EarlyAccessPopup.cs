@@ -1,7 +1,6 @@
 using Cysharp.Threading.Tasks;
 using Rendania.Model.State;
 using Rendania.View.Popups;
-using MB;
 using UnityEngine;
 using UnityEngine.UI;
 

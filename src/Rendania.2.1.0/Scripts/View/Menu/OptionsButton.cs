@@ -1,5 +1,4 @@
 using Rendania.View.Popups.GameMenu;
-using MB;
 using UnityEngine;
 using UnityEngine.UI;
 

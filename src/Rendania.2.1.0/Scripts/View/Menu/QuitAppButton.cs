@@ -1,5 +1,4 @@
 using Cysharp.Threading.Tasks;
-using MB;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using MB;
 using UnityEngine;
 using UnityEngine.UI;
 using UniRx;

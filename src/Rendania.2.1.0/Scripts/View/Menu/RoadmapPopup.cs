@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Rendania.Model.Configs;
 using Rendania.View.Popups;
-using MB;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;

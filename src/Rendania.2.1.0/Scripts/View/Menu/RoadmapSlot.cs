@@ -1,5 +1,4 @@
 using Rendania.Model.Configs;
-using MB;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

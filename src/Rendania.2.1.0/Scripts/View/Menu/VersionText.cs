@@ -1,4 +1,3 @@
-using MB;
 using TMPro;
 using UnityEngine;
 

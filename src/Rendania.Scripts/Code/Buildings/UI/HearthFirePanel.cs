@@ -1,7 +1,6 @@
 using Rendania.View.HUD;
 using Sirenix.OdinInspector;
 using Sirenix.Utilities;
-using Rendania.Buildings.Effects;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,9 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using Rendania.Characters.Villagers;
+using Rendania.Model;
 using JetBrains.Annotations;
 using Sirenix.OdinInspector;
 using Sirenix.Utilities;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Rendania.Buildings.Storages;
 using Rendania.Model;
 using Rendania.View.HUD;
 using Sirenix.OdinInspector;

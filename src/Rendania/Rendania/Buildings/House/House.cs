@@ -6,6 +6,7 @@ using Rendania.Model.State;
 using Rendania.Services;
 using Newtonsoft.Json;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Assertions;
 

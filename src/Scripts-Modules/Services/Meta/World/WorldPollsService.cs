@@ -1,4 +1,5 @@
 using Rendania.Model;
+using Rendania.Services.Twitch;
 
 namespace Rendania.Services.World {
 public class WorldPollsService : Service, IWorldPollsService {
@@ -30,7 +31,7 @@ public class WorldPollsService : Service, IWorldPollsService {
 		if (!Serviceable.TwitchPollService.IsPollSystemActive())
 			return false;
 
-		if (Serviceable.TwitchPrefsService.CaravanPollMode.Value == TwitchPollMode.Disabled)
+		if (Serviceable.TwitchPrefsService.CaravanPollMode.Value == TwitchPollMode.Inactive)
 			return false;
 
 		return Serviceable.TwitchPollService.HavePollFor(GetCaravanPickState());

@@ -3,8 +3,8 @@ using Cysharp.Threading.Tasks;
 using Rendania.Tutorial.Model;
 using Rendania.View;
 using Rendania.View.HUD;
-using Rendania.View.Tutorial;
 using Rendania.WorldMap;
+using UniRx;
 using UnityEngine;
 using UnityEngine.InputSystem;
 

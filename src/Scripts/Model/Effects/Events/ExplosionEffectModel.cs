@@ -1,7 +1,7 @@
 using Rendania.Buildings;
 using Rendania.Controller.Buildings;
 using Rendania.Controller.Events;
-using Rendania.Utils;
+using Rendania.Services;
 using UnityEngine;
 
 namespace Rendania.Model.Effects.Events

@@ -1,6 +1,6 @@
 using Rendania.Buildings;
 using Rendania.Services.Monitors;
-using Rendania.Utils;
+using Rendania.Services;
 using UnityEngine;
 
 namespace Rendania.Model.Effects.Events

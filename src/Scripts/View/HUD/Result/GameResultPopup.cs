@@ -88,7 +88,7 @@ namespace Rendania.View.HUD.Result
 
         private void BlockGame()
         {
-            TimeScaleService.Lock(this, OnLockInput, pauseable: false);
+            TimeScaleService.Lock(this, OnLockInput, disableLockSound: false);
             BackableService.Register(this);
         }
 

@@ -1,7 +1,6 @@
 using Rendania.Characters.Villagers;
 using Rendania.Model;
 using Rendania.Services;
-using Rendania.Services.UI;
 using Rendania.View;
 using Rendania.View.Popups.Recipes;
 using System.Collections.Generic;

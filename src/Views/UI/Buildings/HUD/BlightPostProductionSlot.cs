@@ -1,6 +1,5 @@
 using Rendania.Characters.Villagers;
 using Rendania.Model;
-using Rendania.Services.Localization;
 using System;
 using UniRx;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using Cysharp.Threading.Tasks;
 using Rendania.Model;
-using Rendania.Model.Configs.Tweaks;
 using Rendania.Model.State;
 using Rendania.Services;
 using Rendania.Services.Twitch;

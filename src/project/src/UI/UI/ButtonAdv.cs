@@ -1,5 +1,5 @@
 using Rendania.Model.Sound;
-using Rendania.Services.Sound;
+using Rendania.Sound;
 using UniRx;
 using UnityEngine;
 using UnityEngine.EventSystems;

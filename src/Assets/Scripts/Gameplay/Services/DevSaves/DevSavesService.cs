@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using Cysharp.Threading.Tasks;
 using Rendania.Model.State;
-using Rendania.Services.UI;
 using UniRx;
 
 namespace Rendania.Services.DevSaves

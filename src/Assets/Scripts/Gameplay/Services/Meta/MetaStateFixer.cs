@@ -7,7 +7,6 @@ using Rendania.Model.Configs;
 using Rendania.Model.Goals;
 using Rendania.Model.Meta;
 using Rendania.Model.State;
-using Rendania.Services.Save;
 using UnityEngine;
 
 namespace Rendania.Services.Meta

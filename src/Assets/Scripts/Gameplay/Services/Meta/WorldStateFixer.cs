@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Rendania.Model.Configs;
-using Rendania.Services.Save;
 using Rendania.WorldMap;
 using UnityEngine;
 

@@ -1936,6 +1936,8 @@ namespace Rendania
             public InputAction @RemovalButton => m_Wrapper.m_Default_RemovalButton;
             public InputAction @MarkingTrees => m_Wrapper.m_Default_MarkingTrees;
             public InputAction @ClearingTreesMarking => m_Wrapper.m_Default_ClearingTreesMarking;
+            public void Enable() { m_Wrapper.m_Default.Enable(); }
+            public void Disable() { m_Wrapper.m_Default.Disable(); }
             public void SetCallbacks(IDefaultActions instance)
             {
                 if (m_Wrapper.m_DefaultActionsCallbackInterface != null)

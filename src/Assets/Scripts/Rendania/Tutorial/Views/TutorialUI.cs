@@ -1,3 +1,4 @@
+using System.Linq;
 using Cysharp.Threading.Tasks;
 using DG.Tweening;
 using Rendania.Tutorial.Model;

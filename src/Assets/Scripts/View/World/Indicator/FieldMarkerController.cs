@@ -1,3 +1,4 @@
+using Rendania;
 using Rendania.Controller;
 using Rendania.View;
 using System;

@@ -1,6 +1,5 @@
 using Rendania.Model;
 using Rendania.Services;
-using Rendania.Services.UI;
 using Rendania.View;
 using Rendania.View.HUD;
 using UnityEngine;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Rendania.Model;
 using Rendania.Model.Effects;
 using Rendania.Model.State;
 using UniRx;

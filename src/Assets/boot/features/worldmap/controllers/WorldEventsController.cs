@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Rendania.Services;
-using Rendania.Utils;
 using JetBrains.Annotations;
 using UnityEngine;
 using UniRx;

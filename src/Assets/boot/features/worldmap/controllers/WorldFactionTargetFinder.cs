@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Rendania.Model;
 using Rendania.Services;
-using Rendania.Utils;
 using Rendania.WorldMap.Model;
 using UnityEngine;
 

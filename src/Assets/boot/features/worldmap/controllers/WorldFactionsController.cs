@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Cysharp.Threading.Tasks;
-using Rendania.Utils;
 using Rendania.WorldMap.Model;
 using UnityEngine;
 using UniRx;

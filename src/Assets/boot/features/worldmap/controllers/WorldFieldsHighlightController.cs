@@ -35,6 +35,6 @@ public class WorldFieldsHighlightController : WorldMB
                 kvp.Value.Highlight(kvp.Key != field);
     }
 
-    private bool IsPlayableField(Vector3Int field) => WorldMapService.CanBePicked(field);
+    private bool IsPlayableField(Vector3Int field) => WorldMapService.CanBePicked(field, null);
 }
 }

@@ -1,5 +1,4 @@
 using System;
-using MB;
 using TMPro;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using Rendania.Buildings;
-using MB;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -28,7 +27,7 @@ namespace Rendania.View.Menu.Pick
         public void OnPointerEnter(PointerEventData eventData)
         {
             GetTooltip()
-                ?.Show(RectTransform, model.displayName.Text, model.Description, model.category.displayName.Text,
+                ?.Show(RectTransform, model.displayName.Text, model.category.displayName.Text, model.Description,
                     model.icon);
         }
 

@@ -7,7 +7,6 @@ using Rendania.Model.State;
 using Rendania.Tutorial.Model;
 using Rendania.View.UI;
 using Rendania.WorldMap;
-using MB;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;

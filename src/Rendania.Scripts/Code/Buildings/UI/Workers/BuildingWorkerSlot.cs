@@ -1,8 +1,7 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using Cysharp.Threading.Tasks;
-using Rendania.Buildings.Effects;
-using Rendania.Buildings.Orders;
 using Rendania.Characters.Villagers;
 using Rendania.Model;
 using Rendania.Services;

@@ -32,7 +32,7 @@ namespace Rendania.Voting
             this.callback = callback;
             SetUpImage(sprite);
             SetUpTexts(data);
-            SetActive(active: true);
+            SetActive(true);
         }
 
         void SetUpImage(Sprite sprite) { image.sprite = sprite; }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Rendania.Model.Orders;
-using Rendania.View.Tutorial;
 using TMPro;
 using UniRx;
 using UnityEngine;

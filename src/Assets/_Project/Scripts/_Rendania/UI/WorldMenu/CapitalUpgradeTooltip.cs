@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Rendania.Model;
-using Rendania.World;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using Rendania.WorldMap;
-using MB;
 using UnityEngine.UI;
 
 namespace Rendania.View.Menu.Pick

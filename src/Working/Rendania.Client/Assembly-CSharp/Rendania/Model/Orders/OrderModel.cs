@@ -9,7 +9,7 @@ using UnityEngine;
 namespace Rendania.Model.Orders
 {
     [CreateAssetMenu(menuName = "Order")]
-    public class OrderModel : SO, IPreviewableModel
+    public class OrderModel : SO, IPreviewableModel, IModel
     {
         public const string GeneralTab = "General";
         public const string LogicsTab = "Logics";

@@ -3,7 +3,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Rendania.WorldMap.ConditionsCreator;
-using Rendania.WorldMap.UI.ConditionsBuild;
 
 namespace Rendania.WorldMap.UI.CustomGames
 {

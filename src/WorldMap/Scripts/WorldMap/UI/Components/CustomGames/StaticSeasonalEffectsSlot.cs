@@ -1,7 +1,6 @@
 using Rendania.Model;
 using Rendania.View.HUD.SeasonConditions;
 using Rendania.View.UI;
-using Rendania.WorldMap.UI.Popups;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;

@@ -111,7 +111,7 @@ namespace Rendania.WorldMap.Controllers
 
         private bool CanBeClicked()
         {
-            return IsReavealed() && WorldMapService.CanReachEvent(cubicPos);
+            return IsReavealed() && WorldMapService.CanReachEvent(cubicPos, null);
         }
 
         private void PlaySound()

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Rendania.Buildings;
 using Rendania.Services;

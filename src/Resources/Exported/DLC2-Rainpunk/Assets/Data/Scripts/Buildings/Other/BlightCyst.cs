@@ -12,6 +12,8 @@ public class BlightCyst : GameMB {
 
   CystState state;
 
+  public bool IsActive => state.active;
+
   void Start() {
     GameMB.BlightService.OnCystsActivation
           .WhenActive(this)

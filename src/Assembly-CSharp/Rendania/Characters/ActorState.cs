@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Rendania.Characters
+{
+    public class ActorState
+    {
+        public int id;
+        public Vector3 position;
+        public Quaternion rotation;
+    }
+}

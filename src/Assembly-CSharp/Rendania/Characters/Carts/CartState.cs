@@ -1,0 +1,11 @@
+namespace Rendania.Characters.Carts
+{
+    public class CartState : ActorState
+    {
+        public int building;
+    }
+
+    public class ProductionStorageCartState : CartState
+    {
+    }
+}

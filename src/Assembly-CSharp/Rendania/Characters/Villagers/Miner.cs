@@ -1,0 +1,61 @@
+using Cysharp.Threading.Tasks;
+using Rendania.Buildings;
+using Rendania.MapObjects;
+using Rendania.Services;
+
+namespace Rendania.Characters.Villagers
+{
+    // Works in a mine: produces the mine's goods and carries each of them to the main storage.
+    public class Miner : WorkplaceRole<Mine>
+    {
+        private readonly MinerState state;
+
+        public Miner(Villager villager, string profession, int workId, int workplaceIndex) : base(villager, true)
+        {
+            state = new MinerState { id = villager.Id };
+            StateService.Register(state);
+        }
+
+        public Miner(Villager villager, MinerState state) : base(villager, false)
+        {
+            this.state = state;
+        }
+
+        public override void LookForNewTask()
+        {
+            var recipe = Workplace.PickRecipe();
+            if (recipe != null)
+            {
+                Run(() => Produce(recipe));
+            }
+        }
+
+        private async UniTask Produce(MineRecipeModel recipe)
+        {
+            await GoToWorkplace(AnimHookType.Gathering);
+
+            var production = Workplace.StartProduction(WorkplaceIndex, recipe);
+            villager.ActorView.ShowWorking(AnimHookType.Gathering, true);
+            await UniTask.WaitUntil(() => production.IsFinished, cancellationToken: cancellation.Token);
+            villager.ActorView.ShowWorking(AnimHookType.Gathering, false);
+            villager.state.carriedGood = Workplace.FinishProduction(WorkplaceIndex, villager);
+
+            await DeliverToStorage();
+        }
+
+        protected override void OnTaskCanceled()
+        {
+            villager.ActorView.ShowWorking(AnimHookType.Gathering, false);
+            if (IsAvailable(Workplace))
+            {
+                Workplace.CancelProduction(WorkplaceIndex);
+            }
+        }
+
+        public override void Dispose()
+        {
+            base.Dispose();
+            StateService.Unregister(state);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Rendania.Characters.Villagers
+{
+    public enum VillagerLossType
+    {
+        Death,
+        Leave
+    }
+}

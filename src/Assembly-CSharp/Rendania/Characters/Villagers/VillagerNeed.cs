@@ -1,0 +1,9 @@
+using Rendania.Services;
+
+namespace Rendania.Characters.Villagers
+{
+    public abstract class VillagerNeed : Serviceable
+    {
+        public abstract void UpdateStatus(Villager villager);
+    }
+}

@@ -1,0 +1,52 @@
+using System.Linq;
+using Cysharp.Threading.Tasks;
+using Rendania.Buildings;
+using Rendania.MapObjects;
+using Rendania.Services;
+
+namespace Rendania.Characters.Villagers
+{
+    // A role done in a production building: the villager holds one of its workplaces.
+    public abstract class WorkplaceRole<T> : Role where T : ProductionBuilding
+    {
+        protected WorkplaceRole(Villager villager, bool hired) : base(villager)
+        {
+            if (hired)
+            {
+                Workplace.AddWorker(WorkplaceIndex, villager.Id);
+            }
+        }
+
+        protected T Workplace => (T)BuildingsService.GetBuilding(villager.state.workId);
+        protected int WorkplaceIndex => villager.state.workplaceIndex;
+
+        public override void Dispose()
+        {
+            base.Dispose();
+
+            var workplace = Workplace;
+            if (IsAvailable(workplace) && workplace.Workers[WorkplaceIndex] == villager.Id)
+            {
+                workplace.RemoveWorker(WorkplaceIndex);
+            }
+        }
+
+        public void ReactToRemovedWorkplace()
+        {
+            StopCurrentAction();
+            VillagersService.ReleaseFromProfession(villager, false);
+        }
+
+        protected UniTask GoToWorkplace(AnimHookType hook) => GoTo(Workplace, hook, cancellation);
+
+        // takes goods out of the building's storage to the main storage, as much as one can carry at once
+        protected async UniTask UnloadFrom(BuildingStorage storage)
+        {
+            var good = storage.Goods.goods.First(g => g.Value > 0);
+            await FetchFrom(Workplace, storage, new Model.Good(good.Key, good.Value));
+            storage.UnloadFinished();
+        }
+
+        public override string GetState() => $"{this} in {Workplace}";
+    }
+}

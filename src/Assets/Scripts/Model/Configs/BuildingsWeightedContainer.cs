@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Rendania.Model.Configs
+{
+    [CreateAssetMenu(menuName = "Rendania/Configs/Blueprints Set")]
+    public class BuildingsWeightedContainer : SO
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Rendania.Model.Configs
+{
+    public enum LogLevel
+    {
+        None,
+        Info,
+        All
+    }
+}

@@ -1,0 +1,8 @@
+namespace Rendania
+{
+  public interface IBroadcaster
+  {
+    void Focus();
+    void Dismiss();
+  }
+}

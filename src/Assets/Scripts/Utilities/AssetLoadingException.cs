@@ -1,0 +1,11 @@
+using System;
+
+namespace Rendania
+{
+    public class AssetLoadingException : Exception
+    {
+        public AssetLoadingException(string message, Exception innerException) : base(message, innerException)
+        {
+        }
+    }
+}

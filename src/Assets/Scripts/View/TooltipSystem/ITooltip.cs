@@ -1,0 +1,6 @@
+namespace Rendania
+{
+    public interface ITooltip
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Rendania
+{
+    public interface IBackable
+    {
+        void Back();
+    }
+}

@@ -1,0 +1,11 @@
+using Rendania.Buildings;
+
+namespace Rendania.Model.Effects
+{
+
+public abstract class BaseBuildingEffectModel : EffectModel
+{
+	public BuildingModel building;
+}
+
+}

@@ -1,0 +1,6 @@
+namespace Rendania.Model.State
+{
+    public class EventsState
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Rendania.Buildings
+{
+  public enum DangerLevel
+  {
+    None,
+    Negative,
+    Dangerous,
+    Forbidden
+  }
+}

@@ -1,0 +1,5 @@
+namespace Rendania.Buildings {
+public class HousePlanOverlay : BuildingPlanOverlay {
+	public void Show(House house) => SetUp(house);
+}
+}

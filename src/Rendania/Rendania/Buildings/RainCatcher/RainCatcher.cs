@@ -1,0 +1,109 @@
+using System;
+using System.Linq;
+using Rendania.Characters.Villagers;
+using Rendania.Model;
+using UnityEngine;
+
+namespace Rendania.Buildings {
+// Its workers catch rain water into the tanks while they are not full.
+[RequireComponent(typeof(RainCatcherView))]
+public class RainCatcher : ProductionBuilding {
+	public RainCatcherState state;
+	public RainCatcherModel model;
+	public RainCatcherView view;
+
+	public override BuildingState BuildingState => state;
+	public override BuildingView BuildingView => view;
+	public override BuildingModel BuildingModel => model;
+
+	public override UpgradableBuildingState UpgradableState => state;
+	public override UpgradableBuildingModel UpgradableModel => model;
+
+	public override string Profession => model.profession.Name;
+	public override int[] Workers => state.workers;
+	public override WorkplaceModel[] Workplaces => model.workplaces;
+	protected override ProductionBuildingView ProductionView => view;
+	public override ProductionBuildingState ProductionBuildingState => state;
+
+	public void SetUp(RainCatcherModel model, RainCatcherState state) {
+		this.model = model;
+		this.state = state;
+	}
+
+	public void Restore(RainCatcherModel model, RainCatcherState state) {
+		SetUp(model, state);
+		RestoreBuilding();
+	}
+
+	protected override void Register() {
+		GameMB.BuildingsService.Register(this);
+		UpdateWorkersIndicator();
+	}
+
+	protected override void Unregister() => GameMB.BuildingsService.Unregister(this);
+
+	protected override void RegisterState() => GameMB.StateService.Register(state);
+
+	protected override void OnRemoved() {
+		base.OnRemoved();
+		ClearWorkers();
+		ClearCarts();
+		if (state.placed) {
+			GameMB.StateService.Unregister(state);
+		}
+	}
+
+	void ClearWorkers() {
+		foreach (var worker in state.workers) {
+			if (worker > 0) {
+				GetVillagerRole<RainCatcherWorker>(worker).ReactToRemovedWorkplace();
+			}
+		}
+	}
+
+	protected override void OnPicked() {
+		base.OnPicked();
+		UI.SimplePanel.Instance.Show(this);
+	}
+
+	protected override void OnPlacingStarted() => view.ShowPlacingStarted(this);
+	protected override void OnPlaced() => view.ShowPlaced();
+
+	public bool CanProduce() => !GameMB.RainpunkService.AreTanksFull(model.water);
+
+	protected override bool IsBuildingIdle() => CountWorkers() == 0 || !CanProduce();
+
+	public override void UpdateProduction() {
+		foreach (var production in state.production) {
+			if (production.WasStarted && !production.IsFinished) {
+				production.Update(GameMB.GameTime, 1f);
+			}
+		}
+
+		view.UpdateProduction(state.production.Any(p => p.WasStarted && !p.IsFinished));
+	}
+
+	public ProductionState StartProduction(int workplace) {
+		var production = new ProductionState { worker = state.workers[workplace] };
+		production.SetAsStarted(GameMB.GameTime, model.productionTime);
+		state.production[workplace] = production;
+		return production;
+	}
+
+	public void FinishProduction(int workplace, Villager worker) {
+		var multiplier = GameMB.EffectsService.GetProductionMultiplier(this, worker);
+		var product = new Good(model.producedGood.Name, model.producedAmount) * multiplier;
+		state.production[workplace] = new ProductionState();
+		GameMB.StorageService.Main.Store(product);
+		GameMB.ProductionService.GoodProduced(product, model);
+		OnProductionFinished.OnNext((workplace, multiplier));
+	}
+
+	public void CancelProduction(int workplace) => state.production[workplace] = new ProductionState();
+
+	protected override void EditorSetUp() {
+		base.EditorSetUp();
+		this.EnsureComponent(view, out view);
+	}
+}
+}

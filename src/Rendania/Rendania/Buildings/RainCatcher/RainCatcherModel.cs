@@ -1,0 +1,20 @@
+using Rendania.Model;
+using UnityEngine;
+
+namespace Rendania.Buildings {
+[CreateAssetMenu(menuName = "Building/Rain Catcher")]
+public class RainCatcherModel : UpgradableBuildingModel {
+	public ProfessionModel profession;
+	public RainCatcher prefab;
+	public WorkplaceModel[] workplaces;
+	public WaterModel water;
+	public GoodModel producedGood;
+	public int producedAmount = 1;
+	public float productionTime = 10f;
+
+	public override Building Prefab => prefab;
+	public override ProfessionModel Profession => profession;
+	public override bool IsProductionBuilding => true;
+	public override bool IsSourceOf(GoodModel good) => producedGood == good;
+}
+}

@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace Rendania.Buildings
+{
+public class BuildingBlight : GameMB {
+  [SerializeField] BlightCyst[] cysts;
+
+  Building building;
+  BlightState state;
+  readonly HashSet<BlightCyst> targeted = new();
+
+  public Building Building => building;
+
+  public void SetUp(Building building, BlightState state) {
+    this.building = building;
+    this.state = state;
+
+    for (int i = 0; i < cysts.Length; i++) {
+      cysts[i].SetUp(state.cysts[i]);
+    }
+  }
+
+  public int GetActiveCysts() => state.cysts.Count(c => c.active);
+
+  // an active cyst that no blight fighter is going to burn yet
+  public BlightCyst FindCystToBurn() => cysts.FirstOrDefault(c => c.IsActive && !targeted.Contains(c));
+
+  public void Target(BlightCyst cyst) => targeted.Add(cyst);
+
+  public void Untarget(BlightCyst cyst) => targeted.Remove(cyst);
+
+  public void TransferCysts() => GameMB.BlightService.TransferCysts(building, GetActiveCysts());
+}
+}

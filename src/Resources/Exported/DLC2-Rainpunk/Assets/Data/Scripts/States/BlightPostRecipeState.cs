@@ -1,0 +1,10 @@
+using System;
+
+namespace Rendania.Buildings
+{
+[Serializable]
+public class BlightPostRecipeState : RecipeState
+{
+    public IngredientState[][] ingredients;
+}
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Rendania.Buildings
+{
+[Serializable]
+public class DecorationState : BuildingState
+{
+}
+}

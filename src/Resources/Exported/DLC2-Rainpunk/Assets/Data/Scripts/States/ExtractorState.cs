@@ -1,0 +1,12 @@
+using System;
+using System.Collections.Generic;
+
+namespace Rendania.Buildings
+{
+[Serializable]
+public class ExtractorState : ProductionBuildingState
+{
+    public int[] workers;
+    public List<ExtractorProductionState> production = new();
+}
+}

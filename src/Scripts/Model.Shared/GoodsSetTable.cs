@@ -1,0 +1,10 @@
+using System;
+
+namespace Rendania.Model
+{
+    [Serializable]
+    public class GoodsSetTable
+    {
+        public GoodsSet[] sets = new GoodsSet[0];
+    }
+}

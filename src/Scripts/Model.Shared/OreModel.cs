@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace Rendania.Model
+{
+    [CreateAssetMenu(menuName = "Rendania/Map Objects/Ore")]
+    public class OreModel : SO
+    {
+        public LocaText displayName;
+        [SerializeField] LocaText description;
+        public GoodRef refGood;
+
+        public string Description => description.Text;
+    }
+}

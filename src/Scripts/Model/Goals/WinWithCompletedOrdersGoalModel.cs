@@ -1,0 +1,26 @@
+using UnityEngine;
+
+namespace Rendania.Model.Goals
+{
+    // Win a game with at least the amount of orders completed in it.
+    [CreateAssetMenu(menuName = "Rendania/Goals/Win With Completed Orders")]
+    public class WinWithCompletedOrdersGoalModel : GoalModel
+    {
+        [Tooltip("Only orders that can be failed count")]
+        public bool onlyFailable;
+
+        public void OrderCompleted(GoalState state, bool canBeFailed)
+        {
+            if (!onlyFailable || canBeFailed)
+                state.progress++;
+        }
+
+        public override void GameFinished(GoalState state, bool hasWon)
+        {
+            if (hasWon && state.progress >= amount)
+                GoalsService.MarkAsCompleted(state);
+
+            state.progress = 0;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Rendania.Services
+{
+    public interface IFireService : IGameService
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Rendania.Model
+{
+    public interface IModel
+    {
+        bool IsActive { get; }
+    }
+}
