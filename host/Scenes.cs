@@ -1,5 +1,19 @@
 using System;
 using System.Linq;
+using System.Reflection;
+using QFSW.QC;
+using Rendania.Controller;
+using Rendania.Controller.Meta;
+using Rendania.Intro;
+using Rendania.Tools.Runtime;
+using Rendania.View;
+using Rendania.View.Loading;
+using Rendania.View.Menu;
+using Rendania.View.Menu.Update;
+using Rendania.View.Popups.GameMenu;
+using Rendania.View.SaveSupport;
+using Rendania.View.UI.Platforms;
+using Rendania.Voting;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -8,23 +22,52 @@ namespace Rendania.Host
 {
     /// What Unity would find in each scene of the game: the objects whose classes the code holds for that scene.
     /// Unity's scene files are not part of this project: every object is a blank placeholder of its component types,
-    /// whose serialized references are blank placeholders too (see UnityEngine.Serializer.Placeholder).
+    /// whose serialized references are blank placeholders too (UnityEngine.Serializer.Placeholder), in the state the
+    /// editor saved them in (each component's EditorSetUp has run: references found, popups' contents hidden).
     public static class Scenes
     {
-        public const string First = "Menu";
+        public const string First = MainController.TransitionScene;
 
-        /// Scene name, then its objects: each a name and the game classes (by name) on it.
-        static readonly (string scene, (string name, string[] components)[] objects)[] contents =
+        /// An object of a scene: its path (the last name is the object's; the rest names an object already built
+        /// in the scene, e.g. a placeholder made for a serialized field) and its components.
+        static (string path, Type[] components) O(string path, params Type[] components) => (path, components);
+
+        static readonly (string scene, (string path, Type[] components)[] objects)[] contents =
         {
-            ("Menu", new[]
+            (MainController.TransitionScene, new[]
             {
-                ("MainController", new[] { "MainController" }),
-                ("MetaController", new[] { "MetaController", "MetaTimeController" }),
+                O("MainController", typeof(MainController), typeof(ListenerVolumeAdjuster)),
+                O("MainController/FPS", typeof(FpsCounter)),
+                O("MetaController", typeof(MetaController), typeof(MetaTimeController)),
+                O("DevConsole", typeof(QuantumConsole), typeof(QuantumConsoleInputLocker)),
             }),
-            ("WorldMap", new (string, string[])[0]),
-            ("Game", new (string, string[])[0]),
-            ("Intro", new (string, string[])[0]),
-            ("Transition", new (string, string[])[0]),
+            (MainController.MenuScene, new[]
+            {
+                O("Menu", typeof(LanguageMenuReloader), typeof(UpdatePanel)),
+                O("Menu/Version", typeof(VersionText), typeof(TextScaler)),
+                O("Menu/Continue", typeof(LoadGameButton)),
+                O("Menu/NewGame", typeof(NewGameButton)),
+                O("Menu/Options", typeof(OptionsButton)),
+                O("Menu/Options/popup/content/KeyBindings", typeof(KeyBindingsPanel)),
+                O("Menu/Roadmap", typeof(RoadmapButton)),
+                O("Menu/Wishlist", typeof(WishlistButton)),
+                O("Menu/Quit", typeof(QuitAppButton)),
+                O("Menu/Profiles", typeof(ProfilesPanel)),
+                O("Menu/Voting", typeof(VotingPanel)),
+                O("Popups/ProfilesPopup", typeof(ProfilesPopup)),
+                O("Popups/RoadmapPopup", typeof(RoadmapPopup)),
+                O("Popups/VotingPopup", typeof(VotingPopup)),
+                O("Popups/EarlyAccessPopup", typeof(EarlyAccessPopup)),
+                O("Popups/EarlyAccessEventPopup", typeof(EarlyAccessEventPopup)),
+                O("Popups/DecisionPopup", typeof(DecisionPopup)),
+                O("Popups/SaveCorruptionPopup", typeof(SaveCorruptionPopup)),
+                O("Popups/MetaSaveSupportPopup", typeof(MetaSaveSupportPopup)),
+                O("Popups/WorldSaveSupportPopup", typeof(WorldSaveSupportPopup)),
+                O("Popups/GameSaveSupportPopup", typeof(GameSaveSupportPopup)),
+            }),
+            (MainController.WorldMapScene, new (string, Type[])[0]),
+            (MainController.GameScene, new (string, Type[])[0]),
+            (MainController.IntroScene, new[] { O("Intro", typeof(IntroController)) }),
         };
 
         public static void Register()
@@ -33,22 +76,52 @@ namespace Rendania.Host
                 SceneManager.RegisterScene(scene, () => Build(objects));
         }
 
-        static void Build((string name, string[] components)[] objects)
+        static void Build((string path, Type[] components)[] objects)
         {
             new GameObject("EventSystem", typeof(EventSystem));
-            foreach (var (name, components) in objects)
+            foreach (var (path, components) in objects)
             {
-                var types = components.Select(GameType).Where(t => t != null).ToArray();
-                if (types.Length == 0)
-                    continue;
-                Serializer.Placeholder(name, null, types);
+                var parentPath = path.Contains('/') ? path.Substring(0, path.LastIndexOf('/')) : null;
+                var parent = parentPath == null ? null : Find(parentPath);
+                Serializer.Placeholder(path.Split('/').Last(), parent, AsSaved, components);
             }
         }
 
-        static Type GameType(string name)
-            => typeof(Scenes).Assembly.GetReferencedAssemblies()
-                .Select(a => AppDomain.CurrentDomain.Load(a))
-                .SelectMany(a => a.GetTypes())
-                .FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
+        /// The root object of that path, or a child along it (made blank where the scene has nothing there yet).
+        static Transform Find(string path)
+        {
+            var names = path.Split('/');
+            var current = UnityEngine.Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.parent == null && t.name == names[0]);
+            current ??= new GameObject(names[0], typeof(RectTransform)).transform;
+            foreach (var name in names.Skip(1))
+            {
+                var child = current.Find(name);
+                if (child == null)
+                {
+                    child = new GameObject(name, typeof(RectTransform)).transform;
+                    child.SetParent(current, false);
+                }
+                current = child;
+            }
+            return current;
+        }
+
+        /// The state the editor leaves components in: their EditorSetUp (an editor-only setup) has run.
+        static void AsSaved(GameObject root)
+        {
+            foreach (var component in root.GetComponentsInChildren<MonoBehaviour>(true))
+                EditorSetUp(component.GetType())?.Invoke(component, null);
+        }
+
+        static MethodInfo EditorSetUp(Type type)
+        {
+            for (var t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                var method = t.GetMethod("EditorSetUp", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+                if (method != null)
+                    return method;
+            }
+            return null;
+        }
     }
 }

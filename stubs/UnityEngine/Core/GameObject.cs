@@ -85,8 +85,8 @@ namespace UnityEngine
 
             foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
-                    if (required != null && !required.IsAbstract && GetComponent(required) == null)
-                        AddComponent(required);
+                    if (required != null && GetComponent(required) == null && !Serializer.Concrete(required).IsAbstract)
+                        AddComponent(Serializer.Concrete(required));
 
             var component = (Component)Activator.CreateInstance(type, true);
             component.gameObject = this;

@@ -33,7 +33,7 @@ namespace UnityEngine
                 {
                     if (f.IsInitOnly || f.Name.Contains("k__BackingField") && !f.IsDefined(typeof(SerializeField), false))
                         continue;
-                    if (f.IsNotSerialized && !IsOdinSerialized(f))
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) && !IsOdinSerialized(f))
                         continue;
                     if (f.IsPublic || f.IsDefined(typeof(SerializeField), false) || f.IsDefined(typeof(SerializeReference), false) || IsOdinSerialized(f))
                         list.Add(f);
@@ -44,7 +44,7 @@ namespace UnityEngine
         }
 
         static bool IsSerializableClass(Type type)
-            => type.IsClass && !type.IsAbstract && type.IsSerializable && !typeof(Object).IsAssignableFrom(type)
+            => type.IsClass && !type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(type)
                && !typeof(Delegate).IsAssignableFrom(type) && type != typeof(string) && !IsCollection(type)
                && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
 
@@ -138,13 +138,17 @@ namespace UnityEngine
             => Placeholder(name ?? type.Name, parent, type).GetComponent(type);
 
         /// A blank active object holding the given component types (their Awake runs once all are added).
-        public static GameObject Placeholder(string name, Transform parent, params Type[] types)
+        public static GameObject Placeholder(string name, Transform parent, params Type[] types) => Placeholder(name, parent, null, types);
+
+        /// The same, with a step that runs on the blank objects before they become active (as a scene's saved state).
+        public static GameObject Placeholder(string name, Transform parent, Action<GameObject> beforeActivation, params Type[] types)
         {
             var go = new GameObject(name, typeof(RectTransform));
             go.SetActive(false);
             go.transform.SetParentRaw(parent);
             foreach (var type in types)
                 Fill(go, type, new HashSet<Type>(), 0);
+            beforeActivation?.Invoke(go);
             go.SetActive(true);
             return go;
         }
@@ -156,15 +160,22 @@ namespace UnityEngine
             return Fill(go, type, new HashSet<Type>(), 0);
         }
 
+        /// The type a blank object gets for a field or requirement of an abstract engine type (TMP_Text: a TextMeshProUGUI).
+        public static Type Concrete(Type type)
+            => !type.IsAbstract || type.Assembly != typeof(Object).Assembly
+                ? type
+                : type.Assembly.GetTypes().Where(t => !t.IsAbstract && type.IsAssignableFrom(t)).OrderBy(t => t.Name, StringComparer.Ordinal).FirstOrDefault() ?? type;
+
         static bool IsComponentCollection(Type type, out Type elementType)
         {
-            elementType = IsCollection(type) ? ElementType(type) : null;
+            elementType = IsCollection(type) ? Concrete(ElementType(type)) : null;
             return elementType != null && typeof(Component).IsAssignableFrom(elementType) && !elementType.IsAbstract
                    && elementType != typeof(Transform) && elementType != typeof(RectTransform);
         }
 
         static Component Fill(GameObject go, Type type, HashSet<Type> path, int depth)
         {
+            type = Concrete(type);
             var component = type == typeof(Transform) || type == typeof(RectTransform)
                 ? go.transform
                 : go.GetComponent(type) ?? go.AddComponent(type);
@@ -172,7 +183,7 @@ namespace UnityEngine
                 return component;
             foreach (var f in SerializedFields(type))
             {
-                var fieldType = f.FieldType;
+                var fieldType = Concrete(f.FieldType);
                 var current = f.GetValue(component);
                 if (current is ICollection collection ? collection.Count > 0 : current != null && !(current is Object o && o == null))
                     continue;
@@ -193,7 +204,7 @@ namespace UnityEngine
                     var element = Fill(child, elementType, path, depth + 1);
                     if (fieldType.IsArray)
                     {
-                        var array = Array.CreateInstance(elementType, 1);
+                        var array = Array.CreateInstance(ElementType(fieldType), 1);
                         array.SetValue(element, 0);
                         f.SetValue(component, array);
                     }

@@ -317,7 +317,7 @@ namespace Rendania
             => CallWhen(() => Controller != null && Services.Loaded, callback);
 
         protected void CallWhenMetaControllerReady(Action callback)
-            => CallWhen(() => Rendania.Controller.MetaController.Instance != null && MetaServices.Loaded, callback);
+            => CallWhen(() => MetaController != null && MetaServices != null && MetaServices.Loaded, callback);
 
         protected void CallWhen(Func<bool> condition, Action callback)
         {

@@ -76,7 +76,9 @@ namespace Rendania.Controller
         {
             ShowLoadingScreen(this);
             await AppServices.Load();
+            await UniTask.WaitUntil(() => MetaController != null && MetaServices != null && MetaServices.Loaded, cancellationToken: GetToken());
             HideLoadingScreen(this);
+            await LoadMenu();
         }
 
         private void OnDestroy()
@@ -104,7 +106,7 @@ namespace Rendania.Controller
         {
             var index = SceneIndex(TransitionScene);
             onSceneLoadingStarted.OnNext(index);
-            await SwitchScene(TransitionScene);
+            await SceneManager.LoadSceneAsync(TransitionScene).ToUniTask(cancellationToken: GetToken());
             onSceneLoadingTransition.OnNext(index);
             onSceneLoadingFinished.OnNext(index);
         }
@@ -115,16 +117,12 @@ namespace Rendania.Controller
             onSceneLoadingStarted.OnNext(index);
             ShowLoadingScreen(this);
             loadingScreen.ShowTips();
-            await SwitchScene(TransitionScene);
+            await SceneManager.LoadSceneAsync(scene).ToUniTask(cancellationToken: GetToken());
             onSceneLoadingTransition.OnNext(index);
-            await SwitchScene(scene);
             loadingScreen.HideTips();
             HideLoadingScreen(this);
             onSceneLoadingFinished.OnNext(index);
         }
-
-        private UniTask SwitchScene(string scene)
-            => SceneManager.LoadSceneAsync(scene).ToUniTask(cancellationToken: GetToken());
 
         private static int SceneIndex(string scene)
             => Array.IndexOf(new[] { MenuScene, WorldMapScene, GameScene, IntroScene, TransitionScene }, scene);

@@ -15,7 +15,9 @@ namespace Rendania.Controller
                 return;
 
             DontDestroyOnLoad(gameObject);
-            CallWhenControllerReady(() => InitServices().Forget());
+            MetaServices = new Rendania.Services.MetaServices();
+            MetaServices.CreateServices();
+            CallWhenControllerReady(() => LoadServices().Forget());
         }
 
         private bool EnforceSingleton()
@@ -30,10 +32,8 @@ namespace Rendania.Controller
             return true;
         }
 
-        private async UniTaskVoid InitServices()
+        private async UniTaskVoid LoadServices()
         {
-            MetaServices = new Rendania.Services.MetaServices();
-            MetaServices.CreateServices();
             Controller.ShowLoadingScreen(this);
             await MetaServices.Load();
             Controller.HideLoadingScreen(this);

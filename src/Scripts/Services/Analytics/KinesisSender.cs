@@ -15,7 +15,7 @@ namespace Rendania.Services.Analytics
   // identity. Events wait until the identity is ready.
   public class KinesisSender : Serviceable, IAnalyticsSender, IDisposable
   {
-    const string StreamName = "<STREAM_NAME>"; // Kinesis stream name
+    const string StreamName = "rendania-analytics";
     const string EventParam = "event";
 
     readonly List<Dictionary<string, object>> batch = new List<Dictionary<string, object>>();

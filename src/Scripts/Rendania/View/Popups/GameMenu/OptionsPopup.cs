@@ -154,5 +154,7 @@ namespace Rendania.View.Popups.GameMenu
         }
 
         private void ResetPrefs() => ClientPrefsService.Reset();
+
+        protected override GameObject GetMainParent() => content.gameObject;
     }
 }
