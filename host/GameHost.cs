@@ -140,6 +140,12 @@ namespace Rendania.Host
                 output.WriteLine($"Unknown command '{line}' (the dev console is on in debug builds only).");
                 return;
             }
+            if (line == "help")
+            {
+                foreach (var (alias, description, signature) in QuantumConsoleProcessor.GetAllCommands().OrderBy(c => c.alias))
+                    output.WriteLine($"{signature}: {description}");
+                return;
+            }
             var result = QuantumConsoleProcessor.InvokeCommand(line);
             if (!string.IsNullOrEmpty(result))
                 output.WriteLine(result);

@@ -1,5 +1,6 @@
 using Rendania.Model;
 using Rendania.Services;
+using QFSW.QC;
 using System;
 using UnityEngine.Assertions;
 
@@ -7,6 +8,7 @@ namespace Rendania.Tools.Runtime
 {
 	public class AltarRuntimeTools : Serviceable
 	{
+		[Command("altar.add-effect", "Applies the altar effect with the given name or display name.")]
 		public static void AddAltarEffect(string name)
 		{
 			Assert.IsTrue(IsValidEffect(name), name + " does not exist in settings!");

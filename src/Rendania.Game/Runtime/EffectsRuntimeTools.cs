@@ -1,6 +1,7 @@
 using Rendania.Model;
 using Rendania.Model.Effects;
 using Rendania.Services;
+using QFSW.QC;
 using System;
 using System.Linq;
 using UnityEngine;
@@ -10,6 +11,7 @@ namespace Rendania.Tools.Runtime
 {
 	public class EffectsRuntimeTools : Serviceable
 	{
+		[Command("effects.list-rewards", "Lists the names of all effects that are perks.")]
 		public static string ListRewards()
 		{
 			string rewards = "Rewards:";
@@ -25,6 +27,7 @@ namespace Rendania.Tools.Runtime
 			return rewards;
 		}
 
+		[Command("effects.add", "Applies the effect with the given name or display name.")]
 		public static void AddEffect(string name)
 		{
 			Assert.IsTrue(IsValidEffect(name), name + " does not exist in settings!");
@@ -32,6 +35,7 @@ namespace Rendania.Tools.Runtime
 			GetEffect(name).Apply(EffectContextType.None);
 		}
 
+		[Command("effects.remove", "Removes the effect with the given name or display name.")]
 		public static void RemoveReward(string name)
 		{
 			Assert.IsTrue(IsValidEffect(name), name + " does not exist in settings!");
@@ -39,6 +43,7 @@ namespace Rendania.Tools.Runtime
 			GetEffect(name).Remove(EffectContextType.None);
 		}
 
+		[Command("effects.add-random", "Applies the given number of perks from the seasonal rewards of a random pickable biome.")]
 		public static void AddRandomResolveEffect(int amount = 1)
 		{
 			var reward = Settings.biomes.Where(b => b.canBePicked).RandomElement().seasons.SeasonRewards.RandomElement();
@@ -54,6 +59,7 @@ namespace Rendania.Tools.Runtime
 			}
 		}
 
+		[Command("effects.add-all-hooked", "Applies every hooked effect in the settings.")]
 		public static void AddAllHookedEffects()
 		{
 			foreach (var effect in Settings.effects)
@@ -61,11 +67,13 @@ namespace Rendania.Tools.Runtime
 					effect.Apply(EffectContextType.None);
 		}
 
+		[Command("effects.random-cornerstones", "Grants an extra cornerstone pick for the given year.")]
 		public static void CreateRandomCornerstones(int year = 1)
 		{
 			CornerstonesService.GrantExtraPick(year);
 		}
 
+		[Command("effects.can-be-drawn", "Tells whether the effect with the given name or display name can be drawn.")]
 		public static bool CanBeDrawn(string name)
 		{
 			Assert.IsTrue(IsValidEffect(name), name + " does not exist in settings!");

@@ -1,5 +1,6 @@
 using Rendania.Model;
 using Rendania.Services;
+using QFSW.QC;
 using System;
 using UnityEngine;
 using UnityEngine.Assertions;
@@ -8,6 +9,7 @@ namespace Rendania.Tools.Runtime
 {
 	public class GoodsRuntimeTools : Serviceable
 	{
+		[Command("good.get", "Returns the amount of the given good in storage.")]
 		public static int GetGoodAmount(string goodName)
 		{
 			Assert.IsTrue(IsValidGood(goodName), goodName + " does not exist in settings!");
@@ -15,6 +17,7 @@ namespace Rendania.Tools.Runtime
 			return StorageService.GetStorage().GetAmount(GetValidGoodName(goodName));
 		}
 
+		[Command("good.add", "Adds the given amount of a good to storage.")]
 		public static void AddGood(string goodName, int amount)
 		{
 			Assert.IsTrue(IsValidGood(goodName), goodName + " does not exist in settings!");
@@ -23,6 +26,7 @@ namespace Rendania.Tools.Runtime
 			StorageService.GetStorage().Store(new Good(GetValidGoodName(goodName), amount));
 		}
 
+		[Command("good.remove", "Removes the given amount of a good from storage.")]
 		public static void RemoveGood(string goodName, int amount)
 		{
 			Assert.IsTrue(IsValidGood(goodName), goodName + " does not exist in settings!");
@@ -39,6 +43,7 @@ namespace Rendania.Tools.Runtime
 			StorageService.GetStorage().Remove(new Good(goodName, amount));
 		}
 
+		[Command("good.add-all", "Adds 777 of every good to storage.")]
 		public static void AddAllGoods()
 		{
 			foreach (var good in Settings.Goods)
@@ -47,6 +52,7 @@ namespace Rendania.Tools.Runtime
 			}
 		}
 
+		[Command("good.remove-all", "Removes every good from the main storage.")]
 		public static void RemoveAllGoods()
 		{
 			var storage = StorageService.Main;
@@ -60,6 +66,7 @@ namespace Rendania.Tools.Runtime
 			}
 		}
 
+		[Command("good.normalize-all", "Cuts every good in the main storage down to a random amount between 30 and 90.")]
 		public static void NormalizeAllGoods()
 		{
 			var storage = StorageService.Main;
@@ -75,6 +82,7 @@ namespace Rendania.Tools.Runtime
 			}
 		}
 
+		[Command("good.list", "Lists the names of all goods.")]
 		public static string ListGoods()
 		{
 			string goods = "Goods:";

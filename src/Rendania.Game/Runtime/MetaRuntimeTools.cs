@@ -19,6 +19,7 @@ namespace Rendania.Tools.Runtime
 {
 	public class MetaRuntimeTools : Serviceable
 	{
+		[Command("meta.print-commands", "Lists all console commands with their descriptions and copies the list to the clipboard.")]
 		static string PrintAllConsoleCommands()
 		{
 			StringBuilder sb = new StringBuilder();
@@ -42,6 +43,7 @@ namespace Rendania.Tools.Runtime
 			return logs;
 		}
 
+		[Command("meta.set-level", "Sets the meta level, granting the rewards of the levels passed on the way.")]
 		public static void SetLevel(int level)
 		{
 			var rewards = Settings.metaConfig.levels;
@@ -57,21 +59,25 @@ namespace Rendania.Tools.Runtime
 			MetaStateService.RebuildEmbarkBonuses();
 		}
 
+		[Command("meta.get-level", "Returns the meta level.")]
 		public static int GetLevel()
 		{
 			return MetaStateService.Level.level;
 		}
 
+		[Command("meta.set-finished-difficulty", "Sets the highest difficulty won.")]
 		public static void SetFinishedDifficulty(int index)
 		{
 			MetaStateService.Stats.highestWonDifficulty = index;
 		}
 
+		[Command("meta.set-exp", "Sets the experience of the current meta level.")]
 		public static void SetExp(int exp)
 		{
 			MetaStateService.Level.exp = exp;
 		}
 
+		[Command("meta.distance", "Returns the world map field of the current game and its distance from the Capital.")]
 		public static string GetDistance()
 		{
 			Assert.IsTrue(GameController != null, "This does nothing outside the game!");
@@ -80,11 +86,13 @@ namespace Rendania.Tools.Runtime
 			return $"Playing on a field {StateService.Conditions.worldMapField}, {StateService.Conditions.worldMapField.CubicDistanceTo(Vector3Int.zero)} fields from Capital.";
 		}
 
+		[Command("meta.grant-reward", "Grants the meta reward with the given name.")]
 		public static void GrantMetaReward(string metaReward)
 		{
 			Settings.GetMetaReward(metaReward).Consume();
 		}
 
+		[Command("meta.unlock-everything", "Completes all meta progress, and unless only meta is asked, unlocks every building in the current game.")]
 		public static void UnlockEverything(bool onlyMeta = false)
 		{
 			try
@@ -103,6 +111,7 @@ namespace Rendania.Tools.Runtime
 			}
 		}
 
+		[Command("meta.unlock-decorations", "Unlocks every decoration building.")]
 		public static void UnlockDecorations()
 		{
 			foreach (var building in Settings.Buildings)
@@ -114,6 +123,7 @@ namespace Rendania.Tools.Runtime
 			}
 		}
 
+		[Command("meta.is-building-unlocked", "Tells whether the building with the given name is unlocked in meta progress.")]
 		public static bool IsBuildingUnlocked(string name)
 		{
 			return MetaConditionsService.IsUnlocked(Settings.GetBuilding(name));

@@ -1,6 +1,7 @@
 using Rendania.Services;
 using Rendania.View.Cameras;
 using Rendania.WorldMap.UI;
+using QFSW.QC;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -17,12 +18,14 @@ namespace Rendania.Tools.Runtime
         private static CameraController CameraController => GameController.CameraController;
         private static bool isRec;
 
+        [Command("rec.mode", "Toggles recording mode, which hides all UI, the cursor and the in-game pointer.")]
         public static void Rec()
         {
             isRec = !isRec;
             Rec(isRec);
         }
 
+        [Command("rec.mode", "Turns recording mode, which hides all UI, the cursor and the in-game pointer, on or off.")]
         public static void Rec(bool isOn)
         {
             RenderAllUI = !isOn;
@@ -54,37 +57,44 @@ namespace Rendania.Tools.Runtime
             }
         }
 
+        [Command("rec.tween-unscaled", "Sets whether tweens run independent of the time scale.")]
         public static bool TweenUpdateMode
         {
             set => DG.Tweening.DOTween.defaultTimeScaleIndependent = value;
         }
 
+        [Command("rec.hud", "Shows or hides the HUD layer.")]
         public static bool EnableHUD
         {
             set => SwitchLayer(hudLayer, value);
         }
 
+        [Command("rec.vsync", "Gets or sets whether VSync is on.")]
         public static bool VSync
         {
             get => QualitySettings.vSyncCount == 1;
             set => QualitySettings.vSyncCount = value ? 1 : 0;
         }
 
+        [Command("rec.tooltips", "Shows or hides the HUD tooltips layer.")]
         public static bool EnableTooltips
         {
             set => SwitchLayer(hudTooltipsLayer, value);
         }
 
+        [Command("rec.world-tooltips", "Shows or hides the world tooltips layer.")]
         public static bool EnableWorldTooltips
         {
             set => SwitchLayer(worldTooltipsLayer, value);
         }
 
+        [Command("rec.world-ui", "Shows or hides the world UI layer.")]
         public static bool EnableWorldUI
         {
             set => SwitchLayer(worldUILayer, value);
         }
 
+        [Command("rec.all-ui", "Shows or hides all UI layers and the main canvas.")]
         public static bool RenderAllUI
         {
             set
@@ -97,30 +107,36 @@ namespace Rendania.Tools.Runtime
             }
         }
 
+        [Command("rec.fly", "Turns the flying debug camera on or off.")]
         public static bool Fly
         {
             set => SwitchFlyCamera(value);
         }
 
+        [Command("rec.reset-camera", "Resets the camera.")]
         public static void ResetCamera()
             => CameraController.GetComponent<CameraReseter>().Reset();
 
+        [Command("rec.cursor", "Shows or hides the cursor.")]
         public static bool CursorVisible
         {
             set => Cursor.visible = value;
         }
 
+        [Command("rec.pointer", "Releases or locks the in-game pointer.")]
         public static bool InGamePointerActive
         {
             set => SwitchInGamePointer(value);
         }
 
+        [Command("rec.pad-support", "Gets or sets whether the camera takes gamepad input.")]
         public static bool ControllerSupport
         {
             get => CameraController.controllerSupport;
             set => CameraController.controllerSupport = value;
         }
 
+        [Command("rec.pad-move-speed", "Gets or sets the gamepad camera movement speed.")]
         public static float ControllerMovememntSpeed
         {
             get => CameraController.controllerSensitivity;
@@ -131,6 +147,7 @@ namespace Rendania.Tools.Runtime
             }
         }
 
+        [Command("rec.pad-zoom-speed", "Gets or sets the gamepad camera zoom speed.")]
         public static float ControllerZoomSpeed
         {
             get => CameraController.controllerZoomSensitivity;
@@ -141,6 +158,7 @@ namespace Rendania.Tools.Runtime
             }
         }
 
+        [Command("rec.pad-rotation-speed", "Gets or sets the gamepad camera rotation speed.")]
         public static float ControllerRotationSpeed
         {
             get => CameraController.stickRotationSpeed;
@@ -154,12 +172,15 @@ namespace Rendania.Tools.Runtime
         #endregion
 
         #region TimeLapseDebugger
+        [Command("rec.orbit", "Unpauses the game and starts a time-lapse orbiting the camera at the given offset and speed.")]
         public static void StartOrbitTimeLapse(float offsetX, float offsetY, float offsetZ, float orbitSpeed)
             => StartOrbitArcTimeLapse(offsetX, offsetY, offsetZ, orbitSpeed, 0);
 
+        [Command("rec.orbit-arc", "Unpauses the game and starts a time-lapse orbiting and zooming the camera with default values.")]
         public static void StartOrbitArcTimeLapse()
             => StartOrbitArcTimeLapse(10, 16, -10, 5, -2);
 
+        [Command("rec.orbit-arc", "Unpauses the game and starts a time-lapse orbiting and zooming the camera at the given offset and speeds.")]
         public static void StartOrbitArcTimeLapse(float offsetX, float offsetY, float offsetZ, float orbitSpeed,
                                                   float zoomSpeed)
         {
@@ -168,8 +189,10 @@ namespace Rendania.Tools.Runtime
                                                                         zoomSpeed / 1000f);
         }
 
+        [Command("rec.zoom", "Unpauses the game and starts a time-lapse zooming the camera with default values.")]
         public static void StartZoomTimeLapse() => StartZoomTimeLapse(0, -4, 4, -.1f);
 
+        [Command("rec.zoom", "Unpauses the game and starts a time-lapse zooming the camera from the given angle and height at the given speed.")]
         public static void StartZoomTimeLapse(float yaw, float pitch, float initialHeight, float speed)
         {
             TimeScaleService.Unpause(false);

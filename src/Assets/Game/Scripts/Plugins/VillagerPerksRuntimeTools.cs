@@ -1,5 +1,6 @@
 using Rendania.Characters.Villagers;
 using Rendania.Services;
+using QFSW.QC;
 using UnityEngine;
 using UnityEngine.Assertions;
 using Random = System.Random;
@@ -8,6 +9,7 @@ namespace Rendania.Tools.Runtime
 {
     public class VillagersPerksTools : Services.Serviceable
     {
+        [Command("perks.list", "Lists the names of all villager perks.")]
         public static string ListRewards()
         {
             string rewardsList = "Villagers Perks:";
@@ -20,6 +22,7 @@ namespace Rendania.Tools.Runtime
             return rewardsList;
         }
 
+        [Command("perks.add-random-villager", "Gives the villager perk with the given name to a random villager.")]
         public static void AddPerkToRandomVillager(string name)
         {
             Assert.IsTrue(IsValidModel(name), $"{name} does not exist in settings!");
@@ -31,6 +34,7 @@ namespace Rendania.Tools.Runtime
             Apply(model, villager);
         }
 
+        [Command("perks.add-villager", "Gives the villager perk with the given name to the villager with the given id.")]
         public static void AddPerkToVillagerById(string name, int villagerId)
         {
             Assert.IsTrue(IsValidModel(name), $"{name} does not exist in settings!");
@@ -43,6 +47,7 @@ namespace Rendania.Tools.Runtime
             Apply(model, villager);
         }
 
+        [Command("perks.add-random", "Gives a random villager perk to a random villager.")]
         public static void AddRandomPerkToRandomVillager()
         {
             Assert.IsTrue(VillagersService.VillagerCount > 0, "No villager is alive!");

@@ -1,5 +1,6 @@
 using Rendania.Characters.Villagers;
 using Rendania.Services;
+using QFSW.QC;
 using System;
 using UnityEngine;
 using UnityEngine.Assertions;
@@ -8,6 +9,7 @@ namespace Rendania.Tools.Runtime
 {
     public class VillagerRuntimeTools : Services.Serviceable
     {
+        [Command("villager.list", "Lists all villagers.")]
         public static string ListVillagers()
         {
             var listText = "Population:";
@@ -20,6 +22,7 @@ namespace Rendania.Tools.Runtime
             return listText;
         }
 
+        [Command("villager.spawn", "Spawns the given number of villagers of the given race.")]
         public static void Spawn(string race, int amount = 1)
         {
             Assert.IsTrue(IsValidRace(race), $"{race} does not exist in settings!");
@@ -31,6 +34,7 @@ namespace Rendania.Tools.Runtime
             }
         }
 
+        [Command("villager.force-leave", "Makes the given number of villagers of the given race leave.")]
         public static void ForceToLeave(string race, int amount = 1)
         {
             Assert.IsTrue(IsValidRace(race), $"{race} does not exist in settings!");
@@ -43,6 +47,7 @@ namespace Rendania.Tools.Runtime
             }
         }
 
+        [Command("villager.kill", "Kills the given number of villagers.")]
         public static void KillVillagers(int amount = 1)
         {
             Assert.IsTrue(VillagersService.VillagerCount >= amount,
@@ -52,6 +57,7 @@ namespace Rendania.Tools.Runtime
             VillagersService.KillVillagers(amount, VillagerLossType.Death, "Command");
         }
 
+        [Command("villager.killbyids", "Kills the villagers with the given ids.")]
         public static void KillVillagersByIds(params int[] ids)
         {
             foreach (var id in ids)
@@ -60,6 +66,7 @@ namespace Rendania.Tools.Runtime
             }
         }
 
+        [Command("villager.kill-profession", "Kills the given number of villagers of the given profession.")]
         public static void KillVillagersByProfession(string profession, int amount = 1)
         {
             Assert.IsTrue(IsValidProfession(profession), $"{profession} does not exist in settings");
@@ -72,6 +79,7 @@ namespace Rendania.Tools.Runtime
             }
         }
 
+        [Command("villager.fill-races", "Spawns one villager of every race not yet revealed.")]
         public static void FillAllRaces()
         {
             foreach (var race in RacesService.Races)

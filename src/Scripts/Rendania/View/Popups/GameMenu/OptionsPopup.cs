@@ -143,7 +143,12 @@ namespace Rendania.View.Popups.GameMenu
             languageDropdown.SetValueWithoutNotify(TextsService.GetIndexOf(ClientPrefsService.Language.Value));
         }
 
-        private void OnLanguagePicked(int index) => ClientPrefsService.Language.Value = TextsService.GetSupportedLanguages()[index];
+        // The texts reload and the scene with them, so the choice is saved at once.
+        private void OnLanguagePicked(int index)
+        {
+            ClientPrefsService.Language.Value = TextsService.GetSupportedLanguages()[index];
+            ClientPrefsService.Save();
+        }
 
         private void SetUpFuels()
         {
