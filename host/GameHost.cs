@@ -166,7 +166,7 @@ namespace Rendania.Host
         static GameObject Find(string name)
         {
             var matches = Object.FindObjectsOfType<Transform>()
-                .Where(t => t.name == name || PathOf(t).EndsWith("/" + name, StringComparison.Ordinal))
+                .Where(t => t.name == name || PathOf(t) == name || PathOf(t).EndsWith("/" + name, StringComparison.Ordinal))
                 .Select(t => t.gameObject)
                 .ToList();
             return matches.FirstOrDefault(g => g.GetComponent<IPointerClickHandler>() != null) ?? matches.FirstOrDefault();

@@ -43,7 +43,8 @@ namespace Rendania.Host
             }),
             (MainController.MenuScene, new[]
             {
-                O("Menu", typeof(LanguageMenuReloader), typeof(UpdatePanel)),
+                O("Menu", typeof(LanguageMenuReloader)),
+                O("Menu/Update", typeof(UpdatePanel)),
                 O("Menu/Version", typeof(VersionText), typeof(TextScaler)),
                 O("Menu/Continue", typeof(LoadGameButton)),
                 O("Menu/NewGame", typeof(NewGameButton)),
@@ -69,6 +70,9 @@ namespace Rendania.Host
             (MainController.GameScene, new (string, Type[])[0]),
             (MainController.IntroScene, new[] { O("Intro", typeof(IntroController)) }),
         };
+
+        /// Objects that the scenes hold hidden until the code shows them.
+        static readonly string[] savedInactive = { "MainController/errorPopup" };
 
         public static void Register()
         {
@@ -111,6 +115,8 @@ namespace Rendania.Host
         {
             foreach (var component in root.GetComponentsInChildren<MonoBehaviour>(true))
                 EditorSetUp(component.GetType())?.Invoke(component, null);
+            foreach (var path in savedInactive.Where(p => p.StartsWith(root.name + "/")))
+                root.transform.Find(path.Substring(root.name.Length + 1))?.gameObject.SetActive(false);
         }
 
         static MethodInfo EditorSetUp(Type type)

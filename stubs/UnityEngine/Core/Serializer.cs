@@ -143,13 +143,14 @@ namespace UnityEngine
         /// The same, with a step that runs on the blank objects before they become active (as a scene's saved state).
         public static GameObject Placeholder(string name, Transform parent, Action<GameObject> beforeActivation, params Type[] types)
         {
-            var go = new GameObject(name, typeof(RectTransform));
-            go.SetActive(false);
+            // Dormant (as a prefab) while it is built, so that no message runs before it is complete.
+            var go = new GameObject(name, typeof(RectTransform)) { isPrefab = true };
             go.transform.SetParentRaw(parent);
             foreach (var type in types)
                 Fill(go, type, new HashSet<Type>(), 0);
             beforeActivation?.Invoke(go);
-            go.SetActive(true);
+            go.isPrefab = false;
+            Lifecycle.RefreshHierarchy(go);
             return go;
         }
 
@@ -166,6 +167,9 @@ namespace UnityEngine
                 ? type
                 : type.Assembly.GetTypes().Where(t => !t.IsAbstract && type.IsAssignableFrom(t)).OrderBy(t => t.Name, StringComparer.Ordinal).FirstOrDefault() ?? type;
 
+        static bool IsContent(FieldInfo f)
+            => f.Name == "content" && (f.FieldType == typeof(GameObject) || typeof(Transform).IsAssignableFrom(f.FieldType));
+
         static bool IsComponentCollection(Type type, out Type elementType)
         {
             elementType = IsCollection(type) ? Concrete(ElementType(type)) : null;
@@ -181,17 +185,35 @@ namespace UnityEngine
                 : go.GetComponent(type) ?? go.AddComponent(type);
             if (depth >= MaxDepth || type.Assembly == typeof(Object).Assembly || !path.Add(type))
                 return component;
-            foreach (var f in SerializedFields(type))
+            // A panel's or popup's references sit inside its content object, as the game's prefabs are built (its blend
+            // overlay aside): the content is made first and holds the others.
+            var fields = SerializedFields(type).OrderBy(f => IsContent(f) ? 0 : 1).ToArray();
+            var holder = go.transform;
+            foreach (var f in fields)
             {
                 var fieldType = Concrete(f.FieldType);
+                var parent = IsContent(f) || f.Name.IndexOf("blend", StringComparison.OrdinalIgnoreCase) >= 0 ? go.transform : holder;
                 var current = f.GetValue(component);
                 if (current is ICollection collection ? collection.Count > 0 : current != null && !(current is Object o && o == null))
                     continue;
-                if (fieldType == typeof(GameObject))
+                if (IsContent(f))
+                {
+                    var content = new GameObject(f.Name, typeof(RectTransform));
+                    content.transform.SetParentRaw(go.transform);
+                    f.SetValue(component, fieldType == typeof(GameObject) ? content : content.transform);
+                    holder = content.transform;
+                }
+                else if (fieldType == typeof(GameObject))
                 {
                     var child = new GameObject(f.Name, typeof(RectTransform));
-                    child.transform.SetParentRaw(go.transform);
+                    child.transform.SetParentRaw(parent);
                     f.SetValue(component, child);
+                }
+                else if (fieldType == typeof(RectTransform) || fieldType == typeof(Transform))
+                {
+                    var child = new GameObject(f.Name, typeof(RectTransform));
+                    child.transform.SetParentRaw(parent);
+                    f.SetValue(component, child.transform);
                 }
                 else if (typeof(ScriptableObject).IsAssignableFrom(fieldType) || typeof(Object).IsAssignableFrom(fieldType) && !typeof(Component).IsAssignableFrom(fieldType))
                 {
@@ -200,7 +222,7 @@ namespace UnityEngine
                 else if (IsComponentCollection(fieldType, out var elementType) && !path.Contains(elementType))
                 {
                     var child = new GameObject(f.Name, typeof(RectTransform));
-                    child.transform.SetParentRaw(go.transform);
+                    child.transform.SetParentRaw(parent);
                     var element = Fill(child, elementType, path, depth + 1);
                     if (fieldType.IsArray)
                     {
@@ -215,12 +237,19 @@ namespace UnityEngine
                         f.SetValue(component, list);
                     }
                 }
+                else if (typeof(Component).IsAssignableFrom(fieldType) && f.Name.StartsWith("blend", StringComparison.Ordinal))
+                {
+                    // The blend overlay is one object: its image and the button that closes the popup.
+                    var blend = go.transform.Find("blend")?.gameObject ?? new GameObject("blend", typeof(RectTransform));
+                    blend.transform.SetParentRaw(go.transform);
+                    f.SetValue(component, Fill(blend, fieldType, path, depth + 1));
+                }
                 else if (typeof(Component).IsAssignableFrom(fieldType) && !fieldType.IsAbstract && !path.Contains(fieldType))
                 {
                     var isPrefab = f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
                     var child = new GameObject(f.Name, typeof(RectTransform)) { isPrefab = isPrefab };
                     if (!isPrefab)
-                        child.transform.SetParentRaw(go.transform);
+                        child.transform.SetParentRaw(parent);
                     f.SetValue(component, Fill(child, fieldType, path, depth + 1));
                 }
             }

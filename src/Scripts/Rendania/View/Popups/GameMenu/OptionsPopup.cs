@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Cysharp.Threading.Tasks;
+using Rendania.Model.Options;
 using Rendania.View.Popups;
 using TMPro;
 using UniRx;
@@ -10,7 +12,8 @@ using UnityEngine.UI;
 namespace Rendania.View.Popups.GameMenu
 {
     // The player's settings (ClientPrefsService): a control for each setting the game reads, the language, the fuels
-    // allowed by default and the key bindings (KeyBindingsPanel sets itself up). Saved when the popup closes.
+    // allowed by default and the key bindings (KeyBindingsPanel sets itself up), with the texts and questions of
+    // Texts.UI.OptionsPopupTexts. Saved when the popup closes.
     public class OptionsPopup : Popup
     {
         [SerializeField] private Button closeButton;
@@ -18,6 +21,12 @@ namespace Rendania.View.Popups.GameMenu
         [SerializeField] private TMP_Dropdown languageDropdown;
         [SerializeField] private ToggleButton tutorialToggle;
         [SerializeField] private List<AllowedFuelToggle> fuelToggles;
+
+        [Header("Video")]
+        [SerializeField] private TMP_Dropdown screenModeDropdown;
+        [SerializeField] private TMP_Dropdown graphicsLevelDropdown;
+        [SerializeField] private TMP_Dropdown vSyncDropdown;
+        [SerializeField] private TMP_Dropdown campModeDropdown;
 
         [Header("Sound")]
         [SerializeField] private Slider masterVolumeSlider;
@@ -61,7 +70,11 @@ namespace Rendania.View.Popups.GameMenu
             base.Start();
             closeButton.AddCallback(Hide);
             resetButton.AddCallback(ResetPrefs);
-            languageDropdown.onValueChanged.AddListener(OnLanguagePicked);
+            languageDropdown.onValueChanged.AddListener(index => OnLanguagePicked(index).Forget());
+            screenModeDropdown.onValueChanged.AddListener(index => ClientPrefsService.ScreenMode.Value = ScreenModes[index]);
+            graphicsLevelDropdown.onValueChanged.AddListener(index => ClientPrefsService.GraphicsLevel.Value = GraphicsLevels[index]);
+            vSyncDropdown.onValueChanged.AddListener(index => ClientPrefsService.VSync.Value = index);
+            campModeDropdown.onValueChanged.AddListener(index => ClientPrefsService.DefaultCampMode.Value = index);
             BindSliders();
             ClientPrefsService.OnPrefsReset.Subscribe(_ => SetUpControls()).AddTo(this);
         }
@@ -89,7 +102,8 @@ namespace Rendania.View.Popups.GameMenu
             SetUpLanguages();
             SetUpFuels();
             SetUpSliders();
-            SetUp(tutorialToggle, ClientPrefsService.TutorialEnabled);
+            SetUpDropdowns();
+            SetUpTutorialToggle();
             SetUp(muteInBackgroundToggle, ClientPrefsService.MuteInBackground);
             SetUp(cameraRotationInversionToggle, ClientPrefsService.CameraRotationInversion);
             SetUp(cameraZoomInversionToggle, ClientPrefsService.CameraZoomInversion);
@@ -143,11 +157,58 @@ namespace Rendania.View.Popups.GameMenu
             languageDropdown.SetValueWithoutNotify(TextsService.GetIndexOf(ClientPrefsService.Language.Value));
         }
 
-        // The texts reload and the scene with them, so the choice is saved at once.
-        private void OnLanguagePicked(int index)
+        private static readonly FullScreenMode[] ScreenModes = (FullScreenMode[])Enum.GetValues(typeof(FullScreenMode));
+        private static readonly GraphicsLevel[] GraphicsLevels = (GraphicsLevel[])Enum.GetValues(typeof(GraphicsLevel));
+
+        private void SetUpDropdowns()
         {
-            ClientPrefsService.Language.Value = TextsService.GetSupportedLanguages()[index];
+            SetUp(screenModeDropdown, ScreenModes.Select(m => Texts.UI.OptionsPopupTexts.ScreenModePrefix + m), Array.IndexOf(ScreenModes, ClientPrefsService.ScreenMode.Value));
+            SetUp(graphicsLevelDropdown, GraphicsLevels.Select(l => Texts.UI.OptionsPopupTexts.GraphicsLevelPrefix + l), Array.IndexOf(GraphicsLevels, ClientPrefsService.GraphicsLevel.Value));
+            SetUp(vSyncDropdown, new[] { Texts.UI.OptionsPopupTexts.Vsync_0, Texts.UI.OptionsPopupTexts.Vsync_1, Texts.UI.OptionsPopupTexts.Vsync_2 }, ClientPrefsService.VSync.Value);
+            SetUp(campModeDropdown, new[]
+            {
+                Texts.UI.OptionsPopupTexts.CampMode_0, Texts.UI.OptionsPopupTexts.CampMode_1, Texts.UI.OptionsPopupTexts.CampMode_2,
+                Texts.UI.OptionsPopupTexts.CampMode_3, Texts.UI.OptionsPopupTexts.CampMode_4
+            }, ClientPrefsService.DefaultCampMode.Value);
+        }
+
+        private void SetUp(TMP_Dropdown dropdown, IEnumerable<string> keys, int value)
+        {
+            dropdown.ClearOptions();
+            dropdown.AddOptions(keys.Select(k => new TMP_Dropdown.OptionData(GetText(k))).ToList());
+            dropdown.SetValueWithoutNotify(value);
+        }
+
+        // The texts reload and the scene with them, so the choice is saved at once.
+        private async UniTaskVoid OnLanguagePicked(int index)
+        {
+            var language = TextsService.GetLanguage(index);
+            var confirmed = language.isCommunity
+                ? await GetDecisionPopup().Show(GetText(Texts.UI.OptionsPopupTexts.ChangeLanguagePopupCommunityHeader), GetText(Texts.UI.OptionsPopupTexts.ChangeLanguagePopupCommunityDesc))
+                : await GetDecisionPopup().Show(GetText(Texts.UI.OptionsPopupTexts.ChangeLanguagePopupHeader), GetText(Texts.UI.OptionsPopupTexts.ChangeLanguagePopupDesc));
+
+            if (!confirmed)
+            {
+                SetUpLanguages();
+                return;
+            }
+
+            ClientPrefsService.Language.Value = language.code;
             ClientPrefsService.Save();
+        }
+
+        private void SetUpTutorialToggle()
+            => tutorialToggle.SetUp(ClientPrefsService.TutorialEnabled.Value, isOn => OnTutorialSwitched(isOn).Forget());
+
+        private async UniTaskVoid OnTutorialSwitched(bool isOn)
+        {
+            if (!isOn && !await GetDecisionPopup().Show(GetText(Texts.UI.OptionsPopupTexts.SkipTutorialPopupHeader), GetText(Texts.UI.OptionsPopupTexts.SkipTutorialPopupDesc)))
+            {
+                SetUpTutorialToggle();
+                return;
+            }
+
+            ClientPrefsService.TutorialEnabled.Value = isOn;
         }
 
         private void SetUpFuels()
@@ -158,7 +219,13 @@ namespace Rendania.View.Popups.GameMenu
             this.HideRest(fuelToggles, index);
         }
 
-        private void ResetPrefs() => ClientPrefsService.Reset();
+        private void ResetPrefs() => ResetPrefsAsync().Forget();
+
+        private async UniTaskVoid ResetPrefsAsync()
+        {
+            if (await GetDecisionPopup().Show(GetText(Texts.UI.OptionsPopupTexts.ResetPopupHeader), GetText(Texts.UI.OptionsPopupTexts.ResetPopupDesc)))
+                ClientPrefsService.Reset();
+        }
 
         protected override GameObject GetMainParent() => content.gameObject;
     }
