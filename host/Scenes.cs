@@ -8,12 +8,6 @@ using Rendania.Intro;
 using Rendania.Tools.Runtime;
 using Rendania.View;
 using Rendania.View.Loading;
-using Rendania.View.Menu;
-using Rendania.View.Menu.Update;
-using Rendania.View.Popups.GameMenu;
-using Rendania.View.SaveSupport;
-using Rendania.View.UI.Platforms;
-using Rendania.Voting;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -24,7 +18,7 @@ namespace Rendania.Host
     /// Unity's scene files are not part of this project: every object is a blank placeholder of its component types,
     /// whose serialized references are blank placeholders too (UnityEngine.Serializer.Placeholder), in the state the
     /// editor saved them in (each component's EditorSetUp has run: references found, popups' contents hidden).
-    public static class Scenes
+    public static partial class Scenes
     {
         public const string First = MainController.TransitionScene;
 
@@ -32,51 +26,33 @@ namespace Rendania.Host
         /// in the scene, e.g. a placeholder made for a serialized field) and its components.
         static (string path, Type[] components) O(string path, params Type[] components) => (path, components);
 
-        static readonly (string scene, (string path, Type[] components)[] objects)[] contents =
+        static (string scene, (string path, Type[] components)[] objects)[] Contents() => new[]
         {
-            (MainController.TransitionScene, new[]
-            {
-                O("MainController", typeof(MainController), typeof(ListenerVolumeAdjuster)),
-                O("MainController/FPS", typeof(FpsCounter)),
-                O("MetaController", typeof(MetaController), typeof(MetaTimeController)),
-                O("DevConsole", typeof(QuantumConsole), typeof(QuantumConsoleInputLocker)),
-            }),
-            (MainController.MenuScene, new[]
-            {
-                O("Menu", typeof(LanguageMenuReloader)),
-                O("Menu/Update", typeof(UpdatePanel)),
-                O("Menu/Version", typeof(VersionText), typeof(TextScaler)),
-                O("Menu/Continue", typeof(LoadGameButton)),
-                O("Menu/NewGame", typeof(NewGameButton)),
-                O("Menu/Options", typeof(OptionsButton)),
-                O("Menu/Options/popup/content/KeyBindings", typeof(KeyBindingsPanel)),
-                O("Menu/Roadmap", typeof(RoadmapButton)),
-                O("Menu/Wishlist", typeof(WishlistButton)),
-                O("Menu/Quit", typeof(QuitAppButton)),
-                O("Menu/Profiles", typeof(ProfilesPanel)),
-                O("Menu/Voting", typeof(VotingPanel)),
-                O("Popups/ProfilesPopup", typeof(ProfilesPopup)),
-                O("Popups/RoadmapPopup", typeof(RoadmapPopup)),
-                O("Popups/VotingPopup", typeof(VotingPopup)),
-                O("Popups/EarlyAccessPopup", typeof(EarlyAccessPopup)),
-                O("Popups/EarlyAccessEventPopup", typeof(EarlyAccessEventPopup)),
-                O("Popups/DecisionPopup", typeof(DecisionPopup)),
-                O("Popups/SaveCorruptionPopup", typeof(SaveCorruptionPopup)),
-                O("Popups/MetaSaveSupportPopup", typeof(MetaSaveSupportPopup)),
-                O("Popups/WorldSaveSupportPopup", typeof(WorldSaveSupportPopup)),
-                O("Popups/GameSaveSupportPopup", typeof(GameSaveSupportPopup)),
-            }),
-            (MainController.WorldMapScene, new (string, Type[])[0]),
-            (MainController.GameScene, new (string, Type[])[0]),
-            (MainController.IntroScene, new[] { O("Intro", typeof(IntroController)) }),
+            (MainController.TransitionScene, Transition),
+            (MainController.MenuScene, Menu),
+            (MainController.WorldMapScene, WorldMap),
+            (MainController.GameScene, Game),
+            (MainController.IntroScene, Intro),
         };
 
+        static readonly (string path, Type[] components)[] Transition =
+        {
+            O("MainController", typeof(MainController), typeof(ListenerVolumeAdjuster)),
+            O("MainController/FPS", typeof(FpsCounter)),
+            O("MetaController", typeof(MetaController), typeof(MetaTimeController)),
+            O("DevConsole", typeof(QuantumConsole), typeof(QuantumConsoleInputLocker)),
+        };
+
+        static readonly (string path, Type[] components)[] Game = new (string, Type[])[0];
+
+        static readonly (string path, Type[] components)[] Intro = { O("Intro", typeof(IntroController)) };
+
         /// Objects that the scenes hold hidden until the code shows them.
-        static readonly string[] savedInactive = { "MainController/errorPopup" };
+        static readonly string[] savedInactive = new[] { "MainController/errorPopup" }.Concat(MenuInactive).Concat(WorldMapInactive).ToArray();
 
         public static void Register()
         {
-            foreach (var (scene, objects) in contents)
+            foreach (var (scene, objects) in Contents())
                 SceneManager.RegisterScene(scene, () => Build(objects));
         }
 
