@@ -48,7 +48,7 @@ namespace Rendania.Host
         static readonly (string path, Type[] components)[] Intro = { O("Intro", typeof(IntroController)) };
 
         /// Objects that the scenes hold hidden until the code shows them.
-        static readonly string[] savedInactive = new[] { "MainController/errorPopup" }.Concat(MenuInactive).Concat(WorldMapInactive).ToArray();
+        static string[] SavedInactive() => new[] { "MainController/errorPopup" }.Concat(MenuInactive).Concat(WorldMapInactive).ToArray();
 
         public static void Register()
         {
@@ -91,7 +91,7 @@ namespace Rendania.Host
         {
             foreach (var component in root.GetComponentsInChildren<MonoBehaviour>(true))
                 EditorSetUp(component.GetType())?.Invoke(component, null);
-            foreach (var path in savedInactive.Where(p => p.StartsWith(root.name + "/")))
+            foreach (var path in SavedInactive().Where(p => p.StartsWith(root.name + "/")))
                 root.transform.Find(path.Substring(root.name.Length + 1))?.gameObject.SetActive(false);
         }
 
