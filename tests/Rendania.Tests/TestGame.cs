@@ -34,6 +34,21 @@ namespace Rendania.Tests
             return Output.ToString().Substring(start);
         }
 
+        /// Runs the frame loop until the game's task ends.
+        public static T Run<T>(Cysharp.Threading.Tasks.UniTask<T> task)
+        {
+            var awaiter = task.GetAwaiter();
+            FrameLoop.RunUntil(() => awaiter.IsCompleted);
+            return awaiter.GetResult();
+        }
+
+        public static void Run(Cysharp.Threading.Tasks.UniTask task)
+        {
+            var awaiter = task.GetAwaiter();
+            FrameLoop.RunUntil(() => awaiter.IsCompleted);
+            awaiter.GetResult();
+        }
+
         public void Dispose()
         {
             FrameLoop.Reset();
