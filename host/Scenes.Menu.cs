@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Reflection;
 using Rendania.View;
 using Rendania.View.Menu;
 using Rendania.View.Menu.Update;
@@ -6,6 +8,9 @@ using Rendania.View.Popups.GameMenu;
 using Rendania.View.SaveSupport;
 using Rendania.View.UI.Platforms;
 using Rendania.Voting;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
 
 namespace Rendania.Host
 {
@@ -14,29 +19,62 @@ namespace Rendania.Host
         static readonly (string path, Type[] components)[] Menu =
         {
             O("Menu", typeof(LanguageMenuReloader)),
+            O("Menu/Logo", typeof(ExperimentalImage)),
             O("Menu/Update", typeof(UpdatePanel)),
             O("Menu/Version", typeof(VersionText), typeof(TextScaler)),
             O("Menu/Continue", typeof(LoadGameButton)),
             O("Menu/NewGame", typeof(NewGameButton)),
             O("Menu/Options", typeof(OptionsButton)),
+            O("Menu/Options/popup/content/KeyBindingsTab", typeof(Toggle)),
             O("Menu/Options/popup/content/KeyBindings", typeof(KeyBindingsPanel)),
             O("Menu/Roadmap", typeof(RoadmapButton)),
             O("Menu/Wishlist", typeof(WishlistButton)),
+            O("Menu/Store", typeof(PlatformLink), typeof(PlatformImage), typeof(PlatformText)),
             O("Menu/Quit", typeof(QuitAppButton)),
             O("Menu/Profiles", typeof(ProfilesPanel)),
             O("Menu/Voting", typeof(VotingPanel)),
             O("Popups/ProfilesPopup", typeof(ProfilesPopup)),
             O("Popups/RoadmapPopup", typeof(RoadmapPopup)),
-            O("Popups/VotingPopup", typeof(VotingPopup)),
             O("Popups/EarlyAccessPopup", typeof(EarlyAccessPopup)),
             O("Popups/EarlyAccessEventPopup", typeof(EarlyAccessEventPopup)),
+            O("Popups/DemoLandingPopup", typeof(DemoLandingPopup)),
             O("Popups/DecisionPopup", typeof(DecisionPopup)),
-            O("Popups/SaveCorruptionPopup", typeof(SaveCorruptionPopup)),
-            O("Popups/MetaSaveSupportPopup", typeof(MetaSaveSupportPopup)),
-            O("Popups/WorldSaveSupportPopup", typeof(WorldSaveSupportPopup)),
-            O("Popups/GameSaveSupportPopup", typeof(GameSaveSupportPopup)),
+            O("MenuValues", typeof(MenuValues)),
         };
 
         static readonly string[] MenuInactive = new string[0];
+
+        /// The values that the Menu scene file holds beyond its objects (set in the editor): the profile icons, the
+        /// remove button's image (its target graphic), the text of each input field and dropdown (as Unity's UI menu
+        /// makes them), the store button's links and label keys, the key bindings tab. The last object of the scene,
+        /// so it sets them once every object is built, before any Start.
+        public class MenuValues : MonoBehaviour
+        {
+            void Awake()
+            {
+                Set<ProfilesPopup>("Popups/ProfilesPopup", "icons",
+                    Enumerable.Range(1, ProfilesPopup.maxProfiles).Select(i => Resources.Load<Sprite>("Profiles/Icon" + i)).ToArray());
+                Set<PlatformLink>("Menu/Store", "steamUrl", "http://localhost:8731/store/steam");
+                Set<PlatformLink>("Menu/Store", "gogUrl", "http://localhost:8731/store/gog");
+                Set<PlatformLink>("Menu/Store", "epicUrl", "http://localhost:8731/store/epic");
+                Set<PlatformText>("Menu/Store", "steam", new Model.LocaText { key = "MenuUI_Store_Steam" });
+                Set<PlatformText>("Menu/Store", "gog", new Model.LocaText { key = "MenuUI_Store_GOG" });
+                Set<PlatformText>("Menu/Store", "epic", new Model.LocaText { key = "MenuUI_Store_Epic" });
+                var remove = Find("Popups/ProfilesPopup/content/slots/removeButton").gameObject;
+                remove.GetComponent<Button>().targetGraphic = remove.AddComponent<Image>();
+                foreach (var root in new[] { Find("Menu"), Find("Popups") })
+                {
+                    foreach (var input in root.GetComponentsInChildren<TMP_InputField>(true))
+                        input.textComponent = new GameObject("Text", typeof(TextMeshProUGUI)) { transform = { parent = input.transform } }.GetComponent<TMP_Text>();
+                    foreach (var dropdown in root.GetComponentsInChildren<TMP_Dropdown>(true))
+                        dropdown.captionText = new GameObject("Label", typeof(TextMeshProUGUI)) { transform = { parent = dropdown.transform } }.GetComponent<TMP_Text>();
+                }
+                var keyBindings = Find("Menu/Options/popup/content/KeyBindings").gameObject;
+                Find("Menu/Options/popup/content/KeyBindingsTab").GetComponent<Toggle>().onValueChanged.AddListener(keyBindings.SetActive);
+            }
+
+            static void Set<T>(string path, string field, object value) where T : Component
+                => typeof(T).GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(Find(path).GetComponent<T>(), value);
+        }
     }
 }

@@ -8,6 +8,7 @@ using Rendania.Intro;
 using Rendania.Tools.Runtime;
 using Rendania.View;
 using Rendania.View.Loading;
+using Rendania.View.SaveSupport;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -39,6 +40,12 @@ namespace Rendania.Host
         {
             O("MainController", typeof(MainController), typeof(ListenerVolumeAdjuster)),
             O("MainController/FPS", typeof(FpsCounter)),
+            O("MainController/ExperimentalWatermark", typeof(ExperimentalWatermark)),
+            O("MainController/SaveCorruptionPopup", typeof(SaveCorruptionPopup)),
+            O("MainController/MetaSaveSupportPopup", typeof(MetaSaveSupportPopup)),
+            O("MainController/CapitalSaveSupportPopup", typeof(CapitalSaveSupportPopup)),
+            O("MainController/WorldSaveSupportPopup", typeof(WorldSaveSupportPopup)),
+            O("MainController/GameSaveSupportPopup", typeof(GameSaveSupportPopup)),
             O("MetaController", typeof(MetaController), typeof(MetaTimeController)),
             O("DevConsole", typeof(QuantumConsole), typeof(QuantumConsoleInputLocker)),
         };

@@ -4,6 +4,7 @@ using Cysharp.Threading.Tasks;
 using Rendania.Model.Options;
 using UniRx;
 using UnityEngine;
+using UnityEngine.InputSystem;
 
 namespace Rendania.Services
 {
@@ -212,6 +213,7 @@ namespace Rendania.Services
             Bind(CancelMouseButton, nameof(CancelMouseButton));
 
             BindFuels();
+            BindKeyBindings();
         }
 
         // Each property reads its stored value (its current value is the default), and registers its save and reset.
@@ -263,6 +265,18 @@ namespace Rendania.Services
                 FuelAllowedByDefault = JSON.FromJson<List<string>>(stored);
             savers.Add(() => Serviceable.PrefsService.SetString(key, JSON.ToJson(FuelAllowedByDefault)));
             resetters.Add(() => FuelAllowedByDefault.Clear());
+        }
+
+        // The keys rebound in the options (KeyBindingsPanel) are the input config's binding overrides.
+        void BindKeyBindings()
+        {
+            const string key = KeyPrefix + "KeyBindings";
+            var config = Serviceable.InputService.Config;
+            var stored = Serviceable.PrefsService.GetString(key, null);
+            if (stored != null)
+                config.LoadBindingOverridesFromJson(stored);
+            savers.Add(() => Serviceable.PrefsService.SetString(key, config.SaveBindingOverridesAsJson()));
+            resetters.Add(() => config.RemoveAllBindingOverrides());
         }
 
         // The display options take effect when they change.

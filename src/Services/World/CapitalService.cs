@@ -92,6 +92,18 @@ namespace Rendania.Services.World
       return MetaEconomyService.Have(model.price);
     }
 
+    // The price is paid in meta currencies and kept for refunds; the upgrade's rewards are granted at once.
+    public void Buy(CapitalUpgradeModel upgrade)
+    {
+      MetaEconomyService.Remove(upgrade.price);
+      MetaStateService.Capital.unlockedUpgrades.Add(upgrade.Name);
+      MetaStateService.Capital.currentCycleUnlockedUpgrades.Add(upgrade.Name);
+      MetaStateService.Capital.unlockedUpgradesPrices[upgrade.Name] = upgrade.price.Select(p => p.ToCurrency()).ToArray();
+      foreach (var reward in upgrade.rewards)
+        reward.Consume();
+      MetaStateService.SaveState();
+    }
+
     public int GetUpgradeLevel(CapitalUpgradeModel upgrade)
     {
       var structure = Settings.capitalStructures

@@ -11,10 +11,11 @@ namespace Rendania
             return list[UnityEngine.Random.Range(0, list.Count)];
         }
 
+        // Without a generator (not set up yet), Unity's random.
         public static T RandomElement<T>(this IEnumerable<T> source, System.Random rng)
         {
             var list = source as IList<T> ?? source.ToList();
-            return list[rng.Next(0, list.Count)];
+            return list[rng?.Next(0, list.Count) ?? UnityEngine.Random.Range(0, list.Count)];
         }
 
         public static bool HasIndex<T>(this IList<T> list, int index) => index >= 0 && index < list.Count;

@@ -52,8 +52,8 @@ namespace Rendania.Controller
             if (!Equals(Instance))
                 return;
 
-            Instance = null;
             MetaServices?.Destroy();
+            Instance = null;
             Controller?.HideLoadingScreen(this);
         }
     }

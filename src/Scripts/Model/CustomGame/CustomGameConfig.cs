@@ -38,6 +38,7 @@ namespace Rendania.Model.Configs.CustomGame
         public FloatOption[] corruptionOptions;
     }
 
+    [System.Serializable]
     public class FloatOption
     {
         public float amount;

@@ -11,6 +11,7 @@ public interface ICapitalService : IService {
 
   bool CanBeBought(CapitalStructureModel structure, CapitalUpgradeModel upgrade);
   bool IsReached(CapitalStructureModel structure, CapitalUpgradeModel upgrade);
+  void Buy(CapitalUpgradeModel upgrade);
 
   int CountUnlockedUpgrades();
   bool AnyUpgradeBought();

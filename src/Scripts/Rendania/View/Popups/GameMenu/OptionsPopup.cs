@@ -223,8 +223,12 @@ namespace Rendania.View.Popups.GameMenu
 
         private async UniTaskVoid ResetPrefsAsync()
         {
-            if (await GetDecisionPopup().Show(GetText(Texts.UI.OptionsPopupTexts.ResetPopupHeader), GetText(Texts.UI.OptionsPopupTexts.ResetPopupDesc)))
-                ClientPrefsService.Reset();
+            if (!await GetDecisionPopup().Show(GetText(Texts.UI.OptionsPopupTexts.ResetPopupHeader), GetText(Texts.UI.OptionsPopupTexts.ResetPopupDesc)))
+                return;
+
+            // A language reset reloads the scene before the popup closes, so the reset is saved at once.
+            ClientPrefsService.Reset();
+            ClientPrefsService.Save();
         }
 
         protected override GameObject GetMainParent() => content.gameObject;
