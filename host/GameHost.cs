@@ -17,7 +17,8 @@ namespace Rendania.Host
 {
     /// Unity's part: loads the first scene, runs the frame loop, and turns the player's lines into input:
     ///   screen                 the texts on the screen and the buttons that can be clicked
-    ///   click NAME             a click on the UI object with that name (or the end of its path)
+    ///   click NAME             a click on the UI object with that name (or the end of its path; NAME#2: the second)
+    ///   hover NAME             the pointer over that object (tooltips show)
     ///   key ACTION             an input action (InputConfig's name, e.g. Pause) or a key path (e.g. <Keyboard>/escape)
     ///   type NAME TEXT         text typed into an input field
     ///   slide NAME VALUE       a slider moved
@@ -58,7 +59,7 @@ namespace Rendania.Host
             }) { IsBackground = true };
             reader.Start();
             if (interactive)
-                output.WriteLine("Rendania is running. Commands: screen, click NAME, key ACTION, type NAME TEXT, slide NAME VALUE, choose NAME INDEX, wait SECONDS, quit; other lines go to the dev console.");
+                output.WriteLine("Rendania is running. Commands: screen, click NAME, hover NAME, key ACTION, type NAME TEXT, slide NAME VALUE, choose NAME INDEX, wait SECONDS, quit; other lines go to the dev console.");
 
             while (!FrameLoop.QuitRequested)
             {
@@ -94,6 +95,9 @@ namespace Rendania.Host
                     return;
                 case "click":
                     Act(rest, go => UIInput.Click(go), "clicked");
+                    break;
+                case "hover":
+                    Act(rest, go => { UIInput.Hover(go); return true; }, "pointer over");
                     break;
                 case "key":
                     Report(InputSimulation.Trigger(rest) || InputSimulation.PressPath(rest), $"key {rest}", $"no enabled action or key '{rest}'");
@@ -163,8 +167,18 @@ namespace Rendania.Host
         void Report(bool ok, string done, string failed) => output.WriteLine(ok ? done : failed);
 
         /// An active object whose name, or the end of whose path, is the given name; clickable ones first.
+        /// "NAME#n" picks the n-th of the objects with that name, in the order the screen lists them.
         static GameObject Find(string name)
         {
+            var hash = name.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out var nth))
+            {
+                var named = name.Substring(0, hash);
+                return Object.FindObjectsOfType<Transform>()
+                    .Where(t => t.name == named || PathOf(t) == named || PathOf(t).EndsWith("/" + named, StringComparison.Ordinal))
+                    .Select(t => t.gameObject)
+                    .ElementAtOrDefault(nth - 1);
+            }
             var matches = Object.FindObjectsOfType<Transform>()
                 .Where(t => t.name == name || PathOf(t) == name || PathOf(t).EndsWith("/" + name, StringComparison.Ordinal))
                 .Select(t => t.gameObject)

@@ -66,15 +66,27 @@ namespace UnityEngine
             foreach (var b in Behaviours.ToArray())
                 if (b.started && b.isActiveAndEnabled)
                     Lifecycle.Call(b, "Update");
-            Updating?.Invoke();
+            Raise(Updating);
             Pump();
             foreach (var b in Behaviours.ToArray())
                 if (b.started && b.isActiveAndEnabled)
                     Lifecycle.Call(b, "LateUpdate");
-            LateUpdating?.Invoke();
+            Raise(LateUpdating);
             DestroyPending();
-            EndOfFrame?.Invoke();
+            Raise(EndOfFrame);
             Input.EndFrame();
+        }
+
+        /// Like Unity's player loop, a failing handler is logged and the others still run.
+        static void Raise(Action handlers)
+        {
+            if (handlers == null)
+                return;
+            foreach (Action handler in handlers.GetInvocationList())
+            {
+                try { handler(); }
+                catch (Exception e) { Debug.LogException(e); }
+            }
         }
 
         /// Runs frames until the condition holds or the frame limit is reached; returns whether it holds.

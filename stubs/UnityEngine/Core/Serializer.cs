@@ -173,8 +173,7 @@ namespace UnityEngine
         static bool IsComponentCollection(Type type, out Type elementType)
         {
             elementType = IsCollection(type) ? Concrete(ElementType(type)) : null;
-            return elementType != null && typeof(Component).IsAssignableFrom(elementType) && !elementType.IsAbstract
-                   && elementType != typeof(Transform) && elementType != typeof(RectTransform);
+            return elementType != null && typeof(Component).IsAssignableFrom(elementType) && !elementType.IsAbstract;
         }
 
         static Component Fill(GameObject go, Type type, HashSet<Type> path, int depth)

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Cysharp.Threading.Tasks;
@@ -46,7 +45,7 @@ namespace Rendania.WorldMap.UI
       timeLeftText.text = GetText(Texts.UI.DailyChallengePopupTexts.TimeLeftKey, GetTimeLeft());
       difficultyPicker.SetUp(GetBiome(), _ => SetUpRewards());
       SetUpRaces();
-      SetUpEffects(modifiersSlots, challenge.earlyModifiers.Concat(challenge.lateModifiers).Select(MB.Settings.GetEffect));
+      SetUpModifiers();
       SetUpEffects(embarkEffectsSlots, challenge.embarkEffects, true);
       SetUpGoods(embarkGoodsSlots, challenge.embarkGoods);
       SetUpRewards();
@@ -70,12 +69,12 @@ namespace Rendania.WorldMap.UI
       HideRest(raceSlots, index);
     }
 
-    void SetUpEffects(List<EffectSlot> slots, IEnumerable<EffectModel> effects)
+    void SetUpModifiers()
     {
       var index = 0;
-      foreach (var effect in effects)
-        GetOrCreate(slots, index++).SetUp(effect, effect.isPositive);
-      HideRest(slots, index);
+      foreach (var effect in challenge.earlyModifiers.Concat(challenge.lateModifiers).Select(MB.Settings.GetEffect))
+        GetOrCreate(modifiersSlots, index++).SetUp(effect, effect.isPositive);
+      HideRest(modifiersSlots, index);
     }
 
     void SetUpRewards()
