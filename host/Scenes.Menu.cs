@@ -8,7 +8,6 @@ using Rendania.View.Popups.GameMenu;
 using Rendania.View.SaveSupport;
 using Rendania.View.UI.Platforms;
 using Rendania.Voting;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -45,8 +44,7 @@ namespace Rendania.Host
         static readonly string[] MenuInactive = new string[0];
 
         /// The values that the Menu scene file holds beyond its objects (set in the editor): the profile icons, the
-        /// remove button's image (its target graphic), the text of each input field and dropdown (as Unity's UI menu
-        /// makes them), the store button's links and label keys, the key bindings tab. The last object of the scene,
+        /// store button's links and label keys, the key bindings tab. The last object of the scene,
         /// so it sets them once every object is built, before any Start.
         public class MenuValues : MonoBehaviour
         {
@@ -60,15 +58,6 @@ namespace Rendania.Host
                 Set<PlatformText>("Menu/Store", "steam", new Model.LocaText { key = "MenuUI_Store_Steam" });
                 Set<PlatformText>("Menu/Store", "gog", new Model.LocaText { key = "MenuUI_Store_GOG" });
                 Set<PlatformText>("Menu/Store", "epic", new Model.LocaText { key = "MenuUI_Store_Epic" });
-                var remove = Find("Popups/ProfilesPopup/content/slots/removeButton").gameObject;
-                remove.GetComponent<Button>().targetGraphic = remove.AddComponent<Image>();
-                foreach (var root in new[] { Find("Menu"), Find("Popups") })
-                {
-                    foreach (var input in root.GetComponentsInChildren<TMP_InputField>(true))
-                        input.textComponent = new GameObject("Text", typeof(TextMeshProUGUI)) { transform = { parent = input.transform } }.GetComponent<TMP_Text>();
-                    foreach (var dropdown in root.GetComponentsInChildren<TMP_Dropdown>(true))
-                        dropdown.captionText = new GameObject("Label", typeof(TextMeshProUGUI)) { transform = { parent = dropdown.transform } }.GetComponent<TMP_Text>();
-                }
                 var keyBindings = Find("Menu/Options/popup/content/KeyBindings").gameObject;
                 Find("Menu/Options/popup/content/KeyBindingsTab").GetComponent<Toggle>().onValueChanged.AddListener(keyBindings.SetActive);
             }

@@ -167,6 +167,24 @@ namespace UnityEngine
                 ? type
                 : type.Assembly.GetTypes().Where(t => !t.IsAbstract && type.IsAssignableFrom(t)).OrderBy(t => t.Name, StringComparer.Ordinal).FirstOrDefault() ?? type;
 
+        /// An engine UI component as Unity's UI menu makes it: a button's image on its object, an input field's text and a
+        /// dropdown's caption in a child.
+        static Component AsMadeByTheUIMenu(Component component)
+        {
+            foreach (var f in SerializedFields(component.GetType()).Where(f => f.GetValue(component) is null || f.GetValue(component) is Object o && o == null))
+            {
+                if (f.Name == "m_TargetGraphic")
+                    f.SetValue(component, component.GetComponent(f.FieldType) ?? component.gameObject.AddComponent(Concrete(f.FieldType)));
+                else if (f.Name == "m_TextComponent" || f.Name == "m_CaptionText")
+                {
+                    var child = new GameObject(f.Name == "m_TextComponent" ? "Text" : "Label", typeof(RectTransform));
+                    child.transform.SetParentRaw(component.transform);
+                    f.SetValue(component, child.AddComponent(Concrete(f.FieldType)));
+                }
+            }
+            return component;
+        }
+
         static bool IsContent(FieldInfo f)
             => f.Name == "content" && (f.FieldType == typeof(GameObject) || typeof(Transform).IsAssignableFrom(f.FieldType));
 
@@ -182,7 +200,9 @@ namespace UnityEngine
             var component = type == typeof(Transform) || type == typeof(RectTransform)
                 ? go.transform
                 : go.GetComponent(type) ?? go.AddComponent(type);
-            if (depth >= MaxDepth || type.Assembly == typeof(Object).Assembly || !path.Add(type))
+            if (type.Assembly == typeof(Object).Assembly)
+                return AsMadeByTheUIMenu(component);
+            if (depth >= MaxDepth || !path.Add(type))
                 return component;
             // A panel's or popup's references sit inside its content object, as the game's prefabs are built (its blend
             // overlay aside): the content is made first and holds the others.
