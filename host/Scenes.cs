@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using QFSW.QC;
 using Rendania.Controller;
 using Rendania.Controller.Meta;
 using Rendania.Intro;
@@ -47,7 +46,7 @@ namespace Rendania.Host
             O("MainController/WorldSaveSupportPopup", typeof(WorldSaveSupportPopup)),
             O("MainController/GameSaveSupportPopup", typeof(GameSaveSupportPopup)),
             O("MetaController", typeof(MetaController), typeof(MetaTimeController)),
-            O("DevConsole", typeof(QuantumConsole), typeof(QuantumConsoleInputLocker)),
+            O("MainController/DevConsole", typeof(QuantumConsoleInputLocker)),
         };
 
         static readonly (string path, Type[] components)[] Game = new (string, Type[])[0];
@@ -55,6 +54,9 @@ namespace Rendania.Host
         static readonly (string path, Type[] components)[] Intro = { O("Intro", typeof(IntroController)) };
 
         /// Objects that the scenes hold hidden until the code shows them.
+        /// Components that the scenes hold disabled until the code enables them: the dev console (debug builds only).
+        static readonly string[] savedDisabled = { "MainController/DevConsole/console" };
+
         static string[] SavedInactive() => new[] { "MainController/errorPopup" }.Concat(MenuInactive).Concat(WorldMapInactive).ToArray();
 
         public static void Register()
@@ -98,9 +100,15 @@ namespace Rendania.Host
         {
             foreach (var component in root.GetComponentsInChildren<MonoBehaviour>(true))
                 EditorSetUp(component.GetType())?.Invoke(component, null);
-            foreach (var path in SavedInactive().Where(p => p.StartsWith(root.name + "/")))
-                root.transform.Find(path.Substring(root.name.Length + 1))?.gameObject.SetActive(false);
+            var rootPath = PathOf(root.transform) + "/";
+            foreach (var path in SavedInactive().Where(p => p.StartsWith(rootPath)))
+                root.transform.Find(path.Substring(rootPath.Length))?.gameObject.SetActive(false);
+            foreach (var path in savedDisabled.Where(p => p.StartsWith(rootPath)))
+                foreach (var behaviour in root.transform.Find(path.Substring(rootPath.Length))?.GetComponents<Behaviour>() ?? new Behaviour[0])
+                    behaviour.enabled = false;
         }
+
+        static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 
         static MethodInfo EditorSetUp(Type type)
         {
