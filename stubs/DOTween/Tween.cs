@@ -9,8 +9,6 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public delegate void TweenCallback<in T>(T value);
-
     public abstract class Tween
     {
         public object id;
@@ -209,9 +207,7 @@ namespace DG.Tweening
         }
     }
 
-    public abstract class Tweener : Tween
-    {
-    }
+    public abstract class Tweener : Tween { }
 
     // A tween of a value read and written through a getter and a setter, eased between its start and end.
     sealed class ValueTweener<T> : Tweener
@@ -315,8 +311,6 @@ namespace DG.Tweening
         }
 
         internal static void Remove(Tween tween) => tweens.Remove(tween);
-
-        internal static List<Tween> All => new List<Tween>(tweens);
 
         static void Update()
         {

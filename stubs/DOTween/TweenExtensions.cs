@@ -63,8 +63,6 @@ namespace DG.Tweening
     {
         public static void Kill(this Tween t, bool complete = false) => t?.DoKill(complete);
 
-        public static void Complete(this Tween t) => t?.DoComplete();
-
         public static T Pause<T>(this T t) where T : Tween
         {
             if (t != null && t.active)
@@ -72,20 +70,9 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T Play<T>(this T t) where T : Tween
-        {
-            if (t != null && t.active && !t.isComplete)
-                t.isPlaying = true;
-            return t;
-        }
-
         public static void Restart(this Tween t, bool includeDelay = true, float changeDelayTo = -1f) => t?.DoRestart(includeDelay, changeDelayTo);
 
         public static void Goto(this Tween t, float to, bool andPlay = false) => t?.DoGoto(to, andPlay);
-
-        public static bool IsActive(this Tween t) => t != null && t.active;
-
-        public static bool IsPlaying(this Tween t) => t != null && t.active && t.isPlaying;
 
         // Completes when the tween completes or is killed (never for infinite loops that keep running).
         public static Task AsyncWaitForCompletion(this Tween t) => t == null ? Task.CompletedTask : t.WaitForCompletion();

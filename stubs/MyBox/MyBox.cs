@@ -6,8 +6,5 @@ using UnityEngine;
 namespace MyBox
 {
     [AttributeUsage(AttributeTargets.Field)]
-    public class ConditionalFieldAttribute : PropertyAttribute
-    {
-        public ConditionalFieldAttribute(string fieldToCheck, bool inverse = false, params object[] compareValues) { }
-    }
+    public class ConditionalFieldAttribute : PropertyAttribute { }
 }

@@ -12,7 +12,6 @@ namespace Pathfinding
     // A position in millimetres, as A* keeps node positions.
     public struct Int3 : IEquatable<Int3>
     {
-        public const int Precision = 1000;
         public const float FloatPrecision = 1000f;
         public const float PrecisionFactor = 0.001f;
 
@@ -72,8 +71,6 @@ namespace Pathfinding
         public float nodeSize { get; private set; } = 1f;
         public Vector3 center;
         public NumNeighbours neighbours = NumNeighbours.Eight;
-
-        public GridNode[] Nodes => nodes;
 
         // Lays out width x depth walkable nodes of the given size around center.
         public void SetDimensions(int width, int depth, float nodeSize)
@@ -222,7 +219,6 @@ namespace Pathfinding
 
         public PathCompleteState CompleteState { get; internal set; }
         public bool error => CompleteState == PathCompleteState.Error;
-        public bool IsDone() => CompleteState != PathCompleteState.NotCalculated;
 
         internal void Fail(string message)
         {
@@ -236,10 +232,6 @@ namespace Pathfinding
     public class Seeker : MonoBehaviour
     {
         Path current;
-
-        public Path GetCurrentPath() => current;
-
-        public bool IsDone() => current == null || current.IsDone();
 
         // Computes the path at once; the callback gets it on the main thread at the next pump of the frame loop,
         // as A* hands paths back. A path asked for before the previous one came back replaces it.

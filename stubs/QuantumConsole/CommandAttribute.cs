@@ -10,16 +10,6 @@ namespace QFSW.QC
         public readonly string Description;
         public readonly bool Valid = true;
 
-        public CommandAttribute()
-        {
-            Alias = "";
-            Description = "";
-        }
-
-        public CommandAttribute(string aliasOverride) : this(aliasOverride, "")
-        {
-        }
-
         public CommandAttribute(string aliasOverride, string description)
         {
             Alias = aliasOverride ?? "";

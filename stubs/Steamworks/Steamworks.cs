@@ -13,9 +13,6 @@ namespace Steamworks
 
         public AppId_t(uint value) => m_AppId = value;
 
-        public static explicit operator AppId_t(uint value) => new AppId_t(value);
-        public static explicit operator uint(AppId_t that) => that.m_AppId;
-
         public bool Equals(AppId_t other) => m_AppId == other.m_AppId;
         public override bool Equals(object other) => other is AppId_t id && Equals(id);
         public override int GetHashCode() => m_AppId.GetHashCode();
@@ -26,13 +23,8 @@ namespace Steamworks
     {
         public ulong m_GameID;
 
-        public CGameID(ulong gameId) => m_GameID = gameId;
-
         public CGameID(AppId_t appId) => m_GameID = appId.m_AppId;
 
-        public AppId_t AppID() => new AppId_t((uint)(m_GameID & 0xFFFFFFul));
-
-        public static explicit operator CGameID(ulong value) => new CGameID(value);
         public static explicit operator ulong(CGameID that) => that.m_GameID;
 
         public bool Equals(CGameID other) => m_GameID == other.m_GameID;
@@ -68,17 +60,11 @@ namespace Steamworks
     {
         public delegate void DispatchDelegate(T param);
 
-        DispatchDelegate func;
-
-        public Callback(DispatchDelegate func) => this.func = func;
+        public Callback(DispatchDelegate func) { }
 
         public static Callback<T> Create(DispatchDelegate func) => new Callback<T>(func);
 
-        public void Register(DispatchDelegate func) => this.func = func;
-
-        public void Unregister() => func = null;
-
-        public void Dispose() => func = null;
+        public void Dispose() { }
     }
 
     static class Client
@@ -98,10 +84,6 @@ namespace Steamworks
         public static bool Init() => initialized = false;
 
         public static void Shutdown() => initialized = false;
-
-        public static bool IsSteamRunning() => false;
-
-        public static bool RestartAppIfNecessary(AppId_t unOwnAppID) => false;
 
         // No callback is ever pending.
         public static void RunCallbacks() { }

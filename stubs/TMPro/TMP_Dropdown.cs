@@ -16,35 +16,15 @@ namespace TMPro
         {
             [SerializeField] string m_Text;
             [SerializeField] Sprite m_Image;
-            [SerializeField] Color m_Color = Color.white;
 
             public string text { get => m_Text; set => m_Text = value; }
             public Sprite image { get => m_Image; set => m_Image = value; }
-            public Color color { get => m_Color; set => m_Color = value; }
 
             public OptionData() { }
 
             public OptionData(string text)
             {
                 this.text = text;
-            }
-
-            public OptionData(Sprite image)
-            {
-                this.image = image;
-            }
-
-            public OptionData(string text, Sprite image)
-            {
-                this.text = text;
-                this.image = image;
-            }
-
-            public OptionData(string text, Sprite image, Color color)
-            {
-                this.text = text;
-                this.image = image;
-                this.color = color;
             }
         }
 
@@ -63,18 +43,10 @@ namespace TMPro
         [SerializeField] TMP_Text m_CaptionText;
         [SerializeField] Image m_CaptionImage;
         [SerializeField] Graphic m_Placeholder;
-        [SerializeField] TMP_Text m_ItemText;
-        [SerializeField] Image m_ItemImage;
         [SerializeField] int m_Value;
         [SerializeField] OptionDataList m_Options = new OptionDataList();
         [SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
 
-        public RectTransform template { get => m_Template; set => m_Template = value; }
-        public TMP_Text captionText { get => m_CaptionText; set => m_CaptionText = value; }
-        public Image captionImage { get => m_CaptionImage; set => m_CaptionImage = value; }
-        public Graphic placeholder { get => m_Placeholder; set => m_Placeholder = value; }
-        public TMP_Text itemText { get => m_ItemText; set => m_ItemText = value; }
-        public Image itemImage { get => m_ItemImage; set => m_ItemImage = value; }
         public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 
         public List<OptionData> options
@@ -104,8 +76,6 @@ namespace TMPro
             if (sendCallback)
                 m_OnValueChanged.Invoke(m_Value);
         }
-
-        public bool IsExpanded => false;
 
         protected override void Awake()
         {
@@ -145,13 +115,6 @@ namespace TMPro
         }
 
         public void AddOptions(List<string> options)
-        {
-            foreach (var option in options)
-                this.options.Add(new OptionData(option));
-            RefreshShownValue();
-        }
-
-        public void AddOptions(List<Sprite> options)
         {
             foreach (var option in options)
                 this.options.Add(new OptionData(option));

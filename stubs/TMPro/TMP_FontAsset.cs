@@ -9,8 +9,6 @@ namespace TMPro
         public int hashCode;
         public Material material;
         public int materialHashCode;
-
-        public int instanceID => GetInstanceID();
     }
 
     public class TMP_FontAsset : TMP_Asset

@@ -20,7 +20,6 @@ namespace TMPro
         [Serializable]
         public class SelectionEvent : UnityEvent<string> { }
 
-        [SerializeField] protected RectTransform m_TextViewport;
         [SerializeField] protected TMP_Text m_TextComponent;
         [SerializeField] protected Graphic m_Placeholder;
         [SerializeField] int m_CharacterLimit;
@@ -53,17 +52,10 @@ namespace TMPro
             UpdateLabel();
         }
 
-        public RectTransform textViewport { get => m_TextViewport; set => m_TextViewport = value; }
-        public TMP_Text textComponent { get => m_TextComponent; set => m_TextComponent = value; }
-        public Graphic placeholder { get => m_Placeholder; set => m_Placeholder = value; }
-        public int characterLimit { get => m_CharacterLimit; set => m_CharacterLimit = Math.Max(0, value); }
         public bool readOnly { get => m_ReadOnly; set => m_ReadOnly = value; }
-        public bool isFocused => m_AllowInput;
 
         public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
         public SubmitEvent onSubmit { get => m_OnSubmit; set => m_OnSubmit = value; }
-        public SelectionEvent onSelect { get => m_OnSelect; set => m_OnSelect = value; }
-        public SelectionEvent onDeselect { get => m_OnDeselect; set => m_OnDeselect = value; }
         public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 
         protected override void OnEnable()

@@ -26,7 +26,6 @@ namespace TMPro
         const float LineHeight = 1.2f;
 
         [SerializeField] protected string m_text = "";
-        [SerializeField] protected TMP_FontAsset m_fontAsset;
         [SerializeField] protected float m_fontSize = 36f;
         [SerializeField] protected float m_fontSizeMin = 18f;
         [SerializeField] protected float m_fontSizeMax = 72f;
@@ -35,8 +34,6 @@ namespace TMPro
         [SerializeField] protected bool m_isRichText = true;
         [SerializeField] protected TextOverflowModes m_overflowMode = TextOverflowModes.Overflow;
         [SerializeField] protected int m_maxVisibleCharacters = 99999;
-        [SerializeField] protected int m_maxVisibleWords = 99999;
-        [SerializeField] protected int m_maxVisibleLines = 99999;
         [SerializeField] protected bool m_havePropertiesChanged;
 
         TMP_TextInfo m_textInfo;
@@ -52,12 +49,6 @@ namespace TMPro
                 SetVerticesDirty();
                 SetLayoutDirty();
             }
-        }
-
-        public TMP_FontAsset font
-        {
-            get => m_fontAsset;
-            set => m_fontAsset = value;
         }
 
         public float fontSize
@@ -90,12 +81,6 @@ namespace TMPro
             set => m_enableWordWrapping = value;
         }
 
-        public bool richText
-        {
-            get => m_isRichText;
-            set => m_isRichText = value;
-        }
-
         public TextOverflowModes overflowMode
         {
             get => m_overflowMode;
@@ -106,18 +91,6 @@ namespace TMPro
         {
             get => m_maxVisibleCharacters;
             set => m_maxVisibleCharacters = value;
-        }
-
-        public int maxVisibleWords
-        {
-            get => m_maxVisibleWords;
-            set => m_maxVisibleWords = value;
-        }
-
-        public int maxVisibleLines
-        {
-            get => m_maxVisibleLines;
-            set => m_maxVisibleLines = value;
         }
 
         public bool havePropertiesChanged
@@ -154,10 +127,6 @@ namespace TMPro
 
         public Vector2 GetPreferredValues() => new Vector2(preferredWidth, preferredHeight);
 
-        public Vector2 GetPreferredValues(float width, float height) => GetPreferredValues(m_text, width, height);
-
-        public Vector2 GetPreferredValues(string text) => GetPreferredValues(text, 0f, 0f);
-
         public Vector2 GetPreferredValues(string text, float width, float height)
         {
             var info = new TMP_TextInfo();
@@ -165,128 +134,9 @@ namespace TMPro
             return new Vector2(lineWidth, info.lineCount * m_fontSize * LineHeight);
         }
 
-        public virtual void ForceMeshUpdate(bool ignoreActiveState = false, bool forceTextReparsing = false)
-            => m_havePropertiesChanged = false;
-
-        public string GetParsedText() => Parse(m_text, m_isRichText);
-
         // SETTING THE TEXT
 
         public void SetText(string sourceText, bool syncTextInputBox = true) => text = sourceText;
-
-        public void SetText(StringBuilder sourceText) => text = sourceText?.ToString();
-
-        public void SetText(string sourceText, float arg0) => SetFormatted(sourceText, arg0);
-        public void SetText(string sourceText, float arg0, float arg1) => SetFormatted(sourceText, arg0, arg1);
-        public void SetText(string sourceText, float arg0, float arg1, float arg2) => SetFormatted(sourceText, arg0, arg1, arg2);
-        public void SetText(string sourceText, float arg0, float arg1, float arg2, float arg3) => SetFormatted(sourceText, arg0, arg1, arg2, arg3);
-
-        public void SetText(string sourceText, float arg0, float arg1, float arg2, float arg3, float arg4)
-            => SetFormatted(sourceText, arg0, arg1, arg2, arg3, arg4);
-
-        public void SetText(string sourceText, float arg0, float arg1, float arg2, float arg3, float arg4, float arg5)
-            => SetFormatted(sourceText, arg0, arg1, arg2, arg3, arg4, arg5);
-
-        public void SetText(string sourceText, float arg0, float arg1, float arg2, float arg3, float arg4, float arg5, float arg6)
-            => SetFormatted(sourceText, arg0, arg1, arg2, arg3, arg4, arg5, arg6);
-
-        public void SetText(string sourceText, float arg0, float arg1, float arg2, float arg3, float arg4, float arg5, float arg6, float arg7)
-            => SetFormatted(sourceText, arg0, arg1, arg2, arg3, arg4, arg5, arg6, arg7);
-
-        // TMP's own number formatting: "{i}" prints argument i with up to 9 decimals; "{i:N}" (N = 1..9) or
-        // "{i:00.000}" sets the decimals (rounded) and the least number of integral digits.
-        void SetFormatted(string sourceText, params float[] args)
-        {
-            if (sourceText == null)
-            {
-                text = "";
-                return;
-            }
-            var result = new StringBuilder(sourceText.Length + 8);
-            int argIndex = 0, padding = 0, precision = 0, readFlag = 0;
-            foreach (var c in sourceText)
-            {
-                if (c == '{')
-                {
-                    readFlag = 1;
-                    continue;
-                }
-                if (c == '}')
-                {
-                    AppendFloat(result, argIndex < args.Length ? args[argIndex] : 0f, padding, precision);
-                    argIndex = padding = precision = readFlag = 0;
-                    continue;
-                }
-                if (readFlag == 1 && c >= '0' && c <= '7')
-                {
-                    argIndex = c - '0';
-                    readFlag = 2;
-                    continue;
-                }
-                if (readFlag == 2)
-                {
-                    if (c == ':' || c == '#' || c == ',')
-                        continue;
-                    if (c == '.')
-                    {
-                        readFlag = 3;
-                        continue;
-                    }
-                    if (c == '0')
-                    {
-                        padding++;
-                        continue;
-                    }
-                    if (c >= '1' && c <= '9')
-                    {
-                        precision = c - '0';
-                        continue;
-                    }
-                }
-                if (readFlag == 3 && c == '0')
-                {
-                    precision++;
-                    continue;
-                }
-                result.Append(c);
-            }
-            text = result.ToString();
-        }
-
-        static void AppendFloat(StringBuilder result, float value, int padding, int precision)
-        {
-            if (value < 0f)
-            {
-                result.Append('-');
-                value = -value;
-            }
-            var number = (decimal)value;
-            if (padding == 0 && precision == 0)
-                precision = 9;
-            else
-                number += 0.5m / Pow10(Math.Min(9, precision));
-            var integer = (long)number;
-            result.Append(integer.ToString().PadLeft(padding, '0'));
-            number -= integer;
-            if (precision <= 0 || number == 0m)
-                return;
-            result.Append('.');
-            for (var p = 0; p < precision && number != 0m; p++)
-            {
-                number *= 10;
-                var digit = (long)number;
-                result.Append((char)('0' + digit));
-                number -= digit;
-            }
-        }
-
-        static decimal Pow10(int n)
-        {
-            var r = 1m;
-            for (var i = 0; i < n; i++)
-                r *= 10;
-            return r;
-        }
 
         // MEASURING
 
@@ -406,11 +256,6 @@ namespace TMPro
         public TMP_TextInfo(TMP_Text textComponent)
         {
             this.textComponent = textComponent;
-        }
-
-        public void Clear()
-        {
-            characterCount = spriteCount = spaceCount = wordCount = linkCount = lineCount = pageCount = 0;
         }
     }
 }

@@ -45,8 +45,6 @@ namespace UniRx
         // UniRx's First: the first value, then the end (an error if there is none); System.Reactive calls it FirstAsync.
         public static IObservable<T> First<T>(this IObservable<T> source) => Rx.FirstAsync(source);
 
-        public static IObservable<T> Delay<T>(this IObservable<T> source, TimeSpan dueTime) => Delay(source, dueTime, Scheduler.MainThread);
-
         public static IObservable<T> Delay<T>(this IObservable<T> source, TimeSpan dueTime, IScheduler scheduler) => Rx.Delay(source, dueTime, Scheduler.ToRx(scheduler));
 
         // Each value (and the end) comes the given number of update passes later; an error comes at once.

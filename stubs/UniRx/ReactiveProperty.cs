@@ -11,10 +11,7 @@ namespace UniRx
         T Value { get; }
     }
 
-    public interface IReactiveProperty<T> : IReadOnlyReactiveProperty<T>
-    {
-        new T Value { get; set; }
-    }
+    public interface IReactiveProperty<T> : IReadOnlyReactiveProperty<T> { }
 
     [Serializable]
     public class ReactiveProperty<T> : IReactiveProperty<T>, IDisposable

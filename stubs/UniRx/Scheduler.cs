@@ -8,12 +8,7 @@ using UnityEngine;
 
 namespace UniRx
 {
-    public interface IScheduler
-    {
-        DateTimeOffset Now { get; }
-        IDisposable Schedule(Action action);
-        IDisposable Schedule(TimeSpan dueTime, Action action);
-    }
+    public interface IScheduler { }
 
     public static class Scheduler
     {
@@ -35,8 +30,6 @@ namespace UniRx
             long Ticks => (long)Math.Round((double)(ignoreTimeScale ? Time.unscaledTime : Time.time) * TimeSpan.TicksPerSecond);
 
             public DateTimeOffset Now => origin.AddTicks(Ticks);
-
-            public IDisposable Schedule(Action action) => Schedule(TimeSpan.Zero, action);
 
             // Like UniRx's coroutine: checked once a frame, from the next frame on.
             public IDisposable Schedule(TimeSpan dueTime, Action action)

@@ -7,8 +7,6 @@ namespace UniRx
     {
         readonly System.Reactive.Subjects.Subject<T> inner = new System.Reactive.Subjects.Subject<T>();
 
-        public bool HasObservers => inner.HasObservers;
-
         public void OnNext(T value) => inner.OnNext(value);
         public void OnError(Exception error) => inner.OnError(error ?? throw new ArgumentNullException(nameof(error)));
         public void OnCompleted() => inner.OnCompleted();

@@ -70,9 +70,6 @@ namespace Cysharp.Threading.Tasks
 
         public Awaiter GetAwaiter() => new Awaiter(task);
 
-        // Runs on without being awaited; a failure goes to UniTaskScheduler (a cancellation is ignored).
-        public void Forget() => UniTaskScheduler.Observe(task);
-
         public readonly struct Awaiter : ICriticalNotifyCompletion
         {
             readonly Task<T> task;

@@ -12,8 +12,6 @@ namespace Cysharp.Threading.Tasks
         public UniTask Task => new UniTask(source.Task);
 
         public bool TrySetResult() => source.TrySetResult(true);
-
-        public bool TrySetException(Exception exception) => source.TrySetException(exception);
     }
 
     public class UniTaskCompletionSource<T>

@@ -9,8 +9,6 @@ namespace Cysharp.Threading.Tasks
 {
     public static class UnityAsyncExtensions
     {
-        public static UniTask.Awaiter GetAwaiter(this AsyncOperation asyncOperation) => asyncOperation.ToUniTask().GetAwaiter();
-
         public static UniTask ToUniTask(this AsyncOperation asyncOperation, IProgress<float> progress = null,
             PlayerLoopTiming timing = PlayerLoopTiming.Update, CancellationToken cancellationToken = default)
             => new UniTask(Completion(asyncOperation, progress, cancellationToken, () => true));

@@ -16,19 +16,6 @@ namespace UnityEngine
         LinuxEditor = 16
     }
 
-    public enum SystemLanguage
-    {
-        English = 10,
-        Unknown = 43
-    }
-
-    public enum NetworkReachability
-    {
-        NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
-        ReachableViaLocalAreaNetwork = 2
-    }
-
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -39,7 +26,6 @@ namespace UnityEngine
         public static event LogCallback logMessageReceivedThreaded;
         public static event Action quitting;
         public static event Func<bool> wantsToQuit;
-        public static event Action<bool> focusChanged;
 
         /// The folder for saves and prefs: $RENDANIA_DATA, else the user's local application data folder.
         public static string persistentDataPath
@@ -55,14 +41,8 @@ namespace UnityEngine
             }
         }
 
-        public static string dataPath => AppContext.BaseDirectory;
-        public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-        public static string temporaryCachePath => Path.GetTempPath();
-        public static string consoleLogPath => "";
         public static string companyName => "Rendania";
         public static string productName => "Rendania";
-        public static string identifier => "com.rendania.game";
-        public static string unityVersion => "stand-in";
 
         public static string version
             => Assembly.GetEntryAssembly()?.GetName().Version?.ToString(3) ?? "1.0.0";
@@ -70,12 +50,8 @@ namespace UnityEngine
         public static bool isEditor => false;
         public static bool isPlaying => true;
         public static bool isFocused { get; internal set; } = true;
-        public static bool isBatchMode => true;
-        public static bool runInBackground { get; set; }
         public static int targetFrameRate { get; set; } = -1;
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static SystemLanguage systemLanguage => SystemLanguage.English;
-        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 
         /// Opening a web page is the player's browser's work: the address is logged.
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
@@ -90,14 +66,6 @@ namespace UnityEngine
             quitting?.Invoke();
             PlayerPrefs.Save();
             FrameLoop.QuitRequested = true;
-        }
-
-        /// The host tells the game that its window gained or lost the focus.
-        public static void SetFocus(bool focus)
-        {
-            isFocused = focus;
-            Lifecycle.Broadcast("OnApplicationFocus", focus);
-            focusChanged?.Invoke(focus);
         }
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type)

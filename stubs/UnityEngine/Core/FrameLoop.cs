@@ -28,8 +28,6 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> PendingStart = new List<MonoBehaviour>();
         internal static readonly List<Object> PendingDestroy = new List<Object>();
 
-        public static SynchronizationContext Context => context;
-
         /// Makes the calling thread the engine's main thread: continuations of awaits come back to it.
         public static void Install()
         {

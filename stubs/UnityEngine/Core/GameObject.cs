@@ -18,8 +18,6 @@ namespace UnityEngine
         Transform transformComponent;
         bool active = true;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, Array.Empty<Type>()) { }
 
         public GameObject(string name, params Type[] components)
@@ -53,8 +51,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool isStatic { get; set; }
-        public Scene scene => new Scene(sceneHandle);
 
         public bool activeSelf => active;
 
@@ -130,29 +126,12 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() => components.Where(c => !c.isDestroyed).OfType<T>().ToArray();
 
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponents<T>());
-        }
-
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-
         public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-            => Subtree(includeInactive).SelectMany(g => g.components).FirstOrDefault(c => !c.isDestroyed && type.IsInstanceOfType(c));
 
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
             => Subtree(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponentsInChildren<T>(includeInactive));
-        }
 
         public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
 
@@ -167,15 +146,6 @@ namespace UnityEngine
                     return c;
             }
             return default;
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var result = new List<T>();
-            for (var t = transform; t != null; t = t.parent)
-                if (includeInactive || t.gameObject.activeInHierarchy)
-                    result.AddRange(t.gameObject.GetComponents<T>());
-            return result.ToArray();
         }
 
         internal IEnumerable<GameObject> Subtree(bool includeInactive = true)
@@ -203,10 +173,6 @@ namespace UnityEngine
         }
 
         public static GameObject FindGameObjectWithTag(string tag) => All.FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-
-        public static GameObject[] FindGameObjectsWithTag(string tag) => All.Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
 
         // CLONING AND DESTRUCTION (used by Object.Instantiate/Destroy)
 

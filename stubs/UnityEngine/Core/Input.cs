@@ -13,21 +13,15 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; set; }
         public static Vector2 mouseScrollDelta { get; set; }
-        public static bool mousePresent => true;
-        public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
         public static string inputString { get; private set; } = "";
 
-        public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
 
         public static bool GetMouseButton(int button) => held.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => down.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => up.Contains(KeyCode.Mouse0 + button);
 
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var value) ? value : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
 
         // Fed by the host.
 
@@ -37,22 +31,12 @@ namespace UnityEngine
                 down.Add(key);
         }
 
-        public static void ReleaseKey(KeyCode key)
-        {
-            if (held.Remove(key))
-                up.Add(key);
-        }
-
         /// A key pressed and released: down in this frame, up in the next.
         public static void TapKey(KeyCode key)
         {
             PressKey(key);
             tapped.Add(key);
         }
-
-        public static void SetAxis(string axisName, float value) => axes[axisName] = value;
-
-        public static void TypeText(string text) => inputString = text;
 
         internal static void EndFrame()
         {

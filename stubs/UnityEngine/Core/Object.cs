@@ -7,19 +7,6 @@ using System.Threading;
 
 namespace UnityEngine
 {
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
-    }
-
     public class Object
     {
         static int nextId;
@@ -34,10 +21,6 @@ namespace UnityEngine
             get => objectName;
             set => objectName = value;
         }
-
-        public HideFlags hideFlags { get; set; }
-
-        public int GetInstanceID() => instanceId;
 
         public override string ToString() => $"{name} ({GetType().FullName})";
 
@@ -66,18 +49,8 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null);
 
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-            => (T)Clone(original, parent, worldPositionStays, null);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-            => (T)Clone(original, null, false, (position, rotation));
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
             => (T)Clone(original, parent, true, (position, rotation));
-
-        public static Object Instantiate(Object original) => Clone(original, null, false, null);
-
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false, null);
 
         static Object Clone(Object original, Transform parent, bool worldPositionStays, (Vector3, Quaternion)? pose)
         {
@@ -157,8 +130,6 @@ namespace UnityEngine
 
         public static void DestroyImmediate(Object obj) => DestroyNow(obj);
 
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => DestroyNow(obj);
-
         internal static void DestroyNow(Object obj)
         {
             if (ReferenceEquals(obj, null) || obj.isDestroyed)
@@ -208,8 +179,5 @@ namespace UnityEngine
             return GameObject.All.Where(g => g.activeInHierarchy)
                 .SelectMany(g => g.components).OfType<T>().ToArray();
         }
-
-        public static Object FindObjectOfType(Type type)
-            => GameObject.All.Where(g => g.activeInHierarchy).SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
     }
 }

@@ -15,33 +15,15 @@ namespace UnityEngine
 {
     public class TextAsset : Object
     {
-        readonly byte[] data;
-
-        public TextAsset() : this("") { }
-
-        public TextAsset(string text)
-        {
-            this.text = text;
-            data = System.Text.Encoding.UTF8.GetBytes(text);
-        }
-
-        internal TextAsset(string text, byte[] bytes)
-        {
-            this.text = text;
-            data = bytes;
-        }
+        internal TextAsset(string text) => this.text = text;
 
         public string text { get; }
-        public byte[] bytes => data;
-        public long dataSize => data.Length;
         public override string ToString() => text;
     }
 
     public class AsyncOperation
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0f;
-        public int priority { get; set; }
         public bool allowSceneActivation { get; set; } = true;
 
         Action<AsyncOperation> completedHandlers;
@@ -80,8 +62,6 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
-        public static Object Load(string path) => Load(path, typeof(Object));
-
         public static Object Load(string path, Type type)
         {
             path = path.Replace('\\', '/').Trim('/');
@@ -91,9 +71,9 @@ namespace UnityEngine
             var file = FindFile(path);
             Object asset = null;
             if (file != null && type.IsAssignableFrom(typeof(TextAsset)) && !file.EndsWith(".json"))
-                asset = new TextAsset(File.ReadAllText(file), File.ReadAllBytes(file));
+                asset = new TextAsset(File.ReadAllText(file));
             else if (file != null && typeof(TextAsset).IsAssignableFrom(type))
-                asset = new TextAsset(File.ReadAllText(file), File.ReadAllBytes(file));
+                asset = new TextAsset(File.ReadAllText(file));
             else if (file != null && file.EndsWith(".json") && !typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
                 asset = LoadAsset(path, JObject.Parse(File.ReadAllText(file)), type);
             else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
@@ -178,39 +158,12 @@ namespace UnityEngine
 
         public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
 
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-
         public static ResourceRequest LoadAsync(string path, Type type)
         {
             var request = new ResourceRequest { asset = Load(path, type) };
             request.Complete();
             return request;
         }
-
-        public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
-
-        public static Object[] LoadAll(string path, Type type)
-        {
-            var folder = Path.Combine(Root, path);
-            if (!Directory.Exists(folder))
-                return new Object[0];
-            return Directory.GetFiles(folder, "*", SearchOption.AllDirectories)
-                .Where(f => textExtensions.Contains(Path.GetExtension(f)))
-                .OrderBy(f => f, StringComparer.Ordinal)
-                .Select(f => Path.GetRelativePath(Root, f))
-                .Select(f => Load(Path.ChangeExtension(f, null).Replace('\\', '/'), type))
-                .Where(a => a != null)
-                .ToArray();
-        }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            var operation = new AsyncOperation();
-            operation.Complete();
-            return operation;
-        }
-
-        public static void UnloadAsset(Object asset) { }
 
         internal static void ClearCache() => cache.Clear();
 

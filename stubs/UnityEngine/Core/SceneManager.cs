@@ -19,19 +19,7 @@ namespace UnityEngine.SceneManagement
 
         public int handle { get; }
         public string name => SceneManager.NameOf(handle);
-        public bool isLoaded => SceneManager.IsLoaded(handle);
-        public int buildIndex => SceneManager.BuildIndexOf(name);
-        public bool IsValid() => handle != 0;
-        public int rootCount => GetRootGameObjects().Length;
 
-        public GameObject[] GetRootGameObjects()
-        {
-            var h = handle;
-            return GameObject.All.Where(g => g.sceneHandle == h && g.transform.parent == null && !g.isPrefab).ToArray();
-        }
-
-        public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
-        public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
         public override bool Equals(object obj) => obj is Scene s && s.handle == handle;
         public override int GetHashCode() => handle;
     }
@@ -59,14 +47,7 @@ namespace UnityEngine.SceneManagement
                 buildOrder.Add(name);
         }
 
-        public static int sceneCount => loaded.Count;
-        public static int sceneCountInBuildSettings => buildOrder.Count;
-
         public static Scene GetActiveScene() => new Scene(activeHandle);
-
-        public static Scene GetSceneByName(string name) => new Scene(loaded.FirstOrDefault(p => p.Value == name).Key);
-
-        public static Scene GetSceneAt(int index) => new Scene(loaded.Keys.ElementAt(index));
 
         public static bool SetActiveScene(Scene scene)
         {
@@ -79,19 +60,13 @@ namespace UnityEngine.SceneManagement
         }
 
         internal static string NameOf(int handle) => loaded.TryGetValue(handle, out var name) ? name : "";
-        internal static bool IsLoaded(int handle) => loaded.ContainsKey(handle);
-        internal static int BuildIndexOf(string name) => buildOrder.IndexOf(name);
 
         public static void LoadScene(string name) => LoadScene(name, LoadSceneMode.Single);
-
-        public static void LoadScene(int buildIndex) => LoadScene(buildOrder[buildIndex], LoadSceneMode.Single);
 
         /// Like Unity, the load happens at the next frame.
         public static void LoadScene(string name, LoadSceneMode mode) => LoadSceneAsync(name, mode);
 
         public static AsyncOperation LoadSceneAsync(string name) => LoadSceneAsync(name, LoadSceneMode.Single);
-
-        public static AsyncOperation LoadSceneAsync(int buildIndex) => LoadSceneAsync(buildOrder[buildIndex], LoadSceneMode.Single);
 
         public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode)
         {
@@ -101,17 +76,6 @@ namespace UnityEngine.SceneManagement
             pending.Enqueue((name, mode, operation));
             return operation;
         }
-
-        public static AsyncOperation UnloadSceneAsync(string name)
-        {
-            var scene = GetSceneByName(name);
-            Unload(scene.handle);
-            var operation = new AsyncOperation();
-            operation.Complete();
-            return operation;
-        }
-
-        public static AsyncOperation UnloadSceneAsync(Scene scene) => UnloadSceneAsync(scene.name);
 
         internal static void ProcessPendingLoads()
         {
@@ -145,7 +109,6 @@ namespace UnityEngine.SceneManagement
                 SetActiveScene(scene);
             else
                 LoadingSceneHandle = previousLoading;
-            Time.LevelLoaded();
             sceneLoaded?.Invoke(scene, mode);
         }
 

@@ -131,9 +131,6 @@ namespace UnityEngine
 
         /// A blank object of the given component type, active in the current scene, with blank placeholders in
         /// its serialized component fields, as a scene would have wired them.
-        public static T Placeholder<T>(string name = null, Transform parent = null) where T : Component
-            => (T)Placeholder(typeof(T), name, parent);
-
         public static Component Placeholder(Type type, string name = null, Transform parent = null)
             => Placeholder(name ?? type.Name, parent, type).GetComponent(type);
 

@@ -6,19 +6,10 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float smoothDeltaTime => deltaTime;
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup => unscaledTime;
-        public static double timeAsDouble => time;
-        public static double unscaledTimeAsDouble => unscaledTime;
-        public static float timeSinceLevelLoad => time - levelLoadTime;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime => time;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static int frameCount { get; private set; }
-
-        static float levelLoadTime;
 
         internal static void Advance(float frameTime)
         {
@@ -29,12 +20,10 @@ namespace UnityEngine
             time += deltaTime;
         }
 
-        internal static void LevelLoaded() => levelLoadTime = time;
-
         internal static void ResetClock()
         {
             timeScale = 1f;
-            deltaTime = unscaledDeltaTime = time = unscaledTime = levelLoadTime = 0f;
+            deltaTime = unscaledDeltaTime = time = unscaledTime = 0f;
             frameCount = 0;
         }
     }

@@ -3,30 +3,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
 {
-    public abstract class AbstractEventData
-    {
-        protected bool m_Used;
-
-        public virtual bool used => m_Used;
-
-        public virtual void Reset() => m_Used = false;
-
-        public virtual void Use() => m_Used = true;
-    }
+    public abstract class AbstractEventData { }
 
     public class BaseEventData : AbstractEventData
     {
-        readonly EventSystem m_EventSystem;
-
         public BaseEventData(EventSystem eventSystem)
         {
-            m_EventSystem = eventSystem;
-        }
-
-        public GameObject selectedObject
-        {
-            get => m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null;
-            set { if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value, this); }
         }
     }
 
@@ -37,14 +19,6 @@ namespace UnityEngine.EventSystems
             Left = 0,
             Right = 1,
             Middle = 2
-        }
-
-        public enum FramePressState
-        {
-            Pressed,
-            Released,
-            PressedAndReleased,
-            NotChanged
         }
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
@@ -58,7 +32,6 @@ namespace UnityEngine.EventSystems
         public GameObject pointerEnter { get; set; }
         public GameObject lastPress { get; private set; }
         public GameObject rawPointerPress { get; set; }
-        public GameObject pointerDrag { get; set; }
         public GameObject pointerClick { get; set; }
 
         public GameObject pointerPress
@@ -82,14 +55,8 @@ namespace UnityEngine.EventSystems
         public Vector2 pressPosition { get; set; }
         public float clickTime { get; set; }
         public int clickCount { get; set; }
-        public Vector2 scrollDelta { get; set; }
-        public bool useDragThreshold { get; set; }
         public bool dragging { get; set; }
         public InputButton button { get; set; }
-
-        public bool IsPointerMoving() => delta.sqrMagnitude > 0f;
-
-        public bool IsScrolling() => scrollDelta.sqrMagnitude > 0f;
 
         public override string ToString() => $"<b>Position</b>: {position}\n<b>button</b>: {button}\n<b>pointerEnter</b>: {pointerEnter}\n<b>pointerPress</b>: {pointerPress}";
     }

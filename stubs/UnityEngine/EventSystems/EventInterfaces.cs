@@ -38,8 +38,5 @@ namespace UnityEngine.EventSystems
         void OnDeselect(BaseEventData eventData);
     }
 
-    public interface ISubmitHandler : IEventSystemHandler
-    {
-        void OnSubmit(BaseEventData eventData);
-    }
+    public interface ISubmitHandler : IEventSystemHandler { }
 }

@@ -9,10 +9,6 @@ namespace UnityEngine.EventSystems
     {
         static readonly List<EventSystem> m_EventSystems = new List<EventSystem>();
 
-        [SerializeField] GameObject m_FirstSelected;
-        [SerializeField] bool m_sendNavigationEvents = true;
-        [SerializeField] int m_DragThreshold = 10;
-
         GameObject m_CurrentSelected;
         bool m_SelectionGuard;
         BaseEventData m_DummyData;
@@ -31,27 +27,7 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public bool sendNavigationEvents
-        {
-            get => m_sendNavigationEvents;
-            set => m_sendNavigationEvents = value;
-        }
-
-        public int pixelDragThreshold
-        {
-            get => m_DragThreshold;
-            set => m_DragThreshold = value;
-        }
-
-        public GameObject firstSelectedGameObject
-        {
-            get => m_FirstSelected;
-            set => m_FirstSelected = value;
-        }
-
         public GameObject currentSelectedGameObject => m_CurrentSelected;
-
-        public bool isFocused => true;
 
         public bool alreadySelecting => m_SelectionGuard;
 

@@ -34,7 +34,6 @@ namespace UnityEngine.EventSystems
                 dataSystem = EventSystem.current;
                 data = new PointerEventData(dataSystem);
             }
-            data.Reset();
             data.button = button;
             return data;
         }

@@ -8,16 +8,11 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
     [Serializable]
     public abstract class UnityEventBase
     {
         [NonSerialized] internal readonly List<Delegate> listeners = new List<Delegate>();
-
-        public void RemoveAllListeners() => listeners.Clear();
-
-        public int GetPersistentEventCount() => 0;
 
         protected void InvokeAll(Action<Delegate> call)
         {
@@ -40,13 +35,5 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
         public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
         public void Invoke(T0 arg0) => InvokeAll(l => ((UnityAction<T0>)l)(arg0));
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) => listeners.Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => listeners.Remove(call);
-        public void Invoke(T0 arg0, T1 arg1) => InvokeAll(l => ((UnityAction<T0, T1>)l)(arg0, arg1));
     }
 }

@@ -7,8 +7,6 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length { get; set; }
-        public float frameRate { get; set; } = 60f;
-        public bool isLooping { get; set; }
     }
 
     public class RuntimeAnimatorController : Object
@@ -28,28 +26,16 @@ namespace UnityEngine
         static RuntimeAnimatorController CreateBlankController()
             => (RuntimeAnimatorController)System.Activator.CreateInstance(typeof(RuntimeAnimatorController), true);
 
-        public float speed { get; set; } = 1f;
-
         // The state last asked for with Play.
         internal string currentStateName { get; private set; }
 
         public void Play(string stateName) => Play(stateName, -1, float.NegativeInfinity);
 
-        public void Play(string stateName, int layer) => Play(stateName, layer, float.NegativeInfinity);
-
         public void Play(string stateName, int layer, float normalizedTime) => currentStateName = stateName;
 
-        T Get<T>(string name) => parameters.TryGetValue(name, out var value) && value is T t ? t : default;
-
         public void SetBool(string name, bool value) => parameters[name] = value;
-        public bool GetBool(string name) => Get<bool>(name);
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public float GetFloat(string name) => Get<float>(name);
-        public void SetInteger(string name, int value) => parameters[name] = value;
-        public int GetInteger(string name) => Get<int>(name);
 
         // A trigger stays set until a transition would consume it: no transition runs here, so until reset.
         public void SetTrigger(string name) => parameters[name] = true;
-        public void ResetTrigger(string name) => parameters[name] = false;
     }
 }

@@ -10,10 +10,7 @@ namespace UnityEngine
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         public RenderTexture targetTexture { get; set; }
 
         // Normalized viewport rectangle on the screen (or target texture).
@@ -22,8 +19,6 @@ namespace UnityEngine
         // The first enabled camera tagged "MainCamera", as Unity finds it.
         public static Camera main
             => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
-
-        public static Camera[] allCameras => Object.FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray();
 
         public Rect pixelRect
         {
@@ -35,9 +30,6 @@ namespace UnityEngine
             }
         }
 
-        public int pixelWidth => Mathf.RoundToInt(pixelRect.width);
-        public int pixelHeight => Mathf.RoundToInt(pixelRect.height);
-
         float? aspectOverride;
 
         public float aspect
@@ -45,8 +37,6 @@ namespace UnityEngine
             get => aspectOverride ?? (pixelRect.height > 0f ? pixelRect.width / pixelRect.height : 1f);
             set => aspectOverride = value;
         }
-
-        public void ResetAspect() => aspectOverride = null;
 
         // Nothing is drawn: rendering to the target texture leaves it as it is.
         public void Render() { }

@@ -12,28 +12,6 @@ namespace UnityEngine
     public sealed class Canvas : Behaviour
     {
         public RenderMode renderMode { get; set; }
-        public Camera worldCamera { get; set; }
-        public bool overrideSorting { get; set; }
-        public int sortingOrder { get; set; }
-        public float scaleFactor { get; set; } = 1f;
-        public float referencePixelsPerUnit { get; set; } = 100f;
-
-        public bool isRootCanvas => transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null;
-
-        public Canvas rootCanvas
-        {
-            get
-            {
-                var root = this;
-                for (var t = transform.parent; t != null; t = t.parent)
-                {
-                    var canvas = t.GetComponent<Canvas>();
-                    if (canvas != null)
-                        root = canvas;
-                }
-                return root;
-            }
-        }
     }
 
     public sealed class CanvasGroup : Behaviour

@@ -8,21 +8,10 @@ namespace UnityEngine
         Soft = 2
     }
 
-    public enum LightType
-    {
-        Spot = 0,
-        Directional = 1,
-        Point = 2
-    }
-
     public sealed class Light : Behaviour
     {
-        public LightType type { get; set; } = LightType.Directional;
-        public Color color { get; set; } = Color.white;
         public float intensity { get; set; } = 1f;
-        public float range { get; set; } = 10f;
         public LightShadows shadows { get; set; } = LightShadows.None;
         public float shadowStrength { get; set; } = 1f;
-        public int cullingMask { get; set; } = -1;
     }
 }

@@ -8,8 +8,6 @@ namespace UnityEngine
         readonly List<Vector3> vertexList = new List<Vector3>();
         readonly List<int> triangleList = new List<int>();
 
-        public Vector3[] vertices => vertexList.ToArray();
-        public int[] triangles => triangleList.ToArray();
         public Vector3[] normals { get; private set; } = new Vector3[0];
 
         public void SetVertices(List<Vector3> inVertices)
@@ -44,10 +42,5 @@ namespace UnityEngine
     public sealed class MeshFilter : Component
     {
         public Mesh sharedMesh { get; set; }
-        public Mesh mesh
-        {
-            get => sharedMesh;
-            set => sharedMesh = value;
-        }
     }
 }

@@ -11,18 +11,8 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        static int level = 5;
-
-        public static string[] names => new[] { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
         public static ShadowQuality shadows { get; set; } = ShadowQuality.All;
         public static int vSyncCount { get; set; } = 1;
-        public static int antiAliasing { get; set; }
-
-        public static int GetQualityLevel() => level;
-
-        public static void SetQualityLevel(int index) => SetQualityLevel(index, true);
-
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) => level = Mathf.Clamp(index, 0, names.Length - 1);
     }
 
     public static class SystemInfo

@@ -2,13 +2,6 @@
 // size are kept; reading .material gives this renderer its own copy of the shared material, as Unity does).
 namespace UnityEngine
 {
-    public enum SpriteDrawMode
-    {
-        Simple = 0,
-        Sliced = 1,
-        Tiled = 2
-    }
-
     public class Renderer : Component
     {
         Material[] shared = new Material[0];
@@ -16,9 +9,6 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
         public bool receiveShadows { get; set; } = true;
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public bool isVisible => false;
 
         public Material sharedMaterial
         {
@@ -28,16 +18,6 @@ namespace UnityEngine
                 if (shared.Length == 0)
                     shared = new Material[1];
                 shared[0] = value;
-                ownsMaterial = false;
-            }
-        }
-
-        public Material[] sharedMaterials
-        {
-            get => (Material[])shared.Clone();
-            set
-            {
-                shared = value == null ? new Material[0] : (Material[])value.Clone();
                 ownsMaterial = false;
             }
         }
@@ -57,22 +37,6 @@ namespace UnityEngine
             }
             set => sharedMaterial = value;
         }
-
-        public Material[] materials
-        {
-            get
-            {
-                if (!ownsMaterial)
-                {
-                    for (var i = 0; i < shared.Length; i++)
-                        if (shared[i] != null)
-                            shared[i] = new Material(shared[i]) { name = shared[i].name + " (Instance)" };
-                    ownsMaterial = true;
-                }
-                return (Material[])shared.Clone();
-            }
-            set => sharedMaterials = value;
-        }
     }
 
     public class MeshRenderer : Renderer { }
@@ -89,9 +53,6 @@ namespace UnityEngine
         }
 
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
-        public SpriteDrawMode drawMode { get; set; }
 
         // The drawn size: the sprite's own size unless set (Unity uses a set size in Sliced and Tiled modes).
         public Vector2 size

@@ -1,7 +1,6 @@
 // Stand-in for Unity's Screen, Resolution, FullScreenMode and Cursor (no window is opened: the screen is a size,
 // 1920x1080 unless the RENDANIA_SCREEN setting ("WIDTHxHEIGHT") or SetResolution says otherwise).
 using System;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -67,23 +66,7 @@ namespace UnityEngine
 
         public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
 
-        public static bool fullScreen
-        {
-            get => fullScreenMode != FullScreenMode.Windowed;
-            set => fullScreenMode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed;
-        }
-
         public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = RefreshRate };
-
-        public static Resolution[] resolutions
-            => new[] { (1280, 720), (1366, 768), (1600, 900), (1920, 1080), (2560, 1440), (3840, 2160), (width, height) }
-                .Distinct()
-                .OrderBy(r => r.Item1).ThenBy(r => r.Item2)
-                .Select(r => new Resolution { width = r.Item1, height = r.Item2, refreshRate = RefreshRate })
-                .ToArray();
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-            => SetResolution(width, height, fullscreen ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed);
 
         public static void SetResolution(int width, int height, FullScreenMode fullscreenMode)
         {
@@ -97,16 +80,8 @@ namespace UnityEngine
             => SetResolution(width, height, fullscreenMode);
     }
 
-    public enum CursorLockMode
-    {
-        None = 0,
-        Locked = 1,
-        Confined = 2
-    }
-
     public static class Cursor
     {
         public static bool visible { get; set; } = true;
-        public static CursorLockMode lockState { get; set; }
     }
 }

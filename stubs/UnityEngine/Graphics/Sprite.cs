@@ -13,15 +13,12 @@ namespace UnityEngine
 
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect => rect;
-        public Vector2 textureRectOffset => Vector2.zero;
 
         // The pivot in pixels, from the rectangle's bottom-left corner.
         public Vector2 pivot { get; private set; }
 
         public float pixelsPerUnit { get; private set; } = 100f;
         public Vector4 border { get; private set; }
-        public bool packed => false;
 
         // The sprite's extent in world units around its pivot.
         public Bounds bounds
@@ -34,17 +31,8 @@ namespace UnityEngine
             }
         }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-            => Create(texture, rect, pivot, 100f, 0, SpriteMeshType.Tight, Vector4.zero);
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
             => Create(texture, rect, pivot, pixelsPerUnit, 0, SpriteMeshType.Tight, Vector4.zero);
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude)
-            => Create(texture, rect, pivot, pixelsPerUnit, extrude, SpriteMeshType.Tight, Vector4.zero);
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType)
-            => Create(texture, rect, pivot, pixelsPerUnit, extrude, meshType, Vector4.zero);
 
         // The pivot is given normalized (0..1 of the rectangle), as Unity takes it.
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType, Vector4 border)

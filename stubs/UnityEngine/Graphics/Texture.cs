@@ -1,21 +1,6 @@
 // Stand-in for Unity's Texture, Texture2D and RenderTexture (no pixels are kept or drawn: a texture is its size and settings).
 namespace UnityEngine
 {
-    public enum FilterMode
-    {
-        Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
-    }
-
-    public enum TextureWrapMode
-    {
-        Repeat = 0,
-        Clamp = 1,
-        Mirror = 2,
-        MirrorOnce = 3
-    }
-
     public enum RenderTextureFormat
     {
         ARGB32 = 0,
@@ -49,9 +34,6 @@ namespace UnityEngine
 
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; } = 1;
     }
 
     public sealed class Texture2D : Texture
@@ -83,18 +65,11 @@ namespace UnityEngine
             this.readWrite = readWrite;
         }
 
-        public static RenderTexture active { get; set; }
-
         public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
         public RenderTextureReadWrite readWrite { get; }
         public bool enableRandomWrite { get; set; }
-        public bool useMipMap { get; set; }
 
-        bool created;
-
-        public bool Create() => created = true;
-        public bool IsCreated() => created;
-        public void Release() => created = false;
+        public bool Create() => true;
     }
 }

@@ -98,7 +98,6 @@ namespace UnityEngine.InputSystem
 
         // No gamepad is connected to the host.
         public static ReadOnlyArray<Gamepad> all => new ReadOnlyArray<Gamepad>(Array.Empty<Gamepad>());
-        public static Gamepad current => null;
     }
 
     public static class InputSystem
@@ -117,8 +116,6 @@ namespace UnityEngine.InputSystem
             var device = GetDevice(deviceName);
             return controlPath == "" ? device : device?.TryGetChildControl(controlPath);
         }
-
-        public static void EnableDevice(InputDevice device) => device.enabled = true;
 
         public static void DisableDevice(InputDevice device, bool keepSendingEvents = false)
         {

@@ -38,21 +38,6 @@ namespace UnityEngine.InputSystem
         {
         }
 
-        public InputAction(string name = null, InputActionType type = default, string binding = null, string interactions = null,
-            string processors = null, string expectedControlType = null)
-        {
-            this.name = name;
-            this.type = type;
-            this.interactions = interactions;
-            this.processors = processors;
-            this.expectedControlType = expectedControlType;
-            if (!string.IsNullOrEmpty(binding))
-            {
-                var standalone = new InputActionMap();
-                standalone.AddStandalone(this, new InputBinding(binding, name, interactions: interactions, processors: processors));
-            }
-        }
-
         public string name { get; internal set; }
         public InputActionType type { get; internal set; }
         public string expectedControlType { get; internal set; }
@@ -79,7 +64,6 @@ namespace UnityEngine.InputSystem
         public InputActionPhase phase { get; internal set; } = InputActionPhase.Disabled;
         public bool triggered => triggeredThisFrame;
         public bool inProgress => phase == InputActionPhase.Started || phase == InputActionPhase.Performed;
-        public InputControl activeControl => inProgress ? control : null;
 
         public event Action<CallbackContext> started;
         public event Action<CallbackContext> performed;
@@ -107,8 +91,6 @@ namespace UnityEngine.InputSystem
         }
 
         public TValue ReadValue<TValue>() where TValue : struct => Convert<TValue>(value);
-
-        public object ReadValueAsObject() => value;
 
         internal static TValue Convert<TValue>(float raw) where TValue : struct
         {
@@ -155,7 +137,7 @@ namespace UnityEngine.InputSystem
         {
             if (callbacks == null)
                 return;
-            var context = new CallbackContext(this, at, value, control, startTime, Time.realtimeSinceStartup);
+            var context = new CallbackContext(this, at, control, startTime, Time.realtimeSinceStartup);
             foreach (Action<CallbackContext> callback in callbacks.GetInvocationList())
             {
                 try { callback(context); }
@@ -172,14 +154,11 @@ namespace UnityEngine.InputSystem
 
         public struct CallbackContext
         {
-            readonly float contextValue;
-
-            internal CallbackContext(InputAction action, InputActionPhase phase, float value, InputControl control,
+            internal CallbackContext(InputAction action, InputActionPhase phase, InputControl control,
                 double startTime, double time)
             {
                 this.action = action;
                 this.phase = phase;
-                contextValue = value;
                 this.control = control;
                 this.startTime = startTime;
                 this.time = time;
@@ -190,14 +169,6 @@ namespace UnityEngine.InputSystem
             public InputControl control { get; }
             public double startTime { get; }
             public double time { get; }
-            public double duration => time - startTime;
-            public bool started => phase == InputActionPhase.Started;
-            public bool performed => phase == InputActionPhase.Performed;
-            public bool canceled => phase == InputActionPhase.Canceled;
-
-            public TValue ReadValue<TValue>() where TValue : struct => Convert<TValue>(contextValue);
-            public bool ReadValueAsButton() => contextValue >= 0.5f;
-            public object ReadValueAsObject() => contextValue;
 
             public override string ToString() => $"{{ action={action} phase={phase} time={time} control={control} }}";
         }

@@ -13,10 +13,8 @@ namespace UnityEngine.InputSystem
         InputActionMap[] maps = Array.Empty<InputActionMap>();
         InputControlScheme[] schemes = Array.Empty<InputControlScheme>();
 
-        public ReadOnlyArray<InputActionMap> actionMaps => new ReadOnlyArray<InputActionMap>(maps);
         public ReadOnlyArray<InputControlScheme> controlSchemes => new ReadOnlyArray<InputControlScheme>(schemes);
         public IEnumerable<InputBinding> bindings => maps.SelectMany(m => m.bindings);
-        public bool enabled => maps.Any(m => m.enabled);
         public InputBinding? bindingMask { get; set; }
         public ReadOnlyArray<InputDevice> devices { get; set; }
 

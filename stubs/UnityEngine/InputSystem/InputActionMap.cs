@@ -43,7 +43,6 @@ namespace UnityEngine.InputSystem
         public ReadOnlyArray<InputAction> actions => new ReadOnlyArray<InputAction>(actionArray);
         public ReadOnlyArray<InputBinding> bindings => new ReadOnlyArray<InputBinding>(bindingArray);
         IEnumerable<InputBinding> IInputActionCollection2.bindings => bindings;
-        public bool enabled => actionArray.Any(a => a.enabled);
         public InputBinding? bindingMask { get; set; }
 
         public ReadOnlyArray<InputDevice> devices

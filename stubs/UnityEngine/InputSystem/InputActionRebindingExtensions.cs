@@ -40,14 +40,6 @@ namespace UnityEngine.InputSystem
                 return b;
             });
 
-        public static void RemoveBindingOverride(this InputAction action, InputBinding bindingMask)
-        {
-            var bindings = action.bindings;
-            for (var i = 0; i < bindings.Count; i++)
-                if (bindingMask.Matches(bindings[i]))
-                    action.RemoveBindingOverride(i);
-        }
-
         public static void RemoveAllBindingOverrides(this InputAction action)
         {
             for (var i = 0; i < action.bindings.Count; i++)
@@ -78,8 +70,6 @@ namespace UnityEngine.InputSystem
 
         public static string SaveBindingOverridesAsJson(this IInputActionCollection2 actions) => SaveOverrides(actions);
 
-        public static string SaveBindingOverridesAsJson(this InputAction action) => SaveOverrides(new[] { action });
-
         static string SaveOverrides(IEnumerable<InputAction> actions)
         {
             var list = new JArray();
@@ -104,13 +94,6 @@ namespace UnityEngine.InputSystem
             if (removeExisting)
                 actions.RemoveAllBindingOverrides();
             LoadOverrides(actions.ToArray(), json);
-        }
-
-        public static void LoadBindingOverridesFromJson(this InputAction action, string json, bool removeExisting = true)
-        {
-            if (removeExisting)
-                action.RemoveAllBindingOverrides();
-            LoadOverrides(new[] { action }, json);
         }
 
         static void LoadOverrides(InputAction[] actions, string json)
@@ -138,39 +121,6 @@ namespace UnityEngine.InputSystem
                         action.ApplyBindingOverride(index, bindingOverride);
                 }
             }
-        }
-
-        // QUERIES
-
-        public static string GetBindingDisplayString(this InputAction action, int bindingIndex,
-            InputBinding.DisplayStringOptions options = default)
-        {
-            var bindings = action.bindings;
-            var binding = bindings[bindingIndex];
-            if (!binding.isComposite)
-                return binding.ToDisplayString(options);
-            var parts = new List<string>();
-            for (var i = bindingIndex + 1; i < bindings.Count && bindings[i].isPartOfComposite; i++)
-                parts.Add(bindings[i].ToDisplayString(options));
-            return string.Join("/", parts);
-        }
-
-        public static string GetBindingDisplayString(this InputAction action, InputBinding.DisplayStringOptions options = default,
-            string group = null)
-        {
-            var bindings = action.bindings;
-            var texts = new List<string>();
-            for (var i = 0; i < bindings.Count; i++)
-            {
-                if (bindings[i].isPartOfComposite)
-                    continue;
-                if (group != null && !InputBinding.MaskByGroup(group).Matches(bindings[i]))
-                    continue;
-                var text = action.GetBindingDisplayString(i, options);
-                if (!string.IsNullOrEmpty(text))
-                    texts.Add(text);
-            }
-            return string.Join(" | ", texts);
         }
 
         // INTERACTIVE REBINDING

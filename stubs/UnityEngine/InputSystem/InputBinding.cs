@@ -20,20 +20,6 @@ namespace UnityEngine.InputSystem
 
         string m_Id;
 
-        public InputBinding(string path, string action = null, string groups = null, string processors = null,
-            string interactions = null, string name = null)
-        {
-            this.path = path;
-            this.action = action;
-            this.groups = groups;
-            this.processors = processors;
-            this.interactions = interactions;
-            this.name = name;
-            m_Id = null;
-            overridePath = overrideInteractions = overrideProcessors = null;
-            isComposite = isPartOfComposite = false;
-        }
-
         public string name { get; set; }
         public string path { get; set; }
         public string overridePath { get; set; }
@@ -52,14 +38,10 @@ namespace UnityEngine.InputSystem
             set => m_Id = value.ToString();
         }
 
-        internal string idString => m_Id;
-
         public string effectivePath => overridePath ?? path;
         public string effectiveInteractions => overrideInteractions ?? interactions;
         public string effectiveProcessors => overrideProcessors ?? processors;
         public bool hasOverrides => overridePath != null || overrideInteractions != null || overrideProcessors != null;
-
-        public static InputBinding MaskByGroup(string group) => new InputBinding { groups = group };
 
         // What a mask requires: each of its set fields must match the binding (paths against the path or the
         // effective path, groups by any shared group).
@@ -113,9 +95,6 @@ namespace UnityEngine.InputSystem
         public override bool Equals(object obj) => obj is InputBinding other && Equals(other);
 
         public override int GetHashCode() => (effectivePath?.ToLowerInvariant(), groups?.ToLowerInvariant()).GetHashCode();
-
-        public static bool operator ==(InputBinding left, InputBinding right) => left.Equals(right);
-        public static bool operator !=(InputBinding left, InputBinding right) => !left.Equals(right);
 
         public override string ToString()
         {

@@ -18,21 +18,6 @@ namespace UnityEngine.InputSystem
         static readonly List<(InputAction action, InputDevice device)> held = new List<(InputAction, InputDevice)>();
         static readonly List<RebindingOperation> rebindings = new List<RebindingOperation>();
 
-        // Every action of the live action maps, as "Map/Action" (enabled or not).
-        public static IReadOnlyList<string> ActionNames
-            => LiveMaps().Where(m => !m.isStandalone).SelectMany(m => m.actions.Select(a => $"{m.name}/{a.name}"))
-                .Concat(LiveMaps().Where(m => m.isStandalone).SelectMany(m => m.actions.Select(a => a.name)))
-                .Distinct().ToList();
-
-        // "Default/Pause [P | Escape] enabled" for each action whose name matches (all actions for null).
-        public static IReadOnlyList<string> Describe(string actionNameOrPath = null)
-            => (actionNameOrPath == null ? LiveMaps().SelectMany(m => m.actions) : FindActions(actionNameOrPath, false))
-                .Select(a => $"{(a.actionMap != null ? a.actionMap.name + "/" : "")}{a.name} [{a.GetBindingDisplayString()}]"
-                             + (a.enabled ? " enabled" : " disabled"))
-                .ToList();
-
-        public static bool IsRebinding => rebindings.Any(r => r.pending);
-
         public static bool Trigger(string actionNameOrPath)
         {
             var actions = FindActions(actionNameOrPath, true);
@@ -44,31 +29,6 @@ namespace UnityEngine.InputSystem
             }
             HookFrames();
             return actions.Count > 0;
-        }
-
-        // Holds the action down (value 1) until Release; performed once, in this frame.
-        public static bool Hold(string actionNameOrPath)
-        {
-            var actions = FindActions(actionNameOrPath, true);
-            foreach (var action in actions)
-            {
-                action.Press(null);
-                held.Add((action, null));
-            }
-            return actions.Count > 0;
-        }
-
-        public static bool Release(string actionNameOrPath)
-        {
-            var actions = FindActions(actionNameOrPath, false);
-            var released = false;
-            foreach (var action in actions.Where(a => a.inProgress))
-            {
-                held.RemoveAll(h => h.action == action);
-                action.Release();
-                released = true;
-            }
-            return released;
         }
 
         public static bool PressPath(string controlPath)
@@ -95,14 +55,6 @@ namespace UnityEngine.InputSystem
                 }
             HookFrames();
             return used;
-        }
-
-        public static void ReleaseAll()
-        {
-            foreach (var action in held.Select(h => h.action).Concat(releaseAtEndOfFrame).Distinct().ToArray())
-                action.Release();
-            held.Clear();
-            releaseAtEndOfFrame.Clear();
         }
 
         // "<keyboard>/K", "/Keyboard/k", "Keyboard/k" or "k" -> "<Keyboard>/k".

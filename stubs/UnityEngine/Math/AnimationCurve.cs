@@ -1,7 +1,6 @@
 // Stand-in for Unity's AnimationCurve and Keyframe: a curve through keys, evaluated with Hermite interpolation by the
 // keys' tangents, clamped before the first and after the last key.
 using System;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -12,16 +11,6 @@ namespace UnityEngine
         public float value;
         public float inTangent;
         public float outTangent;
-
-        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
-
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            this.time = time;
-            this.value = value;
-            this.inTangent = inTangent;
-            this.outTangent = outTangent;
-        }
     }
 
     [Serializable]
@@ -30,8 +19,6 @@ namespace UnityEngine
         public Keyframe[] keys = new Keyframe[0];
 
         public AnimationCurve() { }
-
-        public AnimationCurve(params Keyframe[] keys) => this.keys = keys.OrderBy(k => k.time).ToArray();
 
         public float Evaluate(float time)
         {

@@ -17,116 +17,12 @@ namespace UnityEngine
             m_Extents = size * 0.5f;
         }
 
-        public Vector3 center
-        {
-            get => m_Center;
-            set => m_Center = value;
-        }
-
-        public Vector3 extents
-        {
-            get => m_Extents;
-            set => m_Extents = value;
-        }
-
         [JsonIgnore]
         public Vector3 size
         {
             get => m_Extents * 2f;
             set => m_Extents = value * 0.5f;
         }
-
-        [JsonIgnore]
-        public Vector3 min
-        {
-            get => m_Center - m_Extents;
-            set => SetMinMax(value, max);
-        }
-
-        [JsonIgnore]
-        public Vector3 max
-        {
-            get => m_Center + m_Extents;
-            set => SetMinMax(min, value);
-        }
-
-        public void SetMinMax(Vector3 min, Vector3 max)
-        {
-            m_Extents = (max - min) * 0.5f;
-            m_Center = min + m_Extents;
-        }
-
-        public void Encapsulate(Vector3 point) => SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
-
-        public void Encapsulate(Bounds bounds)
-        {
-            Encapsulate(bounds.m_Center - bounds.m_Extents);
-            Encapsulate(bounds.m_Center + bounds.m_Extents);
-        }
-
-        public void Expand(float amount)
-        {
-            amount *= 0.5f;
-            m_Extents += new Vector3(amount, amount, amount);
-        }
-
-        public void Expand(Vector3 amount) => m_Extents += amount * 0.5f;
-
-        public bool Intersects(Bounds bounds)
-        {
-            Vector3 aMin = min, aMax = max, bMin = bounds.min, bMax = bounds.max;
-            return aMin.x <= bMax.x && aMax.x >= bMin.x && aMin.y <= bMax.y && aMax.y >= bMin.y && aMin.z <= bMax.z && aMax.z >= bMin.z;
-        }
-
-        public bool Contains(Vector3 point)
-        {
-            Vector3 lo = min, hi = max;
-            return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-        }
-
-        public Vector3 ClosestPoint(Vector3 point) => Vector3.Min(Vector3.Max(point, min), max);
-
-        public float SqrDistance(Vector3 point) => (ClosestPoint(point) - point).sqrMagnitude;
-
-        public bool IntersectRay(Ray ray) => IntersectRay(ray, out _);
-
-        // Slab test; distance is where the ray enters the box (negative when it starts inside).
-        public bool IntersectRay(Ray ray, out float distance)
-        {
-            Vector3 lo = min, hi = max, origin = ray.origin, dir = ray.direction;
-            float tMin = float.NegativeInfinity;
-            float tMax = float.PositiveInfinity;
-            for (int i = 0; i < 3; i++)
-            {
-                if (Math.Abs(dir[i]) < 1e-8f)
-                {
-                    if (origin[i] < lo[i] || origin[i] > hi[i])
-                    {
-                        distance = 0f;
-                        return false;
-                    }
-                    continue;
-                }
-                float t1 = (lo[i] - origin[i]) / dir[i];
-                float t2 = (hi[i] - origin[i]) / dir[i];
-                if (t1 > t2)
-                {
-                    (t1, t2) = (t2, t1);
-                }
-                tMin = Math.Max(tMin, t1);
-                tMax = Math.Min(tMax, t2);
-            }
-            if (tMax < 0f || tMin > tMax)
-            {
-                distance = 0f;
-                return false;
-            }
-            distance = float.IsNegativeInfinity(tMin) ? 0f : tMin;
-            return true;
-        }
-
-        public static bool operator ==(Bounds lhs, Bounds rhs) => lhs.m_Center == rhs.m_Center && lhs.m_Extents == rhs.m_Extents;
-        public static bool operator !=(Bounds lhs, Bounds rhs) => !(lhs == rhs);
 
         public override bool Equals(object other) => other is Bounds b && Equals(b);
 
@@ -135,8 +31,6 @@ namespace UnityEngine
         public override int GetHashCode() => m_Center.GetHashCode() * 397 ^ m_Extents.GetHashCode();
 
         public override string ToString() => ToString(null, null);
-
-        public string ToString(string format) => ToString(format, null);
 
         public string ToString(string format, IFormatProvider formatProvider)
         {

@@ -21,18 +21,6 @@ namespace UnityEngine
             m_Height = height;
         }
 
-        public Rect(Vector2 position, Vector2 size)
-            : this(position.x, position.y, size.x, size.y)
-        {
-        }
-
-        public Rect(Rect source)
-            : this(source.m_XMin, source.m_YMin, source.m_Width, source.m_Height)
-        {
-        }
-
-        public static Rect zero => new Rect(0f, 0f, 0f, 0f);
-
         public float x
         {
             get => m_XMin;
@@ -58,17 +46,6 @@ namespace UnityEngine
         }
 
         [JsonIgnore]
-        public Vector2 position
-        {
-            get => new Vector2(m_XMin, m_YMin);
-            set
-            {
-                m_XMin = value.x;
-                m_YMin = value.y;
-            }
-        }
-
-        [JsonIgnore]
         public Vector2 size
         {
             get => new Vector2(m_Width, m_Height);
@@ -76,39 +53,6 @@ namespace UnityEngine
             {
                 m_Width = value.x;
                 m_Height = value.y;
-            }
-        }
-
-        [JsonIgnore]
-        public Vector2 center
-        {
-            get => new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f);
-            set
-            {
-                m_XMin = value.x - m_Width / 2f;
-                m_YMin = value.y - m_Height / 2f;
-            }
-        }
-
-        [JsonIgnore]
-        public Vector2 min
-        {
-            get => new Vector2(xMin, yMin);
-            set
-            {
-                xMin = value.x;
-                yMin = value.y;
-            }
-        }
-
-        [JsonIgnore]
-        public Vector2 max
-        {
-            get => new Vector2(xMax, yMax);
-            set
-            {
-                xMax = value.x;
-                yMax = value.y;
             }
         }
 
@@ -150,75 +94,6 @@ namespace UnityEngine
             set => m_Height = value - m_YMin;
         }
 
-        public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) => new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
-
-        public void Set(float x, float y, float width, float height)
-        {
-            m_XMin = x;
-            m_YMin = y;
-            m_Width = width;
-            m_Height = height;
-        }
-
-        public bool Contains(Vector2 point) => point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-
-        public bool Contains(Vector3 point) => Contains((Vector2)point);
-
-        public bool Contains(Vector3 point, bool allowInverse)
-        {
-            if (!allowInverse)
-            {
-                return Contains(point);
-            }
-            Rect r = OrderMinMax(this);
-            return r.Contains(point);
-        }
-
-        static Rect OrderMinMax(Rect rect)
-        {
-            if (rect.xMin > rect.xMax)
-            {
-                float temp = rect.xMin;
-                rect.xMin = rect.xMax;
-                rect.xMax = temp;
-            }
-            if (rect.yMin > rect.yMax)
-            {
-                float temp = rect.yMin;
-                rect.yMin = rect.yMax;
-                rect.yMax = temp;
-            }
-            return rect;
-        }
-
-        public bool Overlaps(Rect other) => other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
-
-        public bool Overlaps(Rect other, bool allowInverse)
-        {
-            if (!allowInverse)
-            {
-                return Overlaps(other);
-            }
-            return OrderMinMax(this).Overlaps(OrderMinMax(other));
-        }
-
-        public static Vector2 NormalizedToPoint(Rect rectangle, Vector2 normalizedRectCoordinates)
-        {
-            return new Vector2(
-                Mathf.Lerp(rectangle.x, rectangle.xMax, normalizedRectCoordinates.x),
-                Mathf.Lerp(rectangle.y, rectangle.yMax, normalizedRectCoordinates.y));
-        }
-
-        public static Vector2 PointToNormalized(Rect rectangle, Vector2 point)
-        {
-            return new Vector2(
-                Mathf.InverseLerp(rectangle.x, rectangle.xMax, point.x),
-                Mathf.InverseLerp(rectangle.y, rectangle.yMax, point.y));
-        }
-
-        public static bool operator ==(Rect lhs, Rect rhs) => lhs.Equals(rhs);
-        public static bool operator !=(Rect lhs, Rect rhs) => !lhs.Equals(rhs);
-
         public override bool Equals(object other) => other is Rect r && Equals(r);
 
         public bool Equals(Rect other)
@@ -232,8 +107,6 @@ namespace UnityEngine
         }
 
         public override string ToString() => ToString(null, null);
-
-        public string ToString(string format) => ToString(format, null);
 
         public string ToString(string format, IFormatProvider formatProvider)
         {

@@ -1,11 +1,9 @@
 // Stand-in for Unity's UnityEngine.AI. No navigation mesh is built: an agent stands on the ground plane and walks
-// straight to its destination at its speed, on the frame loop's game time; an obstacle only marks its object.
+// straight to its destination at its speed, on the frame loop's game time.
 using System;
 
 namespace UnityEngine.AI
 {
-    public sealed class NavMeshObstacle : Behaviour { }
-
     public sealed class NavMeshAgent : Behaviour
     {
         Vector3 destination;

@@ -43,9 +43,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         public TObject Result => Valid.Result;
         public AsyncOperationStatus Status => Valid.Status;
         public bool IsDone => Valid.Status != AsyncOperationStatus.None;
-        public float PercentComplete => IsDone ? 1f : 0f;
         public Exception OperationException => Valid.Exception;
-        public Task<TObject> Task => Valid.Source.Task;
 
         public event Action<AsyncOperationHandle<TObject>> Completed
         {
@@ -55,13 +53,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
                 else Valid.Completed += value;
             }
             remove => Valid.Completed -= value;
-        }
-
-        public TObject WaitForCompletion()
-        {
-            while (!IsDone)
-                FrameLoop.Pump();
-            return Result;
         }
 
         internal void Complete(TObject result, Exception exception)
@@ -109,24 +100,15 @@ namespace UnityEngine.AddressableAssets
 
         // The key: here, the path of the asset under the Resources folder.
         public virtual string AssetGUID => m_AssetGUID;
-        public virtual object RuntimeKey => m_AssetGUID;
-        public virtual bool RuntimeKeyIsValid() => !string.IsNullOrEmpty(m_AssetGUID);
-        public bool IsValid() => handle != null;
-        public bool IsDone => handle is IHandle h && h.IsDone;
-        public virtual Object Asset => (handle as IHandle)?.Asset;
 
         interface IHandle
         {
-            bool IsDone { get; }
-            Object Asset { get; }
             void Release();
         }
 
         sealed class Holder<T> : IHandle
         {
             public AsyncOperationHandle<T> Handle;
-            public bool IsDone => Handle.IsValid() && Handle.IsDone;
-            public Object Asset => IsDone ? Handle.Result as Object : null;
             public void Release() => Handle.Operation.Released = true;
         }
 

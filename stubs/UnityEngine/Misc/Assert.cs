@@ -36,8 +36,6 @@ namespace UnityEngine.Assertions
                 Fail("Value was True\nExpected: False", message);
         }
 
-        public static void IsNull<T>(T value) where T : class => IsNull(value, null);
-
         public static void IsNull<T>(T value, string message) where T : class
         {
             if (!IsNullValue(value))
@@ -54,16 +52,6 @@ namespace UnityEngine.Assertions
 
         static bool AreEqualValues<T>(T expected, T actual)
             => expected is Object || actual is Object ? (expected as Object) == (actual as Object) : EqualityComparer<T>.Default.Equals(expected, actual);
-
-        public static void AreEqual<T>(T expected, T actual) => AreEqual(expected, actual, null);
-
-        public static void AreEqual<T>(T expected, T actual, string message)
-        {
-            if (!AreEqualValues(expected, actual))
-                Fail($"Values are not equal.\nExpected: {expected} == {actual}", message);
-        }
-
-        public static void AreNotEqual<T>(T expected, T actual) => AreNotEqual(expected, actual, null);
 
         public static void AreNotEqual<T>(T expected, T actual, string message)
         {

@@ -28,7 +28,6 @@ namespace UnityEngine.Playables
     public class PlayableDirector : Behaviour
     {
         public event Action<PlayableDirector> played;
-        public event Action<PlayableDirector> paused;
         public event Action<PlayableDirector> stopped;
 
         bool advancing;
@@ -50,27 +49,6 @@ namespace UnityEngine.Playables
                 FrameLoop.Updating += Advance;
             }
             played?.Invoke(this);
-        }
-
-        public void Pause()
-        {
-            if (state != PlayState.Playing)
-                return;
-            state = PlayState.Paused;
-            StopAdvancing();
-            paused?.Invoke(this);
-        }
-
-        public void Resume()
-        {
-            if (state == PlayState.Playing)
-                return;
-            state = PlayState.Playing;
-            if (!advancing)
-            {
-                advancing = true;
-                FrameLoop.Updating += Advance;
-            }
         }
 
         public void Stop()

@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.Rendering volumes and SortingGroup (no post-processing or sorting is rendered:
 // a profile holds its effect components and their active flags).
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Rendering
@@ -14,26 +13,11 @@ namespace UnityEngine.Rendering
     {
         public List<VolumeComponent> components = new List<VolumeComponent>();
 
-        public bool Has<T>() where T : VolumeComponent => Has(typeof(T));
-
-        public bool Has(Type type) => components.Exists(c => c != null && c.GetType() == type);
-
         public bool TryGet<T>(out T component) where T : VolumeComponent
         {
             component = (T)components.Find(c => c != null && c.GetType() == typeof(T));
             return component != null;
         }
-
-        public T Add<T>(bool overrides = false) where T : VolumeComponent
-        {
-            if (Has<T>())
-                throw new InvalidOperationException("Component already exists in the volume");
-            var component = CreateInstance<T>();
-            components.Add(component);
-            return component;
-        }
-
-        public void Remove<T>() where T : VolumeComponent => components.RemoveAll(c => c is T);
 
         internal VolumeProfile Copy()
         {
@@ -77,6 +61,5 @@ namespace UnityEngine.Rendering
     public sealed class SortingGroup : Behaviour
     {
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
     }
 }

@@ -20,7 +20,6 @@ namespace UnityEngine.Rendering.Universal
     {
         public AntialiasingMode antialiasing { get; set; }
         public bool renderPostProcessing { get; set; }
-        public bool renderShadows { get; set; } = true;
     }
 
     public static class CameraExtensions

@@ -12,7 +12,6 @@ namespace UnityEngine.Networking
 
         public bool isDone { get; private set; }
         public string error { get; protected set; }
-        public byte[] data => received;
 
         public string text
         {
@@ -48,20 +47,13 @@ namespace UnityEngine.Networking
         public virtual void Dispose() { }
     }
 
-    public sealed class DownloadHandlerBuffer : DownloadHandler
-    {
-        public static string GetContent(UnityWebRequest www) => www.downloadHandler?.text;
-    }
+    public sealed class DownloadHandlerBuffer : DownloadHandler { }
 
     public sealed class DownloadHandlerTexture : DownloadHandler
     {
-        public DownloadHandlerTexture() { }
-
         public DownloadHandlerTexture(bool readable) { }
 
         public Texture2D texture { get; private set; }
-
-        public static Texture2D GetContent(UnityWebRequest www) => (www.downloadHandler as DownloadHandlerTexture)?.texture;
 
         protected override string Process(byte[] bytes)
         {
@@ -79,7 +71,6 @@ namespace UnityEngine.Networking
     {
         public byte[] data { get; protected set; }
         public string contentType { get; set; }
-        public float progress => 0f;
 
         public virtual void Dispose() { }
     }

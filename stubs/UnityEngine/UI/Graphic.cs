@@ -11,7 +11,6 @@ namespace UnityEngine.UI
         [SerializeField] protected Material m_Material;
         [SerializeField] Color m_Color = Color.white;
         [SerializeField] bool m_RaycastTarget = true;
-        [SerializeField] Vector4 m_RaycastPadding;
 
         public virtual Color color
         {
@@ -29,12 +28,6 @@ namespace UnityEngine.UI
         {
             get => m_RaycastTarget;
             set => m_RaycastTarget = value;
-        }
-
-        public Vector4 raycastPadding
-        {
-            get => m_RaycastPadding;
-            set => m_RaycastPadding = value;
         }
 
         static Material s_DefaultUI;
@@ -56,11 +49,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public virtual Material materialForRendering => material;
-
         public RectTransform rectTransform => transform as RectTransform;
-
-        public Canvas canvas => GetComponentInParent<Canvas>();
 
         public virtual void SetAllDirty()
         {
@@ -72,27 +61,7 @@ namespace UnityEngine.UI
         public virtual void SetLayoutDirty() { }
         public virtual void SetVerticesDirty() { }
         public virtual void SetMaterialDirty() { }
-
-        public virtual void SetNativeSize() { }
-
-        // The cross-fades tint the canvas renderer, not the colour, and nothing is drawn: they change nothing here.
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { }
-
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha, bool useRGB) { }
-
-        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-        [SerializeField] bool m_Maskable = true;
-
-        public bool maskable
-        {
-            get => m_Maskable;
-            set => m_Maskable = value;
-        }
-
-        public bool isMaskingGraphic { get; set; }
-    }
+    public abstract class MaskableGraphic : Graphic { }
 }

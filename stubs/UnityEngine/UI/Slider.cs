@@ -7,29 +7,14 @@ namespace UnityEngine.UI
 {
     public class Slider : Selectable
     {
-        public enum Direction
-        {
-            LeftToRight,
-            RightToLeft,
-            BottomToTop,
-            TopToBottom
-        }
-
         [Serializable]
         public class SliderEvent : UnityEvent<float> { }
 
-        [SerializeField] Direction m_Direction = Direction.LeftToRight;
         [SerializeField] float m_MinValue;
         [SerializeField] float m_MaxValue = 1f;
         [SerializeField] bool m_WholeNumbers;
         [SerializeField] protected float m_Value;
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
-
-        public Direction direction
-        {
-            get => m_Direction;
-            set => m_Direction = value;
-        }
 
         public float minValue
         {
@@ -74,12 +59,6 @@ namespace UnityEngine.UI
         }
 
         public virtual void SetValueWithoutNotify(float input) => Set(input, false);
-
-        public float normalizedValue
-        {
-            get => Mathf.Approximately(minValue, maxValue) ? 0f : Mathf.InverseLerp(minValue, maxValue, value);
-            set => this.value = Mathf.Lerp(minValue, maxValue, value);
-        }
 
         public SliderEvent onValueChanged
         {

@@ -76,19 +76,5 @@ namespace UnityEngine.UI
         public IEnumerable<Toggle> ActiveToggles() => m_Toggles.Where(t => t.isOn);
 
         public Toggle GetFirstActiveToggle() => ActiveToggles().FirstOrDefault();
-
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            var oldAllowSwitchOff = m_AllowSwitchOff;
-            m_AllowSwitchOff = true;
-            foreach (var toggle in m_Toggles.ToArray())
-            {
-                if (sendCallback)
-                    toggle.isOn = false;
-                else
-                    toggle.SetIsOnWithoutNotify(false);
-            }
-            m_AllowSwitchOff = oldAllowSwitchOff;
-        }
     }
 }

@@ -1,22 +1,10 @@
-// Stand-in for the Input System's interactions that the game's bindings name (Hold, MultiTap, Press).
+// Stand-in for the Input System's interactions (UnityEngine.InputSystem.Interactions): the game imports the namespace
+// and names none of them (its bindings name interactions as text), so one type keeps the namespace.
 namespace UnityEngine.InputSystem.Interactions
 {
     public class HoldInteraction
     {
         public float duration;
-        public float pressPoint;
-    }
-
-    public class MultiTapInteraction
-    {
-        public float tapTime;
-        public float tapDelay;
-        public int tapCount = 2;
-        public float pressPoint;
-    }
-
-    public class PressInteraction
-    {
         public float pressPoint;
     }
 }

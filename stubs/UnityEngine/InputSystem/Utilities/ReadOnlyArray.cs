@@ -37,14 +37,6 @@ namespace UnityEngine.InputSystem.Utilities
             }
         }
 
-        public TValue[] ToArray()
-        {
-            var result = new TValue[length];
-            if (length > 0)
-                Array.Copy(array, start, result, 0, length);
-            return result;
-        }
-
         public int IndexOf(Predicate<TValue> predicate)
         {
             for (var i = 0; i < length; i++)
