@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Rendania.Characters.Villagers;
 using Rendania.Model;
 using UniRx;
 
@@ -82,6 +83,59 @@ namespace Rendania.Buildings
             OnWorkerLeft();
             UpdateWorkersIndicator();
         }
+
+        // the workers of a removed workplace (each in the role that works at a T) lose their profession
+        protected void ClearWorkers<T>() where T : ProductionBuilding
+        {
+            foreach (var worker in Workers)
+            {
+                if (worker > 0)
+                {
+                    GetVillagerRole<WorkplaceRole<T>>(worker).ReactToRemovedWorkplace();
+                }
+            }
+        }
+
+        // advances every started production at its rate and shows whether any is still running
+        protected void UpdateProductions(IEnumerable<ProductionState> productions, Func<ProductionState, float> rateOf)
+        {
+            foreach (var production in productions)
+            {
+                if (production.WasStarted && !production.IsFinished)
+                {
+                    production.Update(GameMB.GameTime, rateOf(production));
+                }
+            }
+
+            ProductionView.UpdateProduction(productions.Any(p => p.WasStarted && !p.IsFinished));
+        }
+
+        // a finished product counts as produced, and the listeners learn which workplace finished it
+        protected void ReportProduction(Good product, int workplace, int multiplier)
+        {
+            GameMB.ProductionService.GoodProduced(product, BuildingModel);
+            OnProductionFinished.OnNext((workplace, multiplier));
+        }
+
+        protected int GetStorageCapacity(int baseCapacity) =>
+            baseCapacity + GameMB.EffectsService.GetBuildingStorageCapacity(BuildingModel.Name);
+
+        // the allowed ingredient of a set, by priority, that is already in the building or in the main storage
+        protected Good? FindIngredient(IngredientState[] set, GoodsCollection ingredientsStorage)
+        {
+            foreach (var ingredient in set.Where(i => i.allowed).OrderByDescending(i => i.priority))
+            {
+                if (ingredientsStorage.Contains(ingredient.good) || GameMB.StorageService.Main.IsAvailable(ingredient.good))
+                {
+                    return ingredient.good;
+                }
+            }
+
+            return null;
+        }
+
+        // drops the production started at a workplace, for the buildings that keep one per workplace
+        public virtual void CancelProduction(int workplace) { }
 
         public void ClearCarts()
         {

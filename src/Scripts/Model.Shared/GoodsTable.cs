@@ -4,15 +4,11 @@ using UnityEngine;
 namespace Rendania.Model
 {
     [CreateAssetMenu(menuName = "Rendania/Tables/Goods Table")]
-    public class GoodsTable : SO
+    public class GoodsTable : WeightedTable
     {
-        [Tooltip("Min & max amount of goods drawn from the table")]
-        public Vector2Int amounts = Vector2Int.one;
         public GoodRefWeight[] goods = new GoodRefWeight[0];
 
         public List<Good> GetRandom(System.Random rng) =>
-            goods.GetWeightedList<Good, GoodRefWeight>(DrawAmount(rng), g => true, rng);
-
-        int DrawAmount(System.Random rng) => Mathf.Min(rng.Next(amounts.x, amounts.y + 1), goods.Length);
+            goods.GetWeightedList<Good, GoodRefWeight>(DrawAmount(rng, goods.Length), g => true, rng);
     }
 }

@@ -69,4 +69,38 @@ namespace Rendania.Services.Twitch.Networking
             return text;
         }
     }
+
+    // A request whose answer is read as a T into its task.
+    public abstract class TwitchRequest<T> : TwitchRequest
+    {
+        public readonly UniTaskCompletionSource<T> task;
+
+        protected TwitchRequest(string url, CancellationToken token) : base(url, token)
+        {
+            this.task = new UniTaskCompletionSource<T>();
+        }
+
+        protected abstract string Method { get; }
+
+        protected abstract UnityWebRequest CreateWebRequest();
+
+        protected override async UniTask ExecuteSend()
+        {
+            Log.Info($"[TW] (R{retries}) {Method}: {url}");
+
+            var uwr = CreateWebRequest();
+            try
+            {
+                ApplyHeaders(uwr);
+                task.TrySetResult(JSON.FromJson<T>(await SendAndRead(uwr, Method)));
+            } finally {
+                uwr.Dispose();
+            }
+        }
+
+        public override void TrySetException(Exception e)
+        {
+            task.TrySetException(e);
+        }
+    }
 }

@@ -4,7 +4,7 @@ namespace Rendania.Model.Goals
 {
     // Win a game with at least the amount of orders completed in it.
     [CreateAssetMenu(menuName = "Rendania/Goals/Win With Completed Orders")]
-    public class WinWithCompletedOrdersGoalModel : GoalModel
+    public class WinWithCompletedOrdersGoalModel : WinWithGoalModel
     {
         [Tooltip("Only orders that can be failed count")]
         public bool onlyFailable;
@@ -13,14 +13,6 @@ namespace Rendania.Model.Goals
         {
             if (!onlyFailable || canBeFailed)
                 state.progress++;
-        }
-
-        public override void GameFinished(GoalState state, bool hasWon)
-        {
-            if (hasWon && state.progress >= amount)
-                GoalsService.MarkAsCompleted(state);
-
-            state.progress = 0;
         }
     }
 }

@@ -1,26 +1,10 @@
-using Rendania.Buildings;
-using TMPro;
-using UnityEngine;
-
 namespace Rendania.MapObjects.Tooltips
 {
     /// <summary>
     /// A building that is still being placed or built.
     /// </summary>
-    public class BuildingConstructionTooltip : WorldTooltip
+    public class BuildingConstructionTooltip : BaseBuildingTooltip
     {
-        [SerializeField] private TMP_Text nameText;
-        [SerializeField] private TMP_Text descText;
-
-        public void Show(Building building)
-        {
-            nameText.text = building.DisplayName;
-            descText.text = building.BuildingModel.Description;
-            AnimateShow(building.transform);
-        }
-
-        public void Hide(Building building) => Hide(building.transform);
-
         protected override float GetShowDelay() => MB.Settings.tooltipsConfig.buildingConstructionDelay;
     }
 }

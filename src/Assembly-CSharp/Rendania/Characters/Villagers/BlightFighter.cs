@@ -149,9 +149,7 @@ namespace Rendania.Characters.Villagers
 
             Producing = ProducingPhase.Producing;
             var production = Workplace.StartProduction(WorkplaceIndex, recipe, ingredients);
-            villager.ActorView.ShowWorking(AnimHookType.Construction, true);
-            await UniTask.WaitUntil(() => production.IsFinished, cancellationToken: cancellation.Token);
-            villager.ActorView.ShowWorking(AnimHookType.Construction, false);
+            await WorkOn(production, AnimHookType.Construction);
             villager.state.carriedGood = Workplace.FinishProduction(WorkplaceIndex, villager);
             Producing = ProducingPhase.None;
 
@@ -161,11 +159,7 @@ namespace Rendania.Characters.Villagers
         protected override void OnTaskCanceled()
         {
             ReleaseCyst();
-            villager.ActorView.ShowWorking(AnimHookType.Construction, false);
-            if (IsAvailable(Workplace))
-            {
-                Workplace.CancelProduction(WorkplaceIndex);
-            }
+            CancelProduction(AnimHookType.Construction);
 
             Delivery = DeliveryPhase.None;
             Producing = ProducingPhase.None;

@@ -1,5 +1,4 @@
 using System.Linq;
-using Cysharp.Threading.Tasks;
 using Rendania.Buildings;
 using Rendania.MapObjects;
 using Rendania.Model;
@@ -28,7 +27,7 @@ namespace Rendania.Characters.Villagers
             var good = FindMissingGood();
             if (!good.IsNone())
             {
-                Run(() => Deliver(good));
+                Run(() => DeliverToWorkplace(good, AnimHookType.Construction, g => Workplace.Store(g)));
             }
         }
 
@@ -55,14 +54,6 @@ namespace Rendania.Characters.Villagers
             }
 
             return Good.None;
-        }
-
-        private async UniTask Deliver(Good good)
-        {
-            await FetchFromStorage(good);
-            await GoToWorkplace(AnimHookType.Construction);
-            Workplace.Store(villager.state.carriedGood);
-            villager.state.carriedGood = Good.None;
         }
 
         public void ReactToRemovedInstitution() => ReactToRemovedWorkplace();

@@ -67,9 +67,7 @@ namespace Rendania.Characters.Villagers
 
             Producing = ProducingPhase.Producing;
             var production = Workplace.StartProduction(WorkplaceIndex, recipe);
-            villager.ActorView.ShowWorking(AnimHookType.Gathering, true);
-            await UniTask.WaitUntil(() => production.IsFinished, cancellationToken: cancellation.Token);
-            villager.ActorView.ShowWorking(AnimHookType.Gathering, false);
+            await WorkOn(production, AnimHookType.Gathering);
             Workplace.FinishProduction(WorkplaceIndex, villager);
             Producing = ProducingPhase.Null;
         }
@@ -86,11 +84,7 @@ namespace Rendania.Characters.Villagers
 
         protected override void OnTaskCanceled()
         {
-            villager.ActorView.ShowWorking(AnimHookType.Gathering, false);
-            if (IsAvailable(Workplace))
-            {
-                Workplace.CancelProduction(WorkplaceIndex);
-            }
+            CancelProduction(AnimHookType.Gathering);
 
             Producing = ProducingPhase.Null;
             Storing = StoringPhase.Null;

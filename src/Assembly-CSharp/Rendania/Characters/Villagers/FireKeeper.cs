@@ -1,7 +1,5 @@
-using Cysharp.Threading.Tasks;
 using Rendania.Buildings;
 using Rendania.MapObjects;
-using Rendania.Model;
 using Rendania.Services;
 
 namespace Rendania.Characters.Villagers
@@ -27,16 +25,8 @@ namespace Rendania.Characters.Villagers
             var fuel = Workplace.FindFuel();
             if (!fuel.IsNone() && Workplace.NeedsFuel(fuel))
             {
-                Run(() => BringFuel(fuel));
+                Run(() => DeliverToWorkplace(fuel, AnimHookType.Resting, g => Workplace.AddFuel(g)));
             }
-        }
-
-        private async UniTask BringFuel(Good fuel)
-        {
-            await FetchFromStorage(fuel);
-            await GoToWorkplace(AnimHookType.Resting);
-            Workplace.AddFuel(villager.state.carriedGood);
-            villager.state.carriedGood = Good.None;
         }
 
         public override void Dispose()

@@ -71,9 +71,7 @@ namespace Rendania.Characters.Villagers
 
             Gathering = GatheringPhase.Gathering;
             var production = Workplace.StartProduction(WorkplaceIndex, target);
-            villager.ActorView.ShowWorking(AnimHookType.Gathering, true);
-            await UniTask.WaitUntil(() => production.IsFinished, cancellationToken: cancellation.Token);
-            villager.ActorView.ShowWorking(AnimHookType.Gathering, false);
+            await WorkOn(production, AnimHookType.Gathering);
             target.Harvest();
             target = null;
             villager.state.carriedGood = Workplace.FinishProduction(WorkplaceIndex, villager);
@@ -102,11 +100,7 @@ namespace Rendania.Characters.Villagers
             }
 
             target = null;
-            villager.ActorView.ShowWorking(AnimHookType.Gathering, false);
-            if (IsAvailable(Workplace))
-            {
-                Workplace.CancelProduction(WorkplaceIndex);
-            }
+            CancelProduction(AnimHookType.Gathering);
 
             Gathering = GatheringPhase.Null;
             Storing = StoringPhase.Null;

@@ -72,9 +72,7 @@ namespace Rendania.Characters.Villagers
 
             Gathering = GatheringPhase.Gathering;
             var production = Workplace.StartProduction(WorkplaceIndex, targetGood);
-            villager.ActorView.ShowWorking(AnimHookType.Gathering, true);
-            await UniTask.WaitUntil(() => production.IsFinished, cancellationToken: cancellation.Token);
-            villager.ActorView.ShowWorking(AnimHookType.Gathering, false);
+            await WorkOn(production, AnimHookType.Gathering);
             target.Harvest();
             target = null;
             villager.state.carriedGood = Workplace.FinishProduction(WorkplaceIndex, villager);
@@ -103,11 +101,7 @@ namespace Rendania.Characters.Villagers
             }
 
             target = null;
-            villager.ActorView.ShowWorking(AnimHookType.Gathering, false);
-            if (IsAvailable(Workplace))
-            {
-                Workplace.CancelProduction(WorkplaceIndex);
-            }
+            CancelProduction(AnimHookType.Gathering);
 
             Gathering = GatheringPhase.Idling;
             Storing = StoringPhase.Idling;

@@ -35,9 +35,7 @@ namespace Rendania.Characters.Villagers
             await GoToWorkplace(AnimHookType.Gathering);
 
             var production = Workplace.StartProduction(WorkplaceIndex, recipe);
-            villager.ActorView.ShowWorking(AnimHookType.Gathering, true);
-            await UniTask.WaitUntil(() => production.IsFinished, cancellationToken: cancellation.Token);
-            villager.ActorView.ShowWorking(AnimHookType.Gathering, false);
+            await WorkOn(production, AnimHookType.Gathering);
             villager.state.carriedGood = Workplace.FinishProduction(WorkplaceIndex, villager);
 
             await DeliverToStorage();
@@ -45,11 +43,7 @@ namespace Rendania.Characters.Villagers
 
         protected override void OnTaskCanceled()
         {
-            villager.ActorView.ShowWorking(AnimHookType.Gathering, false);
-            if (IsAvailable(Workplace))
-            {
-                Workplace.CancelProduction(WorkplaceIndex);
-            }
+            CancelProduction(AnimHookType.Gathering);
         }
 
         public override void Dispose()

@@ -34,19 +34,13 @@ namespace Rendania.Characters.Villagers
             await GoToWorkplace(AnimHookType.Gathering);
 
             var production = Workplace.StartProduction(WorkplaceIndex);
-            villager.ActorView.ShowWorking(AnimHookType.Gathering, true);
-            await UniTask.WaitUntil(() => production.IsFinished, cancellationToken: cancellation.Token);
-            villager.ActorView.ShowWorking(AnimHookType.Gathering, false);
+            await WorkOn(production, AnimHookType.Gathering);
             Workplace.FinishProduction(WorkplaceIndex, villager);
         }
 
         protected override void OnTaskCanceled()
         {
-            villager.ActorView.ShowWorking(AnimHookType.Gathering, false);
-            if (IsAvailable(Workplace))
-            {
-                Workplace.CancelProduction(WorkplaceIndex);
-            }
+            CancelProduction(AnimHookType.Gathering);
         }
 
         public override void Dispose()

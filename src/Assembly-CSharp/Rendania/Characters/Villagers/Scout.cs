@@ -47,7 +47,7 @@ namespace Rendania.Characters.Villagers
             var good = FindMissingGood(relic);
             if (!good.IsNone())
             {
-                Run(() => Deliver(good));
+                Run(() => DeliverToWorkplace(good, AnimHookType.Construction, g => Workplace.DeliverRelicGood(g)));
                 return;
             }
 
@@ -71,14 +71,6 @@ namespace Rendania.Characters.Villagers
             }
 
             return Good.None;
-        }
-
-        private async UniTask Deliver(Good good)
-        {
-            await FetchFromStorage(good);
-            await GoToWorkplace(AnimHookType.Construction);
-            Workplace.DeliverRelicGood(villager.state.carriedGood);
-            villager.state.carriedGood = Good.None;
         }
 
         private async UniTask Investigate()

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Cysharp.Threading.Tasks;
 using Rendania.Buildings;
@@ -38,6 +39,33 @@ namespace Rendania.Characters.Villagers
         }
 
         protected UniTask GoToWorkplace(AnimHookType hook) => GoTo(Workplace, hook, cancellation);
+
+        // works until the production is finished, showing the activity's animation
+        protected async UniTask WorkOn(ProductionState production, AnimHookType activity)
+        {
+            villager.ActorView.ShowWorking(activity, true);
+            await UniTask.WaitUntil(() => production.IsFinished, cancellationToken: cancellation.Token);
+            villager.ActorView.ShowWorking(activity, false);
+        }
+
+        // after a canceled task: the work's animation stops and the workplace drops the production it had started
+        protected void CancelProduction(AnimHookType activity)
+        {
+            villager.ActorView.ShowWorking(activity, false);
+            if (IsAvailable(Workplace))
+            {
+                Workplace.CancelProduction(WorkplaceIndex);
+            }
+        }
+
+        // fetches a good from the main storage and hands it over at the workplace
+        protected async UniTask DeliverToWorkplace(Model.Good good, AnimHookType hook, Action<Model.Good> handOver)
+        {
+            await FetchFromStorage(good);
+            await GoToWorkplace(hook);
+            handOver(villager.state.carriedGood);
+            villager.state.carriedGood = Model.Good.None;
+        }
 
         // takes goods out of the building's storage to the main storage, as much as one can carry at once
         protected async UniTask UnloadFrom(BuildingStorage storage)

@@ -2,7 +2,6 @@ using System.Linq;
 using Cysharp.Threading.Tasks;
 using Rendania.Buildings;
 using Rendania.MapObjects;
-using Rendania.Model;
 using Rendania.Services;
 
 namespace Rendania.Characters.Villagers
@@ -43,17 +42,12 @@ namespace Rendania.Characters.Villagers
                     return;
                 }
 
-                await FetchFromStorage(ingredient);
-                await GoToWorkplace(AnimHookType.Construction);
-                Workplace.StoreIngredient(villager.state.carriedGood);
-                villager.state.carriedGood = Good.None;
+                await DeliverToWorkplace(ingredient, AnimHookType.Construction, g => Workplace.StoreIngredient(g));
             }
 
             await GoToWorkplace(AnimHookType.Construction);
             var production = Workplace.StartProduction(WorkplaceIndex, recipe, ingredients);
-            villager.ActorView.ShowWorking(AnimHookType.Construction, true);
-            await UniTask.WaitUntil(() => production.IsFinished, cancellationToken: cancellation.Token);
-            villager.ActorView.ShowWorking(AnimHookType.Construction, false);
+            await WorkOn(production, AnimHookType.Construction);
             villager.state.carriedGood = Workplace.FinishProduction(WorkplaceIndex, villager);
 
             await DeliverToStorage();
@@ -61,11 +55,7 @@ namespace Rendania.Characters.Villagers
 
         protected override void OnTaskCanceled()
         {
-            villager.ActorView.ShowWorking(AnimHookType.Construction, false);
-            if (IsAvailable(Workplace))
-            {
-                Workplace.CancelProduction(WorkplaceIndex);
-            }
+            CancelProduction(AnimHookType.Construction);
         }
 
         public override void Dispose()

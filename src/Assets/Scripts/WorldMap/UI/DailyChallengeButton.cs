@@ -1,41 +1,14 @@
-using Rendania.View.HUD;
 using UniRx;
-using UnityEngine;
-using UnityEngine.UI;
 
 namespace Rendania.WorldMap.UI
 {
   // Opens today's challenge once it is unlocked in the Capital; until then its tooltip tells why it is locked.
-  public class DailyChallengeButton : WorldMB
+  public class DailyChallengeButton : UnlockablePopupButton
   {
-    [SerializeField] bool playShowAnim = true;
-    [SerializeField] Button button;
-    [SerializeField] SimpleTooltipRemoteTrigger tooltipTrigger;
+    protected override Subject<bool> PopupRequested => WorldBlackboardService.DailyChallengePopupRequested;
+    protected override string LockedInDemoText => Texts.UI.DailyChallengePopupTexts.LockedInDemo;
+    protected override string NotUnlockedText => Texts.UI.DailyChallengePopupTexts.NotUnlocked;
 
-    void Start()
-    {
-      button.AddCallback(OnClick);
-      tooltipTrigger.SetUp(GetTooltipDesc);
-      WorldBlackboardService.CapitalUpgradeUnlocked.Subscribe(_ => VerifyButton()).AddTo(this);
-      CallWhenMapReady(VerifyButton);
-    }
-
-    void OnClick() => WorldBlackboardService.DailyChallengePopupRequested.OnNext(playShowAnim);
-
-    void VerifyButton()
-    {
-      button.interactable = !Build.isDemo && MetaPerksService.IsDailyChallengeEnabled();
-      tooltipTrigger.enabled = !button.interactable;
-    }
-
-    string GetTooltipDesc() => GetText(Build.isDemo
-      ? Texts.UI.DailyChallengePopupTexts.LockedInDemo
-      : Texts.UI.DailyChallengePopupTexts.NotUnlocked);
-
-    void EditorSetUp()
-    {
-      this.EnsureComponent(button, out button);
-      this.EnsureComponent(tooltipTrigger, out tooltipTrigger);
-    }
+    protected override bool IsUnlocked() => MetaPerksService.IsDailyChallengeEnabled();
   }
 }

@@ -49,19 +49,11 @@ public class BlightPost : ProductionBuilding {
 
 	protected override void OnRemoved() {
 		base.OnRemoved();
-		ClearWorkers();
+		ClearWorkers<BlightPost>();
 		ClearCarts();
 		GameMB.StorageService.Main.Store(state.ingredientsStorage);
 		if (state.placed) {
 			GameMB.StateService.Unregister(state);
-		}
-	}
-
-	void ClearWorkers() {
-		foreach (var worker in state.workers) {
-			if (worker > 0) {
-				GetVillagerRole<BlightFighter>(worker).ReactToRemovedWorkplace();
-			}
 		}
 	}
 
@@ -81,15 +73,8 @@ public class BlightPost : ProductionBuilding {
 
 	BlightPostRecipeModel GetRecipe(string name) => MB.Settings.GetBlightPostRecipe(name);
 
-	public override void UpdateProduction() {
-		foreach (var production in state.production) {
-			if (production.WasStarted && !production.IsFinished) {
-				production.Update(GameMB.GameTime, GameMB.EffectsService.GetBuildingProductionRate(this, GetRecipe(production.recipe)));
-			}
-		}
-
-		view.UpdateProduction(state.production.Any(p => p.WasStarted && !p.IsFinished));
-	}
+	public override void UpdateProduction() =>
+		UpdateProductions(state.production, p => GameMB.EffectsService.GetBuildingProductionRate(this, GetRecipe(p.recipe)));
 
 	public bool IsLimitReached() => GameMB.StorageService.Main.GetAmount(Fuel) >= GameMB.BlightService.GetBlightPostLimit();
 
@@ -99,15 +84,7 @@ public class BlightPost : ProductionBuilding {
 
 	public float GetCystBurningTime() => GameMB.EffectsService.GetCystBurningTime(model.cystBurningTime);
 
-	public Good? FindIngredient(IngredientState[] set) {
-		foreach (var ingredient in set.Where(i => i.allowed).OrderByDescending(i => i.priority)) {
-			if (state.ingredientsStorage.Contains(ingredient.good) || GameMB.StorageService.Main.IsAvailable(ingredient.good)) {
-				return ingredient.good;
-			}
-		}
-
-		return null;
-	}
+	public Good? FindIngredient(IngredientState[] set) => FindIngredient(set, state.ingredientsStorage);
 
 	public BlightPostRecipeState PickRecipe() {
 		if (IsLimitReached()) {
@@ -151,12 +128,11 @@ public class BlightPost : ProductionBuilding {
 		var multiplier = GameMB.EffectsService.GetProductionMultiplier(this, worker);
 		var product = production.product * multiplier;
 		state.production[workplace] = new BlightPostProductionState();
-		GameMB.ProductionService.GoodProduced(product, model);
-		OnProductionFinished.OnNext((workplace, multiplier));
+		ReportProduction(product, workplace, multiplier);
 		return product;
 	}
 
-	public void CancelProduction(int workplace) => state.production[workplace] = new BlightPostProductionState();
+	public override void CancelProduction(int workplace) => state.production[workplace] = new BlightPostProductionState();
 
 	protected override void EditorSetUp() {
 		base.EditorSetUp();

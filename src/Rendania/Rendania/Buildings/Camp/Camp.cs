@@ -33,15 +33,13 @@ public class Camp : ProductionBuilding {
 	public void SetUp(CampModel model, CampState state) {
 		this.model = model;
 		this.state = state;
-		storage.SetUp(this, state.storage, GetStorageCapacity());
+		storage.SetUp(this, state.storage, GetStorageCapacity(model.storageCapacity));
 	}
 
 	public void Restore(CampModel model, CampState state) {
 		SetUp(model, state);
 		RestoreBuilding();
 	}
-
-	int GetStorageCapacity() => model.storageCapacity + GameMB.EffectsService.GetBuildingStorageCapacity(model.Name);
 
 	protected override void Register() {
 		GameMB.BuildingsService.Register(this);
@@ -54,19 +52,11 @@ public class Camp : ProductionBuilding {
 
 	protected override void OnRemoved() {
 		base.OnRemoved();
-		ClearWorkers();
+		ClearWorkers<Camp>();
 		ClearCarts();
 		GameMB.StorageService.Main.Store(state.storage);
 		if (state.placed) {
 			GameMB.StateService.Unregister(state);
-		}
-	}
-
-	void ClearWorkers() {
-		foreach (var worker in state.workers) {
-			if (worker > 0) {
-				GetVillagerRole<Forager>(worker).ReactToRemovedWorkplace();
-			}
 		}
 	}
 
@@ -84,15 +74,8 @@ public class Camp : ProductionBuilding {
 
 	public CampProductionState GetProductionFor(int worker) => state.production[Array.IndexOf(state.workers, worker)];
 
-	public override void UpdateProduction() {
-		foreach (var production in state.production) {
-			if (production.WasStarted && !production.IsFinished) {
-				production.Update(GameMB.GameTime, GameMB.EffectsService.GetBuildingProductionRate(this, GetRecipe(production)));
-			}
-		}
-
-		view.UpdateProduction(state.production.Any(p => p.WasStarted && !p.IsFinished));
-	}
+	public override void UpdateProduction() =>
+		UpdateProductions(state.production, p => GameMB.EffectsService.GetBuildingProductionRate(this, GetRecipe(p)));
 
 	CampRecipeModel GetRecipe(ProductionState production) => model.recipes.First(r => r.Name == production.recipe);
 
@@ -142,12 +125,11 @@ public class Camp : ProductionBuilding {
 		production.multiplier = GameMB.EffectsService.GetProductionMultiplier(this, worker);
 		var product = production.mainProduct * production.multiplier;
 		state.production[workplace] = new CampProductionState();
-		GameMB.ProductionService.GoodProduced(product, model);
-		OnProductionFinished.OnNext((workplace, production.multiplier));
+		ReportProduction(product, workplace, production.multiplier);
 		return product;
 	}
 
-	public void CancelProduction(int workplace) => state.production[workplace] = new CampProductionState();
+	public override void CancelProduction(int workplace) => state.production[workplace] = new CampProductionState();
 
 	public void Store(Good good) => storage.Store(good);
 

@@ -31,15 +31,13 @@ public class Collector : ProductionBuilding {
 	public void SetUp(CollectorModel model, CollectorState state) {
 		this.model = model;
 		this.state = state;
-		storage.SetUp(this, state.storage, GetStorageCapacity());
+		storage.SetUp(this, state.storage, GetStorageCapacity(model.storageCapacity));
 	}
 
 	public void Restore(CollectorModel model, CollectorState state) {
 		SetUp(model, state);
 		RestoreBuilding();
 	}
-
-	int GetStorageCapacity() => model.storageCapacity + GameMB.EffectsService.GetBuildingStorageCapacity(model.Name);
 
 	protected override void Register() {
 		GameMB.BuildingsService.Register(this);
@@ -52,19 +50,11 @@ public class Collector : ProductionBuilding {
 
 	protected override void OnRemoved() {
 		base.OnRemoved();
-		ClearWorkers();
+		ClearWorkers<Collector>();
 		ClearCarts();
 		GameMB.StorageService.Main.Store(state.storage);
 		if (state.placed) {
 			GameMB.StateService.Unregister(state);
-		}
-	}
-
-	void ClearWorkers() {
-		foreach (var worker in state.workers) {
-			if (worker > 0) {
-				GetVillagerRole<CollectorWorker>(worker).ReactToRemovedWorkplace();
-			}
 		}
 	}
 
@@ -84,15 +74,8 @@ public class Collector : ProductionBuilding {
 
 	public CollectorProductionState GetProductionFor(int worker) => state.production[Array.IndexOf(state.workers, worker)];
 
-	public override void UpdateProduction() {
-		foreach (var production in state.production) {
-			if (production.WasStarted && !production.IsFinished) {
-				production.Update(GameMB.GameTime, GameMB.EffectsService.GetBuildingProductionRate(this, MB.Settings.GetCollectorRecipe(production.recipe)));
-			}
-		}
-
-		view.UpdateProduction(state.production.Any(p => p.WasStarted && !p.IsFinished));
-	}
+	public override void UpdateProduction() =>
+		UpdateProductions(state.production, p => GameMB.EffectsService.GetBuildingProductionRate(this, MB.Settings.GetCollectorRecipe(p.recipe)));
 
 	// active recipes take turns: the one picked longest ago goes first
 	public RecipeState PickRecipe() {
@@ -122,11 +105,10 @@ public class Collector : ProductionBuilding {
 		var product = production.product * production.multiplier;
 		state.production[workplace] = new CollectorProductionState();
 		storage.Store(product);
-		GameMB.ProductionService.GoodProduced(product, model);
-		OnProductionFinished.OnNext((workplace, production.multiplier));
+		ReportProduction(product, workplace, production.multiplier);
 	}
 
-	public void CancelProduction(int workplace) => state.production[workplace] = new CollectorProductionState();
+	public override void CancelProduction(int workplace) => state.production[workplace] = new CollectorProductionState();
 
 	protected override void EditorSetUp() {
 		base.EditorSetUp();

@@ -47,7 +47,7 @@ public class Extractor : ProductionBuilding {
 
 	protected override void OnRemoved() {
 		base.OnRemoved();
-		ClearWorkers();
+		ClearWorkers<Extractor>();
 		ClearCarts();
 		if (state.finished) {
 			GameMB.SpringsService.ExtractorRemoved(this);
@@ -55,14 +55,6 @@ public class Extractor : ProductionBuilding {
 
 		if (state.placed) {
 			GameMB.StateService.Unregister(state);
-		}
-	}
-
-	void ClearWorkers() {
-		foreach (var worker in state.workers) {
-			if (worker > 0) {
-				GetVillagerRole<Geologist>(worker).ReactToRemovedWorkplace();
-			}
 		}
 	}
 
@@ -119,11 +111,10 @@ public class Extractor : ProductionBuilding {
 		var product = state.production[workplace].product * multiplier;
 		state.production[workplace] = new ExtractorProductionState();
 		GameMB.StorageService.Main.Store(product);
-		GameMB.ProductionService.GoodProduced(product, model);
-		OnProductionFinished.OnNext((workplace, multiplier));
+		ReportProduction(product, workplace, multiplier);
 	}
 
-	public void CancelProduction(int workplace) => state.production[workplace] = new ExtractorProductionState();
+	public override void CancelProduction(int workplace) => state.production[workplace] = new ExtractorProductionState();
 
 	protected override void EditorSetUp() {
 		base.EditorSetUp();

@@ -32,15 +32,13 @@ public class Farm : ProductionBuilding {
 	public void SetUp(FarmModel model, FarmState state) {
 		this.model = model;
 		this.state = state;
-		storage.SetUp(this, state.storage, GetStorageCapacity());
+		storage.SetUp(this, state.storage, GetStorageCapacity(model.storageCapacity));
 	}
 
 	public void Restore(FarmModel model, FarmState state) {
 		SetUp(model, state);
 		RestoreBuilding();
 	}
-
-	int GetStorageCapacity() => model.storageCapacity + GameMB.EffectsService.GetBuildingStorageCapacity(model.Name);
 
 	protected override void Register() {
 		GameMB.BuildingsService.Register(this);
@@ -53,19 +51,11 @@ public class Farm : ProductionBuilding {
 
 	protected override void OnRemoved() {
 		base.OnRemoved();
-		ClearWorkers();
+		ClearWorkers<Farm>();
 		ClearCarts();
 		GameMB.StorageService.Main.Store(state.storage);
 		if (state.placed) {
 			GameMB.StateService.Unregister(state);
-		}
-	}
-
-	void ClearWorkers() {
-		foreach (var worker in state.workers) {
-			if (worker > 0) {
-				GetVillagerRole<Farmer>(worker).ReactToRemovedWorkplace();
-			}
 		}
 	}
 
@@ -112,8 +102,7 @@ public class Farm : ProductionBuilding {
 		var extraChance = field.state.plowed ? model.plowingExtraProductionChance : 0f;
 		var multiplier = GameMB.EffectsService.GetProductionMultiplier(this, farmer, extraChance);
 		var product = field.Harvest() * multiplier;
-		GameMB.ProductionService.GoodProduced(product, model);
-		OnProductionFinished.OnNext((GetIndexOf(farmer), multiplier));
+		ReportProduction(product, GetIndexOf(farmer), multiplier);
 		return product;
 	}
 

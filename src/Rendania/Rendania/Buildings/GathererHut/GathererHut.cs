@@ -33,15 +33,13 @@ public class GathererHut : ProductionBuilding {
 	public void SetUp(GathererHutModel model, GathererHutState state) {
 		this.model = model;
 		this.state = state;
-		storage.SetUp(this, state.storage, GetStorageCapacity());
+		storage.SetUp(this, state.storage, GetStorageCapacity(model.storageCapacity));
 	}
 
 	public void Restore(GathererHutModel model, GathererHutState state) {
 		SetUp(model, state);
 		RestoreBuilding();
 	}
-
-	int GetStorageCapacity() => model.storageCapacity + GameMB.EffectsService.GetBuildingStorageCapacity(model.Name);
 
 	protected override void Register() {
 		GameMB.BuildingsService.Register(this);
@@ -54,19 +52,11 @@ public class GathererHut : ProductionBuilding {
 
 	protected override void OnRemoved() {
 		base.OnRemoved();
-		ClearWorkers();
+		ClearWorkers<GathererHut>();
 		ClearCarts();
 		GameMB.StorageService.Main.Store(state.storage);
 		if (state.placed) {
 			GameMB.StateService.Unregister(state);
-		}
-	}
-
-	void ClearWorkers() {
-		foreach (var worker in state.workers) {
-			if (worker > 0) {
-				GetVillagerRole<Gatherer>(worker).ReactToRemovedWorkplace();
-			}
 		}
 	}
 
@@ -88,15 +78,8 @@ public class GathererHut : ProductionBuilding {
 
 	public GathererHutProductionState GetProductionFor(int worker) => state.production[Array.IndexOf(state.workers, worker)];
 
-	public override void UpdateProduction() {
-		foreach (var production in state.production) {
-			if (production.WasStarted && !production.IsFinished) {
-				production.Update(GameMB.GameTime, GameMB.EffectsService.GetBuildingProductionRate(this, GetRecipe(production.recipe)));
-			}
-		}
-
-		view.UpdateProduction(state.production.Any(p => p.WasStarted && !p.IsFinished));
-	}
+	public override void UpdateProduction() =>
+		UpdateProductions(state.production, p => GameMB.EffectsService.GetBuildingProductionRate(this, GetRecipe(p.recipe)));
 
 	GathererHutRecipeModel GetRecipe(string name) => MB.Settings.GetGathererHutRecipe(name);
 
@@ -142,12 +125,11 @@ public class GathererHut : ProductionBuilding {
 		production.multiplier = GameMB.EffectsService.GetProductionMultiplier(this, worker);
 		var product = production.mainProduct * production.multiplier;
 		state.production[workplace] = new GathererHutProductionState();
-		GameMB.ProductionService.GoodProduced(product, model);
-		OnProductionFinished.OnNext((workplace, production.multiplier));
+		ReportProduction(product, workplace, production.multiplier);
 		return product;
 	}
 
-	public void CancelProduction(int workplace) => state.production[workplace] = new GathererHutProductionState();
+	public override void CancelProduction(int workplace) => state.production[workplace] = new GathererHutProductionState();
 
 	protected override void EditorSetUp() {
 		base.EditorSetUp();

@@ -1,5 +1,4 @@
 using System.Linq;
-using Rendania.Characters.Villagers;
 using Rendania.Model;
 using UnityEngine;
 
@@ -43,7 +42,7 @@ public class Hearth : ProductionBuilding {
 
 	protected override void OnRemoved() {
 		base.OnRemoved();
-		ClearWorkers();
+		ClearWorkers<Hearth>();
 		ClearCarts();
 		if (state.finished) {
 			GameMB.GameBlackboardService.HearthRemoved.OnNext(this);
@@ -51,14 +50,6 @@ public class Hearth : ProductionBuilding {
 
 		if (state.placed) {
 			GameMB.StateService.Unregister(state);
-		}
-	}
-
-	void ClearWorkers() {
-		foreach (var worker in state.workers) {
-			if (worker > 0) {
-				GetVillagerRole<FireKeeper>(worker).ReactToRemovedWorkplace();
-			}
 		}
 	}
 

@@ -46,18 +46,10 @@ public class Mine : ProductionBuilding {
 
 	protected override void OnRemoved() {
 		base.OnRemoved();
-		ClearWorkers();
+		ClearWorkers<Mine>();
 		ClearCarts();
 		if (state.placed) {
 			GameMB.StateService.Unregister(state);
-		}
-	}
-
-	void ClearWorkers() {
-		foreach (var worker in state.workers) {
-			if (worker > 0) {
-				GetVillagerRole<Miner>(worker).ReactToRemovedWorkplace();
-			}
 		}
 	}
 
@@ -75,15 +67,8 @@ public class Mine : ProductionBuilding {
 
 	protected override bool IsBuildingIdle() => CountWorkers() == 0 || PickRecipe(false) == null;
 
-	public override void UpdateProduction() {
-		foreach (var production in state.production) {
-			if (production.WasStarted && !production.IsFinished) {
-				production.Update(GameMB.GameTime, GameMB.EffectsService.GetBuildingProductionRate(this, GetRecipe(production.recipe)));
-			}
-		}
-
-		view.UpdateProduction(state.production.Any(p => p.WasStarted && !p.IsFinished));
-	}
+	public override void UpdateProduction() =>
+		UpdateProductions(state.production, p => GameMB.EffectsService.GetBuildingProductionRate(this, GetRecipe(p.recipe)));
 
 	MineRecipeModel GetRecipe(string name) => model.recipes.First(r => r.Name == name);
 
@@ -120,12 +105,11 @@ public class Mine : ProductionBuilding {
 		var multiplier = GameMB.EffectsService.GetProductionMultiplier(this, worker);
 		var product = GameMB.EffectsService.GetProduction(this, recipe.producedGood.ToGood(), recipe) * multiplier;
 		state.production[workplace] = new ProductionState();
-		GameMB.ProductionService.GoodProduced(product, model);
-		OnProductionFinished.OnNext((workplace, multiplier));
+		ReportProduction(product, workplace, multiplier);
 		return product;
 	}
 
-	public void CancelProduction(int workplace) => state.production[workplace] = new ProductionState();
+	public override void CancelProduction(int workplace) => state.production[workplace] = new ProductionState();
 
 	protected override void EditorSetUp() {
 		base.EditorSetUp();

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using Rendania.Characters.Villagers;
 using Rendania.Model;
 using UnityEngine;
@@ -46,18 +45,10 @@ public class RainCatcher : ProductionBuilding {
 
 	protected override void OnRemoved() {
 		base.OnRemoved();
-		ClearWorkers();
+		ClearWorkers<RainCatcher>();
 		ClearCarts();
 		if (state.placed) {
 			GameMB.StateService.Unregister(state);
-		}
-	}
-
-	void ClearWorkers() {
-		foreach (var worker in state.workers) {
-			if (worker > 0) {
-				GetVillagerRole<RainCatcherWorker>(worker).ReactToRemovedWorkplace();
-			}
 		}
 	}
 
@@ -73,15 +64,7 @@ public class RainCatcher : ProductionBuilding {
 
 	protected override bool IsBuildingIdle() => CountWorkers() == 0 || !CanProduce();
 
-	public override void UpdateProduction() {
-		foreach (var production in state.production) {
-			if (production.WasStarted && !production.IsFinished) {
-				production.Update(GameMB.GameTime, 1f);
-			}
-		}
-
-		view.UpdateProduction(state.production.Any(p => p.WasStarted && !p.IsFinished));
-	}
+	public override void UpdateProduction() => UpdateProductions(state.production, _ => 1f);
 
 	public ProductionState StartProduction(int workplace) {
 		var production = new ProductionState { worker = state.workers[workplace] };
@@ -95,11 +78,10 @@ public class RainCatcher : ProductionBuilding {
 		var product = new Good(model.producedGood.Name, model.producedAmount) * multiplier;
 		state.production[workplace] = new ProductionState();
 		GameMB.StorageService.Main.Store(product);
-		GameMB.ProductionService.GoodProduced(product, model);
-		OnProductionFinished.OnNext((workplace, multiplier));
+		ReportProduction(product, workplace, multiplier);
 	}
 
-	public void CancelProduction(int workplace) => state.production[workplace] = new ProductionState();
+	public override void CancelProduction(int workplace) => state.production[workplace] = new ProductionState();
 
 	protected override void EditorSetUp() {
 		base.EditorSetUp();

@@ -46,19 +46,11 @@ public class Workshop : ProductionBuilding {
 
 	protected override void OnRemoved() {
 		base.OnRemoved();
-		ClearWorkers();
+		ClearWorkers<Workshop>();
 		ClearCarts();
 		GameMB.StorageService.Main.Store(state.ingredientsStorage);
 		if (state.placed) {
 			GameMB.StateService.Unregister(state);
-		}
-	}
-
-	void ClearWorkers() {
-		foreach (var worker in state.workers) {
-			if (worker > 0) {
-				GetVillagerRole<WorkshopWorker>(worker).ReactToRemovedWorkplace();
-			}
 		}
 	}
 
@@ -88,15 +80,8 @@ public class Workshop : ProductionBuilding {
 
 	public void SwitchProductionOf(WorkshopRecipeState recipe) => recipe.active = !recipe.active;
 
-	public override void UpdateProduction() {
-		foreach (var production in state.production) {
-			if (production.WasStarted && !production.IsFinished) {
-				production.Update(GameMB.GameTime, GameMB.EffectsService.GetBuildingProductionRate(this, GetRecipeModel(production.recipe)));
-			}
-		}
-
-		view.UpdateProduction(state.production.Any(p => p.WasStarted && !p.IsFinished));
-	}
+	public override void UpdateProduction() =>
+		UpdateProductions(state.production, p => GameMB.EffectsService.GetBuildingProductionRate(this, GetRecipeModel(p.recipe)));
 
 	WorkshopRecipeModel GetRecipeModel(string name) => model.recipes.First(r => r.Name == name);
 
@@ -108,16 +93,7 @@ public class Workshop : ProductionBuilding {
 		return limit > 0 && GameMB.StorageService.Main.GetAmount(GetRecipeModel(recipe.model).GetProducedGood()) >= limit;
 	}
 
-	// the allowed ingredient of a set that is already here or in the main storage, by priority
-	public Good? FindIngredient(IngredientState[] set) {
-		foreach (var ingredient in set.Where(i => i.allowed).OrderByDescending(i => i.priority)) {
-			if (state.ingredientsStorage.Contains(ingredient.good) || GameMB.StorageService.Main.IsAvailable(ingredient.good)) {
-				return ingredient.good;
-			}
-		}
-
-		return null;
-	}
+	public Good? FindIngredient(IngredientState[] set) => FindIngredient(set, state.ingredientsStorage);
 
 	bool CanStart(WorkshopRecipeState recipe) => recipe.ingredients.All(set => FindIngredient(set) != null);
 
@@ -164,12 +140,11 @@ public class Workshop : ProductionBuilding {
 		var multiplier = GameMB.EffectsService.GetProductionMultiplier(this, worker);
 		var product = GameMB.EffectsService.GetProduction(this, recipe.producedGood.ToGood(), recipe) * multiplier;
 		state.production[workplace] = new ProductionState();
-		GameMB.ProductionService.GoodProduced(product, model);
-		OnProductionFinished.OnNext((workplace, multiplier));
+		ReportProduction(product, workplace, multiplier);
 		return product;
 	}
 
-	public void CancelProduction(int workplace) => state.production[workplace] = new ProductionState();
+	public override void CancelProduction(int workplace) => state.production[workplace] = new ProductionState();
 
 	protected override void EditorSetUp() {
 		base.EditorSetUp();

@@ -1,26 +1,12 @@
-using System.Collections.Generic;
 using Rendania.Buildings;
-using TMPro;
-using UnityEngine;
 
 namespace Rendania.View.UI.Wiki
 {
     /// <summary>
     /// A workshop in the wiki: the building, with the goods its recipes produce.
     /// </summary>
-    public class WorkshopPreview : SimplePreview
+    public class WorkshopPreview : RecipesPreview
     {
-        [SerializeField] List<TMP_Text> recipesTexts = new List<TMP_Text>();
-
-        public void Show(WorkshopModel model)
-        {
-            base.Show(model);
-
-            var index = 0;
-            foreach (var recipe in model.recipes)
-                GetOrCreate(recipesTexts, index++).text = Settings.GetGood(recipe.GetProducedGood()).displayName.Text;
-
-            HideRest(recipesTexts, index);
-        }
+        public void Show(WorkshopModel model) => Show(model, model.recipes);
     }
 }
