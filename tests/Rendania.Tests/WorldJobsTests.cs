@@ -49,6 +49,21 @@ namespace Rendania.Tests
 
         static void GiveStormglass(int amount) => MB.MetaEconomyService.Add(new MetaCurrency("Stormglass", amount));
 
+        // J16
+        [Fact]
+        public void AnExperimentalBuildWelcomesThePlayerOnTheWorldMap()
+        {
+            using var game = new TestGame();
+            MB.Build.isExperimental = true;
+            MB.TutorialService.SkipTutorial();
+
+            Run(game, "click Continue/button");
+            Assert.Contains("Popups/ExperimentalLanding/content/confirmButton", game.Screen());
+            Run(game, "click ExperimentalLanding/content/confirmButton");
+
+            Assert.DoesNotContain("ExperimentalLanding", game.Screen());
+        }
+
         // J18
         [Fact]
         public void TheWorldIsSavedOnLeavingAndLoadedOnTheNextStart()
