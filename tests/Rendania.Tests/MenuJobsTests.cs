@@ -59,8 +59,8 @@ namespace Rendania.Tests
         {
             using var game = new TestGame();
             StoreGameSave(game);
-            MB.MetaStateService.Gameplay.hasActiveGame = true;
             MB.GameSaveService.RequestNewGame();
+            MB.MetaStateService.Gameplay.hasActiveGame = true;
             var loaded = LoadedScenes();
 
             Run(game, "click Continue/button");

@@ -32,19 +32,20 @@ namespace Rendania.Tests
         }
 
         [Fact]
-        public void AGameSaveIsStoredAndLoadedBack()
+        public void AGameSaveIsStoredAndLoadedBackUntilTheGameInProgressIsLeft()
         {
             using var game = new TestGame();
             var saves = Meta.GameSaveService;
             Assert.True(saves.IsNewGame());
 
             TestGame.Run(saves.SaveState(new GameState { stats = { discoveredGlades = 7 } }));
+            Meta.MetaStateService.Gameplay.hasActiveGame = true;
             saves.RequestLoading();
 
             Assert.True(saves.IsSaveStored());
             Assert.False(saves.IsNewGame());
             Assert.Equal(7, TestGame.Run(saves.LoadState()).stats.discoveredGlades);
-            saves.RequestNewGame();
+            Meta.TutorialService.SkipTutorial();
             Assert.True(saves.IsNewGame());
         }
 

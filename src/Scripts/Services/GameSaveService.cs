@@ -22,13 +22,16 @@ public class GameSaveService : MetaService, IGameSaveService {
     Serviceable.SavesSupportService
   };
 
-  public bool IsNewGame() => isNewGame || (injectedSave == null && !IsSaveStored());
+  // A new game unless a save is injected, or the stored save is of the game in progress and no new one was asked for.
+  public bool IsNewGame() => injectedSave == null && (isNewGame || !IsSaveStored() || !Serviceable.MetaStateService.Gameplay.hasActiveGame);
 
   public bool IsSaveStored() => File.Exists(GetSavePath());
 
+  // The game in progress is left: the meta state forgets it too (TutorialService asks this of a new instance).
   public void RequestNewGame() {
     isNewGame = true;
     injectedSave = null;
+    Serviceable.MetaStateService.Gameplay.hasActiveGame = false;
   }
 
   public void RequestLoading() {
