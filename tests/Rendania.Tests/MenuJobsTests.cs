@@ -172,6 +172,18 @@ namespace Rendania.Tests
         }
 
         [Fact]
+        public void TheOptionsSkipTheTutorialAfterAsking()
+        {
+            using var game = new TestGame();
+            Assert.False(MB.TutorialService.IsFinishedOrDisabled());
+
+            Run(game, "click Options/button", "click skipTutorialButton", "click DecisionPopup/content/confirmButton");
+
+            Assert.True(MB.TutorialService.IsFinishedOrDisabled());
+            Assert.DoesNotContain("skipTutorialButton", game.Screen());
+        }
+
+        [Fact]
         public void AResetThatReloadsTheLanguageIsSaved()
         {
             using var game = new TestGame();

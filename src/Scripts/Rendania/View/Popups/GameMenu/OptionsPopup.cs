@@ -19,7 +19,7 @@ namespace Rendania.View.Popups.GameMenu
         [SerializeField] private Button closeButton;
         [SerializeField] private Button resetButton;
         [SerializeField] private TMP_Dropdown languageDropdown;
-        [SerializeField] private ToggleButton tutorialToggle;
+        [SerializeField] private Button skipTutorialButton;
         [SerializeField] private List<AllowedFuelToggle> fuelToggles;
 
         [Header("Video")]
@@ -70,6 +70,7 @@ namespace Rendania.View.Popups.GameMenu
             base.Start();
             closeButton.AddCallback(Hide);
             resetButton.AddCallback(ResetPrefs);
+            skipTutorialButton.AddCallback(() => SkipTutorial().Forget());
             languageDropdown.onValueChanged.AddListener(index => OnLanguagePicked(index).Forget());
             screenModeDropdown.onValueChanged.AddListener(index => ClientPrefsService.ScreenMode.Value = ScreenModes[index]);
             graphicsLevelDropdown.onValueChanged.AddListener(index => ClientPrefsService.GraphicsLevel.Value = GraphicsLevels[index]);
@@ -81,10 +82,10 @@ namespace Rendania.View.Popups.GameMenu
 
         public void Show(Action onClosed) => Show(onClosed, false);
 
-        public void Show(Action onClosed, bool canChangeTutorial)
+        public void Show(Action onClosed, bool canSkipTutorial)
         {
             this.onClosed = onClosed;
-            tutorialToggle.SetActive(canChangeTutorial);
+            skipTutorialButton.SetActive(canSkipTutorial);
             SetUpControls();
             AnimateShow();
         }
@@ -103,7 +104,6 @@ namespace Rendania.View.Popups.GameMenu
             SetUpFuels();
             SetUpSliders();
             SetUpDropdowns();
-            SetUpTutorialToggle();
             SetUp(muteInBackgroundToggle, ClientPrefsService.MuteInBackground);
             SetUp(cameraRotationInversionToggle, ClientPrefsService.CameraRotationInversion);
             SetUp(cameraZoomInversionToggle, ClientPrefsService.CameraZoomInversion);
@@ -197,18 +197,13 @@ namespace Rendania.View.Popups.GameMenu
             ClientPrefsService.Save();
         }
 
-        private void SetUpTutorialToggle()
-            => tutorialToggle.SetUp(ClientPrefsService.TutorialEnabled.Value, isOn => OnTutorialSwitched(isOn).Forget());
-
-        private async UniTaskVoid OnTutorialSwitched(bool isOn)
+        private async UniTaskVoid SkipTutorial()
         {
-            if (!isOn && !await GetDecisionPopup().Show(GetText(Texts.UI.OptionsPopupTexts.SkipTutorialPopupHeader), GetText(Texts.UI.OptionsPopupTexts.SkipTutorialPopupDesc)))
-            {
-                SetUpTutorialToggle();
+            if (!await GetDecisionPopup().Show(GetText(Texts.UI.OptionsPopupTexts.SkipTutorialPopupHeader), GetText(Texts.UI.OptionsPopupTexts.SkipTutorialPopupDesc)))
                 return;
-            }
 
-            ClientPrefsService.TutorialEnabled.Value = isOn;
+            TutorialService.SkipTutorial();
+            skipTutorialButton.SetActive(false);
         }
 
         private void SetUpFuels()
