@@ -1,4 +1,5 @@
 using System;
+using Newtonsoft.Json;
 using UnityEngine;
 
 namespace Rendania.Model
@@ -9,8 +10,8 @@ namespace Rendania.Model
     public string content;
     public string description;
     public float showTime;
-    public Sprite icon;
-    public IBroadcaster broadcaster;
+    [JsonIgnore] public Sprite icon;
+    [JsonIgnore] public IBroadcaster broadcaster;
 
     public News(string content, string description, float showTime, Sprite icon, IBroadcaster broadcaster)
     {
