@@ -1,9 +1,10 @@
+using System.Linq;
 using Rendania.Model;
 using UnityEngine;
 
 namespace Rendania.Buildings
 {
-    public abstract class BuildingModel : SO
+    public abstract class BuildingModel : SO, IMapObjectModel
     {
         [Header("Description")]
         public LocaText displayName;
@@ -57,5 +58,9 @@ namespace Rendania.Buildings
 
         public Vector2Int TransformField(int x, int y, int rotation) =>
             HasFootprint ? footprint.TransformField(x, y, rotation) : new Vector2Int(x, y);
+
+        public Vector2Int GetSize(int rotation) => rotation % 2 == 1 ? new Vector2Int(size.y, size.x) : size;
+
+        public bool CanBePlacedOn(FieldType type) => allowedTerrains.Contains(type);
     }
 }

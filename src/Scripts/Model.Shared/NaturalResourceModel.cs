@@ -1,3 +1,4 @@
+using Rendania.MapObjects;
 using UnityEngine;
 
 namespace Rendania.Model
@@ -7,6 +8,7 @@ namespace Rendania.Model
     {
         public GoodRef production;
         public GoodRefChance[] extraProduction = new GoodRefChance[0];
+        public NaturalResource prefab;
 
         public string RefGoodName => production.Name;
     }

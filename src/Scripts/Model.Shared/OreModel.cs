@@ -1,3 +1,4 @@
+using Rendania.MapObjects;
 using UnityEngine;
 
 namespace Rendania.Model
@@ -8,6 +9,7 @@ namespace Rendania.Model
         public LocaText displayName;
         [SerializeField] LocaText description;
         public GoodRef refGood;
+        public Ore prefab;
 
         public string Description => description.Text;
     }

@@ -1,3 +1,4 @@
+using Rendania.MapObjects;
 using UnityEngine;
 
 namespace Rendania.Model
@@ -7,5 +8,8 @@ namespace Rendania.Model
     {
         public GoodRef production;
         public Vector2Int size = Vector2Int.one;
+        public DepositType type;
+        public int charges = 10;
+        public ResourceDeposit prefab;
     }
 }

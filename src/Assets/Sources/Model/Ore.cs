@@ -10,5 +10,11 @@ namespace Rendania.MapObjects
 
         public OreModel Model => model;
         public Vector2Int Field => Position.ToGrid();
+
+        public void SetUp(OreModel model, OreState state)
+        {
+            this.model = model;
+            transform.position = state.field.ToWorld();
+        }
     }
 }

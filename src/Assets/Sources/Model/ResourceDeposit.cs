@@ -4,7 +4,7 @@ using UnityEngine;
 namespace Rendania.MapObjects
 {
     // A deposit that gatherers of a hut gather from, one at a time, until its charges run out.
-    public class ResourceDeposit : GameMB
+    public class ResourceDeposit : MapObject
     {
         [SerializeField] private ResourceDepositModel model;
 
@@ -12,8 +12,16 @@ namespace Rendania.MapObjects
         private int gatherer;
 
         public ResourceDepositModel Model => model;
-        public Vector2Int Field => Position.ToGrid();
+        public int Id => state.id;
+        public override Vector2Int Size => model.size;
         public bool IsTaken => gatherer > 0;
+
+        public void SetUp(ResourceDepositModel model, ResourceDepositState state)
+        {
+            this.model = model;
+            this.state = state;
+            SetField(state.field);
+        }
 
         public void Take(int villager) => gatherer = villager;
 

@@ -1,6 +1,8 @@
 using System;
 using Rendania.Controllers.Generator;
+using Rendania.MapObjects;
 using Rendania.Model;
+using Rendania.Model.LandPatches;
 using UnityEngine;
 
 namespace Rendania.Controller.Generator {
@@ -66,6 +68,9 @@ namespace Rendania.Controller.Generator {
 
 	[CreateAssetMenu(menuName = "Rendania/Generation/Springs")]
 	public class SpringsContainer : SO {
+		[Tooltip("Waters the springs of the glades give, one picked at random for each spring.")]
+		public WaterModel[] waters;
+		public Spring prefab;
 	}
 
 	[CreateAssetMenu(menuName = "Rendania/Generation/Relics")]
@@ -74,5 +79,8 @@ namespace Rendania.Controller.Generator {
 
 	[CreateAssetMenu(menuName = "Rendania/Generation/Land Patches")]
 	public class LandPatchesContainer : SO {
+		[Tooltip("Patches laid over the fields, each centered on a random glade field.")]
+		public LandPatchModel[] patches;
+		public int amount;
 	}
 }
