@@ -38,6 +38,14 @@ namespace Rendania
         public static void Change<TKey>(this Dictionary<TKey, int> dictionary, TKey key, int change)
             => dictionary[key] = dictionary.GetSafe(key) + change;
 
+        /// Adds the value to the key's list (made when the key is not there yet).
+        public static void AddToList<TKey, TValue>(this Dictionary<TKey, List<TValue>> dictionary, TKey key, TValue value)
+        {
+            if (!dictionary.TryGetValue(key, out var list))
+                dictionary[key] = list = new List<TValue>();
+            list.Add(value);
+        }
+
         public static string Stringify<T>(this IEnumerable<T> source) => string.Join(", ", source);
 
         public static IEnumerable<string> SelectNames<T>(this IEnumerable<T> models) where T : SO => models.Select(m => m.Name);

@@ -23,5 +23,8 @@ namespace Rendania
 
         /// A random number from x to y.
         public static float Random(this Vector2 range) => UnityEngine.Random.Range(range.x, range.y);
+
+        /// A random number from x to y.
+        public static float Random(this Vector2 range, System.Random rng) => range.x + (float)rng.NextDouble() * (range.y - range.x);
     }
 }

@@ -9,6 +9,7 @@ public class GathererHutModel : UpgradableBuildingModel {
 	public GathererHut prefab;
 	public WorkplaceModel[] workplaces;
 	public GathererHutRecipeModel[] recipes;
+	public int maxDistance = 10;
 	public int storageCapacity;
 
 	public override Building Prefab => prefab;
