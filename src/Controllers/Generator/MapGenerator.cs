@@ -174,13 +174,13 @@ namespace Rendania.Controllers.Generator
 
         ResourceDepositState CreateDeposit(Vector2Int field, int level)
         {
-            var levels = Biome.gladesDeposits.levels;
-            if (levels.Length == 0)
+            var chances = Biome.gladesDeposits.levels;
+            if (chances.Length == 0)
             {
                 return null;
             }
 
-            var model = levels[Mathf.Min(level, levels.Length - 1)].chances.GetWeightedRandom(rng);
+            var model = chances[Mathf.Min(level, chances.Length - 1)].chances.GetWeightedRandom(rng);
             return new ResourceDepositState
             {
                 id = StateService.GetUniqueId(),
@@ -192,13 +192,13 @@ namespace Rendania.Controllers.Generator
 
         OreState CreateOre(Vector2Int field, int level)
         {
-            var levels = Biome.oreDeposits.levels;
-            if (levels.Length == 0)
+            var chances = Biome.oreDeposits.levels;
+            if (chances.Length == 0)
             {
                 return null;
             }
 
-            var model = levels[Mathf.Min(level, levels.Length - 1)].chances.GetWeightedRandom(rng);
+            var model = chances[Mathf.Min(level, chances.Length - 1)].chances.GetWeightedRandom(rng);
             return new OreState { model = model.Name, field = field };
         }
 

@@ -46,9 +46,15 @@ namespace Rendania.Services
         public Hearth FindBuildingInNeedOfFuel()
         {
             return Finished(BuildingsService.Hearths.Values)
-                .Where(h => !h.FindFuel().IsNone() && h.NeedsFuel(h.FindFuel()))
+                .Where(CanTakeFuel)
                 .OrderBy(h => h.state.burningTimeLeft)
                 .FirstOrDefault();
+        }
+
+        static bool CanTakeFuel(Hearth hearth)
+        {
+            var fuel = hearth.FindFuel();
+            return !fuel.IsNone() && hearth.NeedsFuel(fuel);
         }
 
         // the construction of the highest priority (the oldest first) that lacks goods the storage has,
