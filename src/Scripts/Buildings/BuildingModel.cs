@@ -18,10 +18,12 @@ namespace Rendania.Buildings
         public FootprintMap footprint;
         public FieldType[] allowedTerrains;
         public bool canRotate = true;
+        public bool movable = true;
         public bool traversable;
         public bool hasCustomPlacingSound;
 
         [Header("Construction")]
+        public GoodRef[] requiredGoods = new GoodRef[0];
         public float constructionPerSec;
         public GoodRef movingCost;
 

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using Newtonsoft.Json;
+using Rendania.Model;
+using System.Linq;
 
 namespace Rendania.Buildings
 {
@@ -10,5 +13,14 @@ public class BlightPostState : ProductionBuildingState
     public BlightPostProductionState[] production;
     public List<BlightPostRecipeState> recipes = new();
     public GoodsCollection ingredientsStorage = new();
+
+    [JsonConstructor]
+    BlightPostState() { }
+
+    public BlightPostState(BlightPostModel model, int id, int rotation, Good[] requiredGoods) : base(model, id, rotation, requiredGoods)
+    {
+        workers = new int[model.workplaces.Length];
+        production = model.workplaces.Select(_ => new BlightPostProductionState()).ToArray();
+    }
 }
 }

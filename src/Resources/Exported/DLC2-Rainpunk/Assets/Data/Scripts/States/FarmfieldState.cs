@@ -1,4 +1,6 @@
 using System;
+using Newtonsoft.Json;
+using Rendania.Model;
 
 namespace Rendania.Buildings
 {
@@ -7,5 +9,10 @@ public class FarmfieldState : BuildingState
 {
     public bool plowed;
     public FarmfieldProductionState production = new();
+
+    [JsonConstructor]
+    FarmfieldState() { }
+
+    public FarmfieldState(FarmfieldModel model, int id, int rotation, Good[] requiredGoods) : base(model, id, rotation, requiredGoods) { }
 }
 }

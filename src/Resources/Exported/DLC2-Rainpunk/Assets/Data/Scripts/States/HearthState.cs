@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System;
 using Rendania.Model;
+using Newtonsoft.Json;
 
 namespace Rendania.Buildings
 {
@@ -12,5 +13,13 @@ public class HearthState : ProductionBuildingState
     public int hubIndex;
     public Good lastFuel;
     public float burningTimeLeft;
+
+    [JsonConstructor]
+    HearthState() { }
+
+    public HearthState(HearthModel model, int id, int rotation, Good[] requiredGoods) : base(model, id, rotation, requiredGoods)
+    {
+        workers = new int[model.workplaces.Length];
+    }
 }
 }
