@@ -15,6 +15,10 @@ public class HearthModel : BuildingModel {
 	[Header("Needs")]
 	public HearthNeedRecipeModel[] needsRecipes;
 
+	[Header("Sacrifices")]
+	public HearthSacrificeRecipe[] sacrificeRecipes;
+	public float sacrificeTime;
+
 	public override Building Prefab => prefab;
 	public override ProfessionModel Profession => profession;
 	public override bool IsProductionBuilding => false;

@@ -13,6 +13,7 @@ public class HearthState : ProductionBuildingState
     public int hubIndex;
     public Good lastFuel;
     public float burningTimeLeft;
+    public float sacrificeProgress;
 
     [JsonConstructor]
     HearthState() { }
