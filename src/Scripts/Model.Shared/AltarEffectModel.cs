@@ -7,5 +7,7 @@ namespace Rendania.Model
     {
         [AllowedNull] public EffectModel regularEffect;
         public EffectModel upgradedEffect;
+        public int metaPrice;
+        public int villagersPrice;
     }
 }
