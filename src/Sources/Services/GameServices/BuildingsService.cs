@@ -234,9 +234,9 @@ namespace Rendania.Services
 
         public void ChangePriorityTo(Building building, int newPrio)
         {
-            UnregisterConstruction(building);
+            GetPriorityList(building.BuildingState.constructionPriority).Remove(building);
             building.BuildingState.constructionPriority = Mathf.Clamp(newPrio, MinPriority, MaxPriority);
-            RegisterConstruction(building);
+            GetPriorityList(building.BuildingState.constructionPriority).Add(building);
         }
 
         // every construction of the same building gets the priority
