@@ -29,5 +29,7 @@ namespace Rendania.Model.State
         public Dictionary<string, List<string>> workplacesPerks = new Dictionary<string, List<string>>();
         public Dictionary<int, List<string>> workplacesPerksById = new Dictionary<int, List<string>>();
         public Dictionary<string, int> workshopsGlobalLimits = new Dictionary<string, int>();
+        public Dictionary<string, int> storageLimits = new Dictionary<string, int>();
+        public Dictionary<string, List<string>> recipes = new Dictionary<string, List<string>>();
     }
 }

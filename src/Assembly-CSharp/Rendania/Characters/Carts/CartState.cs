@@ -2,6 +2,7 @@ namespace Rendania.Characters.Carts
 {
     public class CartState : ActorState
     {
+        public string model;
         public int building;
     }
 

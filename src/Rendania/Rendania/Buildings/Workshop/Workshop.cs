@@ -73,10 +73,7 @@ public class Workshop : ProductionBuilding {
 
 	public WorkshopRecipeState GetRecipeState(WorkshopRecipeModel recipe) => state.recipes.First(r => r.model == recipe.Name);
 
-	public void AddNewRecipe(WorkshopRecipeModel recipe) {
-		var recipeState = GameMB.RecipesService.CreateIntialWorkshopRecipes(model).First(r => r.model == recipe.Name);
-		state.recipes.Add(recipeState);
-	}
+	public void AddNewRecipe(WorkshopRecipeModel recipe) => state.recipes.Add(new WorkshopRecipeState(recipe));
 
 	public void SwitchProductionOf(WorkshopRecipeState recipe) => recipe.active = !recipe.active;
 

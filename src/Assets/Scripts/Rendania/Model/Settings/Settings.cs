@@ -42,6 +42,7 @@ namespace Rendania.Model
     public AltarConfig altarConfig;
     public TradeRoutesConfig tradeRoutesConfig;
     public AnalyticsConfig analyticsConfig;
+    public LogisticConfig logisticConfig;
 
     [Header("General")]
     public int gameplayRaces = 3;
@@ -84,6 +85,7 @@ namespace Rendania.Model
     public BuildingModel[] Buildings;
     public WorkshopModel[] workshops;
     public RaceModel[] Races;
+    public CartModel[] carts;
     public ProfessionModel[] Professions;
     public VillagerPerkModel[] villagersPerks;
     public ResolveEffectModel[] resolveEffects;
@@ -131,6 +133,7 @@ namespace Rendania.Model
     readonly ModelCache<GathererHutRecipeModel> gathererHutRecipesCache = new ModelCache<GathererHutRecipeModel>();
     readonly ModelCache<BlightPostRecipeModel> blightPostRecipesCache = new ModelCache<BlightPostRecipeModel>();
     readonly ModelCache<RaceModel> racesCache = new ModelCache<RaceModel>();
+    readonly ModelCache<CartModel> cartsCache = new ModelCache<CartModel>();
     readonly ModelCache<ProfessionModel> professionsCache = new ModelCache<ProfessionModel>();
     readonly ModelCache<VillagerPerkModel> villagersPerksCache = new ModelCache<VillagerPerkModel>();
     readonly ModelCache<ResolveEffectModel> resolveEffectsCache = new ModelCache<ResolveEffectModel>();
@@ -175,6 +178,7 @@ namespace Rendania.Model
     public BlightPostRecipeModel GetBlightPostRecipe(string name) => blightPostRecipesCache.Get(blightPostRecipes, name);
 
     public RaceModel GetRace(string name) => racesCache.Get(Races, name);
+    public CartModel GetCart(string name) => cartsCache.Get(carts, name);
     public ProfessionModel GetProfessionModel(string name) => professionsCache.Get(Professions, name);
     public VillagerPerkModel GetVillagerPerk(string name) => villagersPerksCache.Get(villagersPerks, name);
     public ResolveEffectModel GetResolveEffect(string name) => resolveEffectsCache.Get(resolveEffects, name);

@@ -16,6 +16,16 @@ public class BuildingStorage : GameMB, IStorage {
     this.owner = owner;
     this.goods = goods;
     this.capacity = capacity;
+    if (goods.unloadLimit < 0) {
+      goods.unloadLimit = StorageLimitsService.GetDefaultLimit(owner.Name);
+    }
+    StorageService.Register(this);
+  }
+
+  void OnDestroy() {
+    if (IsGameActive) {
+      StorageService.Unregister(this);
+    }
   }
 
   public int GetAmount(string goodName) => goods.GetAmount(goodName);
@@ -30,7 +40,10 @@ public class BuildingStorage : GameMB, IStorage {
 
   public int GetUnloadLimit() => goods.unloadLimit < 0 ? capacity : Mathf.Min(goods.unloadLimit, capacity);
 
-  public void SetLimit(int limit) => goods.unloadLimit = limit;
+  public void SetLimit(int limit) {
+    goods.unloadLimit = limit;
+    StorageLimitsService.LimitChanged(owner.Name, limit);
+  }
 
   public bool IsFull() => goods.FullSum() >= capacity;
 

@@ -1,4 +1,5 @@
 using System;
+using Rendania.Model;
 
 namespace Rendania.Buildings
 {
@@ -6,5 +7,12 @@ namespace Rendania.Buildings
 public class BlightPostRecipeState : RecipeState
 {
     public IngredientState[][] ingredients;
+
+    public BlightPostRecipeState() { }
+
+    public BlightPostRecipeState(BlightPostRecipeModel model) : base(model.Name)
+    {
+        ingredients = IngredientState.CreateFor(model.requiredGoods);
+    }
 }
 }
