@@ -42,6 +42,7 @@ namespace Rendania.Model.State
         public Dictionary<string, Dictionary<string, bool>> consumptionPermits;
         public Dictionary<string, bool> rawFoodConsumptionPermits;
         public Dictionary<string, ResolveEffectState> globalResolveEffects = new Dictionary<string, ResolveEffectState>();
+        public List<string> revealedRaces = new List<string>();
 
         public string favoriteRace;
         public float lastFavoringStopTime = -100f;

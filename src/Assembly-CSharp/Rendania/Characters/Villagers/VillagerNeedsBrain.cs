@@ -41,6 +41,7 @@ namespace Rendania.Characters.Villagers
 
             try
             {
+                NeedsService.ClearNeedsPerksFor(villager);
                 await GoToHearth();
                 Eat();
                 await UseInstitutions();

@@ -43,6 +43,7 @@ namespace Rendania.Characters.Villagers
         public List<string> weatherPerks = new List<string>();
         public List<string> workplacePerks = new List<string>();
         public List<string> workplaceGlobalPerks = new List<string>();
+        public List<string> needsPerks = new List<string>();
         public List<VillagerDynamicPerkState> dynamicPerks = new List<VillagerDynamicPerkState>();
     }
 

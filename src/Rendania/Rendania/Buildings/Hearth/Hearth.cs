@@ -64,8 +64,10 @@ public class Hearth : ProductionBuilding {
 
 	public bool IsFireOn() => state.burningTimeLeft > 0f;
 
-	public bool IsInRange(Building building) =>
-		Vector3.Distance(Center, building.Center) <= GameMB.EffectsService.GetHearthRange(model.range);
+	public bool IsInRange(Building building) => IsInRange(building.Center);
+
+	public bool IsInRange(Vector3 point) =>
+		Vector3.Distance(Center, point) <= GameMB.EffectsService.GetHearthRange(model.range);
 
 	public bool CanServe(NeedModel need) =>
 		model.needsRecipes.Any(r => r.servedNeed == need

@@ -42,6 +42,7 @@ namespace Rendania.Model
     public AltarConfig altarConfig;
     public TradeRoutesConfig tradeRoutesConfig;
     public AnalyticsConfig analyticsConfig;
+    public ConditionsConfig conditionsConfig;
 
     [Header("General")]
     public int gameplayRaces = 3;
