@@ -3,18 +3,21 @@ using System.Linq;
 using Cysharp.Threading.Tasks;
 using Rendania.Characters.Villagers;
 using Rendania.Model;
+using Rendania.Model.State;
 using UniRx;
 
 namespace Rendania.Services {
 // Consumption control and the perks of needs. A need that can be prohibited may be forbidden to a race (and raw food
 // to everyone); unless the control is blocked, villagers don't get what is forbidden to them. A race that is forbidden
 // a need feels it: equally when every revealed race with that need is forbidden it too, unfairly otherwise.
-// Villagers that get a need gain the perks that effects tied to it; those without a duration last until their
-// next break.
+// Villagers whose need is met gain the perks that effects tied to that need; the perks without a duration last
+// until the villager's next break.
 public class NeedsService : GameService, INeedsService {
 
-  private Dictionary<string, Dictionary<string, bool>> Permits => Serviceable.StateService.Actors.consumptionPermits;
-  private Dictionary<string, bool> RawFoodPermits => Serviceable.StateService.Actors.rawFoodConsumptionPermits;
+  private Dictionary<string, Dictionary<string, bool>> Permits
+    => Actors.consumptionPermits ??= new Dictionary<string, Dictionary<string, bool>>();
+  private Dictionary<string, bool> RawFoodPermits => Actors.rawFoodConsumptionPermits ??= new Dictionary<string, bool>();
+  private ActorsState Actors => Serviceable.StateService.Actors;
   private Dictionary<string, List<string>> Perks => Serviceable.StateService.Effects.villagerPerksForNeeds;
 
   private IEnumerable<string> RawFood => Serviceable.Settings.Goods.Where(g => g.eatable).Select(g => g.Name);
@@ -24,8 +27,6 @@ public class NeedsService : GameService, INeedsService {
   };
 
   protected override UniTask OnLoading() {
-    Serviceable.StateService.Actors.consumptionPermits ??= new Dictionary<string, Dictionary<string, bool>>();
-    Serviceable.StateService.Actors.rawFoodConsumptionPermits ??= new Dictionary<string, bool>();
     Serviceable.GameBlackboardService.OnConsumptionControlBlocked
       .Subscribe(_ => UpdateProhibitions())
       .AddTo(destroyDisposables);

@@ -13,7 +13,7 @@ public class RacesService : GameService, IRacesService {
 
   public Subject<RaceModel> OnRaceRevealed { get; } = new();
   public RaceModel[] Races => races ??= LoadRaces();
-  public List<RaceModel> ReaveledRaces { get; private set; }
+  public List<RaceModel> ReaveledRaces => Races.Where(IsRevealed).ToList();
 
   private RaceModel[] races;
 
@@ -25,7 +25,6 @@ public class RacesService : GameService, IRacesService {
   };
 
   protected override UniTask OnLoading() {
-    ReaveledRaces = Races.Where(IsRevealed).ToList();
     Serviceable.VillagersService.OnNewVillager
       .Subscribe(v => Reveal(v.raceModel))
       .AddTo(destroyDisposables);
@@ -47,7 +46,6 @@ public class RacesService : GameService, IRacesService {
       return;
 
     Revealed.Add(race.Name);
-    ReaveledRaces = Races.Where(IsRevealed).ToList();
     OnRaceRevealed.OnNext(race);
   }
 
@@ -83,7 +81,7 @@ public class RacesService : GameService, IRacesService {
 
   public bool IsRevealed(RaceModel model) => IsRevealed(model.Name);
 
-  public bool IsRevealed(ModelTag tag) => ReaveledRaces.Any(r => r.tag == tag);
+  public bool IsRevealed(ModelTag tag) => Races.Any(r => r.tag == tag && IsRevealed(r));
 
   public bool IsRevealed(string race) => Revealed.Contains(race);
 
