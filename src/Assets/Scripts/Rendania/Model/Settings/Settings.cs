@@ -43,6 +43,7 @@ namespace Rendania.Model
     public TradeRoutesConfig tradeRoutesConfig;
     public AnalyticsConfig analyticsConfig;
     public LogisticConfig logisticConfig;
+    public ConditionsConfig conditionsConfig;
 
     [Header("General")]
     public int gameplayRaces = 3;
