@@ -38,6 +38,9 @@ namespace Rendania
         public static void Change<TKey>(this Dictionary<TKey, int> dictionary, TKey key, int change)
             => dictionary[key] = dictionary.GetSafe(key) + change;
 
+        public static void Change<TKey>(this Dictionary<TKey, float> dictionary, TKey key, float change)
+            => dictionary[key] = dictionary.GetSafe(key) + change;
+
         public static string Stringify<T>(this IEnumerable<T> source) => string.Join(", ", source);
 
         public static IEnumerable<string> SelectNames<T>(this IEnumerable<T> models) where T : SO => models.Select(m => m.Name);

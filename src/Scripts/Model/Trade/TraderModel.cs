@@ -26,6 +26,7 @@ namespace Rendania.Model.Trade
 
         [Header("Merchandise")]
         public EffectDrop[] merchandise = new EffectDrop[0];
+        public int merchandiseSlots = 3;
 
         [Header("Assault")]
         public bool canAssault = true;

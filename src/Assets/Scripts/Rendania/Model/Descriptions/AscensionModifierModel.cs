@@ -7,5 +7,6 @@ namespace Rendania.Model
   {
     public LocaText shortDesc;
     public bool isShown = true;
+    public EffectModel effect;
   }
 }

@@ -69,6 +69,7 @@ namespace Rendania.Model
     [Header("Needs")]
     public NeedModel[] needs;
     public float needsInterval;
+    public float breakTime = 10f;
 
     [AllowedNull] public ResolveEffectModel hungerEffect;
     [AllowedNull] public ResolveEffectModel homelessPenalty;

@@ -39,6 +39,7 @@ namespace Rendania.Model
     public OrdersConfig ordersConfig;
     public ResolveConfig resolveConfig;
     public BlightConfig blightConfig;
+    public RainpunkConfig rainpunkConfig;
     public AltarConfig altarConfig;
     public TradeRoutesConfig tradeRoutesConfig;
     public AnalyticsConfig analyticsConfig;
