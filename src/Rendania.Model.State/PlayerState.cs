@@ -435,6 +435,7 @@ namespace Rendania.Model.State
     {
         public bool active;
         public float lastActivationTime;
+        public int blightPostLimit = 20;
         public List<string> activationOwners = new List<string>();
     }
 

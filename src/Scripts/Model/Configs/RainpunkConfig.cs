@@ -7,6 +7,7 @@ namespace Rendania.Model.Configs {
         public WikiTopic rainpunkWikiTopic;
         public ExtractorModel extractor;
         public int waterPerCyst = 24;
+        public int tanksCapacity = 50;
         public BuildingModel[] buildingsToUnlock;
     }
 }

@@ -24,6 +24,15 @@ public class BuildingBlight : GameMB {
 
   public int GetActiveCysts() => state.cysts.Count(c => c.active);
 
+  public int CountFreeCysts() => cysts.Count(c => c.IsActive && !targeted.Contains(c));
+
+  // the first cyst not grown yet grows; null when all have grown
+  public BlightCyst SpawnCyst() {
+    var cyst = cysts.FirstOrDefault(c => !c.IsActive);
+    cyst?.Activate();
+    return cyst;
+  }
+
   // an active cyst that no blight fighter is going to burn yet
   public BlightCyst FindCystToBurn() => cysts.FirstOrDefault(c => c.IsActive && !targeted.Contains(c));
 
