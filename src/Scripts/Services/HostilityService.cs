@@ -50,16 +50,28 @@ public class HostilityService : GameService, IHostilityService {
     Serviceable.RXService.Interval(updateTime).Subscribe(_ => SlowUpdate()).AddTo(destroyDisposables);
   }
 
+  // the sources that the biome prices and that the settlement's state counts
   void SlowUpdate() {
+    foreach (var source in Config.sources.Select(s => s.source).Where(IsCounted)) {
+      SetSource(source, CountSource(source));
+    }
+  }
+
+  static bool IsCounted(HostilitySource source) =>
+      source != HostilitySource.EffectsPositive && source != HostilitySource.EffectsNegative && source != HostilitySource.None;
+
+  int CountSource(HostilitySource source) {
     var stats = Serviceable.StateService.Stats;
-    SetSource(HostilitySource.Year, Serviceable.CalendarService.Year);
-    SetSource(HostilitySource.Glade, stats.discoveredGlades);
-    SetSource(HostilitySource.DangerousGlade, stats.discoveredDangerousGlades);
-    SetSource(HostilitySource.ForbiddenGlade, stats.discoveredForbiddenGlades);
-    SetSource(HostilitySource.Villager, Serviceable.VillagersService.VillagerCount);
-    SetSource(HostilitySource.Woodcutter, Serviceable.VillagersService.GetProfessionCount(Config.woodcutterProfession.Name));
-    SetSource(HostilitySource.BurningHearth, Serviceable.BuildingsService.Hearths.Values.Count(h => h.IsFireOn()));
-    SetSource(HostilitySource.ReputationPenalty, Mathf.FloorToInt(Serviceable.StateService.GameObjectives.reputationPenalty));
+    switch (source) {
+      case HostilitySource.Year: return Serviceable.CalendarService.Year;
+      case HostilitySource.Glade: return stats.discoveredGlades;
+      case HostilitySource.DangerousGlade: return stats.discoveredDangerousGlades;
+      case HostilitySource.ForbiddenGlade: return stats.discoveredForbiddenGlades;
+      case HostilitySource.Villager: return Serviceable.VillagersService.VillagerCount;
+      case HostilitySource.Woodcutter: return Serviceable.VillagersService.GetProfessionCount(Config.woodcutterProfession.Name);
+      case HostilitySource.BurningHearth: return Serviceable.BuildingsService.Hearths.Values.Count(h => h.IsFireOn());
+      default: return Mathf.FloorToInt(Serviceable.StateService.GameObjectives.reputationPenalty);
+    }
   }
 
   IEnumerable<ISeasonalEffectModel> GetEffects(Func<SeasonalEffectState, bool> predicate) =>
@@ -143,14 +155,7 @@ public class HostilityService : GameService, IHostilityService {
     return GetAmountForDifficulty(GetBasePointsFor(source) + Effects.hostilitySourceChanges.GetSafe(source));
   }
 
-  // the effects' own hostility counts point for point where the biome does not price it
-  int GetBasePointsFor(HostilitySource source) {
-    if (Config.HasSource(source)) {
-      return Config.GetPointsFor(source);
-    }
-
-    return source == HostilitySource.EffectsPositive ? 1 : source == HostilitySource.EffectsNegative ? -1 : 0;
-  }
+  int GetBasePointsFor(HostilitySource source) => Config.HasSource(source) ? Config.GetPointsFor(source) : 0;
 
   bool IsBlocked(HostilitySource source) =>
       Effects.hostilitySourceBlocks.ContainsKey(source) && Effects.hostilitySourceBlocks[source].Count > 0;
