@@ -308,10 +308,10 @@ namespace Rendania.Services
         public float GetBuildingProductionRate(Building building, RecipeModel recipe) =>
             GetBuildingProductionPreviewRate(building.BuildingModel, recipe);
 
-        // 1 plus the bonuses: global (farms grow at the planting speed instead), of the building and of the recipe's tags
+        // 1 plus the bonuses: global (crops grow at the planting speed instead), of the building and of the recipe's tags
         public float GetBuildingProductionPreviewRate(BuildingModel buildingModel, RecipeModel recipe)
         {
-            var rate = buildingModel is FarmModel
+            var rate = recipe is FarmRecipeModel
                 ? State.plantingSpeed + MetaPerks.farmingBonusRate
                 : 1f + State.globalProductionRateBonus + MetaPerks.globalProductionSpeedBonusRate;
 
