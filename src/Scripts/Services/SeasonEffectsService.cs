@@ -79,7 +79,7 @@ public class SeasonEffectsService : GameService, ISeasonEffectsService {
 
   void OnSeasonChanged(Season season) {
     foreach (var effect in State.scheduledToRemove[(int)season]) {
-      Serviceable.Settings.GetSimpleSeasonalEffect(effect).Revert();
+      Serviceable.Settings.GetEffect(effect).Remove();
     }
 
     State.scheduledToRemove[(int)season].Clear();
