@@ -45,6 +45,8 @@ namespace Rendania
                 dictionary[key] = list = new List<TValue>();
             list.Add(value);
         }
+        public static void Change<TKey>(this Dictionary<TKey, float> dictionary, TKey key, float change)
+            => dictionary[key] = dictionary.GetSafe(key) + change;
 
         public static string Stringify<T>(this IEnumerable<T> source) => string.Join(", ", source);
 
