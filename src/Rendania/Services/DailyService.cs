@@ -41,6 +41,14 @@ namespace Rendania.Services
             return IsLastFinishedToday() && State.finishedDailyDifficulties.Contains(difficulty.Name);
         }
 
+        public void MarkAsCompleted(DifficultyModel difficulty)
+        {
+            ClearPastDays();
+            State.lastFinishedDaily = Serviceable.TimeService.DateTimeToMs(GetTimeNow());
+            if (!State.finishedDailyDifficulties.Contains(difficulty.Name))
+                State.finishedDailyDifficulties.Add(difficulty.Name);
+        }
+
         public List<MetaCurrency> GetRewardsFor(DifficultyModel difficulty, List<MetaCurrency> baseRewards)
         {
             if (IsCompletedToday(difficulty))

@@ -7,6 +7,7 @@ namespace Rendania.Services
     {
         bool AnyDifficultyCompletedToday();
         bool IsCompletedToday(DifficultyModel difficulty);
+        void MarkAsCompleted(DifficultyModel difficulty);
         List<MetaCurrency> GetRewardsFor(DifficultyModel difficulty, List<MetaCurrency> baseRewards);
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 namespace Rendania.View.HUD.Result
@@ -18,17 +17,16 @@ namespace Rendania.View.HUD.Result
             var goalsIndex = 0;
             var rewardsIndex = 0;
 
-            foreach (var state in MetaStateService.Goals.goals.Where(g => g.completed && !g.shown))
+            foreach (var name in GameServices.GameGoalsService.GetUnshownCompletedGoals())
             {
-                var goal = Settings.GetGoal(state.model);
+                var goal = Settings.GetGoal(name);
                 GetOrCreate(goalsSlots, goalsIndex++).Show(goal);
 
                 foreach (var reward in goal.rewards)
                     GetOrCreate(rewardsSlots, rewardsIndex++).Show(reward);
-
-                state.shown = true;
             }
 
+            GameServices.GameGoalsService.MarkGoalsAsShown();
             HideRest(goalsSlots, goalsIndex);
             HideRest(rewardsSlots, rewardsIndex);
             SetActive(goalsIndex > 0);
