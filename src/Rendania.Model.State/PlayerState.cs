@@ -212,6 +212,7 @@ namespace Rendania.Model.State
         public int lastGrantedPenaltyLowering;
 
         public int currentRerolls;
+        public int picksLeft;
         public int wildPicksLeft;
         public string currentSet;
         public ReputationPickState currentPick;
