@@ -9,8 +9,8 @@ using Rendania.Model.State;
 namespace Rendania.Services
 {
     // Draws the options of a reputation reward pick. Every pick draws one set of blueprints from the range the
-    // reputation is in: each set once per range, and sets already picked only if the config allows duplicates or
-    // nothing else is left. The options are the config's forced wildcards, then the set's blueprints, then, if the
+    // reputation is in: each set once per range (all of them again once every one was drawn), and sets already
+    // picked only if the config allows duplicates or nothing else is left. The options are the config's forced wildcards, then the set's blueprints, then, if the
     // set runs short, more wildcards. Only blueprints that are still available are offered, none twice.
     public class ReputationRewardsGenerator
     {
@@ -47,7 +47,7 @@ namespace Rendania.Services
 
         void DrawSet(BlueprintsRange range)
         {
-            if (state.currentRange != range.range)
+            if (state.currentRange != range.range || range.sets.All(s => state.currentRangeUsedSets.Contains(s.Name)))
             {
                 state.currentRange = range.range;
                 state.currentRangeUsedSets.Clear();
@@ -55,7 +55,7 @@ namespace Rendania.Services
 
             var unused = range.sets.Where(s => !state.currentRangeUsedSets.Contains(s.Name)).ToList();
             var fresh = unused.Where(s => config.allowDuplicates || !state.pickedSets.Contains(s.Name)).ToList();
-            var set = (fresh.Count > 0 ? fresh : unused.Count > 0 ? unused : range.sets.ToList()).RandomElement();
+            var set = (fresh.Count > 0 ? fresh : unused).RandomElement();
 
             state.currentSet = set.Name;
             state.currentRangeUsedSets.Add(set.Name);
