@@ -49,8 +49,6 @@ namespace Rendania.Host
             O("MainController/DevConsole", typeof(QuantumConsoleInputLocker)),
         };
 
-        static readonly (string path, Type[] components)[] Game = new (string, Type[])[0];
-
         static readonly (string path, Type[] components)[] Intro = { O("Intro", typeof(IntroController)) };
 
         /// Objects that the scenes hold hidden until the code shows them.
