@@ -148,6 +148,8 @@ namespace Rendania.Tests
             Run(game, "click " + Name(field));
             Assert.Contains("Embark/toShow/difficultyPicker/nameText: Settler", game.Screen());
             Run(game, "click caravans/slots/button", "type cityNameInput Brightwater", "click pickScreen/confirmButton");
+            Assert.Contains("DecisionPopup/content/titleText: Points left", game.Screen());
+            Run(game, "click DecisionPopup/content/confirmButton");
 
             var conditions = MB.MetaStateService.GameConditions;
             Assert.Equal(MainController.GameScene, SceneManager.GetActiveScene().name);
@@ -159,7 +161,34 @@ namespace Rendania.Tests
             Assert.Equal("Brightwater", MB.WorldStateService.GetField(field).name);
         }
 
+        [Fact]
+        public void AtLevelTwoTheEmbarkScreenOffersKilnBesideBakerySortedByTheirCategories()
+        {
+            using var game = OnTheWorldMap();
+            MetaRuntimeTools.SetLevel(2);
+
+            Run(game, "click " + Name(PlayableField()));
+
+            Assert.Contains("Embark/toShow/difficultyPicker/nameText: Settler", game.Screen());
+            Assert.Equal(new[] { "Bakery", "Kiln" }, MB.MetaStateService.EmbarkBonuses.buildingsOptions.Select(b => b.name).OrderBy(n => n));
+        }
+
         // J26
+        [Fact]
+        public void AtLevelOneTheEmbarkPointsBuyTheOfferedGoodsAndEffects()
+        {
+            using var game = OnTheWorldMap();
+
+            Run(game, "click " + Name(PlayableField()));
+            Assert.Contains("Embark/toShow/pickScreen/costCounter: 2", game.Screen());
+            Run(game, "click goodsOfferSlots/button");
+
+            var bonuses = MB.MetaStateService.EmbarkBonuses;
+            Assert.Equal("Flatbread", bonuses.goodsPicked.Single().name);
+            Assert.Equal("SwiftBuilders", bonuses.effectsOptions.Single().name);
+            Assert.Contains($"Embark/toShow/pickScreen/costCounter: {2 - bonuses.goodsPicked[0].cost}", game.Screen());
+        }
+
         [Fact]
         public void TheEmbarkScreenOffersTheCaravansOfTheEmbarkBonuses()
         {
@@ -302,6 +331,35 @@ namespace Rendania.Tests
 
             Assert.Null(MB.WorldStateService.GetField(field).worldEvent);
             Assert.Contains("EventExp", MB.MetaStateService.Rewards.rewardsToGrant);
+        }
+
+        [Fact]
+        public void TheRewardsWaitingAreGrantedWhenTheWorldMapOpensAgain()
+        {
+            using var game = OnTheWorldMap();
+            MB.Settings.GetMetaReward("EventExp").MarkForConsumption();
+
+            Run(game, "click HUD/Menu/button", "click Quit/button");
+            game.Restart();
+            Run(game, "click Continue/button", "click HUD/Citadel/button", "wait 2");
+
+            Assert.Contains("Transition/capitalParent/HUD/expText: Experience: 25/100", game.Screen());
+            Assert.Empty(MB.MetaStateService.Rewards.rewardsToGrant);
+        }
+
+        [Fact]
+        public void ExperienceThatFillsALevelReachesTheNextAndGrantsItsRewards()
+        {
+            using var game = OnTheWorldMap();
+            for (var i = 0; i < 5; i++)
+                MB.Settings.GetMetaReward("EventExp").MarkForConsumption();
+
+            Run(game, "click HUD/Menu/button", "click Quit/button", "click Continue/button");
+
+            var level = MB.MetaStateService.Level;
+            Assert.Equal((2, 25, 250), (level.level, level.exp, level.targetExp));
+            Assert.Contains("Kiln", MB.MetaStateService.Content.buildings);
+            Assert.Contains(MB.MetaStateService.EmbarkBonuses.buildingsOptions, b => b.name == "Kiln");
         }
 
         // J31

@@ -2,12 +2,55 @@ namespace Rendania.Services.World
 {
   using System;
   using System.Linq;
+  using Cysharp.Threading.Tasks;
   using Rendania.Model.Meta;
+  using Rendania.Model.State;
   using Rendania.WorldMap;
   using UnityEngine.Assertions;
 
   public class CapitalService : Service, ICapitalService
   {
+    protected override UniTask OnLoading()
+    {
+      GrantWaitingRewards();
+      return base.OnLoading();
+    }
+
+    // The rewards waiting in the meta state (e.g. a world event's) are granted as the world map opens, and the experience
+    // waiting fills the levels, each level reached granting its rewards.
+    void GrantWaitingRewards()
+    {
+      var rewards = MetaStateService.Rewards;
+      if (rewards.rewardsToGrant.Count == 0 && rewards.expToGrant == 0)
+        return;
+
+      foreach (var reward in rewards.rewardsToGrant)
+        Settings.GetMetaReward(reward).Consume();
+      rewards.rewardsToGrant.Clear();
+
+      var level = MetaStateService.Level;
+      var startLevel = level.level;
+      level.exp += rewards.expToGrant;
+      MetaStateService.Economy.currentCycleExp += rewards.expToGrant;
+      rewards.expToGrant = 0;
+      while (level.exp >= level.targetExp && !MetaEconomyService.IsLastLevel(level))
+        LevelUp(level);
+      level.exp = Math.Min(level.exp, level.targetExp);
+
+      if (level.level > startLevel)
+        MetaStateService.RebuildEmbarkBonuses();
+      MetaStateService.SaveState();
+    }
+
+    void LevelUp(LevelState level)
+    {
+      level.exp -= level.targetExp;
+      foreach (var reward in GetLevel(level.level).rewards)
+        reward.Consume();
+      level.level++;
+      level.targetExp = GetLevel(level.level).expCeiling;
+    }
+
     public int GetStructureLevel(CapitalStructureModel structure)
     {
       return structure.upgrades.Count(IsUnlocked);
