@@ -8,9 +8,11 @@ using Rendania.Tools.Runtime;
 using Rendania.View;
 using Rendania.View.Loading;
 using Rendania.View.SaveSupport;
+using Rendania.WorldMap.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 namespace Rendania.Host
 {
@@ -95,11 +97,16 @@ namespace Rendania.Host
             return current;
         }
 
-        /// The state the editor leaves components in: their EditorSetUp (an editor-only setup) has run.
+        /// The state the editor leaves components in: their EditorSetUp (an editor-only setup) has run, and the close
+        /// buttons of the popups and screens go back with the Back action (Escape), as their prefabs' BackableButton does.
         static void AsSaved(GameObject root)
         {
             foreach (var component in root.GetComponentsInChildren<MonoBehaviour>(true))
                 EditorSetUp(component.GetType())?.Invoke(component, null);
+            foreach (var component in root.GetComponentsInChildren<MonoBehaviour>(true))
+                if (component.GetType().GetField("closeButton", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.GetValue(component) is Button close
+                    && close.GetComponent<BackableButton>() == null)
+                    close.gameObject.AddComponent<BackableButton>();
             var rootPath = PathOf(root.transform) + "/";
             foreach (var path in SavedInactive().Where(p => p.StartsWith(rootPath)))
                 root.transform.Find(path.Substring(rootPath.Length))?.gameObject.SetActive(false);
