@@ -227,8 +227,7 @@ namespace UnityEngine.InputSystem
                 if (candidatePath != null)
                     return true;
                 candidatePath = devicePath;
-                if (control != null)
-                    candidateList.Add(control);
+                candidateList.Add(control);
                 matchTime = Time.realtimeSinceStartup;
                 if (waitSeconds <= 0f)
                     Complete();

@@ -7,7 +7,8 @@ using static UnityEngine.InputSystem.InputActionRebindingExtensions;
 namespace UnityEngine.InputSystem
 {
     // Trigger performs an action as if its key was pressed and released in this frame; PressPath presses a control
-    // ("<Keyboard>/k"), performing every enabled action bound to it and completing a pending interactive rebinding.
+    // ("<Keyboard>/k") of the keyboard or mouse (a name that is none of their controls presses nothing), performing
+    // every enabled action bound to it and completing a pending interactive rebinding.
     // Releases happen at the frame loop's EndOfFrame; rebinding waits are checked on its Updating. Interactions
     // (Hold, MultiTap) are not simulated: a press performs the action.
     public static class InputSimulation
@@ -35,7 +36,7 @@ namespace UnityEngine.InputSystem
         {
             if (!Normalize(controlPath, out var path, out var device, out var control))
                 return false;
-            if (device == null || !device.enabled)
+            if (device == null || !device.enabled || control == null)
                 return false;
             var used = false;
             foreach (var rebinding in rebindings.ToArray())
