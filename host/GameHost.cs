@@ -11,13 +11,16 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
 namespace Rendania.Host
 {
     /// Unity's part: loads the first scene, runs the frame loop, and turns the player's lines into input:
-    ///   screen                 the texts on the screen and the buttons that can be clicked
-    ///   click NAME             a click on the UI object with that name (or the end of its path; NAME#2: the second)
+    ///   screen                 the active scene, the texts on the screen, the buttons that can be clicked and those that
+    ///                          are not interactable
+    ///   click NAME             a click on the UI object with that name (or the end of its path; NAME#2: the second);
+    ///                          a button that is not interactable is said to be so, as the click does nothing
     ///   hover NAME             the pointer over that object (tooltips show)
     ///   key ACTION             an input action (InputConfig's name, e.g. Pause) or a key path (e.g. <Keyboard>/escape)
     ///   type NAME TEXT         text typed into an input field
@@ -94,7 +97,7 @@ namespace Rendania.Host
                     PrintScreen();
                     return;
                 case "click":
-                    Act(rest, go => UIInput.Click(go), "clicked");
+                    Click(rest);
                     break;
                 case "hover":
                     Act(rest, go => { UIInput.Hover(go); return true; }, "pointer over");
@@ -164,6 +167,35 @@ namespace Rendania.Host
                 Report(action(target), $"{done} {PathOf(target.transform)}", $"'{name}' does not take that");
         }
 
+        void Click(string name)
+        {
+            var target = Find(name);
+            if (target != null && !IsInteractable(ClickHandler(target)))
+            {
+                UIInput.Hover(target);
+                output.WriteLine($"{PathOf(target.transform)} is not interactable: the click does nothing (the pointer is over it).");
+            }
+            else
+                Act(name, go => UIInput.Click(go), "clicked");
+        }
+
+        /// The object that takes a click on the target: the first one up from it that handles clicks.
+        static GameObject ClickHandler(GameObject target)
+        {
+            for (var t = target.transform; t != null; t = t.parent)
+                if (t.GetComponent<IPointerClickHandler>() != null)
+                    return t.gameObject;
+            return target;
+        }
+
+        /// Whether a click on the object does anything: not when all its click handlers are selectables (buttons,
+        /// toggles) that are not interactable.
+        static bool IsInteractable(GameObject handler)
+        {
+            var handlers = handler.GetComponents<IPointerClickHandler>();
+            return handlers.Length == 0 || handlers.Any(h => !(h is Selectable selectable) || selectable.IsInteractable());
+        }
+
         void Report(bool ok, string done, string failed) => output.WriteLine(ok ? done : failed);
 
         /// An active object whose name, or the end of whose path, is the given name; clickable ones first.
@@ -188,15 +220,19 @@ namespace Rendania.Host
 
         void PrintScreen()
         {
-            output.WriteLine("== screen ==");
+            output.WriteLine($"== screen: scene {SceneManager.GetActiveScene().name} ==");
             foreach (var (path, text) in ScreenText.Visible())
                 output.WriteLine($"{path}: {text.Replace("\n", " ")}");
             var buttons = Object.FindObjectsOfType<MonoBehaviour>()
                 .Where(b => b is IPointerClickHandler && b.isActiveAndEnabled)
-                .Select(b => PathOf(b.transform))
+                .Select(b => b.gameObject)
                 .Distinct()
                 .ToList();
-            output.WriteLine("-- clickable: " + (buttons.Count == 0 ? "none" : string.Join(", ", buttons)));
+            var clickable = buttons.Where(IsInteractable).Select(b => PathOf(b.transform)).Distinct().ToList();
+            var inactive = buttons.Where(b => !IsInteractable(b)).Select(b => PathOf(b.transform)).Distinct().ToList();
+            output.WriteLine("-- clickable: " + (clickable.Count == 0 ? "none" : string.Join(", ", clickable)));
+            if (inactive.Count > 0)
+                output.WriteLine("-- not interactable: " + string.Join(", ", inactive));
         }
 
         static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;

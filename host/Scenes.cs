@@ -7,6 +7,7 @@ using Rendania.Intro;
 using Rendania.Tools.Runtime;
 using Rendania.View;
 using Rendania.View.Loading;
+using Rendania.View.Popups.GameMenu;
 using Rendania.View.SaveSupport;
 using Rendania.WorldMap.UI;
 using UnityEngine;
@@ -97,12 +98,28 @@ namespace Rendania.Host
             return current;
         }
 
-        /// The state the editor leaves components in: their EditorSetUp (an editor-only setup) has run, and the close
-        /// buttons of the popups and screens go back with the Back action (Escape), as their prefabs' BackableButton does.
+        /// The options' sliders whose values are not 0..1 (multipliers and scales, 1 by default), with the range the
+        /// popup's prefab gives them; the volumes keep 0..1.
+        static readonly (string slider, float min, float max)[] optionsSliders =
+        {
+            ("cameraMouseSensitivitySlider", 0.1f, 3f), ("cameraKeyboardSensitivitySlider", 0.1f, 3f), ("cameraRotationSensitivitySlider", 0.1f, 3f),
+            ("uiSizeSlider", 0.5f, 2f), ("textsSizeSlider", 0.5f, 2f),
+        };
+
+        /// The state the editor leaves components in: their EditorSetUp (an editor-only setup) has run, the options'
+        /// sliders have their ranges, and the close buttons of the popups and screens go back with the Back action
+        /// (Escape), as their prefabs' BackableButton does.
         static void AsSaved(GameObject root)
         {
             foreach (var component in root.GetComponentsInChildren<MonoBehaviour>(true))
                 EditorSetUp(component.GetType())?.Invoke(component, null);
+            foreach (var options in root.GetComponentsInChildren<OptionsPopup>(true))
+                foreach (var (slider, min, max) in optionsSliders)
+                {
+                    var control = Field<Slider>(options, slider);
+                    control.minValue = min;
+                    control.maxValue = max;
+                }
             foreach (var component in root.GetComponentsInChildren<MonoBehaviour>(true))
                 if (component.GetType().GetField("closeButton", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.GetValue(component) is Button close
                     && close.GetComponent<BackableButton>() == null)

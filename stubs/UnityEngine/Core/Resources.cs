@@ -1,7 +1,8 @@
 // Stand-in for Unity's UnityEngine.Resources, TextAsset, AsyncOperation and ResourceRequest. Assets are data files
 // under Resources.Root (the game's src/Resources, copied beside the program): text assets are read as they are;
 // ScriptableObjects are JSON objects of their serialized fields, where a reference to another asset is its path
-// (or an inline object) and "$type" names a subclass; art and prefabs that no file holds are blank placeholders.
+// (or an inline object) and "$type" names a subclass; an engine asset that a file describes (a sound clip's length)
+// is a JSON object of its data; art and prefabs that no file holds are blank placeholders.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -108,6 +109,12 @@ namespace UnityEngine
         static Object LoadAsset(string path, JObject json, Type requested)
         {
             var type = AssetType(json, requested);
+            if (type != null && type != typeof(Object) && IsArt(type))
+            {
+                var art = (Object)Activator.CreateInstance(type, true);
+                Populate(art, json);
+                return art;
+            }
             if (type == null || !typeof(ScriptableObject).IsAssignableFrom(type))
                 return null;
             var asset = ScriptableObject.CreateInstance(type);

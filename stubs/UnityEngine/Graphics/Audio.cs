@@ -1,11 +1,15 @@
 // Stand-in for Unity's AudioSource, AudioClip and AudioListener (no sound plays: a source is "playing" for its
-// clip's length, from the frame loop's clock, and volumes are kept).
+// clip's length, from the frame loop's clock, and volumes are kept). A clip's samples come from its data file under
+// Resources (e.g. {"samples": 7938000}, three minutes); a clip that no file describes lasts no time.
+using Newtonsoft.Json;
+
 namespace UnityEngine
 {
     public sealed class AudioClip : Object
     {
         AudioClip() { }
 
+        [JsonProperty]
         public int samples { get; private set; }
         public int frequency { get; private set; } = 44100;
         public float length => frequency > 0 ? (float)samples / frequency : 0f;
