@@ -33,6 +33,7 @@ namespace Rendania.Host
     {
         const int MaxSettleFrames = 60 * 120;
         const int FramesAfterCommand = 30;
+        const int MaxWebSeconds = 5;
 
         readonly TextWriter output;
         readonly ConcurrentQueue<string> lines = new ConcurrentQueue<string>();
@@ -130,11 +131,18 @@ namespace Rendania.Host
             FrameLoop.RunFrames(FramesAfterCommand);
         }
 
-        /// Frames run until no scene is loading and no loading screen is shown (or a time limit passes).
+        /// Frames run until no scene is loading and no loading screen is shown (or a time limit passes), and until the
+        /// web requests sent have their answers (or a few seconds of real time pass).
         public void Settle()
         {
             FrameLoop.RunFrames(2);
             FrameLoop.RunUntil(() => !IsBusy(), MaxSettleFrames);
+            var timeout = DateTime.UtcNow.AddSeconds(MaxWebSeconds);
+            while (UnityEngine.Networking.UnityWebRequest.Pending > 0 && DateTime.UtcNow < timeout)
+            {
+                FrameLoop.RunFrame();
+                Thread.Sleep(1);
+            }
         }
 
         static bool IsBusy() => Object.FindObjectsOfType<MonoBehaviour>().Any(b => b.GetType().Name == "LoadingScreen" && b.isActiveAndEnabled);
