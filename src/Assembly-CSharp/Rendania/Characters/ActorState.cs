@@ -2,6 +2,7 @@ using UnityEngine;
 
 namespace Rendania.Characters
 {
+    [System.Serializable]
     public class ActorState
     {
         public int id;

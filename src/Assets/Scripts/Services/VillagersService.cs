@@ -191,6 +191,7 @@ namespace Rendania.Services {
 			newVillager.transform.rotation = rotation;
 			newVillager.state.race = race.Name;
 			newVillager.state.isMale = male;
+			newVillager.state.profession = DefaultProfession;
 			newVillager.SetUp();
 			ApplyInitialEffects(newVillager);
 			newVillagerSubject.OnNext(newVillager);

@@ -60,11 +60,21 @@ namespace Rendania.Services
         {
             BuildingsFactory.RestoreAll(Serviceable.StateService.Buildings);
             if (!Serviceable.WasLoaded)
-                BuildingsFactory.CreateCompleted(Serviceable.Biome.mainHearth, Serviceable.StateService.World.origin);
+                CreateInitialBuildings();
 
             AddServicesLoadingCallback(SetUpGlades);
             return base.OnLoading();
         }
+
+        // the biome's initial buildings: the hearth at the origin, the main storage beside it
+        void CreateInitialBuildings()
+        {
+            var origin = Serviceable.StateService.World.origin;
+            BuildingsFactory.CreateCompleted(Serviceable.Biome.mainHearth, origin);
+            BuildingsFactory.CreateCompleted(Serviceable.Biome.mainStorage, origin + MainStorageOffset);
+        }
+
+        static readonly Vector2Int MainStorageOffset = new Vector2Int(-4, 0);
 
         void SetUpGlades()
         {

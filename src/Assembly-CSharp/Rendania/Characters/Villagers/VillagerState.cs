@@ -3,6 +3,7 @@ using Rendania.Model;
 
 namespace Rendania.Characters.Villagers
 {
+    [System.Serializable]
     public class VillagerState : ActorState
     {
         public string name;
