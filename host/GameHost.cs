@@ -22,6 +22,7 @@ namespace Rendania.Host
     ///   click NAME             a click on the UI object with that name (or the end of its path; NAME#2: the second);
     ///                          a button that is not interactable is said to be so, as the click does nothing
     ///   hover NAME             the pointer over that object (tooltips show)
+    ///   click X,Y / hover X,Y  in the settlement, a click on (the pointer over) field X,Y of the map
     ///   key ACTION             an input action (InputConfig's name, e.g. Pause) or a key path (e.g. <Keyboard>/escape)
     ///   type NAME TEXT         text typed into an input field
     ///   slide NAME VALUE       a slider moved
@@ -97,8 +98,16 @@ namespace Rendania.Host
                 case "screen":
                     PrintScreen();
                     return;
+                case "click" when GameMap.TryParse(rest, out var clickedField):
+                    GameMap.Click(clickedField);
+                    output.WriteLine($"clicked the map at {rest}");
+                    break;
                 case "click":
                     Click(rest);
+                    break;
+                case "hover" when GameMap.TryParse(rest, out var pointedField):
+                    GameMap.Point(pointedField);
+                    output.WriteLine($"pointer over the map at {rest}");
                     break;
                 case "hover":
                     Act(rest, go => { UIInput.Hover(go); return true; }, "pointer over");
@@ -241,6 +250,8 @@ namespace Rendania.Host
             output.WriteLine("-- clickable: " + (clickable.Count == 0 ? "none" : string.Join(", ", clickable)));
             if (inactive.Count > 0)
                 output.WriteLine("-- not interactable: " + string.Join(", ", inactive));
+            foreach (var line in GameMap.Lines())
+                output.WriteLine(line);
         }
 
         static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;

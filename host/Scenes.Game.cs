@@ -1,13 +1,64 @@
 using System;
+using System.Linq;
 using Rendania.Controller;
+using Rendania.View;
+using Rendania.View.Cameras;
+using Rendania.View.HUD;
+using Rendania.View.HUD.Conditions;
+using Rendania.View.HUD.Monitors;
+using Rendania.View.Popups;
+using Rendania.View.Popups.GameMenu;
+using UnityEngine;
 
 namespace Rendania.Host
 {
     public static partial class Scenes
     {
-        static readonly (string path, Type[] components)[] Game =
+        /// The Game scene: the settlement's controller, camera, HUD and map (here), and the objects of each area of the
+        /// settlement, each in its own file (Scenes.Game.AREA.cs).
+        static (string path, Type[] components)[] Game => GameCore
+            .Concat(GameBuildings).Concat(GameVillagers).Concat(GameEffects).Concat(GameTrade).Concat(GameMenus).ToArray();
+
+        static string[] GameInactive => GameCoreInactive
+            .Concat(GameBuildingsInactive).Concat(GameVillagersInactive).Concat(GameEffectsInactive).Concat(GameTradeInactive).Concat(GameMenusInactive).ToArray();
+
+        static readonly (string path, Type[] components)[] GameCore =
         {
-            O("GameController", typeof(GameController)),
+            O("GameController", typeof(GameController), typeof(LanguageGameReloader), typeof(GameCameraLayout)),
+            O("GameController/CameraReseter", typeof(CameraReseter)),
+            O("GameController/hud/Calendar", typeof(CalendarDisplay)),
+            O("GameController/hud/TimeScale", typeof(TimeScalePanel)),
+            O("GameController/hud/Goods", typeof(GoodsHUD)),
+            O("GameController/hud/Monitors", typeof(MonitorsHUD)),
+            O("GameController/hud/Conditions", typeof(ConditionsHUD)),
+            O("GameController/hud/Menu", typeof(GameMenuButton)),
+            O("Map/Fog", typeof(FogController)),
+            O("Popups/GameMenu", typeof(GameMenuPopup)),
+            O("Popups/GameMenu/content/Quit", typeof(QuitGameButton)),
+            O("Popups/DecisionPopup", typeof(DecisionPopup)),
+            O("Tooltips", typeof(TooltipsContainer)),
+            O("Tooltips/Simple", typeof(SimpleTooltip)),
+            O("Tooltips/Good", typeof(GoodTooltip)),
+            O("Tooltips/Effect", typeof(EffectTooltip)),
         };
+
+        static readonly string[] GameCoreInactive = new string[0];
+
+        /// The game camera as the scene holds it: the main camera sits on the camera controller's rotator, which looks
+        /// down on the map, behind it at the middle of its zoom range.
+        sealed class GameCameraLayout : MonoBehaviour
+        {
+            const float Tilt = 55f;
+            const float Zoom = -14f;
+
+            void EditorSetUp()
+            {
+                var controller = GetComponent<GameController>();
+                var rotator = Field<Transform>(controller.CameraController, "rotator");
+                rotator.localRotation = Quaternion.Euler(Tilt, 0f, 0f);
+                controller.MainCamera.transform.SetParent(rotator, false);
+                controller.MainCamera.transform.localPosition = new Vector3(0f, 0f, Zoom);
+            }
+        }
     }
 }

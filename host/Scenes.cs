@@ -58,7 +58,7 @@ namespace Rendania.Host
         /// Components that the scenes hold disabled until the code enables them: the dev console (debug builds only).
         static readonly string[] savedDisabled = { "MainController/DevConsole/console" };
 
-        static string[] SavedInactive() => new[] { "MainController/errorPopup" }.Concat(MenuInactive).Concat(WorldMapInactive).ToArray();
+        static string[] SavedInactive() => new[] { "MainController/errorPopup" }.Concat(MenuInactive).Concat(WorldMapInactive).Concat(GameInactive).ToArray();
 
         public static void Register()
         {

@@ -6,6 +6,7 @@
 //                                  target (EventSystem.IsPointerOverGameObject is true) until Unhover or another Hover.
 //   UIInput.Hover(target)          pointer exit from the objects it leaves, enter on the target and its parents.
 //   UIInput.Unhover(target)        pointer exit from everything, when the pointer is over the target.
+//   UIInput.Leave()                pointer exit from everything: the pointer leaves the UI (for the world under it).
 //   UIInput.Type(target, text)     selects a TMP_InputField, sets its text (onValueChanged), then onSubmit, onEndEdit.
 //   UIInput.Slide(target, value)   sets a Slider's value (clamped; onValueChanged).
 //   UIInput.Choose(target, index)  sets a TMP_Dropdown's value (onValueChanged).
@@ -115,6 +116,8 @@ namespace UnityEngine.EventSystems
             pointerEnter = null;
             pointer.pointerEnter = null;
         }
+
+        public static void Leave() => Unhover(pointerEnter);
 
         public static bool Type(GameObject target, string text)
         {

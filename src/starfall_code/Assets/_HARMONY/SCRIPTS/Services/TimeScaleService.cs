@@ -12,7 +12,7 @@ namespace Rendania.Services {
 // refused (the lock's callback is told). An effect may block pausing. The speed saved with the game is restored.
 public class TimeScaleService : GameService, ITimeScaleService {
 
-  private static readonly float[] Speeds = { 1f, 1.5f, 2f, 3f };
+  public static readonly float[] Speeds = { 1f, 1.5f, 2f, 3f };
 
   private class TimeLock {
     public object owner;
