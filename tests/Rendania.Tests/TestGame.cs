@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using Rendania.WorldMap;
 using Rendania.Host;
 using UnityEngine;
 using Xunit;
@@ -22,6 +24,20 @@ namespace Rendania.Tests
             Host = new GameHost(Output);
             if (boot)
                 Host.Boot();
+        }
+
+        /// The program started on a profile whose tutorial games are over, in a new settlement embarked on the world
+        /// map's nearest field that can be picked, with the first caravan.
+        public static TestGame InANewSettlement()
+        {
+            var game = new TestGame();
+            MB.TutorialService.SkipTutorial();
+            game.Host.Execute("click Continue/button");
+            var field = MB.WorldMapService.FieldsMap.Keys.OrderBy(f => f.CubicDistanceToCenter()).First(f => MB.WorldMapService.CanBePicked(f, null));
+            foreach (var line in new[] { $"click Field {field.x},{field.y},{field.z}", "click caravans/slots/button", "click pickScreen/confirmButton", "click DecisionPopup/content/confirmButton" })
+                game.Host.Execute(line);
+            game.Host.Settle();
+            return game;
         }
 
         /// A restart of the program on the same saves.
