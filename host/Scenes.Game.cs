@@ -9,6 +9,7 @@ using Rendania.View.HUD.Monitors;
 using Rendania.View.Popups;
 using Rendania.View.Popups.GameMenu;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Rendania.Host
 {
@@ -28,9 +29,10 @@ namespace Rendania.Host
             O("GameController/CameraReseter", typeof(CameraReseter)),
             O("GameController/hud/Calendar", typeof(CalendarDisplay)),
             O("GameController/hud/TimeScale", typeof(TimeScalePanel)),
-            O("GameController/hud/Goods", typeof(GoodsHUD)),
+            O("GameController/hud/Goods", typeof(GoodsHUD), typeof(GoodsHUDLayout)),
             O("GameController/hud/Monitors", typeof(MonitorsHUD)),
             O("GameController/hud/Conditions", typeof(ConditionsHUD)),
+            O("GameController/hud/ConditionsButton", typeof(Button), typeof(ConditionsButton)),
             O("GameController/hud/Menu", typeof(GameMenuButton)),
             O("Map/Fog", typeof(FogController)),
             O("Popups/GameMenu", typeof(GameMenuPopup)),
@@ -42,7 +44,28 @@ namespace Rendania.Host
             O("Tooltips/Effect", typeof(EffectTooltip)),
         };
 
-        static readonly string[] GameCoreInactive = new string[0];
+        static readonly string[] GameCoreInactive = { "GameController/hud/Goods/goodsParent", "GameController/hud/Conditions" };
+
+        /// The goods HUD holds its goods' slots in the goods' panel, hidden until a category is picked.
+        sealed class GoodsHUDLayout : MonoBehaviour
+        {
+            void EditorSetUp()
+            {
+                var hud = GetComponent<GoodsHUD>();
+                foreach (var slot in Field<System.Collections.Generic.List<GoodsHUDSlot>>(hud, "goodsSlots"))
+                    slot.transform.SetParent(Field<GameObject>(hud, "goodsParent").transform, false);
+            }
+        }
+
+        /// The HUD's conditions button shows and hides the panel of the settlement's conditions (wired in the editor).
+        sealed class ConditionsButton : MonoBehaviour
+        {
+            void EditorSetUp()
+            {
+                var panel = transform.parent.Find("Conditions").gameObject;
+                GetComponent<Button>().onClick.AddListener(() => panel.SetActive(!panel.activeSelf));
+            }
+        }
 
         /// The game camera as the scene holds it: the main camera sits on the camera controller's rotator, which looks
         /// down on the map, behind it at the middle of its zoom range.

@@ -125,6 +125,8 @@ namespace Rendania.Host
             var rootPath = PathOf(root.transform) + "/";
             foreach (var path in SavedInactive().Where(p => p.StartsWith(rootPath)))
                 root.transform.Find(path.Substring(rootPath.Length))?.gameObject.SetActive(false);
+            if (SavedInactive().Contains(PathOf(root.transform)))
+                root.SetActive(false);
             foreach (var path in savedDisabled.Where(p => p.StartsWith(rootPath)))
                 foreach (var behaviour in root.transform.Find(path.Substring(rootPath.Length))?.GetComponents<Behaviour>() ?? new Behaviour[0])
                     behaviour.enabled = false;

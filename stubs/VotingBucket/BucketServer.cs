@@ -16,7 +16,8 @@ namespace VotingBucket
         public BucketServer(string url)
         {
             listener.Prefixes.Add(url);
-            listener.Start();
+            try { listener.Start(); }
+            catch (HttpListenerException) { return; } // another program on this machine (a second host) serves it already
             new Thread(Serve) { IsBackground = true }.Start();
         }
 

@@ -13,7 +13,7 @@ namespace Rendania.Services
     {
         public IObservable<List<Model.News>> News => news;
 
-        private readonly ReactiveProperty<List<Model.News>> news = new ReactiveProperty<List<Model.News>>();
+        private readonly ReactiveProperty<List<Model.News>> news = new ReactiveProperty<List<Model.News>>(new List<Model.News>());
 
         private List<Model.News> Active => Serviceable.StateService.Prefs.activeNews;
 

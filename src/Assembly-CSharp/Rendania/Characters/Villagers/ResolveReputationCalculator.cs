@@ -9,10 +9,13 @@ namespace Rendania.Characters.Villagers
     // they are, the faster, up to the race's maximum.
     public class ResolveReputationCalculator : Serviceable
     {
-        private float lastUpdate;
+        // the game time of the last update (none yet: a loaded game's time does not count as gained)
+        private float lastUpdate = -1f;
 
         public void Update()
         {
+            if (lastUpdate < 0f)
+                lastUpdate = GameTime;
             var delta = GameTime - lastUpdate;
             lastUpdate = GameTime;
 
