@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Rendania.Buildings;
 using Rendania.Controller;
+using Rendania.MapObjects;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -53,11 +54,15 @@ namespace Rendania.Host
             var pickable = MB.MapService.Fields.objects.Select(f => MB.MapService.GetObjectOn(f.Pos)).Where(o => o != null && o.CanBePicked()).Distinct();
             foreach (var group in pickable.GroupBy(o => o.GetType().Name))
                 yield return $"-- pickable {group.Key}: " + (group.Count() > MaxListed
-                    ? $"{group.Count()} on the map"
+                    ? $"{group.Count()} on the map, {group.Count(IsMarked)} marked"
                     : string.Join(", ", group.Select(NameOf)));
         }
 
         static string NameOf(IMapObject mapObject)
-            => (mapObject is Building building ? building.BuildingModel.Name : mapObject.GetType().Name) + $" {mapObject.Field.x},{mapObject.Field.y}";
+            => (mapObject is Building building ? building.BuildingModel.Name : mapObject.GetType().Name)
+               + $" {mapObject.Field.x},{mapObject.Field.y}" + (IsMarked(mapObject) ? " (marked)" : "");
+
+        /// A natural resource marked for harvest.
+        static bool IsMarked(IMapObject mapObject) => mapObject is NaturalResource { IsMarked: true };
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Rendania.Controller;
+using Rendania.Model;
 using Rendania.View;
 using Rendania.View.Cameras;
 using Rendania.View.HUD;
@@ -28,13 +29,15 @@ namespace Rendania.Host
             O("GameController", typeof(GameController), typeof(LanguageGameReloader), typeof(GameCameraLayout)),
             O("GameController/CameraReseter", typeof(CameraReseter)),
             O("GameController/hud/Calendar", typeof(CalendarDisplay)),
-            O("GameController/hud/TimeScale", typeof(TimeScalePanel)),
+            O("GameController/hud/TimeScale", typeof(TimeScalePanel), typeof(TimeScaleLayout)),
             O("GameController/hud/Goods", typeof(GoodsHUD), typeof(GoodsHUDLayout)),
             O("GameController/hud/Monitors", typeof(MonitorsHUD)),
             O("GameController/hud/Conditions", typeof(ConditionsHUD)),
             O("GameController/hud/ConditionsButton", typeof(Button), typeof(ConditionsButton)),
             O("GameController/hud/Menu", typeof(GameMenuButton)),
+            O("GameController/hud/Harvest", typeof(HarvestPanel), typeof(HarvestLayout)),
             O("Map/Fog", typeof(FogController)),
+            O("Map/MainLight", typeof(Light), typeof(MainLightTag)),
             O("Popups/GameMenu", typeof(GameMenuPopup)),
             O("Popups/GameMenu/content/Quit", typeof(QuitGameButton)),
             O("Popups/DecisionPopup", typeof(DecisionPopup)),
@@ -57,6 +60,43 @@ namespace Rendania.Host
             }
         }
 
+        /// The time scale panel holds a button for each of the game's speeds: speed1 to speed4.
+        sealed class TimeScaleLayout : MonoBehaviour
+        {
+            void EditorSetUp()
+            {
+                var buttons = Field<System.Collections.Generic.List<Button>>(GetComponent<TimeScalePanel>(), "speedButtons");
+                var template = buttons[0];
+                buttons.Clear();
+                for (var i = 1; i <= Rendania.Services.TimeScaleService.Speeds.Length; i++)
+                    buttons.Add((Button)Serializer.Placeholder(typeof(Button), "speed" + i, template.transform.parent));
+                DestroyImmediate(template.gameObject);
+            }
+        }
+
+        /// The harvest panel's slots, as the editor set them: one for each kind of tree, and the one that cancels marks.
+        sealed class HarvestLayout : MonoBehaviour
+        {
+            static readonly string[] Trees = { "Oak", "Pine" };
+
+            void EditorSetUp()
+            {
+                var template = Field<HarvestSlot[]>(GetComponent<HarvestPanel>(), "slots")[0];
+                var slots = Trees.Select(tree => Slot(tree, Resources.Load<NaturalResourceModel>("MapObjects/Trees/" + tree), false))
+                    .Append(Slot("Cancel", null, true)).ToArray();
+                SetField(GetComponent<HarvestPanel>(), "slots", slots);
+                DestroyImmediate(template.gameObject);
+
+                HarvestSlot Slot(string slotName, NaturalResourceModel model, bool isCancel)
+                {
+                    var slot = (HarvestSlot)Serializer.Placeholder(typeof(HarvestSlot), slotName, template.transform.parent);
+                    SetField(slot, "model", model);
+                    SetField(slot, "isCancel", isCancel);
+                    return slot;
+                }
+            }
+        }
+
         /// The HUD's conditions button shows and hides the panel of the settlement's conditions (wired in the editor).
         sealed class ConditionsButton : MonoBehaviour
         {
@@ -65,6 +105,12 @@ namespace Rendania.Host
                 var panel = transform.parent.Find("Conditions").gameObject;
                 GetComponent<Button>().onClick.AddListener(() => panel.SetActive(!panel.activeSelf));
             }
+        }
+
+        /// The scene's sun: the light tagged MainLight.
+        sealed class MainLightTag : MonoBehaviour
+        {
+            void EditorSetUp() => gameObject.tag = "MainLight";
         }
 
         /// The game camera as the scene holds it: the main camera sits on the camera controller's rotator, which looks

@@ -1,4 +1,12 @@
+using System.Linq;
+using Newtonsoft.Json;
 using Rendania.Controller;
+using Rendania.Controller.Generator;
+using Rendania.Controllers.Generator;
+using Rendania.Model;
+using Rendania.Model.State;
+using Rendania.View.Cameras;
+using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -7,6 +15,12 @@ namespace Rendania.Tests
     /// The settlement's start and its map, time and HUD (issue 12), played through the program as the player starts it.
     public class SettlementTests
     {
+        static void Run(TestGame game, params string[] lines)
+        {
+            foreach (var line in lines)
+                game.Host.Execute(line);
+        }
+
         // J37
         [Fact]
         public void EmbarkingStartsANewSettlementFromTheEmbarksConditions()
@@ -16,9 +30,127 @@ namespace Rendania.Tests
 
             Assert.Equal(MainController.GameScene, SceneManager.GetActiveScene().name);
             Assert.True(GameController.IsGameActive);
+            Assert.False(GameController.Instance.WasLoaded);
             Assert.Equal(conditions.biome, MB.Biome.Name);
+            Assert.Equal(conditions.seed, MB.StateService.World.seed);
             Assert.Equal(conditions.initialVillagers.Count, MB.VillagersService.VillagerCount);
             Assert.Contains("-- pickable Hearth: Hearth", game.Screen());
+        }
+
+        // J19, J37
+        [Fact]
+        public void ALeftSettlementComesBackAfterARestart()
+        {
+            using var game = TestGame.InANewSettlement();
+            Run(game, "wait 20");
+            var villagers = MB.StateService.Actors.villagers.Select(v => v.name).OrderBy(n => n).ToList();
+            var time = MB.GameTimeService.Time;
+            var seed = MB.StateService.World.seed;
+
+            Run(game, "click hud/Menu/button", "click GameMenu/content/Quit/button");
+            game.Restart();
+            Run(game, "click Continue/button");
+
+            Assert.Equal(MainController.GameScene, SceneManager.GetActiveScene().name);
+            Assert.True(GameController.Instance.WasLoaded);
+            Assert.Equal(seed, MB.StateService.World.seed);
+            Assert.Equal(villagers, MB.StateService.Actors.villagers.Select(v => v.name).OrderBy(n => n));
+            Assert.InRange(MB.GameTimeService.Time, time, time + 2f);
+            Assert.Contains("-- pickable Storage: MainStorage", game.Screen());
+        }
+
+        // J38: the settlement's map is what its seed generates, and another seed makes another map
+        [Fact]
+        public void TheMapIsWhatTheGamesSeedGenerates()
+        {
+            using var game = TestGame.InANewSettlement();
+            var world = MB.StateService.World;
+
+            var same = Generate(world.seed);
+            var other = Generate(world.seed + 1);
+
+            Assert.Equal(world.naturalResources.Keys.OrderBy(Key), same.naturalResources.Keys.OrderBy(Key));
+            Assert.Equal(JsonConvert.SerializeObject(same.fields), JsonConvert.SerializeObject(world.fields));
+            Assert.NotEqual(same.naturalResources.Keys.OrderBy(Key), other.naturalResources.Keys.OrderBy(Key));
+
+            static GameWorldState Generate(int seed)
+            {
+                var world = new GameWorldState { map = MB.StateService.World.map };
+                new MapGenerator(MB.BiomeService.Generation, MB.Settings.GetMap(world.map), new System.Random(seed), seed).Generate(world);
+                return world;
+            }
+
+            static int Key(Vector2Int field) => field.x * 1000 + field.y;
+        }
+
+        // J64: time and the calendar go on; a season ends after its length and the HUD shows the next one
+        [Fact]
+        public void TheCalendarMovesToTheNextSeasonWhenItsTimeIsUp()
+        {
+            using var game = TestGame.InANewSettlement();
+            Assert.Equal(Season.Drizzle, MB.CalendarService.Season);
+            Assert.Contains("Calendar/seasonText: Drizzle", game.Screen());
+
+            Run(game, $"wait {MB.CalendarService.GetTimeTillNextSeasonChange() + 1f}");
+
+            Assert.Equal(Season.Clearance, MB.CalendarService.Season);
+            Assert.Contains("Calendar/seasonText: Clearance", game.Screen());
+        }
+
+        // J64: the pause key stops the game's time, a speed key and the HUD's speed buttons change its pace
+        [Fact]
+        public void PauseAndSpeedsFromTheKeysAndTheHUD()
+        {
+            using var game = TestGame.InANewSettlement();
+
+            Run(game, "key Pause");
+            var paused = MB.GameTimeService.Time;
+            Run(game, "wait 5");
+            Assert.Equal(paused, MB.GameTimeService.Time);
+            Assert.Contains("TimeScale/speedText: x0", game.Screen());
+
+            Run(game, "key GameSpeed3", "wait 5");
+            Assert.Equal(2f, MB.TimeScaleService.Scale.Value);
+            Assert.InRange(MB.GameTimeService.Time - paused, 10f, 12f);
+
+            Run(game, "click TimeScale/speed4");
+            Assert.Equal(3f, MB.TimeScaleService.Scale.Value);
+            Run(game, "click TimeScale/pauseButton");
+            Assert.True(MB.TimeScaleService.IsPaused());
+        }
+
+        // J39: the camera moves with the movement keys and stays over the map
+        [Fact]
+        public void TheCameraMovesWithTheKeysWithinTheMap()
+        {
+            using var game = TestGame.InANewSettlement();
+            var camera = GameController.Instance.CameraController.transform;
+            var start = camera.position;
+
+            Run(game, "key CameraRight", "wait 1");
+            Assert.True(camera.position.x > start.x);
+
+            for (var i = 0; i < 20; i++)
+                Run(game, "key CameraLeft");
+            Run(game, "wait 2");
+            Assert.Equal(0f, camera.position.x);
+        }
+
+        // J44: a harvest slot puts the map in harvest mode, and a click marks the tree under the pointer
+        [Fact]
+        public void AHarvestSlotMarksTheClickedTrees()
+        {
+            using var game = TestGame.InANewSettlement();
+            var origin = MB.StateService.World.origin;
+            var tree = MB.ResourcesService.NaturalResources.Values.Where(t => t.Model.Name == "Oak")
+                .OrderBy(t => Mathf.Abs(t.Field.x - origin.x) + Mathf.Abs(t.Field.y - origin.y)).First();
+
+            Run(game, "click Harvest/Oak/button", $"click {tree.Field.x},{tree.Field.y}");
+
+            Assert.True(tree.IsMarked);
+            Assert.Contains($"-- picked: NaturalResource {tree.Field.x},{tree.Field.y} (marked)", game.Screen());
+            Run(game, "click Harvest/Cancel/button", $"click {tree.Field.x},{tree.Field.y}");
+            Assert.False(tree.IsMarked);
         }
     }
 }

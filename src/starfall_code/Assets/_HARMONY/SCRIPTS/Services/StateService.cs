@@ -44,6 +44,16 @@ public class StateService : GameService, IStateService {
     state = Serviceable.WasLoaded
       ? await Serviceable.GameSaveService.LoadState() ?? CreateNewState()
       : CreateNewState();
+    if (!Serviceable.WasLoaded)
+      AddServicesLoadingCallback(StoreNewGame);
+  }
+
+  // A new game is stored once it has started, with what its start set in the meta and world state (the game in
+  // progress, the intro seen, the town's name, the tutorial's progress), as leaving the game stores them.
+  private void StoreNewGame() {
+    Serviceable.MetaStateService.SaveState();
+    Serviceable.WorldStateService.SaveState();
+    SaveState().Forget();
   }
 
   // The meta state learns that a game is in progress, with the rewards of this run (granted should its save become
