@@ -6,6 +6,7 @@ using Rendania.View.Menu;
 using Rendania.View.Menu.Update;
 using Rendania.View.Popups.GameMenu;
 using Rendania.View.SaveSupport;
+using Rendania.View.Twitch;
 using Rendania.View.UI.Platforms;
 using Rendania.Voting;
 using UnityEngine;
@@ -26,6 +27,7 @@ namespace Rendania.Host
             O("Menu/Options", typeof(OptionsButton)),
             O("Menu/Options/popup/content/KeyBindingsTab", typeof(Toggle)),
             O("Menu/Options/popup/content/KeyBindings", typeof(KeyBindingsPanel)),
+            O("Menu/Options/popup/content/Twitch", typeof(TwitchOptionsPanel)),
             O("Menu/Roadmap", typeof(RoadmapButton)),
             O("Menu/Wishlist", typeof(WishlistButton)),
             O("Menu/Store", typeof(PlatformLink), typeof(PlatformImage), typeof(PlatformText)),
@@ -38,6 +40,7 @@ namespace Rendania.Host
             O("Popups/EarlyAccessEventPopup", typeof(EarlyAccessEventPopup)),
             O("Popups/DemoLandingPopup", typeof(DemoLandingPopup)),
             O("Popups/DecisionPopup", typeof(DecisionPopup)),
+            O("Popups/TwitchError", typeof(TwitchErrorPopup)),
             O("MenuValues", typeof(MenuValues)),
         };
 

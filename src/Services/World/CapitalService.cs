@@ -5,6 +5,7 @@ namespace Rendania.Services.World
   using Cysharp.Threading.Tasks;
   using Rendania.Model.Meta;
   using Rendania.Model.State;
+  using Rendania.View.HUD;
   using Rendania.WorldMap;
   using UnityEngine.Assertions;
 
@@ -17,16 +18,19 @@ namespace Rendania.Services.World
     }
 
     // The rewards waiting in the meta state (e.g. a world event's) are granted as the world map opens, and the experience
-    // waiting fills the levels, each level reached granting its rewards.
+    // waiting fills the levels, each level reached granting its rewards; popups show what was granted.
     void GrantWaitingRewards()
     {
       var rewards = MetaStateService.Rewards;
       if (rewards.rewardsToGrant.Count == 0 && rewards.expToGrant == 0)
         return;
 
-      foreach (var reward in rewards.rewardsToGrant)
-        Settings.GetMetaReward(reward).Consume();
+      var granted = rewards.rewardsToGrant.Select(Settings.GetMetaReward).ToArray();
+      foreach (var reward in granted)
+        reward.Consume();
       rewards.rewardsToGrant.Clear();
+      if (granted.Length > 0)
+        BlackboardService.MetaRewardsPopupRequested.OnNext(granted);
 
       var level = MetaStateService.Level;
       var startLevel = level.level;
@@ -45,10 +49,12 @@ namespace Rendania.Services.World
     void LevelUp(LevelState level)
     {
       level.exp -= level.targetExp;
-      foreach (var reward in GetLevel(level.level).rewards)
+      var rewards = GetLevel(level.level).rewards;
+      foreach (var reward in rewards)
         reward.Consume();
       level.level++;
       level.targetExp = GetLevel(level.level).expCeiling;
+      BlackboardService.LevelUpPopupRequested.OnNext(new LevelUpPopupRequest { level = level.level, rewards = rewards });
     }
 
     public int GetStructureLevel(CapitalStructureModel structure)
@@ -144,6 +150,8 @@ namespace Rendania.Services.World
       MetaStateService.Capital.unlockedUpgradesPrices[upgrade.Name] = upgrade.price.Select(p => p.ToCurrency()).ToArray();
       foreach (var reward in upgrade.rewards)
         reward.Consume();
+      if (upgrade.rewards.Length > 0)
+        BlackboardService.MetaRewardsPopupRequested.OnNext(upgrade.rewards);
       MetaStateService.SaveState();
     }
 

@@ -18,6 +18,7 @@ namespace Rendania.Services {
 
 		public Subject<bool> GoalsPopupRequested { get; } = new Subject<bool>();
 		public Subject<Unit> GoalsPopupClosed { get; } = new Subject<Unit>();
+		public Subject<Model.Meta.MetaRewardModel[]> MetaRewardsPopupRequested { get; } = new Subject<Model.Meta.MetaRewardModel[]>();
 		public Subject<Unit> MetaRewardsPopupShown { get; } = new Subject<Unit>();
 		public Subject<Unit> MetaRewardsPopupClosed { get; } = new Subject<Unit>();
 		public Subject<Unit> WikiPopupRequested { get; } = new Subject<Unit>();

@@ -17,6 +17,7 @@ namespace Rendania.Services
 
         Subject<bool> GoalsPopupRequested { get; }
         Subject<Unit> GoalsPopupClosed { get; }
+        Subject<Model.Meta.MetaRewardModel[]> MetaRewardsPopupRequested { get; }
         Subject<Unit> MetaRewardsPopupShown { get; }
         Subject<Unit> MetaRewardsPopupClosed { get; }
         Subject<LevelUpPopupRequest> LevelUpPopupRequested { get; }
