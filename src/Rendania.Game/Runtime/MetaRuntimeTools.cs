@@ -56,6 +56,7 @@ namespace Rendania.Tools.Runtime
 			}
 
 			MetaStateService.Level.level = level;
+			MetaStateService.Level.targetExp = rewards[Math.Min(level, rewards.Length - 1)].expCeiling;
 			MetaStateService.RebuildEmbarkBonuses();
 		}
 
