@@ -1,6 +1,7 @@
 // Stand-in for the Twitch CLI's local mock API (`twitch mock-api start`) and for Twitch's chat server (IRC), which the
 // game's debug builds sign in to and call (TwitchConfig's local urls): the registered units (`units/clients`,
-// `units/users`), user tokens (`auth/authorize` with grant_type=user_token), and the mock Helix calls the game makes
+// `units/users`), user tokens (`auth/authorize` with grant_type=user_token, kept in Tokens.json beside the program as the
+// CLI keeps them in its database, so a token stays good across starts until it expires), and the mock Helix calls the game makes
 // (`mock/users`, `mock/polls`, `mock/chat/chatters`); beside them, the chat on TwitchConfig's chat port. Its clients
 // and users are the data of Units.json beside this file (copied beside the program). Polls run for their duration on
 // the clock it is given; a viewer votes by writing a choice's title in the channel's chat while the poll is active,
@@ -21,12 +22,20 @@ namespace TwitchMock
     public sealed class TwitchServer : IDisposable
     {
         static readonly string dataFile = Path.Combine(AppContext.BaseDirectory, "TwitchMock", "Units.json");
+        static readonly string tokensFile = Path.Combine(AppContext.BaseDirectory, "TwitchMock", "Tokens.json");
+        const int TokenSeconds = 86399;
         const int PingSeconds = 30;
 
         sealed class Units
         {
             public List<JObject> clients;
             public List<JObject> users;
+        }
+
+        sealed class Grant
+        {
+            public string user_id;
+            public DateTime expires_at;
         }
 
         sealed class Choice
@@ -55,7 +64,9 @@ namespace TwitchMock
         }
 
         readonly Units units = JsonConvert.DeserializeObject<Units>(File.ReadAllText(dataFile));
-        readonly Dictionary<string, JObject> tokens = new Dictionary<string, JObject>();
+        readonly Dictionary<string, Grant> tokens = File.Exists(tokensFile)
+            ? JsonConvert.DeserializeObject<Dictionary<string, Grant>>(File.ReadAllText(tokensFile))
+            : new Dictionary<string, Grant>();
         readonly List<Poll> polls = new List<Poll>();
         readonly List<ChatClient> chatters = new List<ChatClient>();
         readonly object gate = new object();
@@ -139,8 +150,11 @@ namespace TwitchMock
         JObject Caller(HttpListenerRequest request)
         {
             var authorization = request.Headers["Authorization"] ?? "";
-            return authorization.StartsWith("Bearer ") && tokens.TryGetValue(authorization.Substring(7), out var user) ? user : null;
+            return authorization.StartsWith("Bearer ") ? UserOf(authorization.Substring(7)) : null;
         }
+
+        // The user of a token issued and not expired.
+        JObject UserOf(string token) => token != null && tokens.TryGetValue(token, out var grant) && grant.expires_at > clock() ? User(grant.user_id) : null;
 
         // A user token for a user, asked by a registered client.
         (int, object) IssueToken(System.Collections.Specialized.NameValueCollection query)
@@ -154,12 +168,13 @@ namespace TwitchMock
             if (user == null)
                 return Error(400, "Bad Request", "invalid user");
             var token = Guid.NewGuid().ToString("N");
-            tokens[token] = user;
+            tokens[token] = new Grant { user_id = (string)user["id"], expires_at = clock().AddSeconds(TokenSeconds) };
+            File.WriteAllText(tokensFile, JsonConvert.SerializeObject(tokens));
             return (200, new
             {
                 access_token = token,
                 refresh_token = Guid.NewGuid().ToString("N"),
-                expires_in = 86399,
+                expires_in = TokenSeconds,
                 scope = (query["scope"] ?? "").Split(new[] { ' ', '+' }, StringSplitOptions.RemoveEmptyEntries),
                 token_type = "bearer"
             });
@@ -251,7 +266,8 @@ namespace TwitchMock
                                 token = argument.StartsWith("oauth:") ? argument.Substring(6) : argument;
                                 break;
                             case "NICK":
-                                if (token == null || !tokens.TryGetValue(token, out var user) || (string)user["login"] != argument.Trim().ToLowerInvariant())
+                                var user = UserOf(token);
+                                if (user == null || (string)user["login"] != argument.Trim().ToLowerInvariant())
                                 {
                                     Send(client, ":tmi.twitch.tv NOTICE * :Login authentication failed");
                                     return;
