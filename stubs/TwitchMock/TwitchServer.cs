@@ -79,9 +79,17 @@ namespace TwitchMock
         {
             this.clock = clock;
             listener.Prefixes.Add(url);
-            listener.Start();
             chat = new TcpListener(IPAddress.Loopback, chatPort);
-            chat.Start();
+            try
+            {
+                listener.Start();
+                chat.Start();
+            }
+            catch (Exception e) when (e is HttpListenerException || e is SocketException)
+            {
+                listener.Close();
+                return; // another program on this machine (a second host) serves it already
+            }
             new Thread(ServeHttp) { IsBackground = true }.Start();
             new Thread(ServeChat) { IsBackground = true }.Start();
             pings = new Timer(_ => Broadcast(c => true, "PING :tmi.twitch.tv"), null, PingSeconds * 1000, PingSeconds * 1000);
@@ -335,7 +343,7 @@ namespace TwitchMock
 
         public void Dispose()
         {
-            pings.Dispose();
+            pings?.Dispose();
             listener.Close();
             chat.Stop();
         }
