@@ -95,6 +95,8 @@ namespace Rendania.Tests
 
             Assert.Equal(Season.Clearance, MB.CalendarService.Season);
             Assert.Contains("Calendar/seasonText: Clearance", game.Screen());
+            Run(game, "hover Calendar/tooltipTrigger");
+            Assert.Contains("Tooltips/Simple/descText: Year 1. Clearance ends in", game.Screen());
         }
 
         // J64: the pause key stops the game's time, a speed key and the HUD's speed buttons change its pace
@@ -134,6 +136,40 @@ namespace Rendania.Tests
                 Run(game, "key CameraLeft");
             Run(game, "wait 2");
             Assert.Equal(0f, camera.position.x);
+        }
+
+        // J59: cutting the last tree between the settlement and a glade reveals the glade, its deposits and its fog
+        [Fact]
+        public void CuttingATreeBesideAGladeRevealsIt()
+        {
+            using var game = TestGame.InANewSettlement();
+            var glade = MB.GladesService.Glades.First(g => g.deposits.Count > 0);
+            var deposits = glade.deposits.Select(d => d.field).ToList();
+            var tree = MB.ResourcesService.NaturalResources.Values.First(t => Neighbours(t.Field).Any(f => MB.GladesService.GetGlade(f) == glade));
+
+            tree.Harvest();
+
+            Assert.True(glade.wasDiscovered);
+            Assert.DoesNotContain(glade, MB.GladesService.Glades);
+            Assert.Equal(1, MB.StateService.Stats.discoveredGlades);
+            Assert.All(deposits, f => Assert.True(MB.DepositsService.Deposits.ContainsKey(f)));
+
+            static Vector2Int[] Neighbours(Vector2Int f)
+                => new[] { new Vector2Int(f.x + 1, f.y), new Vector2Int(f.x - 1, f.y), new Vector2Int(f.x, f.y + 1), new Vector2Int(f.x, f.y - 1) };
+        }
+
+        // J63: the monitors' alerts show on the HUD while their condition holds; a dismissed one goes
+        [Fact]
+        public void AlertsShowOnTheHUDUntilDismissed()
+        {
+            using var game = TestGame.InANewSettlement();
+            Run(game, "wait 2");
+            Assert.Contains("Monitors/slots/content/contentText: Low on food", game.Screen());
+
+            Run(game, "click Monitors/slots/content/hideButton", "wait 2");
+
+            Assert.DoesNotContain("contentText: Low on food", game.Screen());
+            Assert.Contains("contentText: The fire is low", game.Screen());
         }
 
         // J44: a harvest slot puts the map in harvest mode, and a click marks the tree under the pointer

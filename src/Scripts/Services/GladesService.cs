@@ -57,9 +57,6 @@ public class GladesService : GameService, IGladesService {
     Glades.Remove(glade);
     glade.fields.ForEach(f => gladesFields.Remove(f));
     SpawnObjects(glade);
-    if (IsNotInitialGlade(glade)) {
-      CountDiscovery(glade);
-    }
 
     gladeRevealedSubject.OnNext(glade);
   }
@@ -86,17 +83,6 @@ public class GladesService : GameService, IGladesService {
     glade.springs.Clear();
   }
 
-  void CountDiscovery(GladeState glade) {
-    var stats = StateService.Stats;
-    stats.discoveredGlades++;
-    if (IsDangerous(glade)) {
-      stats.discoveredDangerousGlades++;
-    }
-
-    if (IsForbidden(glade)) {
-      stats.discoveredForbiddenGlades++;
-    }
-  }
 
   public GladeState GetGlade(Vector2Int pos) => gladesFields.GetSafe(pos);
   public bool IsGlade(Vector2Int pos) => gladesFields.ContainsKey(pos);

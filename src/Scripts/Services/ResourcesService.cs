@@ -53,7 +53,6 @@ namespace Rendania.Services
             AvailableResources[resource.Model.RefGoodName].Remove(resource);
             MapService.RemoveFromGrid(resource);
             StateService.World.naturalResources.Remove(resource.Field);
-            StateService.Stats.resourcesRemoved++;
             LastRemovedResource = resource.Field;
             resourceRemovedSubject.OnNext(resource);
         }
