@@ -59,6 +59,37 @@ namespace Rendania.Tests
             Assert.Contains("-- pickable Storage: MainStorage", game.Screen());
         }
 
+        // issue 19 (9): what the embark set is stored once the game has started, so a closed window keeps it
+        [Fact]
+        public void ASettlementStartedIsStoredEvenIfTheWindowCloses()
+        {
+            using var game = TestGame.InANewSettlement();
+            var field = MB.MetaStateService.GameConditions.worldField;
+            var town = MB.WorldStateService.GetField(field).name;
+
+            Run(game, "quit");
+            game.Restart();
+            Run(game, "click Continue/button");
+
+            Assert.Equal(MainController.GameScene, SceneManager.GetActiveScene().name);
+            Assert.True(GameController.Instance.WasLoaded);
+            Assert.Equal(town, MB.WorldStateService.GetField(field).name);
+        }
+
+        // J04, issue 19 (9): a game save that cannot be written tells the player
+        [Fact]
+        public void AGameSaveThatFailsShowsTheErrorPopup()
+        {
+            using var game = TestGame.InANewSettlement();
+            var save = System.IO.Path.Combine(MB.ProfilesService.GetFolderPath(), "Save.save");
+            System.IO.File.Delete(save);
+            System.IO.Directory.CreateDirectory(save);
+
+            TestGame.Run(MB.StateService.SaveState());
+
+            Assert.True(GameObject.Find("errorPopup")?.activeInHierarchy);
+        }
+
         // J38: the settlement's map is what its seed generates, and another seed makes another map
         [Fact]
         public void TheMapIsWhatTheGamesSeedGenerates()
