@@ -62,12 +62,12 @@ namespace UnityEngine
             SceneManagement.SceneManager.ProcessPendingLoads();
             RunStarts();
             foreach (var b in Behaviours.ToArray())
-                if (b.started && b.isActiveAndEnabled)
+                if (Lifecycle.Find(b.GetType(), "Update") != null && b.started && b.isActiveAndEnabled)
                     Lifecycle.Call(b, "Update");
             Raise(Updating);
             Pump();
             foreach (var b in Behaviours.ToArray())
-                if (b.started && b.isActiveAndEnabled)
+                if (Lifecycle.Find(b.GetType(), "LateUpdate") != null && b.started && b.isActiveAndEnabled)
                     Lifecycle.Call(b, "LateUpdate");
             Raise(LateUpdating);
             DestroyPending();
