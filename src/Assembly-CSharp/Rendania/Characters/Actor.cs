@@ -1,7 +1,7 @@
+using System.Collections.Generic;
 using System.Threading;
 using Cysharp.Threading.Tasks;
-using Rendania.Buildings;
-using Rendania.Model.State;
+using Pathfinding;
 using UnityEngine;
 using UnityEngine.AI;
 
@@ -10,6 +10,7 @@ namespace Rendania.Characters
     public abstract class Actor : LogableMB
     {
         public NavMeshAgent navAgent;
+        public Seeker seeker;
 
         public abstract ActorView ActorView { get; }
         public abstract ActorState ActorState { get; }
@@ -40,15 +41,20 @@ namespace Rendania.Characters
             ActorState.rotation = transform.rotation;
         }
 
+        // walks the map's A* path there, node by node, and the last step to the destination itself
         public async UniTask GoTo(Vector3 destination, CancellationToken token)
         {
+            var waypoints = await FindPath(destination, token);
             navAgent.isStopped = false;
-            navAgent.SetDestination(destination);
             ActorView.ShowWalking(true);
 
             try
             {
-                await UniTask.WaitUntil(HasArrived, cancellationToken: token);
+                foreach (var waypoint in waypoints)
+                {
+                    navAgent.SetDestination(waypoint);
+                    await UniTask.WaitUntil(HasArrived, cancellationToken: token);
+                }
             }
             finally
             {
@@ -57,6 +63,17 @@ namespace Rendania.Characters
                     ActorView.ShowWalking(false);
                 }
             }
+        }
+
+        private async UniTask<List<Vector3>> FindPath(Vector3 destination, CancellationToken token)
+        {
+            Path found = null;
+            seeker.StartPath(transform.position, destination, p => found = p);
+            await UniTask.WaitUntil(() => found != null, cancellationToken: token);
+
+            var waypoints = found.error ? new List<Vector3>() : found.vectorPath;
+            waypoints.Add(destination);
+            return waypoints;
         }
 
         public async UniTask GoTo(Pose pose, CancellationToken token)

@@ -36,7 +36,7 @@ namespace Rendania.Services
         public Building FindNearestBuilding(Vector3 position) => FindNearest(BuildingsService.Buildings.Values, position);
 
         public Hearth FindNearestActiveHearth(Vector3 position) =>
-            FindNearest(BuildingsService.Hearths.Values.Where(h => h.IsFireOn()), position);
+            FindNearest(BuildingsService.Hearths.Values.Where(h => !h.IsRemoved.Value), position);
 
         public Storage FindNearestStorage(Vector3 position) => FindNearest(BuildingsService.Storages.Values, position);
 
