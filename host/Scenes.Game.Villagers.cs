@@ -1,7 +1,9 @@
 using System;
 using System.Linq;
 using Pathfinding;
+using Rendania.Buildings.UI;
 using Rendania.Characters;
+using Rendania.View.HUD;
 using UnityEngine;
 using UnityEngine.AI;
 
@@ -13,6 +15,14 @@ namespace Rendania.Host
         static readonly (string path, Type[] components)[] GameVillagers =
         {
             O("GameController/Villagers", typeof(VillagerPrefabsLayout)),
+            O("GameController/hud/Resolve", typeof(ResolvePopupButton)),
+            O("GameController/hud/Newcomers", typeof(NewcomersPopupButton)),
+            O("GameController/hud/Consumption", typeof(ConsumptionPopupButton)),
+            O("Popups/Resolve", typeof(ResolvePopup), typeof(ResolvePopupLayout)),
+            O("Popups/Newcomers", typeof(NewcomersPopup)),
+            O("Popups/Consumption", typeof(ConsumptionPopup)),
+            O("Panels/House", typeof(HousePanel)),
+            O("Tooltips/RaceNeed", typeof(RaceNeedTooltip)),
         };
 
         static readonly string[] GameVillagersInactive = new string[0];
@@ -36,6 +46,16 @@ namespace Rendania.Host
                         actor.seeker = actor.gameObject.AddComponent<Seeker>();
                     }
                 }
+            }
+        }
+
+        /// A race's slot in the resolve popup shows its positive other effects in one slot, its negative ones in another.
+        sealed class ResolvePopupLayout : MonoBehaviour
+        {
+            void EditorSetUp()
+            {
+                foreach (var slot in GetComponentsInChildren<RaceResolveSlot>(true))
+                    SetField(Field<RaceOtherEffectsSlot>(slot, "positiveEffects"), "positiveCategory", true);
             }
         }
     }

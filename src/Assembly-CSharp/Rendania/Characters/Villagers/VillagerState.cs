@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Newtonsoft.Json;
 using Rendania.Model;
 
 namespace Rendania.Characters.Villagers
@@ -59,7 +60,7 @@ namespace Rendania.Characters.Villagers
         public int resolve;
         public int ticks;
 
-        public int Resolve => resolve * ticks;
+        [JsonIgnore] public int Resolve => resolve * ticks;
 
         public VillagerResolveEffectState(int resolve, int ticks)
         {
