@@ -4,6 +4,7 @@ using Pathfinding;
 using Rendania.Buildings.UI;
 using Rendania.Characters;
 using Rendania.View.HUD;
+using TMPro;
 using UnityEngine;
 using UnityEngine.AI;
 
@@ -21,7 +22,7 @@ namespace Rendania.Host
             O("Popups/Resolve", typeof(ResolvePopup), typeof(ResolvePopupLayout)),
             O("Popups/Newcomers", typeof(NewcomersPopup)),
             O("Popups/Consumption", typeof(ConsumptionPopup)),
-            O("Panels/House", typeof(HousePanel)),
+            O("Panels/House", typeof(HousePanel), typeof(BuildingPanelLayout)),
             O("Tooltips/RaceNeed", typeof(RaceNeedTooltip)),
         };
 
@@ -46,6 +47,19 @@ namespace Rendania.Host
                         actor.seeker = actor.gameObject.AddComponent<Seeker>();
                     }
                 }
+            }
+        }
+
+        /// A building panel's specialization text sits in a box of its own, which the panel hides when the building has
+        /// no specializations.
+        sealed class BuildingPanelLayout : MonoBehaviour
+        {
+            void EditorSetUp()
+            {
+                var text = Field<TMP_Text>(GetComponent<BuildingPanel>(), "specializationText");
+                var box = new GameObject("specialization", typeof(RectTransform));
+                box.transform.SetParent(text.transform.parent, false);
+                text.transform.SetParent(box.transform, false);
             }
         }
 

@@ -40,6 +40,11 @@ namespace Rendania.View.HUD
 
 		void Update()
 		{
+			if (!IsShown())
+			{
+				return;
+			}
+
 			reputationText.text = GetText("GameUI_ResolvePopup_Reputation", ResolveService.GetDisplayableReputationChange().ToString("0.##"));
 		}
 
