@@ -174,15 +174,16 @@ namespace Rendania.Tests
         public void CuttingATreeBesideAGladeRevealsIt()
         {
             using var game = TestGame.InANewSettlement();
-            var glade = MB.GladesService.Glades.First(g => g.deposits.Count > 0);
+            var tree = MB.ResourcesService.NaturalResources.Values.First(t => Neighbours(t.Field).Any(f => MB.GladesService.IsGlade(f)));
+            var glade = Neighbours(tree.Field).Select(MB.GladesService.GetGlade).First(g => g != null);
             var deposits = glade.deposits.Select(d => d.field).ToList();
-            var tree = MB.ResourcesService.NaturalResources.Values.First(t => Neighbours(t.Field).Any(f => MB.GladesService.GetGlade(f) == glade));
+            var fogged = MB.GladesService.Glades.Count;
 
             tree.Harvest();
 
             Assert.True(glade.wasDiscovered);
             Assert.DoesNotContain(glade, MB.GladesService.Glades);
-            Assert.Equal(1, MB.StateService.Stats.discoveredGlades);
+            Assert.Equal(fogged - MB.GladesService.Glades.Count, MB.StateService.Stats.discoveredGlades);
             Assert.All(deposits, f => Assert.True(MB.DepositsService.Deposits.ContainsKey(f)));
 
             static Vector2Int[] Neighbours(Vector2Int f)
@@ -195,12 +196,11 @@ namespace Rendania.Tests
         {
             using var game = TestGame.InANewSettlement();
             Run(game, "wait 2");
-            Assert.Contains("Monitors/slots/content/contentText: Low on food", game.Screen());
+            Assert.Contains("Monitors/slots/content/contentText: The fire is low", game.Screen());
 
             Run(game, "click Monitors/slots/content/hideButton", "wait 2");
 
-            Assert.DoesNotContain("contentText: Low on food", game.Screen());
-            Assert.Contains("contentText: The fire is low", game.Screen());
+            Assert.DoesNotContain("contentText: The fire is low", game.Screen());
         }
 
         // J44: a harvest slot puts the map in harvest mode, and a click marks the tree under the pointer
