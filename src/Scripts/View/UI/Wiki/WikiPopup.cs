@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using UniRx;
 using Rendania.View.Popups;
 using UnityEngine;
 using UnityEngine.UI;
@@ -34,6 +35,15 @@ namespace Rendania.View.UI.Wiki
             foreach (var panel in panels) {
                 panel.SetUp(OnCategoryRequested);
             }
+
+            PrepareForEvents();
+        }
+
+        void PrepareForEvents()
+        {
+            MB.BlackboardService.WikiPopupRequested
+                .Subscribe(_ => OnCategoryRequested(current ?? panels.First()))
+                .AddTo(this);
         }
 
         void OnCategoryRequested(WikiCategoryPanel panel)
