@@ -5,6 +5,9 @@ using Rendania.Model;
 using Rendania.Sound;
 using Rendania.Tools;
 using Rendania.Tools.Recording;
+using Rendania.Tutorial.Controllers;
+using Rendania.Tutorial.Model;
+using Rendania.Tutorial.Views;
 using Rendania.View.Cameras;
 using Rendania.View.Popups;
 using Rendania.View.Popups.GameMenu;
@@ -23,9 +26,32 @@ namespace Rendania.Host
             O("GameController/Recording", typeof(ScreenshotMaker), typeof(TimelapseRecordingDirector)),
             O("Popups/Wiki", typeof(WikiLayout), typeof(WikiPopup)),
             O("Popups/UserReport", typeof(UserReportPopup)),
+            O("GameController/hud/Tutorial", typeof(GameTutorialController), typeof(TutorialText), typeof(TutorialTexts)),
+            O("Tooltips/Tutorial", typeof(TutorialTooltip)),
         };
 
-        static readonly string[] GameMenusInactive = new string[0];
+        static readonly string[] GameMenusInactive = { "Tooltips/Tutorial" };
+
+        /// The tutorial's texts, one for each phase that shows one ("Tutorial_PHASE"): the phases that wait for the
+        /// player to close the text have the tooltip's button; the others end on what they ask for.
+        sealed class TutorialTexts : MonoBehaviour
+        {
+            static readonly (TutorialPhase phase, bool closed)[] phases =
+            {
+                (TutorialPhase.CameraControl, false), (TutorialPhase.Impatience, true), (TutorialPhase.Reputation, true),
+                (TutorialPhase.ReputationPick, false), (TutorialPhase.TimeControl, false), (TutorialPhase.Wood, true),
+                (TutorialPhase.Tut2Input, true), (TutorialPhase.ResolveLow, true), (TutorialPhase.ResolveHigh, true),
+                (TutorialPhase.Needs, true), (TutorialPhase.NeedsMany, true), (TutorialPhase.Farm, true), (TutorialPhase.Tut2Goal, true),
+                (TutorialPhase.WorldIntro, true), (TutorialPhase.CapitalGoal, true), (TutorialPhase.CapitalUpgrade, false),
+                (TutorialPhase.CycleIntro, true), (TutorialPhase.CyclePreFinish, false), (TutorialPhase.EmbarkIntro, false),
+                (TutorialPhase.EmbarkCaravans, true), (TutorialPhase.EmbarkDifficulty, true), (TutorialPhase.EmbarkPoints, true),
+                (TutorialPhase.WorldCTA, true),
+            };
+
+            void EditorSetUp() => SetField(GetComponent<TutorialText>(), "triggers", phases
+                .Select(p => new TutorialTextTrigger { showOn = p.phase, textsKeys = new[] { "Tutorial_" + p.phase }, buttonEnabled = p.closed })
+                .ToArray());
+        }
 
         /// What the Game scene holds beyond the core's objects: the options popup that the game menu opens sits beside
         /// the menu's content, not in it, and the overlay camera draws the UI.

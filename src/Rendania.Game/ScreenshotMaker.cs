@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Rendania.Tools.Runtime;
 using UniRx;
 using UnityEngine;
@@ -63,6 +65,7 @@ namespace Rendania.Tools
 
 		void MakeScreenshot()
 		{
+			ScreenCapture.CaptureScreenshot(Path.Combine("Screenshots", $"{screenShotPrefix}_{DateTime.Now:yyyy-MM-dd_HH-mm-ss}.png"));
 		}
 
 		void MakeScreenShot(int width, int height)

@@ -42,13 +42,14 @@ namespace Rendania.Tutorial.Model
         WorldCTA = 395,
         WorldEnd = 400,
 
-        // bounds of the tutorial parts as the tutorial services name them
-        IntroStart = CameraControl,
+        // bounds of the tutorial parts as the tutorial services name them: the first game (from its loading on), the
+        // second game, the world map's tutorial
+        IntroStart = None,
         WaitingAfterIntro = Tut1End,
         WorldEnd1 = Tut1End,
         BonfiresIntro = Tut2End,
         Tut2Start = Tut2End,
-        BonfiresEnd = WorldEnd,
+        BonfiresEnd = Tut2End,
         TrainerIntro1 = WorldEnd,
         CraftingEnd = WorldEnd,
     }
