@@ -1,18 +1,16 @@
 using Rendania.Model.State;
-using UnityEngine;
 
 namespace Rendania.Services
 {
-    // What a finished game leaves in the meta and world states: the player's statistics, the years spent (the world's
-    // calendar counts them when the map is loaded next), and for a won game the new town on the world map, the daily
-    // challenge's record and the embark's rewards.
+    // What a finished game leaves in the meta and world states (the player's statistics are StatsService's): the years
+    // spent (the world's calendar counts them when the map is loaded next), and for a won game the new town on the world
+    // map, the daily challenge's record and the embark's rewards.
     public class GameResultRecorder : Serviceable
     {
         MetaConditionsState Conditions => MetaStateService.GameConditions;
 
         public void Record(bool hasWon)
         {
-            RecordStats(hasWon);
             WorldStateService.WorldState.inGameYears += CalendarService.Year;
 
             if (!hasWon)
@@ -22,22 +20,6 @@ namespace Rendania.Services
             if (Conditions.isDailyChallange)
                 DailyService.MarkAsCompleted(BiomeService.Difficulty);
             GrantRewards();
-        }
-
-        void RecordStats(bool hasWon)
-        {
-            var stats = MetaStateService.Stats;
-            stats.gamesFinished++;
-            stats.lastGameCompleted = hasWon;
-
-            if (!hasWon)
-            {
-                stats.gamesLost++;
-                return;
-            }
-
-            stats.gamesWon++;
-            stats.highestWonDifficulty = Mathf.Max(stats.highestWonDifficulty, BiomeService.Difficulty.index);
         }
 
         void RecordTown()
