@@ -27,10 +27,16 @@ namespace Rendania.Host
             O("Popups/Wiki", typeof(WikiLayout), typeof(WikiPopup)),
             O("Popups/UserReport", typeof(UserReportPopup)),
             O("GameController/hud/Tutorial", typeof(GameTutorialController), typeof(TutorialText), typeof(TutorialTexts)),
-            O("Tooltips/Tutorial", typeof(TutorialTooltip)),
+            O("Tooltips/Tutorial", typeof(TutorialTooltip), typeof(SavedHidden)),
         };
 
-        static readonly string[] GameMenusInactive = { "Tooltips/Tutorial" };
+        static readonly string[] GameMenusInactive = new string[0];
+
+        /// An object that the scene holds hidden until the code shows it (the tutorial's tooltip).
+        sealed class SavedHidden : MonoBehaviour
+        {
+            void EditorSetUp() => gameObject.SetActive(false);
+        }
 
         /// The tutorial's texts, one for each phase that shows one ("Tutorial_PHASE"): the phases that wait for the
         /// player to close the text have the tooltip's button; the others end on what they ask for.
