@@ -123,7 +123,6 @@ namespace Rendania.Tests
             using var game = new TestGame();
             MB.TutorialService.ResetTo(TutorialPhase.Tut2End);
             MB.TutorialService.MarkIntroCompleted();
-            MB.MetaStateService.Level.level = 1; // the first upgrade's level, which the tutorial games' experience brings (J69)
             Run(game, "click Continue/button");
 
             Assert.Equal(TutorialPhase.WorldIntro, Phase);
