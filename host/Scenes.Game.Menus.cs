@@ -60,14 +60,13 @@ namespace Rendania.Host
         }
 
         /// What the Game scene holds beyond the core's objects: the options popup that the game menu opens sits beside
-        /// the menu's content, not in it, and the overlay camera draws the UI.
+        /// the menu's content, not in it.
         sealed class GameMenusLayout : MonoBehaviour
         {
             void EditorSetUp()
             {
                 var menu = FindObjectOfType<GameMenuPopup>();
                 Field<OptionsPopup>(menu, "optionsPopup").transform.SetParent(menu.transform, false);
-                FindObjectOfType<GameController>().OverlayCamera.gameObject.AddComponent<OverlayCamera>();
             }
         }
 

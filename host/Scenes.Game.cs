@@ -27,7 +27,6 @@ namespace Rendania.Host
         static readonly (string path, Type[] components)[] GameCore =
         {
             O("GameController", typeof(GameController), typeof(LanguageGameReloader), typeof(GameCameraLayout)),
-            O("GameController/CameraReseter", typeof(CameraReseter)),
             O("GameController/hud/Calendar", typeof(CalendarDisplay)),
             O("GameController/hud/TimeScale", typeof(TimeScalePanel), typeof(TimeScaleLayout)),
             O("GameController/hud/Goods", typeof(GoodsHUD), typeof(GoodsHUDLayout)),
@@ -114,7 +113,8 @@ namespace Rendania.Host
         }
 
         /// The game camera as the scene holds it: the main camera sits on the camera controller's rotator, which looks
-        /// down on the map, behind it at the middle of its zoom range.
+        /// down on the map, behind it at the middle of its zoom range; the controller's reseter brings both back; the
+        /// overlay camera draws the UI.
         sealed class GameCameraLayout : MonoBehaviour
         {
             const float Tilt = 55f;
@@ -127,6 +127,9 @@ namespace Rendania.Host
                 rotator.localRotation = Quaternion.Euler(Tilt, 0f, 0f);
                 controller.MainCamera.transform.SetParent(rotator, false);
                 controller.MainCamera.transform.localPosition = new Vector3(0f, 0f, Zoom);
+                var reseter = controller.CameraController.gameObject.AddComponent<CameraReseter>();
+                SetField(reseter, "toTrack", new[] { rotator, controller.MainCamera.transform });
+                controller.OverlayCamera.gameObject.AddComponent<OverlayCamera>();
             }
         }
     }
