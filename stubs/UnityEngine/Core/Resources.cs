@@ -189,6 +189,8 @@ namespace UnityEngine
                 var property = base.CreateProperty(member, memberSerialization);
                 if (member is FieldInfo)
                 {
+                    // an Odin-serialized field is [NonSerialized] for Unity, and read here all the same
+                    property.Ignored = false;
                     property.Readable = true;
                     property.Writable = true;
                 }
