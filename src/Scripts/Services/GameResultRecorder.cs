@@ -4,8 +4,9 @@ using UnityEngine;
 namespace Rendania.Services
 {
     // What a finished game leaves in the meta and world states: the player's statistics, the years spent (the world's
-    // calendar counts them when the map is loaded next), and for a won game the new town on the world map, the daily
-    // challenge's record and the embark's rewards.
+    // calendar counts them when the map is loaded next), the experience earned with reputation (granted when the world
+    // map opens next), and for a won game the new town on the world map, the daily challenge's record and the embark's
+    // rewards.
     public class GameResultRecorder : Serviceable
     {
         MetaConditionsState Conditions => MetaStateService.GameConditions;
@@ -14,6 +15,7 @@ namespace Rendania.Services
         {
             RecordStats(hasWon);
             WorldStateService.WorldState.inGameYears += CalendarService.Year;
+            MetaStateService.Rewards.expToGrant += GetExp(hasWon);
 
             if (!hasWon)
                 return;
@@ -38,6 +40,16 @@ namespace Rendania.Services
 
             stats.gamesWon++;
             stats.highestWonDifficulty = Mathf.Max(stats.highestWonDifficulty, BiomeService.Difficulty.index);
+        }
+
+        // the biome's ratio of experience to each reputation point; a lost game without any point still earns a little
+        int GetExp(bool hasWon)
+        {
+            var reputation = (int)ReputationService.Reputation.Value;
+            if (!hasWon && reputation == 0)
+                return Biome.expForLooseWithoutPoints;
+
+            return Mathf.RoundToInt(reputation * (hasWon ? Biome.reputationToExpWinRatio : Biome.reputationToExpLooseRatio));
         }
 
         void RecordTown()
