@@ -5,6 +5,7 @@ using Rendania.View.HUD;
 using Rendania.View.HUD.Orders;
 using Rendania.View.HUD.Reputation;
 using Rendania.View.HUD.Result;
+using UnityEngine;
 
 namespace Rendania.Host
 {
@@ -18,7 +19,7 @@ namespace Rendania.Host
             O("GameController/hud/Orders", typeof(OrdersHUD)),
             O("GameController/hud/OrdersButton", typeof(OrdersPopupButton)),
             O("GameController/hud/Trader", typeof(TraderIndicatorController)),
-            O("Popups/Trader", typeof(TraderPanel)),
+            O("Popups/Trader", typeof(TraderPanel), typeof(TraderPanelLayout)),
             O("Popups/TraderAssault", typeof(TraderAssaultPopup)),
             O("Popups/TraderAssaultResult", typeof(TraderAssaultResultPopup)),
             O("Popups/Orders", typeof(OrdersPopup)),
@@ -27,6 +28,31 @@ namespace Rendania.Host
             O("Popups/GameResult/content/Score", typeof(GameScorePanel)),
         };
 
-        static readonly string[] GameTradeInactive = { "GameController/hud/GracePeriod" };
+        static readonly string[] GameTradeInactive =
+        {
+            "GameController/hud/GracePeriod",
+            "Popups/Trader/content/tradeContent/villagePanel/goodSlider", "Popups/Trader/content/tradeContent/traderPanel/goodSlider",
+        };
+
+        /// The trader panel's parts sit in its two contents: the trade's in the trade content, the cancel button of the
+        /// panel without a trader in that panel. The trader's side shows what its goods cost (their buying value).
+        sealed class TraderPanelLayout : MonoBehaviour
+        {
+            static readonly string[] tradeParts =
+            {
+                "villagePanel", "traderPanel", "traderBar", "confirmButton", "cancelButton", "assaultButton", "traderIcon",
+                "nameText", "dialogueText", "labelText", "timeLeftText",
+            };
+
+            void EditorSetUp()
+            {
+                var panel = GetComponent<TraderPanel>();
+                var tradeContent = Field<GameObject>(panel, "tradeContent").transform;
+                foreach (var part in tradeParts)
+                    Field<Component>(panel, part).transform.SetParent(tradeContent, false);
+                SetField(Field<TradingGoodsPanel>(panel, "traderPanel"), "showSellValue", false);
+                Field<Component>(panel, "emptyCancelButton").transform.SetParent(Field<Component>(panel, "noTraderPanel").transform, false);
+            }
+        }
     }
 }
