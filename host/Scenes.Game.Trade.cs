@@ -5,6 +5,7 @@ using Rendania.View.HUD;
 using Rendania.View.HUD.Orders;
 using Rendania.View.HUD.Reputation;
 using Rendania.View.HUD.Result;
+using Rendania.View.HUD.TradeRoutes;
 using UnityEngine;
 
 namespace Rendania.Host
@@ -19,11 +20,15 @@ namespace Rendania.Host
             O("GameController/hud/Orders", typeof(OrdersHUD)),
             O("GameController/hud/OrdersButton", typeof(OrdersPopupButton)),
             O("GameController/hud/Trader", typeof(TraderIndicatorController)),
+            O("GameController/hud/TradeRoutesButton", typeof(TradeRoutesPopupButton)),
             O("Popups/Trader", typeof(TraderPanel), typeof(TraderPanelLayout)),
             O("Popups/TraderAssault", typeof(TraderAssaultPopup)),
             O("Popups/TraderAssaultResult", typeof(TraderAssaultResultPopup)),
+            O("Popups/TradeRoutes", typeof(TradeRoutesPopup)),
             O("Popups/Orders", typeof(OrdersPopup)),
             O("Popups/OrderPick", typeof(OrderPickPopup)),
+            O("Popups/ReputationRewards", typeof(ReputationRewardsPopup)),
+            O("Popups/Wildcard", typeof(WildcardPopup)),
             O("Popups/GameResult", typeof(GameResultPopup)),
             O("Popups/GameResult/content/Score", typeof(GameScorePanel)),
         };

@@ -15,6 +15,8 @@ namespace Rendania.Services
         bool HasRewardFor(int index);
         List<ReputationReward> GetCurrentPicks();
         void ValidateCurrentOptions();
+        List<BuildingModel> GetWildcardOptions();
+        void WildcardPicked(BuildingModel building);
         bool CanAffordReroll();
         void Reroll();
         Good GetRerollPrice();

@@ -143,6 +143,19 @@ namespace Rendania.Services
 
         #endregion
 
+        #region WILDCARDS
+
+        // a wildcard pick (an effect's) lets any blueprint still available be unlocked
+        public List<BuildingModel> GetWildcardOptions() => Serviceable.Settings.Buildings.Where(b => IsAvailable(b)).ToList();
+
+        public void WildcardPicked(BuildingModel building)
+        {
+            Serviceable.GameContentService.Unlock(building);
+            Serviceable.EffectsService.GrantWildcardPick(-1);
+        }
+
+        #endregion
+
         #region CHARGES
 
         public void GrantWildPick()

@@ -26,6 +26,7 @@ public interface ITradeRoutesService : IGameService {
   bool HaveEnoughGoodsFor(TownOfferState state);
   bool HaveEnoughFuelFor(TownOfferState state);
   bool HasReachedLimit();
+  int GetSlotsLeft();
   int CountRoutesToCollect();
   int CountMaxRoutesToStart();
   int CountUnseenCompletedTradeRoutes();
