@@ -6,6 +6,8 @@ using Rendania.View.HUD.Orders;
 using Rendania.View.HUD.Reputation;
 using Rendania.View.HUD.Result;
 using Rendania.View.HUD.TradeRoutes;
+using Rendania.WorldMap.UI;
+using Rendania.WorldMap.UI.Goals;
 using UnityEngine;
 
 namespace Rendania.Host
@@ -29,6 +31,8 @@ namespace Rendania.Host
             O("Popups/OrderPick", typeof(OrderPickPopup)),
             O("Popups/ReputationRewards", typeof(ReputationRewardsPopup)),
             O("Popups/Wildcard", typeof(WildcardPopup)),
+            O("Popups/Goals", typeof(GoalsPopup)),
+            O("Popups/Goals/content/Stats", typeof(GoalsStatsPanel)),
             O("Popups/GameResult", typeof(GameResultPopup)),
             O("Popups/GameResult/content/Score", typeof(GameScorePanel)),
         };

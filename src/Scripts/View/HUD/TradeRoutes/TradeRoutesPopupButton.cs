@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 namespace Rendania.View.HUD.TradeRoutes
 {
-    // Opens the trade routes popup, also with its key.
+    // Opens the trade routes popup, also with its key; there once the trade routes are unlocked in the meta progress.
     public class TradeRoutesPopupButton : GameMB
     {
         [SerializeField] private bool playShowAnim = true;
@@ -18,7 +18,13 @@ namespace Rendania.View.HUD.TradeRoutes
             button.AddCallback(ShowPopup);
             tooltipTrigger.SetUp(GetTooltipDesc);
             GameBlackboardService.TradeRoutesPopupClosed.Subscribe(_ => isShown = false).AddTo(this);
-            CallWhenGameReady(() => SetUpUpdate(SelfUpdate));
+            CallWhenGameReady(SetUp);
+        }
+
+        private void SetUp()
+        {
+            SetActive(MetaPerksService.AreTradeRoutesEnabled());
+            SetUpUpdate(SelfUpdate, true);
         }
 
         private void ShowPopup()
