@@ -3,17 +3,16 @@ using UnityEngine;
 
 namespace Rendania.Services
 {
-    // What a finished game leaves in the meta and world states: the player's statistics, the years spent (the world's
-    // calendar counts them when the map is loaded next), the experience earned with reputation (granted when the world
-    // map opens next), and for a won game the new town on the world map, the daily challenge's record and the embark's
-    // rewards.
+    // What a finished game leaves in the meta and world states (the player's statistics are StatsService's): the years
+    // spent (the world's calendar counts them when the map is loaded next), the experience earned with reputation
+    // (granted when the world map opens next), and for a won game the new town on the world map, the daily challenge's
+    // record and the embark's rewards.
     public class GameResultRecorder : Serviceable
     {
         MetaConditionsState Conditions => MetaStateService.GameConditions;
 
         public void Record(bool hasWon)
         {
-            RecordStats(hasWon);
             WorldStateService.WorldState.inGameYears += CalendarService.Year;
             MetaStateService.Rewards.expToGrant += GetExp(hasWon);
 
@@ -24,22 +23,6 @@ namespace Rendania.Services
             if (Conditions.isDailyChallange)
                 DailyService.MarkAsCompleted(BiomeService.Difficulty);
             GrantRewards();
-        }
-
-        void RecordStats(bool hasWon)
-        {
-            var stats = MetaStateService.Stats;
-            stats.gamesFinished++;
-            stats.lastGameCompleted = hasWon;
-
-            if (!hasWon)
-            {
-                stats.gamesLost++;
-                return;
-            }
-
-            stats.gamesWon++;
-            stats.highestWonDifficulty = Mathf.Max(stats.highestWonDifficulty, BiomeService.Difficulty.index);
         }
 
         // the biome's ratio of experience to each reputation point; a lost game without any point still earns a little

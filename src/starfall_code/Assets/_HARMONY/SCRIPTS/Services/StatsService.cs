@@ -93,6 +93,7 @@ public class StatsService : GameService, IStatsService {
   public void GameFinished(bool hasWon) {
     var meta = Serviceable.MetaStateService.Stats;
     meta.gamesFinished++;
+    meta.lastGameCompleted = hasWon;
     if (!hasWon) {
       meta.gamesLost++;
       return;
