@@ -106,7 +106,7 @@ namespace Rendania.Tests
             var route = MB.StateService.Trade.routes.Single();
             Assert.Equal(carried - offer.good.amount - (offer.good.name == "Wood" ? offer.fuel : 0), Stored(offer.good.name));
 
-            Run(game, $"wait {route.travelTime + 1}", "click TradeRoutesButton/button", "click TradeRoutes/content/routesSlots/collectButton");
+            Run(game, $"wait {route.travelTime + 1}", "key TradeRoutesPopup", "click TradeRoutes/content/routesSlots/collectButton");
 
             Assert.Empty(MB.StateService.Trade.routes);
             Assert.Equal(route.price.amount, Stored("Coins"));
@@ -115,7 +115,7 @@ namespace Rendania.Tests
 
         // J51
         [Fact]
-        public void AnOrderPickedAndDeliveredTakesItsGoodsAndGrantsItsRewards()
+        public void AnOrderPickedTrackedAndDeliveredTakesItsGoodsAndGrantsItsRewards()
         {
             using var game = TestGame.InANewSettlement();
 
@@ -125,6 +125,10 @@ namespace Rendania.Tests
             Run(game, $"click OrderPick/content/{(timber == 0 ? "slots" : "slots(Clone)")}/pickButton");
             Assert.Contains("Popups/Orders/content/slots/active/nameText: Timber for the Crown", game.Screen());
             Assert.Contains("-- not interactable: Popups/Orders/content/slots/active/completeButton", game.Screen());
+            Run(game, "click Orders/content/closeButton");
+            Assert.Contains("GameController/hud/Orders/slots/nameText: Timber for the Crown", game.Screen());
+            Run(game, "click OrdersButton/button", "click Orders/content/slots/active/trackToggle");
+            Assert.DoesNotContain("GameController/hud/Orders/slots/nameText", game.Screen());
 
             var wood = Stored("Wood");
             Store("Wood", 30);
