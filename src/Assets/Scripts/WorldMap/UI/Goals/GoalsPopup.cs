@@ -53,12 +53,12 @@ namespace Rendania.WorldMap.UI.Goals
         private void SetUpGoals()
         {
             var index = 0;
-            foreach (var state in MetaStateService.Goals.goals.Where(IsShown))
+            foreach (var state in MetaStateService.Goals.goals.Where(IsInCategory))
                 goalsSlots.GetOrCreate(index++).SetUp(state, Settings.GetGoal(state.model), Claim);
             goalsSlots.HideRest(index);
         }
 
-        private bool IsShown(GoalState state)
+        private bool IsInCategory(GoalState state)
         {
             var model = Settings.GetGoal(state.model);
             return !state.isLegacy && (category == null || model.label == category);

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 namespace Rendania.View.HUD.Reputation {
   // The blueprints earned with reputation: one of the current pick's options is unlocked for the game, the next pick
-  // follows while any is left; the options can be rerolled for goods.
+  // follows while any is left; once the meta perk allows it, the options can be rerolled for goods.
   public class ReputationRewardsPopup : Popup {
     [SerializeField] Button closeButton;
     [SerializeField] Button rerollButton;
@@ -35,6 +35,8 @@ namespace Rendania.View.HUD.Reputation {
       slots.HideRest(index);
 
       rerollPrice.SetUp(ReputationRewardsService.GetRerollPrice());
+      rerollPrice.SetActive(MetaStateService.Perks.reputationRewardsRerollEnabled);
+      rerollButton.SetActive(MetaStateService.Perks.reputationRewardsRerollEnabled);
       rerollButton.interactable = index > 0 && ReputationRewardsService.CanAffordReroll();
     }
 
