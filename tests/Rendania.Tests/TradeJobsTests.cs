@@ -124,7 +124,7 @@ namespace Rendania.Tests
             var timber = MB.OrdersService.Orders[0].picks.FindIndex(p => p.model == "TimberStock");
             Run(game, $"click OrderPick/content/{(timber == 0 ? "slots" : "slots(Clone)")}/pickButton");
             Assert.Contains("Popups/Orders/content/slots/active/nameText: Timber for the Crown", game.Screen());
-            Assert.Contains("-- not interactable: Popups/Orders/content/slots/active/completeButton", game.Screen());
+            Assert.Matches("-- not interactable: .*Popups/Orders/content/slots/active/completeButton", game.Screen());
             Run(game, "click Orders/content/closeButton");
             Assert.Contains("GameController/hud/Orders/slots/nameText: Timber for the Crown", game.Screen());
             Run(game, "click OrdersButton/button", "click Orders/content/slots/active/trackToggle");
