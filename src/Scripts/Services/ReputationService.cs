@@ -102,7 +102,6 @@ namespace Rendania.Services
         {
             State.reputationPenalty = Mathf.Clamp(value, 0f, GetReputationPenaltyToLoose());
             ReputationPenalty.Value = State.reputationPenalty;
-            Serviceable.StateService.Stats.maxReputationPenalty = Mathf.Max(Serviceable.StateService.Stats.maxReputationPenalty, State.reputationPenalty);
         }
 
         public bool HasReputationPenaltyToLoose() => ReputationPenalty.Value >= GetReputationPenaltyToLoose();
