@@ -1,4 +1,8 @@
 using System;
+using Rendania.View.HUD;
+using Rendania.View.HUD.Cornerstones;
+using Rendania.View.HUD.Perks;
+using Rendania.View.HUD.SeasonConditions;
 
 namespace Rendania.Host
 {
@@ -7,6 +11,12 @@ namespace Rendania.Host
         /// The Game scene's objects of effects, cornerstones, seasons, hostility, blight and rainpunk (issue 15).
         static readonly (string path, Type[] components)[] GameEffects =
         {
+            O("GameController/hud/SeasonRewards", typeof(SeasonRewardsButton)),
+            O("GameController/hud/Perks", typeof(PerksHUD)),
+            O("GameController/hud/Hostility", typeof(HostilityHUD)),
+            O("GameController/hud/SeasonEffects", typeof(SeasonEffectsInitialPanel)),
+            O("Popups/SeasonRewards", typeof(SeasonRewardsPopup)),
+            O("Tooltips/Perk", typeof(PerkTooltip)),
         };
 
         static readonly string[] GameEffectsInactive = new string[0];

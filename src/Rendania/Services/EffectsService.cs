@@ -4,6 +4,7 @@ using Cysharp.Threading.Tasks;
 using Rendania.Buildings;
 using Rendania.Characters;
 using Rendania.Characters.Villagers;
+using Rendania.Controller.Effects;
 using Rendania.Controller.Generator;
 using Rendania.Model;
 using Rendania.Model.Effects;
@@ -38,6 +39,7 @@ namespace Rendania.Services
 
         readonly ProductionCalculator productionCalculator = new ProductionCalculator();
         readonly SaveVillagerEffectsHelper saveVillagerHelper = new SaveVillagerEffectsHelper();
+        HookedEffectsManager hookedEffects;
 
         protected override IService[] GetDependencies() => new IService[]
         {
@@ -49,6 +51,7 @@ namespace Rendania.Services
         protected override UniTask OnLoading()
         {
             RefreshFlags();
+            AddServicesLoadingCallback(StartHooks);
 
             if (Serviceable.WasNotLoaded)
             {
@@ -58,6 +61,17 @@ namespace Rendania.Services
 
             return UniTask.CompletedTask;
         }
+
+        // the hooked effects are watched once every service is loaded (their monitors read what the others hold)
+        void StartHooks()
+        {
+            hookedEffects = new HookedEffectsManager();
+            hookedEffects.AddTo(destroyDisposables);
+        }
+
+        public void AddHookedEffect(HookedEffectModel model) => hookedEffects.Add(model);
+
+        public void RemoveHookedEffect(HookedEffectModel model) => hookedEffects.Remove(model);
 
         void RefreshFlags()
         {

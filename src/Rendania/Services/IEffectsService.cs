@@ -3,6 +3,7 @@ using Rendania.Buildings;
 using Rendania.Characters.Villagers;
 using Rendania.Controller.Generator;
 using Rendania.Model;
+using Rendania.Model.Effects;
 using Rendania.Model.Events;
 using UniRx;
 using UnityEngine;
@@ -53,6 +54,8 @@ namespace Rendania.Services
         void GrantRelicsExtraRewardsChance(float amount, bool dangerous);
         void GrantRelicsExtraRewardsChance(float amount, LabelModel relicLabel);
         void GrantWildcardPick(int amount);
+        void AddHookedEffect(HookedEffectModel model);
+        void RemoveHookedEffect(HookedEffectModel model);
 
         void BlockDangerousGladesInfo(string owner);
         void RemoveGladeInfo(string owner);

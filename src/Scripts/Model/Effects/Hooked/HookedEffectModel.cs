@@ -31,7 +31,7 @@ namespace Rendania.Model.Effects
         effect.Apply(contextType, contextId);
       }
 
-      SO.StateService.HookedEffects.activeEffects.Add(new HookedEffectState(this));
+      SO.EffectsService.AddHookedEffect(this);
     }
 
     protected override void OnRemove(EffectContextType contextType, int contextId)
@@ -40,10 +40,7 @@ namespace Rendania.Model.Effects
         effect.Remove(contextType, contextId);
       }
 
-      var state = SO.StateService.HookedEffects.activeEffects.FirstOrDefault(e => e.model == Name);
-      if (state != null) {
-        SO.StateService.HookedEffects.activeEffects.Remove(state);
-      }
+      SO.EffectsService.RemoveHookedEffect(this);
     }
 
     // the preview text gets, for each hook, how many times it has fired

@@ -23,5 +23,8 @@ namespace Rendania.Model.Effects
   public class HookState
   {
     public int firedAmount;
+    // how far the hook has got towards its next firing
+    public int progress;
+    public float progressFloat;
   }
 }
