@@ -26,12 +26,11 @@ public class RainpunkService : GameService, IRainpunkService {
 
   public void UseWater(Workshop workshop) {
     var water = workshop.GetWaterType();
-    var used = Serviceable.StateService.Stats.waterUsed;
     Serviceable.StorageService.Main.Remove(new Good(water.good.Name, 1));
-    used.Change(water.Name, 1);
     Serviceable.GameBlackboardService.OnWaterUsed.OnNext(workshop);
 
-    if (IsWaterSpawningBlight() && used.Values.Sum() % GetWaterPerCysts() == 0) {
+    // the stats count the water used
+    if (IsWaterSpawningBlight() && Serviceable.StateService.Stats.waterUsed.Values.Sum() % GetWaterPerCysts() == 0) {
       Serviceable.BlightService.AddCysts(workshop, RNG.RollIterations(0, Serviceable.EffectsService.GetBlightRate()));
     }
   }

@@ -39,11 +39,8 @@ namespace Rendania.Services
 
         public void AddCysts(Building source, int cysts)
         {
-            foreach (var cyst in Spread(source, cysts, Blights))
-            {
-                Serviceable.StateService.Stats.cystsSpawned++;
+            foreach (var cyst in Spread(source, cysts, Blights).ToList())
                 Serviceable.GameBlackboardService.OnBlightCystSpawned.OnNext(cyst);
-            }
         }
 
         // the cysts of a removed building grow on the buildings nearest to it

@@ -59,7 +59,7 @@ namespace Rendania.Controller.Effects
     public class GladeDiscoveredMonitor : HookMonitor<GladeDiscoveredHook>
     {
         public GladeDiscoveredMonitor() =>
-            GladesService.OnGladeRevealed.Subscribe(_ => OnGladeRevealed()).AddTo(disposables);
+            GladesService.OnGladeRevealed.Where(GladesService.IsNotInitialGlade).Subscribe(_ => OnGladeRevealed()).AddTo(disposables);
 
         void OnGladeRevealed()
         {

@@ -1,0 +1,177 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json;
+using Rendania.Model;
+using Rendania.Model.State;
+using Rendania.Tools.Runtime;
+using Rendania.WorldMap;
+using Xunit;
+
+namespace Rendania.Tests
+{
+    /// The settlement's effects, cornerstones, seasons, hostility and blight (issue 15), played through the program as the
+    /// player starts it.
+    public class EffectsJobsTests
+    {
+        static void Run(TestGame game, params string[] lines)
+        {
+            foreach (var line in lines)
+                game.Host.Execute(line);
+        }
+
+        static int Stored(string good) => MB.StorageService.Main.GetAmount(good);
+
+        static float ProductionRate => MB.EffectsService.GetBuildingProductionPreviewRate(MB.Settings.GetBuilding("Bakery"), null);
+
+        static void ChangeSeason(TestGame game, Season season)
+        {
+            MB.CalendarService.SetNewSeason(season);
+            game.Host.Settle();
+        }
+
+        // J54
+        [Fact]
+        public void APickedCornerstoneGrantsWhatItNamesAndStaysInTheSave()
+        {
+            using var game = TestGame.InANewSettlement();
+            MB.CornerstonesService.GetCurrentPick().options[0] = "FertileSoil";
+            var rate = ProductionRate;
+
+            Run(game, "click SeasonRewards/button");
+            Assert.Contains("Popups/SeasonRewards/content/slots/nameText: Fertile Soil", game.Screen());
+            Run(game, "click SeasonRewards/content/slots/button");
+
+            var screen = game.Screen();
+            Assert.Contains("Perks/slots(Clone)/effectSlot/desc: Production in all buildings is 15% faster.", screen);
+            Assert.DoesNotContain("SeasonRewards/button", screen);
+            Assert.Equal(rate + 0.15f, ProductionRate, 3);
+
+            Run(game, "click Menu/button", "click Quit/button", "click Continue/button");
+            Assert.True(MB.PerksService.HasPerk("FertileSoil"));
+            Assert.Equal(rate + 0.15f, ProductionRate, 3);
+        }
+
+        // J55
+        [Fact]
+        public void AHookedCornerstoneFiresEachTimeItsHookDoes()
+        {
+            using var game = TestGame.InANewSettlement();
+            MB.CornerstonesService.GetCurrentPick().options[0] = "StormWatch";
+            Run(game, "click SeasonRewards/button", "click SeasonRewards/content/slots/button");
+            var berries = Stored("Berries");
+
+            ChangeSeason(game, Season.Clearance);
+            Assert.Equal(berries, Stored("Berries"));
+            ChangeSeason(game, Season.Storm);
+            Assert.Equal(berries + 20, Stored("Berries"));
+
+            Run(game, "wait 1", "hover Perks/slots(Clone)");
+            Assert.Contains("Tooltips/Perk/singleText: Berries gathered in 1 storms.", game.Screen());
+        }
+
+        [Fact]
+        public void AnEffectAppliedThenRemovedLeavesTheStateAsBefore()
+        {
+            using var game = TestGame.InANewSettlement();
+            // the effects' state: its rates rounded (a rate added then taken away may differ in its last bits), a key
+            // whose change is back to 0 as if it had none
+            string State()
+            {
+                var json = JsonConvert.SerializeObject(new object[]
+                {
+                    MB.StateService.Effects, MB.StateService.Hostility, MB.StateService.HookedEffects,
+                    MB.StateService.BlightActivation.active, MB.StateService.BlightActivation.activationOwners
+                });
+                json = Regex.Replace(json, @"-?\d+\.\d+(E-?\d+)?", m => Math.Round(double.Parse(m.Value, CultureInfo.InvariantCulture), 4).ToString(CultureInfo.InvariantCulture));
+                return Regex.Replace(json, @"\{""Key"":\d+,""Value"":0\},?|""\w+"":0,|,?""\w+"":0(?=\})", "");
+            }
+
+            foreach (var effect in MB.Settings.effects)
+            {
+                var before = State();
+                effect.Apply();
+                effect.Remove();
+                Assert.True(before == State(), effect.Name + "\n" + before + "\n" + State());
+            }
+        }
+
+        [Fact]
+        public void HookedEffectsFireOnTheirHooksAndAreTakenBackWithTheEffect()
+        {
+            using var game = TestGame.InANewSettlement();
+            var kinship = MB.Settings.GetEffect("Kinship");
+            var groups = MB.VillagersService.VillagerCount / 5;
+            var rate = ProductionRate;
+
+            kinship.Apply();
+            Assert.Equal(rate + groups * 0.05f, ProductionRate, 3);
+            for (var i = 0; i < 5; i++)
+                MB.VillagersService.SpawnNewVillager(MB.Settings.Races[0]);
+            game.Host.Settle();
+            Assert.Equal(rate + (groups + 1) * 0.05f, ProductionRate, 3);
+
+            kinship.Remove();
+            Assert.Equal(rate, ProductionRate, 3);
+            Assert.Empty(MB.StateService.HookedEffects.activeEffects);
+        }
+
+        // J56
+        [Fact]
+        public void TheStormBringsItsEffectsAndHostility()
+        {
+            using var game = TestGame.InANewSettlement();
+            var storm = MB.HostilityService.AllSimpleEffects.Where(e => e.season == Season.Storm && MB.SeasonEffectsService.IsReached(e)).ToList();
+            var points = MB.HostilityService.Points.Value;
+
+            ChangeSeason(game, Season.Storm);
+            Assert.NotEmpty(storm);
+            Assert.All(storm, e => Assert.True(MB.PerksService.HasPerk(e.effect), e.Name));
+            Assert.Equal(points + 2 * MB.VillagersService.VillagerCount, MB.HostilityService.Points.Value);
+            Assert.True(MB.BlightService.AreCystsActive());
+            Run(game, "wait 1");
+            Assert.Contains("effectSlot/desc: The forest grows restless", game.Screen());
+
+            ChangeSeason(game, Season.Drizzle);
+            Assert.All(storm, e => Assert.False(MB.PerksService.HasPerk(e.effect), e.Name));
+            Assert.False(MB.BlightService.AreCystsActive());
+        }
+
+        // J57
+        [Fact]
+        public void HostilityLevelsFromTheirSources()
+        {
+            using var game = TestGame.InANewSettlement();
+            var config = MB.Biome.hostility;
+            var villagers = MB.VillagersService.VillagerCount;
+            Assert.Equal(config.GetPointsFor(HostilitySource.Year) + villagers * config.GetPointsFor(HostilitySource.Villager), MB.HostilityService.Points.Value);
+            Assert.Equal(0, MB.HostilityService.Level.Value);
+
+            HostilityRuntimeTools.AddHostility(100 - MB.HostilityService.Points.Value);
+            Assert.Equal(1, MB.HostilityService.Level.Value);
+            Assert.Equal(1, MB.ResolveService.GetGlobalEffectStacks(config.resolveEffect));
+            Assert.Contains("Hostility/levelText: Hostility level 1", game.Screen());
+
+            MB.Settings.GetEffect("WoodlandPeace").Apply();
+            Assert.Equal(100 - villagers, MB.HostilityService.Points.Value);
+            Assert.Equal(0, MB.HostilityService.Level.Value);
+            Assert.Equal(0, MB.ResolveService.GetGlobalEffectStacks(config.resolveEffect));
+        }
+
+        [Fact]
+        public void TheDifficultyTooltipShowsTheSeasonalEffectsAndHostilityOfTheDifficulty()
+        {
+            using var game = new TestGame();
+            MB.TutorialService.SkipTutorial();
+            Run(game, "click Continue/button");
+            var field = MB.WorldMapService.FieldsMap.Keys.OrderBy(f => f.CubicDistanceToCenter()).First(f => MB.WorldMapService.CanBePicked(f, null));
+            Run(game, $"click Field {field.x},{field.y},{field.z}", "click caravans/slots/button", "hover difficultyPicker");
+
+            var screen = game.Screen();
+            Assert.Contains("Tooltips/Difficulty/positiveEffects: 2", screen);
+            Assert.Contains("Tooltips/Difficulty/effectsRange: Mild - Mild", screen);
+            Assert.Contains("Tooltips/Difficulty/maxHostility: 5", screen);
+        }
+    }
+}
