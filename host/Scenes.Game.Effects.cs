@@ -1,4 +1,5 @@
 using System;
+using Rendania.Buildings.UI;
 using Rendania.View.HUD;
 using Rendania.View.HUD.Cornerstones;
 using Rendania.View.HUD.Perks;
@@ -15,6 +16,7 @@ namespace Rendania.Host
             O("GameController/hud/Perks", typeof(PerksHUD)),
             O("GameController/hud/Hostility", typeof(HostilityHUD)),
             O("GameController/hud/SeasonEffects", typeof(SeasonEffectsInitialPanel)),
+            O("GameController/hud/BlightPost", typeof(BlightPostPanel)),
             O("Popups/SeasonRewards", typeof(SeasonRewardsPopup)),
             O("Tooltips/Perk", typeof(PerkTooltip)),
         };

@@ -21,6 +21,23 @@ namespace Rendania.Tests
                 game.Host.Execute(line);
         }
 
+        /// A new settlement embarked on the nearest field of the biome, at the difficulty the embark's picker gives after
+        /// the given clicks on its next button.
+        static TestGame InANewSettlement(string biome, int harderDifficulty = 0)
+        {
+            var game = new TestGame();
+            MB.TutorialService.SkipTutorial();
+            Run(game, "click Continue/button");
+            var field = MB.WorldMapService.FieldsMap.Keys.OrderBy(f => f.CubicDistanceToCenter())
+                .First(f => MB.WorldMapService.CanBePicked(f, null) && MB.WorldMapService.GetField(f).Biome.Name == biome);
+            Run(game, $"click Field {field.x},{field.y},{field.z}", "click caravans/slots/button");
+            for (var i = 0; i < harderDifficulty; i++)
+                Run(game, "click difficultyPicker/nextButton");
+            Run(game, "click pickScreen/confirmButton", "click DecisionPopup/content/confirmButton");
+            game.Host.Settle();
+            return game;
+        }
+
         static int Stored(string good) => MB.StorageService.Main.GetAmount(good);
 
         static float ProductionRate => MB.EffectsService.GetBuildingProductionPreviewRate(MB.Settings.GetBuilding("Bakery"), null);
@@ -138,6 +155,22 @@ namespace Rendania.Tests
             Assert.False(MB.BlightService.AreCystsActive());
         }
 
+        [Fact]
+        public void TheSeasonalEffectsOfANewGameShowAtItsStart()
+        {
+            using var game = InANewSettlement("Ashfen");
+            var effects = MB.HostilityService.AllSimpleEffects;
+
+            var screen = game.Screen();
+            Assert.Equal(effects.Count, screen.Split('\n').Count(l => l.Contains("/levelText: ") && l.Contains("SeasonEffects/content/simpleSlots")));
+            Run(game, "hover simpleSlots/tooltipTrigger");
+            var shown = game.Screen().Split('\n').Single(l => l.Contains("simpleTooltip/nameText: "));
+            Assert.Contains(effects, e => shown.EndsWith(": " + e.DisplayName));
+
+            Run(game, "key Pause", "key Pause", "wait 2");
+            Assert.DoesNotContain("SeasonEffects/content", game.Screen());
+        }
+
         // J57
         [Fact]
         public void HostilityLevelsFromTheirSources()
@@ -157,6 +190,32 @@ namespace Rendania.Tests
             Assert.Equal(100 - villagers, MB.HostilityService.Points.Value);
             Assert.Equal(0, MB.HostilityService.Level.Value);
             Assert.Equal(0, MB.ResolveService.GetGlobalEffectStacks(config.resolveEffect));
+        }
+
+        // J58
+        [Fact]
+        public void BlightCystsGrowOnTheBuildingsAndWakeInTheStorm()
+        {
+            using var game = InANewSettlement("Mossvale", 1);
+            var storage = MB.BuildingsService.Storages.Values.Single().GetBuildingBlight();
+            Assert.True(MB.ConditionsService.IsBlightActive());
+
+            BlightRuntimeTools.AddBlight(1);
+            Assert.Equal(1, storage.GetActiveCysts());
+            Assert.Equal(1, MB.StateService.Stats.cystsSpawned);
+            Assert.False(MB.BlightService.AreCystsActive());
+            Assert.Equal(0f, MB.BlightService.CalculateFrameCorruption());
+
+            ChangeSeason(game, Season.Storm);
+            Run(game, $"wait {MB.Settings.blightConfig.transitionDuration + 1}");
+            Assert.True(MB.BlightService.AreCystsActive());
+            Assert.Equal(1, MB.BlightService.CountGlobalFreeCysts());
+            Assert.Equal(MB.Settings.blightConfig.corruptioPerCystPerSecond * MB.MetaStateService.GameConditions.blightCorruptionRate,
+                MB.BlightService.GetGlobalCorruptionPerSec(), 5);
+
+            ChangeSeason(game, Season.Drizzle);
+            Assert.False(MB.BlightService.AreCystsActive());
+            Assert.Equal(1, storage.GetActiveCysts());
         }
 
         [Fact]
