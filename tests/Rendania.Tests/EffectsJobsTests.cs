@@ -72,7 +72,7 @@ namespace Rendania.Tests
 
         // J55
         [Fact]
-        public void AHookedCornerstoneFiresEachTimeItsHookDoes()
+        public void AHookedCornerstoneFiresEachTimeItsHookDoesAfterALoadToo()
         {
             using var game = TestGame.InANewSettlement();
             MB.CornerstonesService.GetCurrentPick().options[0] = "StormWatch";
@@ -81,6 +81,7 @@ namespace Rendania.Tests
 
             ChangeSeason(game, Season.Clearance);
             Assert.Equal(berries, Stored("Berries"));
+            Run(game, "click Menu/button", "click Quit/button", "click Continue/button");
             ChangeSeason(game, Season.Storm);
             Assert.Equal(berries + 20, Stored("Berries"));
 
@@ -140,11 +141,14 @@ namespace Rendania.Tests
         {
             using var game = TestGame.InANewSettlement();
             var storm = MB.HostilityService.AllSimpleEffects.Where(e => e.season == Season.Storm && MB.SeasonEffectsService.IsReached(e)).ToList();
+            var stormOnVillagers = MB.HostilityService.AllConditionalEffects.Where(e => e.season == Season.Storm && MB.SeasonEffectsService.IsReached(e)).ToList();
+            bool Affected(ConditionalSeasonalEffectModel effect) => MB.VillagersService.Villagers.Values.All(v => v.IsAffectedBy(effect));
             var points = MB.HostilityService.Points.Value;
 
             ChangeSeason(game, Season.Storm);
             Assert.NotEmpty(storm);
             Assert.All(storm, e => Assert.True(MB.PerksService.HasPerk(e.effect), e.Name));
+            Assert.All(stormOnVillagers, e => Assert.True(Affected(e), e.Name));
             Assert.Equal(points + 2 * MB.VillagersService.VillagerCount, MB.HostilityService.Points.Value);
             Assert.True(MB.BlightService.AreCystsActive());
             Run(game, "wait 1");
@@ -152,6 +156,7 @@ namespace Rendania.Tests
 
             ChangeSeason(game, Season.Drizzle);
             Assert.All(storm, e => Assert.False(MB.PerksService.HasPerk(e.effect), e.Name));
+            Assert.All(stormOnVillagers, e => Assert.False(MB.VillagersService.Villagers.Values.Any(v => v.IsAffectedBy(e)), e.Name));
             Assert.False(MB.BlightService.AreCystsActive());
         }
 

@@ -33,6 +33,7 @@ namespace Rendania.Characters.Villagers
         public int resolveTicks = 1;
     }
 
+    [System.Serializable]
     public class VillagerPerksState
     {
         public float speedFactor = 1f;
