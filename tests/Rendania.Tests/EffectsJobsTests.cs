@@ -38,6 +38,13 @@ namespace Rendania.Tests
             return game;
         }
 
+        /// The perks HUD's slot of the perk: the HUD shows the perks that are not hidden, in their order.
+        static string PerkSlot(string perk)
+        {
+            var index = MB.StateService.Effects.perks.Values.Where(p => !p.hidden).ToList().FindIndex(p => p.name == perk);
+            return index == 0 ? "Perks/slots" : $"Perks/slots(Clone)#{index}";
+        }
+
         static int Stored(string good) => MB.StorageService.Main.GetAmount(good);
 
         static float ProductionRate => MB.EffectsService.GetBuildingProductionPreviewRate(MB.Settings.GetBuilding("Bakery"), null);
@@ -61,7 +68,7 @@ namespace Rendania.Tests
             Run(game, "click SeasonRewards/content/slots/button");
 
             var screen = game.Screen();
-            Assert.Contains("Perks/slots(Clone)/effectSlot/desc: Production in all buildings is 15% faster.", screen);
+            Assert.Contains("effectSlot/desc: Production in all buildings is 15% faster.", screen);
             Assert.DoesNotContain("SeasonRewards/button", screen);
             Assert.Equal(rate + 0.15f, ProductionRate, 3);
 
@@ -85,7 +92,7 @@ namespace Rendania.Tests
             ChangeSeason(game, Season.Storm);
             Assert.Equal(berries + 20, Stored("Berries"));
 
-            Run(game, "wait 1", "hover Perks/slots(Clone)");
+            Run(game, "wait 1", "hover " + PerkSlot("StormWatch"));
             Assert.Contains("Tooltips/Perk/singleText: Berries gathered in 1 storms.", game.Screen());
         }
 
