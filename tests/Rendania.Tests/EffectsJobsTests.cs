@@ -68,7 +68,7 @@ namespace Rendania.Tests
             Run(game, "click SeasonRewards/content/slots/button");
 
             var screen = game.Screen();
-            Assert.Contains("effectSlot/desc: Production in all buildings is 15% faster.", screen);
+            Assert.Matches(@"hud/Perks/slots[^/]*/effectSlot/desc: Production in all buildings is 15% faster\.", screen);
             Assert.DoesNotContain("SeasonRewards/button", screen);
             Assert.Equal(rate + 0.15f, ProductionRate, 3);
 
@@ -159,7 +159,7 @@ namespace Rendania.Tests
             Assert.Equal(points + 2 * MB.VillagersService.VillagerCount, MB.HostilityService.Points.Value);
             Assert.True(MB.BlightService.AreCystsActive());
             Run(game, "wait 1");
-            Assert.Contains("effectSlot/desc: The forest grows restless", game.Screen());
+            Assert.Matches("hud/Perks/slots[^/]*/effectSlot/desc: The forest grows restless", game.Screen());
 
             ChangeSeason(game, Season.Drizzle);
             Assert.All(storm, e => Assert.False(MB.PerksService.HasPerk(e.effect), e.Name));
