@@ -1,4 +1,9 @@
 using System;
+using Rendania.Buildings.UI;
+using Rendania.View.HUD;
+using Rendania.View.HUD.Cornerstones;
+using Rendania.View.HUD.Perks;
+using Rendania.View.HUD.SeasonConditions;
 
 namespace Rendania.Host
 {
@@ -7,6 +12,13 @@ namespace Rendania.Host
         /// The Game scene's objects of effects, cornerstones, seasons, hostility, blight and rainpunk (issue 15).
         static readonly (string path, Type[] components)[] GameEffects =
         {
+            O("GameController/hud/SeasonRewards", typeof(SeasonRewardsButton)),
+            O("GameController/hud/Perks", typeof(PerksHUD)),
+            O("GameController/hud/Hostility", typeof(HostilityHUD)),
+            O("GameController/hud/SeasonEffects", typeof(SeasonEffectsInitialPanel)),
+            O("GameController/hud/BlightPost", typeof(BlightPostPanel)),
+            O("Popups/SeasonRewards", typeof(SeasonRewardsPopup)),
+            O("Tooltips/Perk", typeof(PerkTooltip)),
         };
 
         static readonly string[] GameEffectsInactive = new string[0];

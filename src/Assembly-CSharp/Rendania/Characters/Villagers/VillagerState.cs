@@ -34,6 +34,7 @@ namespace Rendania.Characters.Villagers
         public int resolveTicks = 1;
     }
 
+    [System.Serializable]
     public class VillagerPerksState
     {
         public float speedFactor = 1f;
