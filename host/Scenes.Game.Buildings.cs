@@ -1,4 +1,11 @@
 using System;
+using System.Linq;
+using Rendania.Buildings;
+using Rendania.Controller;
+using Rendania.Buildings.UI;
+using Rendania.MapObjects.Tooltips;
+using Rendania.View.HUD.Construction;
+using UnityEngine;
 
 namespace Rendania.Host
 {
@@ -7,8 +14,39 @@ namespace Rendania.Host
         /// The Game scene's objects of buildings: construction, panels, production, storage, relics, the altar and the hearth (issue 13).
         static readonly (string path, Type[] components)[] GameBuildings =
         {
+            O("GameController/hud/Construction", typeof(ConstructionHUD), typeof(MainCameraTag), typeof(BuildingPrefabsLayout)),
+            O("GameController/hud/Panels/Simple", typeof(SimplePanel)),
+            O("Tooltips/BuildButton", typeof(BuildButtonTooltip)),
+            O("Tooltips/Building", typeof(BuildingTooltip)),
+            O("Tooltips/BuildingConstruction", typeof(BuildingConstructionTooltip)),
+            O("Tooltips/BuildingRemoval", typeof(BuildingRemovalTooltip)),
         };
 
-        static readonly string[] GameBuildingsInactive = new string[0];
+        /// The build menu's buildings (shown when their category opens) and the goods HUD's goods (shown when their
+        /// category is picked) are templates the scene holds hidden.
+        static readonly string[] GameBuildingsInactive =
+        {
+            "GameController/hud/Construction/buildingsSlots",
+            "GameController/hud/Goods/goodsSlots",
+        };
+    
+        /// The game's main camera is tagged as the scene's main camera (Camera.main): the world tooltips of the
+        /// buildings are placed on the screen where it sees them.
+        sealed class MainCameraTag : MonoBehaviour
+        {
+            void EditorSetUp() => FindObjectOfType<GameController>().MainCamera.gameObject.tag = "MainCamera";
+        }
+    
+        /// The buildings' prefabs as the editor saved them: each view has its construction animator (the scaffolding
+        /// that rises while the building is built).
+        sealed class BuildingPrefabsLayout : MonoBehaviour
+        {
+            void EditorSetUp()
+            {
+                foreach (var view in MB.Settings.Buildings.Concat(MB.Settings.relics).Select(m => m.Prefab?.BuildingView).Where(v => v != null))
+                    if (Field<ConstructionAnimator>(view, "constructionAnimator") == null)
+                        SetField(view, "constructionAnimator", Serializer.Placeholder(typeof(SimpleConstructionAnimator), "constructionAnimator", view.transform));
+            }
+        }
     }
 }

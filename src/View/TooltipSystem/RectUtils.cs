@@ -9,6 +9,10 @@ namespace Rendania
         {
             var screenPos = Camera.main.WorldToScreenPoint(worldPos);
 
+            // no main canvas known: the screen itself is the canvas
+            if (canvas == null)
+                return new Vector3(screenPos.x, screenPos.y, 0f);
+
             if (canvas.renderMode == RenderMode.ScreenSpaceOverlay || overlayCamera == null)
                 return new Vector3(screenPos.x, screenPos.y, canvas.transform.position.z);
 
