@@ -1,10 +1,13 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using Rendania.Buildings;
 using Rendania.Controller;
 using Rendania.Buildings.UI;
 using Rendania.MapObjects.Tooltips;
+using Rendania.View;
 using Rendania.View.HUD.Construction;
+using TMPro;
 using UnityEngine;
 
 namespace Rendania.Host
@@ -15,7 +18,8 @@ namespace Rendania.Host
         static readonly (string path, Type[] components)[] GameBuildings =
         {
             O("GameController/hud/Construction", typeof(ConstructionHUD), typeof(MainCameraTag), typeof(BuildingPrefabsLayout)),
-            O("GameController/hud/Panels/Simple", typeof(SimplePanel)),
+            O("GameController/hud/Panels/Simple", typeof(SimplePanel), typeof(BuildingPanelLayout)),
+            O("GameController/hud/Panels/Storage", typeof(StoragePanel), typeof(BuildingPanelLayout)),
             O("Tooltips/BuildButton", typeof(BuildButtonTooltip)),
             O("Tooltips/Building", typeof(BuildingTooltip)),
             O("Tooltips/BuildingConstruction", typeof(BuildingConstructionTooltip)),
@@ -46,6 +50,23 @@ namespace Rendania.Host
                 foreach (var view in MB.Settings.Buildings.Concat(MB.Settings.relics).Select(m => m.Prefab?.BuildingView).Where(v => v != null))
                     if (Field<ConstructionAnimator>(view, "constructionAnimator") == null)
                         SetField(view, "constructionAnimator", Serializer.Placeholder(typeof(SimpleConstructionAnimator), "constructionAnimator", view.transform));
+            }
+        }
+    
+        /// A building panel as its prefab is built: the specialization text sits in its own row (which it hides when
+        /// the building has no specialization), and the parts that lock their activation (construction, effects,
+        /// upgrades) hide as a whole.
+        sealed class BuildingPanelLayout : MonoBehaviour
+        {
+            void EditorSetUp()
+            {
+                var panel = GetComponent<BuildingPanel>();
+                var text = Field<TMP_Text>(panel, "specializationText").transform;
+                var row = new GameObject("SpecText", typeof(RectTransform)).transform;
+                row.SetParent(text.parent, false);
+                text.SetParent(row, false);
+                foreach (var part in GetComponentsInChildren<MonoBehaviour>(true).Where(c => c.GetType().GetField("activation", BindingFlags.Instance | BindingFlags.NonPublic)?.FieldType == typeof(ActivationLock)))
+                    SetField(part, "activation", part.gameObject.AddComponent<ActivationLock>());
             }
         }
     }

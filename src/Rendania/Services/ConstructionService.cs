@@ -32,31 +32,26 @@ namespace Rendania.Services
 
         #region Constructing
 
-        // the new building follows the pointer until it is placed; leaving the construction mode drops it
+        // the new building follows the pointer until it is placed; the cancel input drops it
         async UniTaskVoid Construct(BuildingModel model)
         {
             var building = BuildingsFactory.Create(model);
             Serviceable.ModeService.ConstructionStarted();
-            var modeLeft = Serviceable.ModeService.BuildingConstructionMode
-                .SkipLatestValueOnSubscribe()
-                .Where(isOn => !isOn)
-                .Subscribe(_ => building.Destroy());
+            var canceled = Serviceable.InputService.OnCancel.Subscribe(_ => building.Destroy());
 
             try
             {
                 await building.StartPlacing();
+                building.ManualPlacingFinished();
             }
             catch (OperationCanceledException)
             {
-                return;
             }
             finally
             {
-                modeLeft.Dispose();
+                canceled.Dispose();
+                Serviceable.ModeService.ConstructionCompleted();
             }
-
-            building.ManualPlacingFinished();
-            Serviceable.ModeService.ConstructionCompleted();
         }
 
         void UpdateConstructionCosts()
