@@ -7,6 +7,7 @@ using Rendania.Buildings.UI;
 using Rendania.MapObjects.Tooltips;
 using Rendania.View;
 using Rendania.View.HUD.Construction;
+using Rendania.View.Popups.Recipes;
 using TMPro;
 using UnityEngine;
 
@@ -20,6 +21,8 @@ namespace Rendania.Host
             O("GameController/hud/Construction", typeof(ConstructionHUD), typeof(MainCameraTag), typeof(BuildingPrefabsLayout)),
             O("GameController/hud/Panels/Simple", typeof(SimplePanel), typeof(BuildingPanelLayout)),
             O("GameController/hud/Panels/Storage", typeof(StoragePanel), typeof(BuildingPanelLayout)),
+            O("GameController/hud/Recipes", typeof(RecipesPopupButton)),
+            O("Popups/Recipes", typeof(RecipesPopup)),
             O("Tooltips/BuildButton", typeof(BuildButtonTooltip)),
             O("Tooltips/Building", typeof(BuildingTooltip)),
             O("Tooltips/BuildingConstruction", typeof(BuildingConstructionTooltip)),

@@ -7,6 +7,7 @@ using UnityEngine;
 namespace Rendania.Buildings.UI {
 public class WorkshopRecipeSlot : BaseRecipeSlot {
     [SerializeField] TMP_Text limitText;
+    [SerializeField] WorkshopRecipeLimitPanel limitPanel;
     [SerializeField] List<IngredientSlot> ingredientsSlots;
 
     Workshop workshop;
@@ -21,6 +22,7 @@ public class WorkshopRecipeSlot : BaseRecipeSlot {
         model = workshop.GetRecipeModel(state);
         SetUp(workshop, model, state);
         SetUpIngredients();
+        limitPanel.SetUp(model, state, OnAnyInteraction);
         SetUpTime(EffectsService.GetBuildingProductionTime(workshop, model, model.productionTime));
         OnGlobalLimitChanged(WorkshopsService.GetGlobalLimitFor(model));
     }
