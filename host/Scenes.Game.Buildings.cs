@@ -3,9 +3,11 @@ using System.Linq;
 using System.Reflection;
 using Rendania.Buildings;
 using Rendania.Controller;
+using Rendania.Controller.Buildings;
 using Rendania.Buildings.UI;
 using Rendania.MapObjects.Tooltips;
 using Rendania.View;
+using Rendania.View.HUD;
 using Rendania.View.HUD.Construction;
 using Rendania.View.Popups.Recipes;
 using TMPro;
@@ -18,9 +20,12 @@ namespace Rendania.Host
         /// The Game scene's objects of buildings: construction, panels, production, storage, relics, the altar and the hearth (issue 13).
         static readonly (string path, Type[] components)[] GameBuildings =
         {
-            O("GameController/hud/Construction", typeof(ConstructionHUD), typeof(MainCameraTag), typeof(BuildingPrefabsLayout)),
+            O("GameController/BuildingsLayout", typeof(MainCameraTag), typeof(BuildingPrefabsLayout), typeof(GoodsHUDLayout)),
+            O("GameController/hud/Construction", typeof(ConstructionHUD)),
             O("GameController/hud/Panels/Simple", typeof(SimplePanel), typeof(BuildingPanelLayout)),
             O("GameController/hud/Panels/Storage", typeof(StoragePanel), typeof(BuildingPanelLayout)),
+            O("GameController/hud/Panels/Hearth", typeof(HearthPanel), typeof(BuildingPanelLayout)),
+            O("GameController/Hubs", typeof(HubsController), typeof(HubsEffectsManager)),
             O("GameController/hud/Recipes", typeof(RecipesPopupButton)),
             O("Popups/Recipes", typeof(RecipesPopup)),
             O("Tooltips/BuildButton", typeof(BuildButtonTooltip)),
@@ -70,6 +75,16 @@ namespace Rendania.Host
                 text.SetParent(row, false);
                 foreach (var part in GetComponentsInChildren<MonoBehaviour>(true).Where(c => c.GetType().GetField("activation", BindingFlags.Instance | BindingFlags.NonPublic)?.FieldType == typeof(ActivationLock)))
                     SetField(part, "activation", part.gameObject.AddComponent<ActivationLock>());
+            }
+        }
+    
+        /// The goods HUD as its prefab is built: the hearth's sacrifice marker stands by the category of the fuels.
+        sealed class GoodsHUDLayout : MonoBehaviour
+        {
+            void EditorSetUp()
+            {
+                var marker = Field<HeartSacrificeMarker>(FindObjectOfType<GoodsHUD>(), "heartSacrificeMarker");
+                SetField(marker, "fuelCategory", MB.Settings.Goods.First(g => g.canBeBurned).category);
             }
         }
     }

@@ -60,7 +60,7 @@ namespace Rendania.Services
             var goods = recipe.goods.ToGood() * GetStacks(hearth, recipe);
             if (!Serviceable.StorageService.Main.IsAvailable(goods))
             {
-                LowerStacks(hearth, recipe, 0);
+                SetStacks(hearth, recipe, 0);
                 return;
             }
 
@@ -72,18 +72,28 @@ namespace Rendania.Services
         {
             foreach (var hearth in Hearths)
             foreach (var recipe in hearth.model.sacrificeRecipes)
-                LowerStacks(hearth, recipe, Mathf.Min(GetStacks(hearth, recipe), maxStacks(recipe)));
+                SetStacks(hearth, recipe, Mathf.Min(GetStacks(hearth, recipe), maxStacks(recipe)));
         }
 
-        void LowerStacks(Hearth hearth, HearthSacrificeRecipe recipe, int stacks)
+        public int GetStacks(Hearth hearth, HearthSacrificeRecipe recipe) =>
+            hearth.state.sacrificeStacks.GetValueOrDefault(recipe.effect.Name);
+
+        // as many as the recipe and the effects allow; none while the effects block sacrifices
+        public int GetMaxStacks(HearthSacrificeRecipe recipe) =>
+            Serviceable.EffectsService.IsHearthSacrificeBlocked.Value
+                ? 0
+                : Serviceable.EffectsService.GetMaxStacksFor(recipe);
+
+        // each stack added gives the sacrifice's effect once more, each one taken away removes it once
+        public void SetStacks(Hearth hearth, HearthSacrificeRecipe recipe, int stacks)
         {
+            for (int i = GetStacks(hearth, recipe); i < stacks; i++)
+                recipe.effect.Apply(EffectContextType.Building, hearth.Id);
+
             for (int i = stacks; i < GetStacks(hearth, recipe); i++)
                 recipe.effect.Remove(EffectContextType.Building, hearth.Id);
 
             hearth.state.sacrificeStacks[recipe.effect.Name] = stacks;
         }
-
-        int GetStacks(Hearth hearth, HearthSacrificeRecipe recipe) =>
-            hearth.state.sacrificeStacks.GetValueOrDefault(recipe.effect.Name);
     }
 }

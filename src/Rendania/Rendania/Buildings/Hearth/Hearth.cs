@@ -55,7 +55,7 @@ public class Hearth : ProductionBuilding {
 
 	protected override void OnPicked() {
 		base.OnPicked();
-		UI.SimplePanel.Instance.Show(this);
+		UI.HearthPanel.Instance.Show(this);
 	}
 
 	protected override void OnPlacingStarted() => view.ShowPlacingStarted(this);

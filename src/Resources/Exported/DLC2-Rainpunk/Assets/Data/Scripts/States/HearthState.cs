@@ -10,7 +10,7 @@ public class HearthState : ProductionBuildingState
 {
     public int[] workers;
     public Dictionary<string, int> sacrificeStacks = new();
-    public int hubIndex;
+    public int hubIndex = -1;
     public Good lastFuel;
     public float burningTimeLeft;
     public float sacrificeProgress;
