@@ -5,6 +5,7 @@ using Rendania.Buildings;
 using Rendania.Controller;
 using Rendania.Controller.Buildings;
 using Rendania.Buildings.UI;
+using Rendania.Buildings.UI.Relics;
 using Rendania.MapObjects.Tooltips;
 using Rendania.View;
 using Rendania.View.HUD;
@@ -25,6 +26,7 @@ namespace Rendania.Host
             O("GameController/hud/Panels/Simple", typeof(SimplePanel), typeof(BuildingPanelLayout)),
             O("GameController/hud/Panels/Storage", typeof(StoragePanel), typeof(BuildingPanelLayout)),
             O("GameController/hud/Panels/Hearth", typeof(HearthPanel), typeof(BuildingPanelLayout)),
+            O("GameController/hud/Panels/Relic", typeof(RelicPanel), typeof(BuildingPanelLayout), typeof(RelicPanelLayout)),
             O("GameController/Hubs", typeof(HubsController), typeof(HubsEffectsManager)),
             O("GameController/hud/Recipes", typeof(RecipesPopupButton)),
             O("Popups/Recipes", typeof(RecipesPopup)),
@@ -85,6 +87,16 @@ namespace Rendania.Host
             {
                 var marker = Field<HeartSacrificeMarker>(FindObjectOfType<GoodsHUD>(), "heartSacrificeMarker");
                 SetField(marker, "fuelCategory", MB.Settings.Goods.First(g => g.canBeBurned).category);
+            }
+        }
+    
+        /// The relic panel as its prefab is built: the start button's text is on the button.
+        sealed class RelicPanelLayout : MonoBehaviour
+        {
+            void EditorSetUp()
+            {
+                var panel = GetComponent<RelicPanel>();
+                Field<TMP_Text>(panel, "startButtonText").transform.SetParent(Field<UnityEngine.UI.Button>(panel, "startButton").transform, false);
             }
         }
     }
