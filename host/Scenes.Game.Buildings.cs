@@ -5,6 +5,7 @@ using Rendania.Buildings;
 using Rendania.Controller;
 using Rendania.Controller.Buildings;
 using Rendania.Buildings.UI;
+using Rendania.Buildings.UI.Altar;
 using Rendania.Buildings.UI.Relics;
 using Rendania.MapObjects.Tooltips;
 using Rendania.View;
@@ -26,6 +27,7 @@ namespace Rendania.Host
             O("GameController/hud/Panels/Simple", typeof(SimplePanel), typeof(BuildingPanelLayout)),
             O("GameController/hud/Panels/Storage", typeof(StoragePanel), typeof(BuildingPanelLayout)),
             O("GameController/hud/Panels/Hearth", typeof(HearthPanel), typeof(BuildingPanelLayout)),
+            O("GameController/hud/Panels/Altar", typeof(AltarPanel), typeof(BuildingPanelLayout)),
             O("GameController/hud/Panels/Relic", typeof(RelicPanel), typeof(BuildingPanelLayout), typeof(RelicPanelLayout)),
             O("GameController/Hubs", typeof(HubsController), typeof(HubsEffectsManager)),
             O("GameController/hud/Recipes", typeof(RecipesPopupButton)),

@@ -38,7 +38,7 @@ public class Altar : Building {
 		}
 	}
 
-	protected override void OnPicked() => UI.SimplePanel.Instance.Show(this);
+	protected override void OnPicked() => UI.Altar.AltarPanel.Instance.Show(this);
 
 	protected override void OnPlacingStarted() => view.ShowPlacingStarted(this);
 	protected override void OnPlaced() => view.ShowPlaced();
