@@ -27,6 +27,8 @@ namespace Rendania.Host
             O("GameController/hud/Panels/Simple", typeof(SimplePanel), typeof(BuildingPanelLayout)),
             O("GameController/hud/Panels/Storage", typeof(StoragePanel), typeof(BuildingPanelLayout)),
             O("GameController/hud/Panels/Hearth", typeof(HearthPanel), typeof(BuildingPanelLayout)),
+            O("GameController/hud/Panels/Camp", typeof(CampPanel), typeof(BuildingPanelLayout)),
+            O("GameController/hud/Panels/GathererHut", typeof(GathererHutPanel), typeof(BuildingPanelLayout)),
             O("GameController/hud/Panels/Altar", typeof(AltarPanel), typeof(BuildingPanelLayout)),
             O("GameController/hud/Panels/Relic", typeof(RelicPanel), typeof(BuildingPanelLayout), typeof(RelicPanelLayout)),
             O("GameController/Hubs", typeof(HubsController), typeof(HubsEffectsManager)),
