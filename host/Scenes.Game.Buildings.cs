@@ -69,7 +69,7 @@ namespace Rendania.Host
     
         /// A building panel as its prefab is built: the specialization text sits in its own row (which it hides when
         /// the building has no specialization), and the parts that lock their activation (construction, effects,
-        /// upgrades) hide as a whole.
+        /// upgrades, storage) hide as a whole, hidden until the panel shows them.
         sealed class BuildingPanelLayout : MonoBehaviour
         {
             void EditorSetUp()
@@ -80,7 +80,10 @@ namespace Rendania.Host
                 row.SetParent(text.parent, false);
                 text.SetParent(row, false);
                 foreach (var part in GetComponentsInChildren<MonoBehaviour>(true).Where(c => c.GetType().GetField("activation", BindingFlags.Instance | BindingFlags.NonPublic)?.FieldType == typeof(ActivationLock)))
+                {
                     SetField(part, "activation", part.gameObject.AddComponent<ActivationLock>());
+                    part.gameObject.SetActive(false);
+                }
             }
         }
     

@@ -1,0 +1,269 @@
+using System.Linq;
+using Rendania.Buildings;
+using Rendania.Buildings.UI;
+using Rendania.Model;
+using Rendania.Services;
+using Rendania.Tools.Runtime;
+using Rendania.View.HUD.Construction;
+using Rendania.View.Popups.Recipes;
+using TMPro;
+using UniRx;
+using UnityEngine;
+using Xunit;
+
+namespace Rendania.Tests
+{
+    /// The settlement's buildings (issue 13): construction, panels and workers, production and recipes, storage and
+    /// goods, glade events, the altar and the hearth, played through the program as the player starts it.
+    public class BuildingsJobsTests
+    {
+        static readonly Vector2Int Free = new Vector2Int(31, 25);
+        static readonly Vector2Int OtherFree = new Vector2Int(25, 24);
+        const string HearthField = "28,28";
+
+        static void Run(TestGame game, params string[] lines)
+        {
+            foreach (var line in lines)
+                game.Host.Execute(line);
+        }
+
+        /// A new settlement whose game runs at its highest speed.
+        static TestGame Settlement()
+        {
+            var game = TestGame.InANewSettlement();
+            Run(game, "key GameSpeed4");
+            return game;
+        }
+
+        static string At(Vector2Int field) => $"{field.x},{field.y}";
+
+        static int Stored(string good) => MB.StorageService.Main.GetAmount(good);
+
+        static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+
+        /// A click on the object as the host names it: its parent's and its own name, the n-th of those so named.
+        static void Click(TestGame game, Transform target)
+        {
+            var name = target.parent.name + "/" + target.name;
+            var same = Object.FindObjectsOfType<Transform>().Where(t => PathOf(t).EndsWith("/" + name)).ToList();
+            Run(game, $"click {name}#{same.IndexOf(target) + 1}");
+        }
+
+        /// The building's category opened in the build menu and the building picked there: it follows the pointer.
+        static void PickInBuildMenu(TestGame game, string building)
+        {
+            var model = MB.Settings.GetBuilding(building);
+            var category = Object.FindObjectsOfType<BuildingsCategorySlot>().First(s => s.Category == model.category);
+            Click(game, category.transform.Find("button"));
+            var slot = Object.FindObjectsOfType<BuildingSlot>().First(s => s.transform.Find("nameText").GetComponent<TMP_Text>().text == model.displayName.Text);
+            Click(game, slot.transform.Find("button"));
+        }
+
+        /// A building standing finished at the field, as the settlement's first buildings are made.
+        static T Standing<T>(string building, Vector2Int field) where T : Building
+            => (T)BuildingsFactory.CreateCompleted(MB.Settings.GetBuilding(building), field);
+
+        static void AssignWorker(TestGame game, string panel) =>
+            Run(game, $"click Panels/{panel}/content/workersPanel/slots/button", "click workersPanel/menu/slots/button");
+
+        // J40
+        [Fact]
+        public void ABuildingPickedInTheBuildMenuIsBuiltMovedAndRemovedWithItsMaterialsBack()
+        {
+            using var game = Settlement();
+
+            PickInBuildMenu(game, "Bakery");
+            Run(game, $"hover {At(Free)}", "key Building rotation", $"click {At(Free)}");
+            var bakery = MB.BuildingsService.Constructions.Values.Single();
+            Assert.Equal(1, bakery.Rotation);
+            Run(game, "wait 15");
+            Assert.True(bakery.BuildingState.finished);
+            Assert.Equal(10, Stored("Wood"));
+
+            Run(game, $"click {At(Free)}", "click Panels/Simple/content/moveButton", $"click {At(OtherFree)}");
+            Assert.Equal(OtherFree, bakery.Field);
+
+            Run(game, "click Construction/destructionButton", $"click {At(OtherFree)}", "click DecisionPopup/content/confirmButton");
+            Assert.Empty(MB.BuildingsService.Workshops);
+            Assert.Equal(20, Stored("Wood"));
+        }
+
+        [Fact]
+        public void ABuildingIsNotPlacedOnATakenFieldNorOnAGladeNotYetRevealed()
+        {
+            using var game = Settlement();
+            var hidden = MB.GladesService.Glades.First().fields.First();
+
+            PickInBuildMenu(game, "Bakery");
+            Run(game, $"click {HearthField}", $"click {At(hidden)}");
+            Assert.Empty(MB.BuildingsService.Constructions);
+
+            Run(game, $"click {At(Free)}");
+            Assert.Single(MB.BuildingsService.Constructions);
+        }
+
+        // J41
+        [Fact]
+        public void PickingABuildingShowsItsPanelWhoseWorkerSlotGivesAVillagerOfThePickedRaceItsProfession()
+        {
+            using var game = Settlement();
+            var bakery = Standing<Workshop>("Bakery", Free);
+
+            Run(game, $"click {At(Free)}");
+            Assert.Contains("Panels/Simple/content/nameText: Bakery", game.Screen());
+            AssignWorker(game, "Simple");
+
+            var baker = MB.VillagersService.GetVillager(bakery.state.workers[0]);
+            Assert.Equal("Baker", baker.state.profession);
+        }
+
+        // J42
+        [Fact]
+        public void ABakerTurnsBerriesIntoFlatbreadThatGoesToTheStorage()
+        {
+            using var game = Settlement();
+            var stored = 0;
+            MB.GameBlackboardService.GoodAdded.Where(g => g.name == "Flatbread").Subscribe(g => stored += g.amount);
+            Standing<Workshop>("Bakery", Free);
+
+            Run(game, $"click {At(Free)}");
+            AssignWorker(game, "Simple");
+            Run(game, "wait 25");
+
+            Assert.True(stored >= 5);
+        }
+
+        [Fact]
+        public void AWorkshopStopsProducingAGoodOnceTheStorageHoldsItsLimit()
+        {
+            using var game = Settlement();
+            var produced = 0;
+            MB.ProductionService.OnGoodProducedAmount("Flatbread").Subscribe(amount => produced += amount);
+            Standing<Workshop>("Bakery", Free);
+
+            MB.GameBlackboardService.RecipesPopupRequested.OnNext(new RecipesPopupRequest(false));
+            Run(game, "click Popups/Recipes/content/workshopSlots/recipeSlot/limitPanel/increaseButton");
+            Assert.Contains("Popups/Recipes/content/workshopSlots/recipeSlot/limitText: 1", game.Screen());
+            Run(game, "click Popups/Recipes/content/closeButton", $"click {At(Free)}");
+            AssignWorker(game, "Simple");
+            Run(game, "wait 25");
+
+            Assert.Equal(1, MB.WorkshopsService.GetGlobalLimitFor("Flatbread"));
+            Assert.Equal(0, produced);
+        }
+
+        // J43
+        [Fact]
+        public void TheGoodsHUDAndTheMainStorageShowTheStoredGoodsAndTheirTrends()
+        {
+            using var game = Settlement();
+
+            Run(game, "hover GameController/hud/Goods/goodsSlots/trendMarker/trigger");
+            Assert.Contains("Now: 20. Average of the last ten minutes", game.Screen());
+
+            Run(game, "click 24,28");
+            var screen = game.Screen();
+            Assert.Contains("Panels/Storage/content/nameText: Main Storage", screen);
+            Assert.Contains("Panels/Storage/content/goodsPanel/slots/counter: 20", screen);
+        }
+
+        [Fact]
+        public void AStorageLimitSetOnABuildingIsTheOneTheNextBuildingOfItsKindStartsWith()
+        {
+            using var game = Settlement();
+            Standing<Camp>("WoodcuttersCamp", Free);
+
+            Run(game, $"click {At(Free)}", "slide Panels/Camp/content/storagePanel/limitSlider 4");
+            var next = Standing<Camp>("WoodcuttersCamp", OtherFree);
+
+            Assert.Equal(4, next.storage.GetUnloadLimit());
+        }
+
+        // J60
+        [Fact]
+        public void AGladeEventIsSearchedByAScoutAndItsRewardReplacesItsPenalty()
+        {
+            using var game = Settlement();
+            var glade = MB.GladesService.Glades.First(g => g.relics.Any());
+            var edge = glade.fields.SelectMany(f => new[] { Vector2Int.up, Vector2Int.down, Vector2Int.left, Vector2Int.right }.Select(d => f + d))
+                .First(MB.ResourcesService.HasNaturalResource);
+            MB.ResourcesService.GetNaturalResource(edge).Harvest();
+            var relic = MB.BuildingsService.Relics.Values.Single();
+            Assert.Equal(0.8f, MB.EffectsService.GetConstructionRate(), 3);
+
+            Run(game, $"click {At(relic.Field)}");
+            AssignWorker(game, "Relic");
+            Run(game, "click Panels/Relic/content/rewards/sets/button", "click Panels/Relic/content/startButton", "wait 25");
+
+            Assert.True(relic.IsInvestigationFinished());
+            Assert.Equal(1f, MB.EffectsService.GetConstructionRate(), 3);
+            Assert.Equal(35, Stored("Wood"));
+        }
+
+        // J61
+        [Fact]
+        public void AnAltarEffectIsPickedForTheMetaCurrenciesItCosts()
+        {
+            using var game = Settlement();
+            MB.MetaEconomyService.Add(new MetaCurrency("Stormglass", 10));
+            Standing<Altar>("Altar", Free);
+
+            Run(game, $"click {At(Free)}");
+            var offered = MB.Settings.GetAltarEffect(MB.StateService.Altar.currentPick[0]);
+            var price = MB.AltarService.GetFullMetaPriceFor(offered);
+            Run(game, "click Panels/Altar/content/effectsSlots/button");
+
+            Assert.True(MB.PerksService.HasPerk(offered.upgradedEffect));
+            Assert.Equal(10 - price, MB.MetaEconomyService.GetAmount("Stormglass"));
+            Assert.Contains($"Value of the allowed treasures: {10 - price}", game.Screen());
+        }
+
+        // J62
+        [Fact]
+        public void AFireKeeperBurnsTheAllowedFuelAndASacrificeGivesItsEffect()
+        {
+            using var game = Settlement();
+            var hearth = MB.BuildingsService.GetMainHearth();
+
+            Run(game, $"click {HearthField}", "click Panels/Hearth/content/fuelsToggles/toggle/button");
+            AssignWorker(game, "Hearth");
+            Run(game, "wait 10");
+            Assert.True(hearth.IsFireOn());
+            Assert.True(Stored("Wood") < 20);
+
+            Run(game, "click Panels/Hearth/content/sacrificesSlots/increaseButton");
+            Assert.Equal(1.2f, MB.EffectsService.GetConstructionRate(), 3);
+            Assert.Contains("Panels/Hearth/content/sacrificesSlots/stacksText: 1/2", game.Screen());
+        }
+
+        [Fact]
+        public void AHearthWithoutFuelGoesOut()
+        {
+            using var game = Settlement();
+            var hearth = MB.BuildingsService.GetMainHearth();
+            var wentOut = false;
+            MB.GameBlackboardService.OnHearthDiedDown.Subscribe(_ => wentOut = true);
+            hearth.AddFuel(new Good("Wood", 1));
+
+            Run(game, "wait 10");
+
+            Assert.False(hearth.IsFireOn());
+            Assert.True(wentOut);
+        }
+
+        [Fact]
+        public void TheConsoleCommandsOfBuildingsGoodsAndTheAltarChangeTheSettlement()
+        {
+            using var game = Settlement();
+
+            GoodsRuntimeTools.AddGood("clay", 12);
+            GoodsRuntimeTools.RemoveGood("Clay", 5);
+            BuildingsRuntimeTools.Unlock("Altar");
+            AltarRuntimeTools.AddAltarEffect("SlowEmbers");
+
+            Assert.Equal(7, GoodsRuntimeTools.GetGoodAmount("Clay"));
+            Assert.Contains("Construction/categoriesSlots(Clone)/nameText: Special", game.Screen());
+            Assert.Equal(0.75f, MB.EffectsService.GetFuelRate(), 3);
+        }
+    }
+}
