@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Rendania.Buildings;
@@ -55,18 +56,30 @@ namespace Rendania.Host
             void EditorSetUp() => FindObjectOfType<GameController>().MainCamera.gameObject.tag = "MainCamera";
         }
     
-        /// The buildings' prefabs as the editor saved them: each view has its construction animator (the scaffolding
-        /// that rises while the building is built).
+        /// The buildings' prefabs as the editor saved them: a building's view is beside it (its RequireComponent
+        /// adds one there), and the view has its construction animator (the scaffolding that rises while the
+        /// building is built).
         sealed class BuildingPrefabsLayout : MonoBehaviour
         {
             void EditorSetUp()
             {
-                foreach (var view in MB.Settings.Buildings.Concat(MB.Settings.relics).Select(m => m.Prefab?.BuildingView).Where(v => v != null))
+                foreach (var building in MB.Settings.Buildings.Concat(MB.Settings.relics).Select(m => m.Prefab).Where(b => b != null))
+                {
+                    var view = building.BuildingView;
+                    var own = (BuildingView)(building.GetComponent(view.GetType()) ?? building.gameObject.AddComponent(view.GetType()));
+                    if (own != view)
+                    {
+                        Serializer.CopySerialized(view, own, new Dictionary<UnityEngine.Object, UnityEngine.Object>());
+                        SetField(building, "view", own);
+                        DestroyImmediate(view);
+                        view = own;
+                    }
                     if (Field<ConstructionAnimator>(view, "constructionAnimator") == null)
                         SetField(view, "constructionAnimator", Serializer.Placeholder(typeof(SimpleConstructionAnimator), "constructionAnimator", view.transform));
+                }
             }
         }
-    
+
         /// A building panel as its prefab is built: the specialization text sits in its own row (which it hides when
         /// the building has no specialization), and the parts that lock their activation (construction, effects,
         /// upgrades, storage) hide as a whole, hidden until the panel shows them.
