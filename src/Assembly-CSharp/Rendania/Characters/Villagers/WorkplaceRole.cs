@@ -18,7 +18,8 @@ namespace Rendania.Characters.Villagers
             }
         }
 
-        protected T Workplace => (T)BuildingsService.GetBuilding(villager.state.workId);
+        // none once the workplace is removed
+        protected T Workplace => BuildingsService.HasBuilding(villager.state.workId) ? (T)BuildingsService.GetBuilding(villager.state.workId) : null;
         protected int WorkplaceIndex => villager.state.workplaceIndex;
 
         public override void Dispose()
