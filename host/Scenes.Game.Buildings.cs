@@ -48,14 +48,14 @@ namespace Rendania.Host
             "GameController/hud/Construction/buildingsSlots",
             "GameController/hud/Goods/goodsSlots",
         };
-    
+
         /// The game's main camera is tagged as the scene's main camera (Camera.main): the world tooltips of the
         /// buildings are placed on the screen where it sees them.
         sealed class MainCameraTag : MonoBehaviour
         {
             void EditorSetUp() => FindObjectOfType<GameController>().MainCamera.gameObject.tag = "MainCamera";
         }
-    
+
         /// The buildings' prefabs as the editor saved them: a building's view is beside it (its RequireComponent
         /// adds one there), and the view has its construction animator (the scaffolding that rises while the
         /// building is built).
@@ -82,7 +82,7 @@ namespace Rendania.Host
 
         /// A building panel as its prefab is built: the specialization text sits in its own row (which it hides when
         /// the building has no specialization), and the parts that lock their activation (construction, effects,
-        /// upgrades, storage) hide as a whole, hidden until the panel shows them.
+        /// upgrades, storage) hide as a whole and are hidden until the panel shows them.
         sealed class BuildingPanelLayout : MonoBehaviour
         {
             void EditorSetUp()
@@ -99,7 +99,7 @@ namespace Rendania.Host
                 }
             }
         }
-    
+
         /// The goods HUD as its prefab is built: the hearth's sacrifice marker stands by the category of the fuels.
         sealed class GoodsHUDLayout : MonoBehaviour
         {
@@ -109,7 +109,7 @@ namespace Rendania.Host
                 SetField(marker, "fuelCategory", MB.Settings.Goods.First(g => g.canBeBurned).category);
             }
         }
-    
+
         /// The relic panel as its prefab is built: the start button's text is on the button.
         sealed class RelicPanelLayout : MonoBehaviour
         {
