@@ -72,19 +72,19 @@ namespace Rendania.Tests
         {
             using var game = Settlement();
 
-            PickInBuildMenu(game, "Bakery");
+            PickInBuildMenu(game, "WoodcuttersCamp");
             Run(game, $"hover {At(Free)}", "key Building rotation", $"click {At(Free)}");
-            var bakery = MB.BuildingsService.Constructions.Values.Single();
-            Assert.Equal(1, bakery.Rotation);
-            Run(game, "wait 15");
-            Assert.True(bakery.BuildingState.finished);
-            Assert.Equal(10, Stored("Wood"));
+            var camp = MB.BuildingsService.Constructions.Values.Single();
+            Assert.Equal(1, camp.Rotation);
+            Run(game, "wait 10");
+            Assert.True(camp.BuildingState.finished);
+            Assert.Equal(16, Stored("Wood"));
 
-            Run(game, $"click {At(Free)}", "click Panels/Simple/content/moveButton", $"click {At(OtherFree)}");
-            Assert.Equal(OtherFree, bakery.Field);
+            Run(game, $"click {At(Free)}", "click Panels/Camp/content/moveButton", $"click {At(OtherFree)}");
+            Assert.Equal(OtherFree, camp.Field);
 
             Run(game, "click Construction/destructionButton", $"click {At(OtherFree)}", "click DecisionPopup/content/confirmButton");
-            Assert.Empty(MB.BuildingsService.Workshops);
+            Assert.Empty(MB.BuildingsService.Camps);
             Assert.Equal(20, Stored("Wood"));
         }
 
@@ -94,7 +94,7 @@ namespace Rendania.Tests
             using var game = Settlement();
             var hidden = MB.GladesService.Glades.First().fields.First();
 
-            PickInBuildMenu(game, "Bakery");
+            PickInBuildMenu(game, "WoodcuttersCamp");
             Run(game, $"click {HearthField}", $"click {At(hidden)}");
             Assert.Empty(MB.BuildingsService.Constructions);
 
