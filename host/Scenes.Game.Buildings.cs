@@ -56,26 +56,26 @@ namespace Rendania.Host
             void EditorSetUp() => FindObjectOfType<GameController>().MainCamera.gameObject.tag = "MainCamera";
         }
 
-        /// The buildings' prefabs as the editor saved them: a building's view is beside it (its RequireComponent
-        /// adds one there), and the view has its construction animator (the scaffolding that rises while the
-        /// building is built).
+        /// The buildings' prefabs as the editor saved them: a building's view, and the other parts its RequireComponent
+        /// puts beside it (its storage), are the ones beside it that it refers to, and the view has its construction
+        /// animator (the scaffolding that rises while the building is built).
         sealed class BuildingPrefabsLayout : MonoBehaviour
         {
             void EditorSetUp()
             {
                 foreach (var building in MB.Settings.Buildings.Concat(MB.Settings.relics).Select(m => m.Prefab).Where(b => b != null))
                 {
-                    var view = building.BuildingView;
-                    var own = (BuildingView)(building.GetComponent(view.GetType()) ?? building.gameObject.AddComponent(view.GetType()));
-                    if (own != view)
-                    {
-                        Serializer.CopySerialized(view, own, new Dictionary<UnityEngine.Object, UnityEngine.Object>());
-                        SetField(building, "view", own);
-                        DestroyImmediate(view);
-                        view = own;
-                    }
-                    if (Field<ConstructionAnimator>(view, "constructionAnimator") == null)
-                        SetField(view, "constructionAnimator", Serializer.Placeholder(typeof(SimpleConstructionAnimator), "constructionAnimator", view.transform));
+                    if (building.GetComponent(building.BuildingView.GetType()) == null)
+                        building.gameObject.AddComponent(building.BuildingView.GetType());
+                    foreach (var field in Serializer.SerializedFields(building.GetType()).Where(f => typeof(Component).IsAssignableFrom(f.FieldType)))
+                        if (field.GetValue(building) is Component part && part.gameObject != building.gameObject && building.GetComponent(part.GetType()) is Component beside)
+                        {
+                            Serializer.CopySerialized(part, beside, new Dictionary<UnityEngine.Object, UnityEngine.Object>());
+                            field.SetValue(building, beside);
+                            DestroyImmediate(part);
+                        }
+                    if (Field<ConstructionAnimator>(building.BuildingView, "constructionAnimator") == null)
+                        SetField(building.BuildingView, "constructionAnimator", Serializer.Placeholder(typeof(SimpleConstructionAnimator), "constructionAnimator", building.BuildingView.transform));
                 }
             }
         }
