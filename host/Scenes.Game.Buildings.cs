@@ -23,7 +23,7 @@ namespace Rendania.Host
         /// The Game scene's objects of buildings: construction, panels, production, storage, relics, the altar and the hearth (issue 13).
         static readonly (string path, Type[] components)[] GameBuildings =
         {
-            O("GameController/BuildingsLayout", typeof(MainCameraTag), typeof(BuildingPrefabsLayout), typeof(GoodsHUDLayout)),
+            O("GameController/BuildingsLayout", typeof(MainCameraTag), typeof(BuildingPrefabsLayout)),
             O("GameController/hud/Construction", typeof(ConstructionHUD)),
             O("GameController/hud/Panels/Simple", typeof(SimplePanel), typeof(BuildingPanelLayout)),
             O("GameController/hud/Panels/Storage", typeof(StoragePanel), typeof(BuildingPanelLayout)),
@@ -97,16 +97,6 @@ namespace Rendania.Host
                     SetField(part, "activation", part.gameObject.AddComponent<ActivationLock>());
                     part.gameObject.SetActive(false);
                 }
-            }
-        }
-
-        /// The goods HUD as its prefab is built: the hearth's sacrifice marker stands by the category of the fuels.
-        sealed class GoodsHUDLayout : MonoBehaviour
-        {
-            void EditorSetUp()
-            {
-                var marker = Field<HeartSacrificeMarker>(FindObjectOfType<GoodsHUD>(), "heartSacrificeMarker");
-                SetField(marker, "fuelCategory", MB.Settings.Goods.First(g => g.canBeBurned).category);
             }
         }
 

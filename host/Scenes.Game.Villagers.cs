@@ -50,19 +50,6 @@ namespace Rendania.Host
             }
         }
 
-        /// A building panel's specialization text sits in a box of its own, which the panel hides when the building has
-        /// no specializations.
-        sealed class BuildingPanelLayout : MonoBehaviour
-        {
-            void EditorSetUp()
-            {
-                var text = Field<TMP_Text>(GetComponent<BuildingPanel>(), "specializationText");
-                var box = new GameObject("specialization", typeof(RectTransform));
-                box.transform.SetParent(text.transform.parent, false);
-                text.transform.SetParent(box.transform, false);
-            }
-        }
-
         /// A race's slot in the resolve popup shows its positive other effects in one slot, its negative ones in another.
         sealed class ResolvePopupLayout : MonoBehaviour
         {

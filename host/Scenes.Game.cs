@@ -48,7 +48,8 @@ namespace Rendania.Host
 
         static readonly string[] GameCoreInactive = { "GameController/hud/Goods/goodsParent", "GameController/hud/Conditions" };
 
-        /// The goods HUD holds its goods' slots in the goods' panel, hidden until a category is picked.
+        /// The goods HUD holds its goods' slots in the goods' panel, hidden until a category is picked; the hearth's
+        /// sacrifice marker stands by the category of the fuels.
         sealed class GoodsHUDLayout : MonoBehaviour
         {
             void EditorSetUp()
@@ -56,6 +57,7 @@ namespace Rendania.Host
                 var hud = GetComponent<GoodsHUD>();
                 foreach (var slot in Field<System.Collections.Generic.List<GoodsHUDSlot>>(hud, "goodsSlots"))
                     slot.transform.SetParent(Field<GameObject>(hud, "goodsParent").transform, false);
+                SetField(Field<HeartSacrificeMarker>(hud, "heartSacrificeMarker"), "fuelCategory", MB.Settings.Goods.First(g => g.canBeBurned).category);
             }
         }
 

@@ -158,7 +158,7 @@ namespace Rendania.Tests
         {
             using var game = Settlement();
 
-            Run(game, "hover GameController/hud/Goods/goodsSlots/trendMarker/trigger");
+            Run(game, "hover GameController/hud/Goods/goodsParent/goodsSlots/trendMarker/trigger");
             Assert.Contains("Now: 20. Average of the last ten minutes", game.Screen());
 
             Run(game, "click 24,28");
@@ -193,7 +193,8 @@ namespace Rendania.Tests
 
             Run(game, $"click {At(relic.Field)}");
             AssignWorker(game, "Relic");
-            Run(game, "click Panels/Relic/content/rewards/sets/button", "click Panels/Relic/content/startButton", "wait 25");
+            Run(game, "key GameSpeed1", "click Panels/Relic/content/rewards/sets/button", "click Panels/Relic/content/startButton", "wait 45");
+            Assert.Equal(Season.Drizzle, MB.CalendarService.Season);
 
             Assert.True(relic.IsInvestigationFinished());
             Assert.Equal(1f, MB.EffectsService.GetConstructionRate(), 3);
