@@ -17,10 +17,14 @@ namespace Rendania.Tests
         public readonly StringWriter Output = new StringWriter();
         public readonly GameHost Host;
 
+        /// The engine's random numbers start from the same seed in every test, so a test plays the same game each run.
+        const int Seed = 20261210;
+
         public TestGame(bool boot = true)
         {
             Directory.CreateDirectory(DataFolder);
             Environment.SetEnvironmentVariable(Application.DataSetting, DataFolder);
+            UnityEngine.Random.InitState(Seed);
             Host = new GameHost(Output);
             if (boot)
                 Host.Boot();
