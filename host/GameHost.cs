@@ -23,6 +23,7 @@ namespace Rendania.Host
     ///                          a button that is not interactable is said to be so, as the click does nothing
     ///   hover NAME             the pointer over that object (tooltips show)
     ///   click X,Y / hover X,Y  in the settlement, a click on (the pointer over) field X,Y of the map
+    ///   rclick NAME / rclick X,Y  a right click on the UI object, or on field X,Y of the map
     ///   key ACTION             an input action (InputConfig's name, e.g. Pause) or a key path (e.g. <Keyboard>/escape)
     ///   type NAME TEXT         text typed into an input field
     ///   slide NAME VALUE       a slider moved
@@ -104,6 +105,13 @@ namespace Rendania.Host
                     break;
                 case "click":
                     Click(rest);
+                    break;
+                case "rclick" when GameMap.TryParse(rest, out var rightClickedField):
+                    GameMap.Click(rightClickedField, KeyCode.Mouse1);
+                    output.WriteLine($"right-clicked the map at {rest}");
+                    break;
+                case "rclick":
+                    Act(rest, go => UIInput.Click(go, PointerEventData.InputButton.Right), "right-clicked");
                     break;
                 case "hover" when GameMap.TryParse(rest, out var pointedField):
                     GameMap.Point(pointedField);

@@ -35,10 +35,10 @@ namespace Rendania.Host
             Input.mousePosition = GameController.Instance.MainCamera.WorldToScreenPoint(center);
         }
 
-        public static void Click(Vector2Int field)
+        public static void Click(Vector2Int field, KeyCode button = KeyCode.Mouse0)
         {
             Point(field);
-            Input.TapKey(KeyCode.Mouse0);
+            Input.TapKey(button);
         }
 
         public static IEnumerable<string> Lines()
