@@ -92,7 +92,7 @@ namespace Rendania.Tutorial.Controllers {
 			HideTooltip();
 
 			SetPhase(TutorialPhase.TimeControl);
-			UnlockTime();
+			UnlockTime(false);
 			await Tasks.WaitUntil(TimeResumed, token);
 			HideTooltip();
 
@@ -213,8 +213,8 @@ namespace Rendania.Tutorial.Controllers {
 			GameMB.TimeScaleService.Lock(this, OnPlayerTryingToUnpause, true);
 		}
 
-		private void UnlockTime() {
-			GameMB.TimeScaleService.Release(this);
+		private void UnlockTime(bool autoUnpause = true) {
+			GameMB.TimeScaleService.Release(this, autoUnpause);
 		}
 
 		private void LockCamera() {

@@ -102,15 +102,10 @@ namespace Rendania.Tests
             CloseTutorialText(game);
             Assert.Equal(TutorialPhase.ReputationPick, Phase);
 
-            // the blueprints picked as the reputation rewards' popup does (J53); the shipped data has fewer blueprints
-            // to offer than the initial picks, whose charges are dropped
-            var rewards = MB.ReputationRewardsService;
-            while (rewards.RewardsToCollect.Value > 0)
-                if (rewards.GetCurrentPicks().Any())
-                    rewards.RewardPicked(MB.Settings.GetBuilding(rewards.GetCurrentPicks().First().building));
-                else
-                    rewards.RemovePickCharge();
-            Run(game, "wait 1"); // the time control's phase ends as the time runs: the tutorial's release of the time resumes it
+            Run(game, "click ReputationReward/content/button", "click ReputationRewards/content/slots/button");
+            Assert.Equal(TutorialPhase.TimeControl, Phase);
+            Assert.Equal(0f, Time.timeScale); // the tutorial's release of the time leaves it to the player
+            Run(game, "click TimeScale/speed1");
             Assert.Equal(TutorialPhase.Wood, Phase);
             CloseTutorialText(game);
 
