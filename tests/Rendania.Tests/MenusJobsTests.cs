@@ -202,7 +202,7 @@ namespace Rendania.Tests
 
         // J81
         [Fact]
-        public void TheBuildsOverridesChooseTheNextGameAndTheWorldDebugModeShowsTheFieldUnderThePointer()
+        public void TheBuildsOverridesChooseTheNextGameTheWorldDebugModeShowsTheFieldUnderThePointerAndTheDevHotkeysOpenTheRewards()
         {
             using var game = new TestGame();
             MB.Build.type = BuildType.LocalDebug;
@@ -219,6 +219,12 @@ namespace Rendania.Tests
                 Run(game, $"click Field {field.x},{field.y},{field.z}", "click caravans/slots/button", "click pickScreen/confirmButton",
                     "click DecisionPopup/content/confirmButton");
                 Assert.Equal("Ashfen", MB.Biome.Name);
+
+                // the HUD's dev hotkeys open the reputation rewards' and the season rewards' popups
+                Run(game, "key DevReputationButton");
+                Assert.Contains("Popups/ReputationRewards/content/slots/nameText: ", game.Screen());
+                Run(game, "click ReputationRewards/content/closeButton", "key DevSeasonRewardsButton");
+                Assert.Contains("Popups/SeasonRewards/content/slots/nameText: ", game.Screen());
             }
             finally
             {
