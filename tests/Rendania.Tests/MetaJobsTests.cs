@@ -216,6 +216,30 @@ namespace Rendania.Tests
             Assert.True(polls.CanPickCaravan(1));
         }
 
+        // J74: the chat votes on an order's picks in its pick popup
+        [Fact]
+        public void TheChatsPollOnAnOrdersPicksLeavesOnlyTheWinnerToPick()
+        {
+            using var game = TestGame.InANewSettlement();
+            using var twitch = SignedInToTwitch();
+            Run(game, "click OrdersButton/button", "click Orders/content/slots/toPick/button");
+            var order = MB.OrdersService.GetCurrentlyPickedOrder();
+            WaitFor(() => MB.TwitchPollService.GetPhaseFor(order) == TwitchPollPhase.InProgress);
+            Assert.Contains("Popups/OrderPick/content/slots/pickButton, Popups/OrderPick/content/slots(Clone)/pickButton", game.Screen());
+            using var ashen = Viewer("ashen_fox");
+            using var mossy = Viewer("mossy_owl");
+
+            ashen.Say("2");
+            mossy.Say("2");
+            Run(game, "wait 16");
+            WaitFor(() => MB.TwitchPollService.GetPhaseFor(order) == TwitchPollPhase.Done);
+            Run(game, "click OrderPick/content/slots/pickButton");
+            Assert.False(order.picked);
+            Run(game, "click OrderPick/content/slots(Clone)/pickButton");
+
+            Assert.Equal(order.picks[1].model, order.model);
+        }
+
         sealed class RecordingSender : IAnalyticsSender
         {
             public readonly List<(string name, Dictionary<string, object> parameters)> events = new List<(string, Dictionary<string, object>)>();

@@ -1,24 +1,15 @@
 using Rendania.Model;
-using Rendania.Model.Orders;
 using Rendania.Services.Twitch;
 using Rendania.View.Menu.Pick;
-using UniRx;
 
 namespace Rendania.View.HUD
 {
     /// <summary>
-    /// The Twitch poll over the picks of the order whose pick popup was requested.
+    /// The Twitch poll over the picks of the order being picked (the one whose pick popup is shown).
     /// </summary>
     public class OrdersPollPanel : BasePollPanel
     {
-        private OrderState order;
-
-        private void Awake()
-        {
-            GameMB.GameBlackboardService.OrderPickPopupRequested.Subscribe(o => order = o).AddTo(this);
-        }
-
-        protected override IPickState State => order;
+        protected override IPickState State => GameMB.OrdersService.GetCurrentlyPickedOrder();
 
         protected override TwitchPollMode GetPollMode() => TwitchPrefsService.OrdersPollMode.Value;
 
