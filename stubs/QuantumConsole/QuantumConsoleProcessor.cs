@@ -1,4 +1,5 @@
-// Stand-in for Quantum Console's QFSW.QC.QuantumConsoleProcessor: finds the [Command] members and runs command lines.
+// Stand-in for Quantum Console's QFSW.QC.QuantumConsoleProcessor: finds the [Command] members and runs command lines;
+// a command's task (Task or UniTask) is awaited and its result printed, as Quantum Console does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -6,6 +7,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace QFSW.QC
@@ -24,6 +26,9 @@ namespace QFSW.QC
             public bool CanRead;
             public bool CanWrite;
         }
+
+        /// Real seconds a command's task may take (web answers included) before the line gives up on it.
+        const int AwaitSeconds = 30;
 
         static List<Command> table;
         static int scannedAssemblies;
@@ -55,7 +60,7 @@ namespace QFSW.QC
                 }
                 try
                 {
-                    return Format(invoke());
+                    return Format(Awaited(invoke()));
                 }
                 catch (TargetInvocationException e) when (e.InnerException != null)
                 {
@@ -67,6 +72,27 @@ namespace QFSW.QC
                 }
             }
             return $"Error: {problem ?? "the arguments do not fit"} (usage: {string.Join(" | ", commands.Select(Signature))})";
+        }
+
+        /// A task's result once it has ended: the frames run meanwhile (main-thread continuations, web answers). Any
+        /// other value is the result itself; a task without a value has none.
+        static object Awaited(object result)
+        {
+            var type = result?.GetType();
+            if (!(result is Task) && !(type?.Namespace == "Cysharp.Threading.Tasks" && (type.Name == "UniTask" || type.Name == "UniTask`1")))
+                return result;
+            var awaiter = type.GetMethod("GetAwaiter", Type.EmptyTypes).Invoke(result, null);
+            var isCompleted = awaiter.GetType().GetProperty("IsCompleted");
+            var timeout = DateTime.UtcNow.AddSeconds(AwaitSeconds);
+            while (!(bool)isCompleted.GetValue(awaiter))
+            {
+                if (DateTime.UtcNow > timeout)
+                    throw new TimeoutException($"the command's task has not ended in {AwaitSeconds} s");
+                UnityEngine.FrameLoop.RunFrame();
+                Thread.Sleep(1);
+            }
+            var value = awaiter.GetType().GetMethod("GetResult").Invoke(awaiter, null);
+            return value?.GetType().Name == "VoidTaskResult" ? null : value;
         }
 
         static bool TryBind(Command command, string[] args, out Func<object> invoke, out string error)

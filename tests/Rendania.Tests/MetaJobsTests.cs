@@ -170,7 +170,7 @@ namespace Rendania.Tests
             }
         }
 
-        // J74: signing in, the chat's commands
+        // J74: signing in, the chat's commands, a poll made from the console
         [Fact]
         public void TheStreamerSignsInToTwitchAndTheChatsHelpIsAnswered()
         {
@@ -187,6 +187,9 @@ namespace Rendania.Tests
             Run(game, "click Options/button");
             Assert.Contains("Twitch/accountText: Signed in to Twitch as Rendania_Live", game.Screen());
             Assert.Contains("Twitch/chatStatusText: Chat: connected", game.Screen());
+
+            // a console command's task is awaited and its result printed (J79)
+            Assert.Contains("\"title\":\"Supper\",\"choices\":[{", QuantumConsoleProcessor.InvokeCommand("twitch.create-poll Supper Bread Berries Fish 30"));
         }
 
         // J74's rule: a chat vote counted once per viewer
