@@ -20,7 +20,7 @@ namespace Rendania.Host
             O("GameController/hud/ReputationReward", typeof(ReputationRewardButton)),
             O("GameController/hud/GracePeriod", typeof(GracePeriodTimer)),
             O("GameController/hud/Orders", typeof(OrdersHUD)),
-            O("GameController/hud/OrdersButton", typeof(OrdersPopupButton)),
+            O("GameController/hud/OrdersButton", typeof(OrdersPopupButton), typeof(OrdersButtonLayout)),
             O("GameController/hud/Trader", typeof(TraderIndicatorController)),
             O("GameController/hud/TradeRoutesButton", typeof(TradeRoutesPopupButton)),
             O("Popups/Trader", typeof(TraderPanel), typeof(TraderPanelLayout)),
@@ -42,6 +42,12 @@ namespace Rendania.Host
             "GameController/hud/GracePeriod",
             "Popups/Trader/content/tradeContent/villagePanel/goodSlider", "Popups/Trader/content/tradeContent/traderPanel/goodSlider",
         };
+
+        /// The HUD's orders button is the animated one (the new order's animation), which also answers the orders' key.
+        sealed class OrdersButtonLayout : MonoBehaviour
+        {
+            void EditorSetUp() => SetField(GetComponent<OrdersPopupButton>(), "animate", true);
+        }
 
         /// The trader panel's parts sit in its two contents: the trade's in the trade content, the cancel button of the
         /// panel without a trader in that panel. The trader's side shows what its goods cost (their buying value).

@@ -68,6 +68,25 @@ namespace Rendania.Tests
             Assert.Contains("Tinker", MB.StateService.Trade.assaultedTraders);
         }
 
+        // J49's merchandise; J53's wildcard
+        [Fact]
+        public void TheTraderSellsAWildcardForCoinsThatUnlocksAnyBlueprintStillAvailable()
+        {
+            using var game = TestGame.InANewSettlement();
+            CallTheTrader(game, BuildTradingPost());
+            Store("Coins", 30);
+
+            Run(game, "click traderPanel/effectsSlots/button", "click tradeContent/cancelButton");
+            Assert.Equal(20, Stored("Coins"));
+            Assert.Contains("GameController/hud/ReputationReward/content/counter: *", game.Screen());
+            Run(game, "click ReputationReward/content/button");
+            Assert.Contains("Popups/Wildcard/content/slots/nameText: Bakery", game.Screen());
+            Run(game, "click Wildcard/content/slots/button");
+
+            Assert.True(MB.GameContentService.IsUnlocked(MB.Settings.GetBuilding("Bakery")));
+            Assert.Equal(0, MB.EffectsService.GetWildcardPicksLeft());
+        }
+
         [Fact]
         public void TheTraderBuysAtTheGoodsSellValueAndSellsAtTheirBuyValue()
         {
@@ -119,7 +138,7 @@ namespace Rendania.Tests
         {
             using var game = TestGame.InANewSettlement();
 
-            Run(game, "click OrdersButton/button", "click Orders/content/slots/toPick/button");
+            Run(game, "key OrdersPopup", "click Orders/content/slots/toPick/button");
             Assert.Contains("Popups/OrderPick/content/slots(Clone)/nameText: ", game.Screen());
             var timber = MB.OrdersService.Orders[0].picks.FindIndex(p => p.model == "TimberStock");
             Run(game, $"click OrderPick/content/{(timber == 0 ? "slots" : "slots(Clone)")}/pickButton");
@@ -208,13 +227,14 @@ namespace Rendania.Tests
 
         // J53
         [Fact]
-        public void AReputationPickAndAWildcardEachUnlockABlueprint()
+        public void AReputationPickUnlocksABlueprintAndOnceThePerkIsGrantedThePicksOptionsAreRerolledForGoods()
         {
             using var game = TestGame.InANewSettlement();
             Assert.Contains("GameController/hud/ReputationReward/content/counter: 3", game.Screen());
 
             Run(game, "click ReputationReward/content/button");
             Assert.Contains("Popups/ReputationRewards/content/slots/nameText: ", game.Screen());
+            Assert.DoesNotContain("rerollButton", game.Screen());
             var option = MB.ReputationRewardsService.GetCurrentPicks().Single().building;
             Run(game, "click ReputationRewards/content/slots/button");
 
@@ -222,14 +242,14 @@ namespace Rendania.Tests
             Assert.Equal(2, MB.ReputationRewardsService.RewardsToCollect.Value);
             Run(game, "click ReputationRewards/content/closeButton");
 
+            MetaRuntimeTools.GrantMetaReward("UnlockBlueprintsReroll");
             MB.MetaStateService.Content.buildings.Add("Kiln");
-            MB.EffectsService.GrantWildcardPick(1);
-            Run(game, "click ReputationReward/content/button");
-            Assert.Contains("Popups/Wildcard/content/slots/nameText: ", game.Screen());
-            Run(game, "click Wildcard/content/slots/button");
+            var wood = Stored("Wood");
+            Run(game, "click ReputationReward/content/button", "click ReputationRewards/content/rerollButton");
 
-            Assert.True(MB.GameContentService.IsUnlocked(MB.Settings.GetBuilding("Kiln")));
-            Assert.Equal(0, MB.EffectsService.GetWildcardPicksLeft());
+            Assert.Equal(wood - 5, Stored("Wood"));
+            Assert.Contains("Popups/ReputationRewards/content/rerollPrice/counter: 15", game.Screen());
+            Assert.Contains("Popups/ReputationRewards/content/slots/nameText: Kiln", game.Screen());
         }
 
         [Fact]
