@@ -11,6 +11,10 @@ namespace Rendania.Model.Effects {
 			SO.EffectsService.GrantWildcardPick(1);
 		}
 
+		protected override void OnRemove(EffectContextType contextType, int contextId) {
+			SO.EffectsService.GrantWildcardPick(-1);
+		}
+
 		public override string GetAmountText() => null;
 
 		protected override Sprite GetDefaultIcon() => overrideIcon;
