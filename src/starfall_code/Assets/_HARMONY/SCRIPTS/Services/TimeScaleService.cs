@@ -9,7 +9,8 @@ using UnityEngine.InputSystem;
 namespace Rendania.Services {
 // The game speed: pause and the four speeds, from the player's keys and buttons (user based) or from the game.
 // An owner that locks the time pauses the game until every lock is released (a lock taken before the service loads
-// too); meanwhile the player's changes are refused (the lock's callback is told). An effect may block pausing. The speed saved with the game is restored.
+// too); meanwhile the player's changes are refused (the lock's callback is told). An effect may block pausing. The
+// speed saved with the game is restored.
 public class TimeScaleService : GameService, ITimeScaleService {
 
   public static readonly float[] Speeds = { 1f, 1.5f, 2f, 3f };
