@@ -22,7 +22,8 @@ namespace Rendania.Host
             O("Popups/Resolve", typeof(ResolvePopup), typeof(ResolvePopupLayout)),
             O("Popups/Newcomers", typeof(NewcomersPopup)),
             O("Popups/Consumption", typeof(ConsumptionPopup)),
-            O("Panels/House", typeof(HousePanel), typeof(BuildingPanelLayout)),
+            O("GameController/hud/Panels/House", typeof(HousePanel), typeof(BuildingPanelLayout)),
+            O("GameController/hud/Panels/Institution", typeof(InstitutionPanel), typeof(BuildingPanelLayout)),
             O("Tooltips/RaceNeed", typeof(RaceNeedTooltip)),
         };
 

@@ -102,35 +102,28 @@ namespace Rendania.Tests
             Assert.Single(MB.BuildingsService.Constructions);
         }
 
-        // J41
+        // J41, J42
         [Fact]
-        public void PickingABuildingShowsItsPanelWhoseWorkerSlotGivesAVillagerOfThePickedRaceItsProfession()
-        {
-            using var game = Settlement();
-            var bakery = Standing<Workshop>("Bakery", Free);
-
-            Run(game, $"click {At(Free)}");
-            Assert.Contains("Panels/Simple/content/nameText: Bakery", game.Screen());
-            AssignWorker(game, "Simple");
-
-            var baker = MB.VillagersService.GetVillager(bakery.state.workers[0]);
-            Assert.Equal("Baker", baker.state.profession);
-        }
-
-        // J42
-        [Fact]
-        public void ABakerTurnsBerriesIntoFlatbreadThatGoesToTheStorage()
+        public void ABakeryPickedAsABlueprintAndBuiltGetsABakerFromItsPanelWhoBakesFlatbreadUntilReleased()
         {
             using var game = Settlement();
             var stored = 0;
             MB.GameBlackboardService.GoodAdded.Where(g => g.name == "Flatbread").Subscribe(g => stored += g.amount);
-            Standing<Workshop>("Bakery", Free);
 
-            Run(game, $"click {At(Free)}");
+            Run(game, "click ReputationReward/content/button", "click ReputationRewards/content/slots/button", "click ReputationRewards/content/closeButton");
+            PickInBuildMenu(game, "Bakery");
+            Run(game, $"hover {At(Free)}", $"click {At(Free)}", "wait 15", $"click {At(Free)}");
+            Assert.Contains("Panels/Simple/content/nameText: Bakery", game.Screen());
             AssignWorker(game, "Simple");
+            var bakery = MB.BuildingsService.Workshops.Values.Single();
+            var baker = MB.VillagersService.GetVillager(bakery.state.workers[0]);
+            Assert.Equal("Baker", baker.Profession);
             Run(game, "wait 25");
-
             Assert.True(stored >= 5);
+
+            Run(game, "rclick Panels/Simple/content/workersPanel/slots/button");
+            Assert.Equal(0, bakery.state.workers[0]);
+            Assert.Equal(MB.Settings.DefaultProfession.Name, baker.Profession);
         }
 
         [Fact]
