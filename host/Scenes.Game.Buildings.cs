@@ -10,6 +10,7 @@ using Rendania.Buildings.UI.Altar;
 using Rendania.Buildings.UI.Relics;
 using Rendania.MapObjects.Tooltips;
 using Rendania.View;
+using Rendania.View.Cameras;
 using Rendania.View.HUD;
 using Rendania.View.HUD.Construction;
 using Rendania.View.Popups.Recipes;
@@ -24,6 +25,7 @@ namespace Rendania.Host
         static readonly (string path, Type[] components)[] GameBuildings =
         {
             O("GameController/BuildingsLayout", typeof(MainCameraTag), typeof(BuildingPrefabsLayout)),
+            O("GameController/CameraTarget", typeof(CameraTarget), typeof(CameraTargetLayout)),
             O("GameController/hud/Construction", typeof(ConstructionHUD)),
             O("GameController/hud/Panels/Simple", typeof(SimplePanel), typeof(BuildingPanelLayout)),
             O("GameController/hud/Panels/Storage", typeof(StoragePanel), typeof(BuildingPanelLayout)),
@@ -54,6 +56,18 @@ namespace Rendania.Host
         sealed class MainCameraTag : MonoBehaviour
         {
             void EditorSetUp() => FindObjectOfType<GameController>().MainCamera.gameObject.tag = "MainCamera";
+        }
+
+        /// The camera's targeter (which brings a building, or the house a panel shows, into view) moves the game's camera
+        /// controller.
+        sealed class CameraTargetLayout : MonoBehaviour
+        {
+            void EditorSetUp()
+            {
+                var target = GetComponent<CameraTarget>();
+                DestroyImmediate(Field<CameraController>(target, "cameraController").gameObject);
+                SetField(target, "cameraController", FindObjectOfType<GameController>().CameraController);
+            }
         }
 
         /// The buildings' prefabs as the editor saved them: a building's view, and the other parts its RequireComponent

@@ -1,11 +1,15 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Rendania.Buildings;
+using Rendania.Buildings.UI;
 using Rendania.Characters.Villagers;
 using Rendania.Model.State;
 using Rendania.Services;
 using Rendania.Tools.Runtime;
+using Rendania.View.HUD.Construction;
 using Rendania.WorldMap;
+using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -42,17 +46,43 @@ namespace Rendania.Tests
             return game;
         }
 
+        static Vector2 Hearth => MB.BuildingsService.Hearths.Values.First().Field;
+
+        static string At(Vector2Int field) => $"{field.x},{field.y}";
+
+        /// The free fields for a building nearest to the point.
+        static Vector2Int FreeFieldNear(Vector2 point) => MB.MapService.Fields.objects.Select(f => f.Pos)
+            .Where(f => new[] { f, f + Vector2Int.right, f + Vector2Int.up, f + Vector2Int.one }
+                .All(p => MB.MapService.InBounds(p) && MB.MapService.GetObjectOn(p) == null && !MB.GladesService.IsGlade(p)))
+            .OrderBy(f => ((Vector2)f - point).sqrMagnitude)
+            .First();
+
         /// A building of that model finished on the free fields nearest to the hearth (as a glade's buildings are).
         static T Build<T>(string model) where T : Building
+            => (T)BuildingsFactory.CreateCompleted(MB.Settings.GetBuilding(model), FreeFieldNear(Hearth));
+
+        /// A building picked in its category of the build menu and placed on the free fields nearest to the point.
+        static Vector2Int BuildFromMenu(TestGame game, string building, Vector2 near)
         {
-            var hearth = MB.BuildingsService.Hearths.Values.First().Field;
-            var field = MB.MapService.Fields.objects.Select(f => f.Pos)
-                .Where(f => new[] { f, f + Vector2Int.right, f + Vector2Int.up, f + Vector2Int.one }
-                    .All(p => MB.MapService.InBounds(p) && MB.MapService.GetObjectOn(p) == null && !MB.GladesService.IsGlade(p)))
-                .OrderBy(f => ((Vector2)f - hearth).sqrMagnitude)
-                .First();
-            return (T)BuildingsFactory.CreateCompleted(MB.Settings.GetBuilding(model), field);
+            var model = MB.Settings.GetBuilding(building);
+            Click(game, Object.FindObjectsOfType<BuildingsCategorySlot>().Single(s => s.Category == model.category));
+            Click(game, Object.FindObjectsOfType<BuildingSlot>().Single(s => s.transform.Find("nameText").GetComponent<TMP_Text>().text == model.displayName.Text));
+            var field = FreeFieldNear(near);
+            Run(game, $"hover {At(field)}", $"click {At(field)}");
+            return field;
         }
+
+        /// A click on the slot's button, as the host names it: the slot's and the button's name, the n-th so named.
+        static void Click(TestGame game, Component slot)
+        {
+            var name = slot.name + "/button";
+            var same = Object.FindObjectsOfType<Transform>().Where(t => t.parent != null && t.parent.name + "/" + t.name == name).ToList();
+            Run(game, $"click {name}#{same.IndexOf(slot.transform.Find("button")) + 1}");
+        }
+
+        /// A villager of the first race offered given work at the building's first free worker slot, on its panel.
+        static void AssignWorker(TestGame game, Vector2Int building, string panel)
+            => Run(game, $"click {At(building)}", $"click Panels/{panel}/content/workersPanel/slots/button", "click workersPanel/menu/slots/button");
 
         /// The buttons on the screen that are not interactable.
         static string NotInteractable(TestGame game) => game.Screen().Split('\n').FirstOrDefault(l => l.StartsWith("-- not interactable:")) ?? "";
@@ -61,26 +91,67 @@ namespace Rendania.Tests
 
         static string[] RacesPresent() => MB.RacesService.ReaveledRaces.Select(r => r.Name).ToArray();
 
-        // J45
+        static readonly Vector2Int[] Sides = { Vector2Int.up, Vector2Int.down, Vector2Int.left, Vector2Int.right };
+
+        /// The fewest trees that stand between the settlement's first glade and another glade, from the first glade on.
+        static List<Vector2Int> TreesToAGlade()
+        {
+            bool IsTree(Vector2Int field) => MB.MapService.InBounds(field) && MB.ResourcesService.HasNaturalResource(field);
+            var cameFrom = new Dictionary<Vector2Int, Vector2Int>();
+            var queue = new Queue<Vector2Int>();
+            foreach (var tree in MB.StateService.World.glades[0].fields.SelectMany(f => Sides.Select(s => f + s)).Where(IsTree).Distinct())
+            {
+                cameFrom[tree] = tree;
+                queue.Enqueue(tree);
+            }
+            while (true)
+            {
+                var tree = queue.Dequeue();
+                if (Sides.Any(s => MB.GladesService.IsGlade(tree + s)))
+                {
+                    var trees = new List<Vector2Int> { tree };
+                    while (cameFrom[trees[0]] != trees[0])
+                        trees.Insert(0, cameFrom[trees[0]]);
+                    return trees;
+                }
+                foreach (var next in Sides.Select(s => tree + s).Where(f => IsTree(f) && !cameFrom.ContainsKey(f)))
+                {
+                    cameFrom[next] = tree;
+                    queue.Enqueue(next);
+                }
+            }
+        }
+
+        // J45, J44, J59
         [Fact]
-        public void AVillagerAssignedToAWorkplaceGoesToWorkThere()
+        public void AWoodcutterGivenWorkOnTheCampsPanelCutsTheMarkedTreesUpToAGladeAndBringsTheWoodUntilReleased()
         {
             using var game = TestGame.InANewSettlement();
-            var hut = Build<GathererHut>("ForagersHut");
-            var villager = MB.VillagersService.Villagers.Values.First();
+            Run(game, "key GameSpeed4");
+            var trees = TreesToAGlade();
+            var glade = Sides.Select(s => MB.GladesService.GetGlade(trees.Last() + s)).First(g => g != null);
+            var camp = BuildFromMenu(game, "WoodcuttersCamp", trees[0]);
+            Run(game, "wait 10");
+            foreach (var kind in trees.GroupBy(t => MB.ResourcesService.GetNaturalResource(t).Model.Name))
+                Run(game, kind.Select(t => $"click {At(t)}").Prepend($"click Harvest/{kind.Key}/button").ToArray());
+            Run(game, "key Cancel", $"click {At(camp)}", "click Panels/Camp/content/onlyMarked/button");
+            AssignWorker(game, camp, "Camp");
+            var woodcutter = MB.VillagersService.Villagers.Values.Single(v => v.Profession == "Woodcutter");
 
-            MB.VillagersService.SetProfession(villager, "Forager", hut, 0);
-            Wait(game, 30);
+            Run(game, $"wait {10 * trees.Count}");
+            Assert.All(trees, t => Assert.False(MB.ResourcesService.HasNaturalResource(t)));
+            Assert.True(glade.wasDiscovered);
+            var relic = MB.BuildingsService.Relics.Values.Single();
+            Assert.Contains(relic.Field, glade.fields);
 
-            Assert.Equal("Forager", villager.Profession);
-            Assert.Equal(villager.Id, hut.Workers[0]);
-            Assert.True(hut.ProductionStorage.GetAmount("Berries") > 0 || villager.state.carriedGood.name == "Berries");
+            var wood = MB.StorageService.Main.GetAmount("Wood");
+            Run(game, $"click {At(camp)}", "click Panels/Camp/content/storagePanel/deliveryButton", "wait 10");
+            Assert.Equal(wood + trees.Count, MB.StorageService.Main.GetAmount("Wood"));
+            Run(game, $"click {At(camp)}", "rclick Panels/Camp/content/workersPanel/slots/button");
+            Assert.Equal(MB.Settings.DefaultProfession.Name, woodcutter.Profession);
 
-            MB.VillagersService.ReleaseFromProfession(villager);
-            Run(game, "wait 1");
-
-            Assert.Equal(MB.Settings.DefaultProfession.Name, villager.Profession);
-            Assert.Equal(0, hut.Workers[0]);
+            Run(game, $"click {At(relic.Field)}");
+            Assert.Contains($"Panels/Relic/content/nameText: {relic.BuildingModel.displayName.Text}", game.Screen());
         }
 
         [Fact]
@@ -89,8 +160,8 @@ namespace Rendania.Tests
             using var game = TestGame.InANewSettlement();
             var count = MB.VillagersService.VillagerCount;
             var hut = Build<GathererHut>("ForagersHut");
-            var worker = MB.VillagersService.Villagers.Values.First();
-            MB.VillagersService.SetProfession(worker, "Forager", hut, 0);
+            AssignWorker(game, hut.Field, "GathererHut");
+            var worker = MB.VillagersService.GetVillager(hut.Workers[0]);
             Run(game, "wait 1");
 
             worker.Die(VillagerLossType.Death, "Command");
@@ -108,8 +179,8 @@ namespace Rendania.Tests
         {
             using var game = TestGame.InANewSettlement();
             var hut = Build<GathererHut>("ForagersHut");
-            var worker = MB.VillagersService.Villagers.Values.First();
-            MB.VillagersService.SetProfession(worker, "Forager", hut, 0);
+            AssignWorker(game, hut.Field, "GathererHut");
+            var worker = MB.VillagersService.GetVillager(hut.Workers[0]);
             ResolveRuntimeTools.AddRaceResolveEffect("Hunger", worker.Race);
             ResolveRuntimeTools.AddRaceResolveEffect("Hunger", worker.Race);
             Run(game, "wait 1");
@@ -127,38 +198,29 @@ namespace Rendania.Tests
 
         // J46
         [Fact]
-        public void AtTheirBreakVillagersEatVisitTheTavernAndTheShelterHousesAsManyAsItHasPlaces()
+        public void AShelterAndATavernBuiltFromTheMenuHouseVillagersAndServeTheirLeisureWhileItsInnkeeperWorks()
         {
             using var game = TestGame.InANewSettlement();
-            var shelter = Build<House>("Shelter");
-            Build<Institution>("Tavern");
+            var shelter = BuildFromMenu(game, "Shelter", Hearth);
+            var tavern = BuildFromMenu(game, "Tavern", Hearth);
             var flatbread = MB.StorageService.Main.GetAmount("Flatbread");
-            Wait(game, 140);
+            Wait(game, 30);
+            AssignWorker(game, tavern, "Institution");
+            Assert.Contains("SwiftBuilders", MB.StateService.BuildingsEffects.activeInstitutionsEffects);
+            Wait(game, 110);
 
             var villagers = MB.VillagersService.Villagers.Values.ToList();
-            Assert.Equal(shelter.GetHousingPlaces(), shelter.state.residents.Count);
+            var places = MB.BuildingsService.Houses.Values.Single().GetHousingPlaces();
+            Assert.Equal(places, villagers.Count(v => v.HaveHouse()));
             Assert.All(villagers, v => Assert.Contains(v.HaveHouse() ? "Shelter" : "Homeless", v.state.resolveEffects.Keys));
             Assert.All(villagers, v => Assert.Contains("Flatbread", v.state.resolveEffects.Keys));
             Assert.Equal(flatbread - villagers.Count, MB.StorageService.Main.GetAmount("Flatbread"));
             Assert.All(villagers.Where(v => v.raceModel.HasNeed("Leisure")), v => Assert.Contains("Leisure", v.state.resolveEffects.Keys));
 
-            Run(game, $"click {shelter.Field.x},{shelter.Field.y}");
-            Assert.Contains($"Residents: {shelter.GetHousingPlaces()}/{shelter.GetHousingPlaces()}", game.Screen());
-        }
+            Run(game, $"click {At(shelter)}");
+            Assert.Contains($"Residents: {places}/{places}", game.Screen());
 
-        [Fact]
-        public void AnInstitutionsEffectsWorkWhileItHasItsWorkers()
-        {
-            using var game = TestGame.InANewSettlement();
-            var tavern = Build<Institution>("Tavern");
-            var innkeeper = MB.VillagersService.Villagers.Values.First();
-
-            MB.VillagersService.SetProfession(innkeeper, "Innkeeper", tavern, 0);
-            Run(game, "wait 1");
-            Assert.Contains("SwiftBuilders", MB.StateService.BuildingsEffects.activeInstitutionsEffects);
-
-            MB.VillagersService.ReleaseFromProfession(innkeeper);
-            Run(game, "wait 1");
+            Run(game, $"click {At(tavern)}", "rclick Panels/Institution/content/workersPanel/slots/button");
             Assert.Empty(MB.StateService.BuildingsEffects.activeInstitutionsEffects);
         }
 
