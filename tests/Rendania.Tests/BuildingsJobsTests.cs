@@ -167,9 +167,23 @@ namespace Rendania.Tests
             Standing<Camp>("WoodcuttersCamp", Free);
 
             Run(game, $"click {At(Free)}", "slide Panels/Camp/content/storagePanel/limitSlider 4");
-            var next = Standing<Camp>("WoodcuttersCamp", OtherFree);
+            PickInBuildMenu(game, "WoodcuttersCamp");
+            Run(game, $"hover {At(OtherFree)}", $"click {At(OtherFree)}");
 
-            Assert.Equal(4, next.storage.GetUnloadLimit());
+            Assert.Equal(4, ((Camp)MB.BuildingsService.Constructions.Values.Single()).storage.GetUnloadLimit());
+        }
+
+        // J49: the trading post that the traders come to
+        [Fact]
+        public void ATradingPostBuiltFromTheBuildMenuShowsTheNextTraderWhenPicked()
+        {
+            using var game = Settlement();
+
+            PickInBuildMenu(game, "TradingPost");
+            Run(game, $"hover {At(Free)}", $"click {At(Free)}", "wait 10", $"click {At(Free)}");
+
+            Assert.Contains("Popups/Trader/content/noTraderPanel/nameText: Next: ", game.Screen());
+            Assert.Equal(15, Stored("Wood"));
         }
 
         // J60
@@ -177,7 +191,7 @@ namespace Rendania.Tests
         public void AGladeEventIsSearchedByAScoutAndItsRewardReplacesItsPenalty()
         {
             using var game = Settlement();
-            var glade = MB.GladesService.Glades.First(g => g.relics.Any());
+            var glade = MB.GladesService.Glades.Where(g => g.relics.Any()).OrderBy(MB.GladesService.GetDistanceToOrigin).First();
             var edge = glade.fields.SelectMany(f => new[] { Vector2Int.up, Vector2Int.down, Vector2Int.left, Vector2Int.right }.Select(d => f + d))
                 .First(MB.ResourcesService.HasNaturalResource);
             MB.ResourcesService.GetNaturalResource(edge).Harvest();
@@ -191,6 +205,7 @@ namespace Rendania.Tests
 
             Assert.True(relic.IsInvestigationFinished());
             Assert.Equal(1f, MB.EffectsService.GetConstructionRate(), 3);
+            Run(game, "wait 30");
             Assert.Equal(35, Stored("Wood"));
         }
 
