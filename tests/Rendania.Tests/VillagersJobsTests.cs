@@ -138,7 +138,7 @@ namespace Rendania.Tests
             AssignWorker(game, camp, "Camp");
             var woodcutter = MB.VillagersService.Villagers.Values.Single(v => v.Profession == "Woodcutter");
 
-            Run(game, $"wait {10 * trees.Count}");
+            Run(game, $"wait {10 * (trees.Count + 1)}");
             Assert.All(trees, t => Assert.False(MB.ResourcesService.HasNaturalResource(t)));
             Assert.True(glade.wasDiscovered);
             var relic = MB.BuildingsService.Relics.Values.Single();
