@@ -102,35 +102,28 @@ namespace Rendania.Tests
             Assert.Single(MB.BuildingsService.Constructions);
         }
 
-        // J41
+        // J41, J42
         [Fact]
-        public void PickingABuildingShowsItsPanelWhoseWorkerSlotGivesAVillagerOfThePickedRaceItsProfession()
-        {
-            using var game = Settlement();
-            var bakery = Standing<Workshop>("Bakery", Free);
-
-            Run(game, $"click {At(Free)}");
-            Assert.Contains("Panels/Simple/content/nameText: Bakery", game.Screen());
-            AssignWorker(game, "Simple");
-
-            var baker = MB.VillagersService.GetVillager(bakery.state.workers[0]);
-            Assert.Equal("Baker", baker.state.profession);
-        }
-
-        // J42
-        [Fact]
-        public void ABakerTurnsBerriesIntoFlatbreadThatGoesToTheStorage()
+        public void ABakeryPickedAsABlueprintAndBuiltGetsABakerFromItsPanelWhoBakesFlatbreadUntilReleased()
         {
             using var game = Settlement();
             var stored = 0;
             MB.GameBlackboardService.GoodAdded.Where(g => g.name == "Flatbread").Subscribe(g => stored += g.amount);
-            Standing<Workshop>("Bakery", Free);
 
-            Run(game, $"click {At(Free)}");
+            Run(game, "click ReputationReward/content/button", "click ReputationRewards/content/slots/button", "click ReputationRewards/content/closeButton");
+            PickInBuildMenu(game, "Bakery");
+            Run(game, $"hover {At(Free)}", $"click {At(Free)}", "wait 15", $"click {At(Free)}");
+            Assert.Contains("Panels/Simple/content/nameText: Bakery", game.Screen());
             AssignWorker(game, "Simple");
+            var bakery = MB.BuildingsService.Workshops.Values.Single();
+            var baker = MB.VillagersService.GetVillager(bakery.state.workers[0]);
+            Assert.Equal("Baker", baker.Profession);
             Run(game, "wait 25");
-
             Assert.True(stored >= 5);
+
+            Run(game, "rclick Panels/Simple/content/workersPanel/slots/button");
+            Assert.Equal(0, bakery.state.workers[0]);
+            Assert.Equal(MB.Settings.DefaultProfession.Name, baker.Profession);
         }
 
         [Fact]
@@ -174,9 +167,23 @@ namespace Rendania.Tests
             Standing<Camp>("WoodcuttersCamp", Free);
 
             Run(game, $"click {At(Free)}", "slide Panels/Camp/content/storagePanel/limitSlider 4");
-            var next = Standing<Camp>("WoodcuttersCamp", OtherFree);
+            PickInBuildMenu(game, "WoodcuttersCamp");
+            Run(game, $"hover {At(OtherFree)}", $"click {At(OtherFree)}");
 
-            Assert.Equal(4, next.storage.GetUnloadLimit());
+            Assert.Equal(4, ((Camp)MB.BuildingsService.Constructions.Values.Single()).storage.GetUnloadLimit());
+        }
+
+        // J49: the trading post that the traders come to
+        [Fact]
+        public void ATradingPostBuiltFromTheBuildMenuShowsTheNextTraderWhenPicked()
+        {
+            using var game = Settlement();
+
+            PickInBuildMenu(game, "TradingPost");
+            Run(game, $"hover {At(Free)}", $"click {At(Free)}", "wait 10", $"click {At(Free)}");
+
+            Assert.Contains("Popups/Trader/content/noTraderPanel/nameText: Next: ", game.Screen());
+            Assert.Equal(15, Stored("Wood"));
         }
 
         // J60
@@ -184,7 +191,7 @@ namespace Rendania.Tests
         public void AGladeEventIsSearchedByAScoutAndItsRewardReplacesItsPenalty()
         {
             using var game = Settlement();
-            var glade = MB.GladesService.Glades.First(g => g.relics.Any());
+            var glade = MB.GladesService.Glades.Where(g => g.relics.Any()).OrderBy(MB.GladesService.GetDistanceToOrigin).First();
             var edge = glade.fields.SelectMany(f => new[] { Vector2Int.up, Vector2Int.down, Vector2Int.left, Vector2Int.right }.Select(d => f + d))
                 .First(MB.ResourcesService.HasNaturalResource);
             MB.ResourcesService.GetNaturalResource(edge).Harvest();
@@ -198,6 +205,7 @@ namespace Rendania.Tests
 
             Assert.True(relic.IsInvestigationFinished());
             Assert.Equal(1f, MB.EffectsService.GetConstructionRate(), 3);
+            Run(game, "wait 30");
             Assert.Equal(35, Stored("Wood"));
         }
 
