@@ -17,7 +17,8 @@ namespace Rendania.Tests
         public readonly StringWriter Output = new StringWriter();
         public readonly GameHost Host;
 
-        /// The engine's random numbers start from the same seed in every test, so a test plays the same game each run.
+        /// The engine's random numbers start from the same seed in every test, and again as a settlement is embarked (the
+        /// frames before it depend on the web stand-ins' answers), so a test plays the same game each run.
         const int Seed = 20261210;
 
         public TestGame(bool boot = true)
@@ -38,7 +39,10 @@ namespace Rendania.Tests
             MB.TutorialService.SkipTutorial();
             game.Host.Execute("click Continue/button");
             var field = MB.WorldMapService.FieldsMap.Keys.OrderBy(f => f.CubicDistanceToCenter()).First(f => MB.WorldMapService.CanBePicked(f, null));
-            foreach (var line in new[] { $"click Field {field.x},{field.y},{field.z}", "click caravans/slots/button", "click pickScreen/confirmButton", "click DecisionPopup/content/confirmButton" })
+            foreach (var line in new[] { $"click Field {field.x},{field.y},{field.z}", "click caravans/slots/button" })
+                game.Host.Execute(line);
+            UnityEngine.Random.InitState(Seed);
+            foreach (var line in new[] { "click pickScreen/confirmButton", "click DecisionPopup/content/confirmButton" })
                 game.Host.Execute(line);
             game.Host.Settle();
             return game;
