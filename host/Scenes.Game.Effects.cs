@@ -16,7 +16,8 @@ namespace Rendania.Host
             O("GameController/hud/Perks", typeof(PerksHUD)),
             O("GameController/hud/Hostility", typeof(HostilityHUD)),
             O("GameController/hud/SeasonEffects", typeof(SeasonEffectsInitialPanel)),
-            O("GameController/hud/BlightPost", typeof(BlightPostPanel)),
+            O("GameController/hud/Panels/BlightPost", typeof(BlightPostPanel), typeof(BuildingPanelLayout)),
+            O("GameController/hud/Panels/Hydrant", typeof(HydrantPanel), typeof(BuildingPanelLayout)),
             O("Popups/SeasonRewards", typeof(SeasonRewardsPopup)),
             O("Tooltips/Perk", typeof(PerkTooltip)),
         };

@@ -3,10 +3,13 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json;
+using Rendania.Buildings;
+using Rendania.Services;
 using Rendania.Model;
 using Rendania.Model.State;
 using Rendania.Tools.Runtime;
 using Rendania.WorldMap;
+using UnityEngine;
 using Xunit;
 
 namespace Rendania.Tests
@@ -228,6 +231,29 @@ namespace Rendania.Tests
             ChangeSeason(game, Season.Drizzle);
             Assert.False(MB.BlightService.AreCystsActive());
             Assert.Equal(1, storage.GetActiveCysts());
+        }
+
+        [Fact]
+        public void ABlightFighterMakesFuelAtItsPostAndBurnsACystThatCorruptedTheHearthInTheStorm()
+        {
+            using var game = InANewSettlement("Mossvale", 1);
+            var storage = MB.BuildingsService.Storages.Values.Single().GetBuildingBlight();
+            BuildingsFactory.CreateCompleted(MB.Settings.GetBuilding("BlightPost"), new Vector2Int(25, 24));
+            BuildingsFactory.CreateCompleted(MB.Settings.GetBuilding("Hydrant"), new Vector2Int(27, 25));
+            Run(game, "key GameSpeed4", "click 25,24", "click Panels/BlightPost/content/workersPanel/slots/button", "click workersPanel/menu/slots/button", "wait 8");
+            Assert.True(Stored("PurgingFire") > 0);
+
+            BlightRuntimeTools.AddBlight(1);
+            ChangeSeason(game, Season.Storm);
+            Run(game, "wait 14");
+            Assert.Equal(0, storage.GetActiveCysts());
+            Assert.Equal(1, MB.StateService.Stats.cystsBurned);
+            var corruption = MB.BuildingsService.GetMainHearth().state.corruption;
+            Assert.True(corruption > 0f);
+
+            Run(game, "click Menu/button", "click Quit/button", "click Continue/button", "click 28,28");
+            Assert.Equal(corruption, MB.BuildingsService.GetMainHearth().state.corruption);
+            Assert.Contains($"Panels/Hearth/content/corruptionText: Blight corruption: {(corruption / MB.EffectsService.GetHearthMaxHP()).RoundToPerc()}%", game.Screen());
         }
 
         [Fact]

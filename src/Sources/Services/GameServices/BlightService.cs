@@ -27,6 +27,12 @@ namespace Rendania.Services
             Serviceable.StateService,
         };
 
+        protected override UniTask OnLoading()
+        {
+            AddServicesLoadingCallback(() => Serviceable.RXService.EveryUpdate().Subscribe(_ => CorruptHearth()).AddTo(destroyDisposables));
+            return base.OnLoading();
+        }
+
         public void SetBlightPostLimit(int amount) => State.blightPostLimit = amount;
 
         public int GetBlightPostLimit() => State.blightPostLimit;
@@ -105,6 +111,22 @@ namespace Rendania.Services
         // the hearth is corrupted while the cysts are active, once their transition is over
         public float CalculateFrameCorruption() =>
             AreCystsActive() && !IsActivationTransition() ? GetGlobalCorruptionPerSec() * Serviceable.GameTimeService.DeltaTime : 0f;
+
+        // the main hearth takes the frame's corruption until it is wholly corrupted
+        void CorruptHearth()
+        {
+            var corruption = CalculateFrameCorruption();
+            var hearth = Serviceable.BuildingsService.GetMainHearth();
+            if (corruption <= 0f || hearth.IsCorrupted())
+                return;
+
+            hearth.state.corruption = Mathf.Min(hearth.state.corruption + corruption, Serviceable.EffectsService.GetHearthMaxHP());
+            if (hearth.IsCorrupted())
+            {
+                Serviceable.GameBlackboardService.OnHearthCorrupted.OnNext(hearth);
+                Config.corruptionEffect.Apply();
+            }
+        }
 
         public bool IsCorruptionPredicted() => GetGlobalActiveCysts() > 0;
 

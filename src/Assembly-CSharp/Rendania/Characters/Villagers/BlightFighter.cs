@@ -1,9 +1,11 @@
+using System;
 using System.Linq;
 using Cysharp.Threading.Tasks;
 using Rendania.Buildings;
 using Rendania.MapObjects;
 using Rendania.Model;
 using Rendania.Services;
+using UniRx;
 
 namespace Rendania.Characters.Villagers
 {
@@ -35,6 +37,7 @@ namespace Rendania.Characters.Villagers
         }
 
         private readonly BlightFighterState state;
+        private readonly IDisposable activation;
         private BuildingBlight targetBlight;
         private BlightCyst targetCyst;
 
@@ -46,11 +49,22 @@ namespace Rendania.Characters.Villagers
         {
             state = new BlightFighterState { id = villager.Id };
             StateService.Register(state);
+            activation = BlightService.OnCystsActivation.Subscribe(_ => OnCystsActivation());
         }
 
         public BlightFighter(Villager villager, BlightFighterState state) : base(villager, false)
         {
             this.state = state;
+            activation = BlightService.OnCystsActivation.Subscribe(_ => OnCystsActivation());
+        }
+
+        // when the cysts wake the fighters leave their fuel making to burn them
+        private void OnCystsActivation()
+        {
+            if (Fighting == FightingPhase.None)
+            {
+                StopCurrentAction();
+            }
         }
 
         public override void LookForNewTask()
@@ -169,6 +183,7 @@ namespace Rendania.Characters.Villagers
         public override void Dispose()
         {
             base.Dispose();
+            activation.Dispose();
             StateService.Unregister(state);
         }
 

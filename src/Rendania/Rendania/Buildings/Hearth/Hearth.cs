@@ -73,6 +73,11 @@ public class Hearth : ProductionBuilding {
 		model.needsRecipes.Any(r => r.servedNeed == need
 			&& (!r.isGoodConsumed || GameMB.StorageService.Main.IsAvailable(r.requiredGood.ToGood())));
 
+	// the blight's corruption, as a part of the hearth's health
+	public float GetCorruptionRate() => state.corruption / GameMB.EffectsService.GetHearthMaxHP();
+
+	public bool IsCorrupted() => GetCorruptionRate() >= 1f;
+
 	public bool IsAnySacrificeEffectEnabled() => state.sacrificeStacks.Values.Any(stacks => stacks > 0);
 
 	protected override bool IsBuildingIdle() => !IsFireOn();

@@ -13,6 +13,7 @@ namespace Rendania.Buildings.UI
 
     [SerializeField] private HearthFirePanel firePanel;
     [SerializeField] private TMP_Text hubText;
+    [SerializeField] private TMP_Text corruptionText;
     [SerializeField] private List<HearthFuelToggle> fuelsToggles;
     [SerializeField] private List<HearthSacrificeSlot> sacrificesSlots;
 
@@ -54,6 +55,8 @@ namespace Rendania.Buildings.UI
       hubText.text = current.state.hubIndex < 0
         ? GetText( Texts.UI.HearthPanelTexts.NoEffects )
         : GetText( Texts.UI.HearthPanelTexts.CurrentHubHeaderKey, Settings.hubsTiers[current.state.hubIndex].displayName );
+      corruptionText.gameObject.SetActive( ConditionsService.IsBlightActive() );
+      corruptionText.text = GetText( Texts.UI.HearthPanelTexts.CorruptionSummaryKey, current.GetCorruptionRate().RoundToPerc() );
     }
   }
 }

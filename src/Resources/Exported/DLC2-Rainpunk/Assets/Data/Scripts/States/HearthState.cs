@@ -14,6 +14,7 @@ public class HearthState : ProductionBuildingState
     public Good lastFuel;
     public float burningTimeLeft;
     public float sacrificeProgress;
+    public float corruption;
 
     [JsonConstructor]
     HearthState() { }
