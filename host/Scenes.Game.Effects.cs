@@ -18,6 +18,9 @@ namespace Rendania.Host
             O("GameController/hud/SeasonEffects", typeof(SeasonEffectsInitialPanel)),
             O("GameController/hud/Panels/BlightPost", typeof(BlightPostPanel), typeof(BuildingPanelLayout)),
             O("GameController/hud/Panels/Hydrant", typeof(HydrantPanel), typeof(BuildingPanelLayout)),
+            O("GameController/hud/Panels/Extractor", typeof(ExtractorPanel), typeof(BuildingPanelLayout)),
+            O("GameController/hud/Panels/Rainpunk", typeof(RainpunkPanel)),
+            O("GameController/hud/Rainpunk", typeof(RainpunkHUD)),
             O("Popups/SeasonRewards", typeof(SeasonRewardsPopup)),
             O("Tooltips/Perk", typeof(PerkTooltip)),
         };

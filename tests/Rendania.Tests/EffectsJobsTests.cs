@@ -25,11 +25,13 @@ namespace Rendania.Tests
         }
 
         /// A new settlement embarked on the nearest field of the biome, at the difficulty the embark's picker gives after
-        /// the given clicks on its next button.
-        static TestGame InANewSettlement(string biome, int harderDifficulty = 0)
+        /// the given clicks on its next button, on a profile granted the meta rewards.
+        static TestGame InANewSettlement(string biome, int harderDifficulty = 0, params string[] metaRewards)
         {
             var game = new TestGame();
             MB.TutorialService.SkipTutorial();
+            foreach (var reward in metaRewards)
+                MB.Settings.GetMetaReward(reward).Consume();
             Run(game, "click Continue/button");
             var field = MB.WorldMapService.FieldsMap.Keys.OrderBy(f => f.CubicDistanceToCenter())
                 .First(f => MB.WorldMapService.CanBePicked(f, null) && MB.WorldMapService.GetField(f).Biome.Name == biome);
@@ -254,6 +256,30 @@ namespace Rendania.Tests
             Run(game, "click Menu/button", "click Quit/button", "click Continue/button", "click 28,28");
             Assert.Equal(corruption, MB.BuildingsService.GetMainHearth().state.corruption);
             Assert.Contains($"Panels/Hearth/content/corruptionText: Blight corruption: {(corruption / MB.EffectsService.GetHearthMaxHP()).RoundToPerc()}%", game.Screen());
+        }
+
+        [Fact]
+        public void RainCatchersFillTheTanksWithTheSeasonsWaterThatAWorkshopsEnginesUseSpawningCysts()
+        {
+            using var game = InANewSettlement("Mossvale", 1, "UnlockRainpunk");
+            BuildingsFactory.CreateCompleted(MB.Settings.GetBuilding("RainCatcher"), new Vector2Int(31, 25));
+            var bakery = (Workshop)BuildingsFactory.CreateCompleted(MB.Settings.GetBuilding("Bakery"), new Vector2Int(25, 24));
+            Run(game, "key GameSpeed4", "click 31,25", "click Panels/Simple/content/workersPanel/slots/button", "click workersPanel/menu/slots/button", "wait 6");
+            Assert.True(Stored("Clearwater") > 0);
+            Assert.Contains($"hud/Rainpunk/content/tanks/tankCounter: {Stored("Clearwater")}/50", game.Screen());
+
+            Run(game, "click 25,24", "click Panels/Rainpunk/content/unlockButton", "click Panels/Simple/content/workersPanel/slots/button", "click workersPanel/menu/slots/button",
+                "click Panels/Simple/content/workersPanel/slots(Clone)/button", "click workersPanel/menu/slots/button", "wait 8");
+            var used = MB.StatsService.GetWaterUsed(bakery.GetWaterType());
+            Assert.True(bakery.state.rainpunkUnlocked);
+            Assert.Equal(MB.StatsService.GetProducedAmount("Clearwater") - used, Stored("Clearwater"));
+            Assert.True(MB.StateService.Stats.cystsSpawned > 0);
+            Assert.Equal(used / MB.RainpunkService.GetWaterPerCysts(), MB.StateService.Stats.cystsSpawned);
+
+            ChangeSeason(game, Season.Storm);
+            Run(game, "wait 6");
+            Assert.True(Stored("Stormwater") > 0);
+            Assert.Contains($"hud/Rainpunk/content/tanks(Clone)/tankCounter: {Stored("Stormwater")}/50", game.Screen());
         }
 
         [Fact]

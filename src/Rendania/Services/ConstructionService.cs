@@ -72,10 +72,11 @@ namespace Rendania.Services
 
         public void RemoveFromGrid(Building building) => Serviceable.MapService.RemoveFromGrid(building);
 
-        // a mine also needs ore under it that it can gather
+        // a mine also needs ore under it that it can gather, an extractor a spring of its water
         public bool CanPlaceOnGrid(Building building) =>
             Serviceable.MapService.CanPlaceOnGrid(building, building.Field, building.Rotation, PlacingCheck)
-            && (!(building is Mine mine) || Serviceable.GameServices.OreService.GetOreUnder(mine).Any(o => mine.CanGather(o.Model)));
+            && (!(building is Mine mine) || Serviceable.GameServices.OreService.GetOreUnder(mine).Any(o => mine.CanGather(o.Model)))
+            && (!(building is Extractor extractor) || Serviceable.SpringsService.CanExtract(extractor));
 
         public bool IsFieldAvailable(Building building, int x, int y) =>
             Serviceable.MapService.IsFieldAvailableFor(building, x, y, building.Rotation, PlacingCheck);

@@ -28,10 +28,12 @@ public class GameContentService : GameService, IGameContentService {
     return UniTask.CompletedTask;
   }
 
+  // the rainpunk, once enabled, brings its buildings to every game
   private void SetUpNewGameContent() {
     Content.essentialBuildings = Serviceable.MetaStateService.Content.essentialBuildings.ToList();
     Content.buildings = Content.essentialBuildings
       .Concat(Serviceable.MetaStateService.GameConditions.embarkBuildings)
+      .Concat(Serviceable.MetaPerksService.IsRainpunkEnabled() ? Serviceable.Settings.rainpunkConfig.buildingsToUnlock.Select(b => b.Name) : new string[0])
       .Distinct()
       .ToList();
   }

@@ -26,5 +26,6 @@ namespace Rendania.Services
         void ExtractorRemoved(Extractor extractor);
         void RemoveSpringsFromGrid();
         void ReturnSpringsOnGrid();
+        bool CanExtract(Extractor extractor);
     }
 }

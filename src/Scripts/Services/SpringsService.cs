@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Cysharp.Threading.Tasks;
 using Rendania.Buildings;
 using Rendania.MapObjects;
 using UniRx;
@@ -19,6 +20,14 @@ namespace Rendania.Services
         public Subject<Extractor> OnUnhiglightRequested { get; } = new Subject<Extractor>();
         public Dictionary<Vector2Int, Spring> Springs { get; } = new Dictionary<Vector2Int, Spring>();
         public Dictionary<string, List<Spring>> AvailableSprings { get; } = new Dictionary<string, List<Spring>>();
+
+        // while an extractor is being placed the free springs leave the grid, so that it can stand on one
+        protected override UniTask OnLoading()
+        {
+            OnHighlightRequested.Subscribe(_ => RemoveSpringsFromGrid()).AddTo(destroyDisposables);
+            OnUnhiglightRequested.Subscribe(_ => ReturnSpringsOnGrid()).AddTo(destroyDisposables);
+            return base.OnLoading();
+        }
 
         public void Register(Spring spring)
         {
@@ -74,13 +83,18 @@ namespace Rendania.Services
             }
         }
 
+        // back where nothing was placed on them
         public void ReturnSpringsOnGrid()
         {
-            foreach (var spring in GetFreeSprings())
+            foreach (var spring in GetFreeSprings().Where(s => MapService.GetObjectOn(s.Field) == null))
             {
                 MapService.PlaceOnGrid(spring);
             }
         }
+
+        // a free spring of the extractor's water under it
+        public bool CanExtract(Extractor extractor) =>
+            GetSpringsUnder(extractor).Any(s => !usedSprings.Contains(s) && s.Water == extractor.GetWaterType().Name);
 
         IEnumerable<Spring> GetFreeSprings() => Springs.Values.Where(s => !usedSprings.Contains(s));
 

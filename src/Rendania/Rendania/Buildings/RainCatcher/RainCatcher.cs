@@ -60,7 +60,10 @@ public class RainCatcher : ProductionBuilding {
 	protected override void OnPlacingStarted() => view.ShowPlacingStarted(this);
 	protected override void OnPlaced() => view.ShowPlaced();
 
-	public bool CanProduce() => !GameMB.RainpunkService.AreTanksFull(model.water);
+	// the rain of the current season
+	public WaterModel GetWaterType() => model.waters[(int)GameMB.CalendarService.Season];
+
+	public bool CanProduce() => !GameMB.RainpunkService.AreTanksFull(GetWaterType());
 
 	protected override bool IsBuildingIdle() => CountWorkers() == 0 || !CanProduce();
 
@@ -75,7 +78,7 @@ public class RainCatcher : ProductionBuilding {
 
 	public void FinishProduction(int workplace, Villager worker) {
 		var multiplier = GameMB.EffectsService.GetProductionMultiplier(this, worker);
-		var product = new Good(model.producedGood.Name, model.producedAmount) * multiplier;
+		var product = new Good(GetWaterType().good.Name, model.producedAmount) * multiplier;
 		state.production[workplace] = new ProductionState();
 		GameMB.StorageService.Main.Store(product);
 		ReportProduction(product, workplace, multiplier);

@@ -69,6 +69,15 @@ public class Workshop : ProductionBuilding {
 
 	public WaterModel GetWaterType() => model.rainpunk?.water;
 
+	// its engines, bought once with the rainpunk's price, then use the water of its kind for each production
+	public bool CanUnlockRainpunk() =>
+		!state.rainpunkUnlocked && GameMB.StorageService.Main.IsAvailable(model.rainpunk.unlockPrice.ToGood());
+
+	public void UnlockRainpunk() {
+		GameMB.StorageService.Main.Remove(model.rainpunk.unlockPrice.ToGood());
+		state.rainpunkUnlocked = true;
+	}
+
 	public WorkshopRecipeModel GetRecipeModel(WorkshopRecipeState recipe) => model.recipes.First(r => r.Name == recipe.model);
 
 	public WorkshopRecipeState GetRecipeState(WorkshopRecipeModel recipe) => state.recipes.First(r => r.model == recipe.Name);
