@@ -283,6 +283,25 @@ namespace Rendania.Tests
         }
 
         [Fact]
+        public void AnExtractorIsBuiltOnlyOnASpringOfItsWaterAndDrawsItIntoTheTanks()
+        {
+            using var game = InANewSettlement("Mossvale", 0, "UnlockRainpunk");
+            var glade = MB.GladesService.Glades.First(g => g.springs.Any());
+            var spring = glade.springs.Single().field;
+            var edge = glade.fields.SelectMany(f => new[] { Vector2Int.up, Vector2Int.down, Vector2Int.left, Vector2Int.right }.Select(d => f + d))
+                .First(MB.ResourcesService.HasNaturalResource);
+            MB.ResourcesService.GetNaturalResource(edge).Harvest();
+
+            Run(game, "key GameSpeed4", "click Construction/categoriesSlots(Clone)/button#2", "click buildingsSlots(Clone)/button#2", "click 31,25", $"click {spring.x},{spring.y}");
+            Assert.Equal(spring, MB.BuildingsService.Constructions.Values.Single().Field);
+            Run(game, "wait 15");
+            Assert.Equal(spring, MB.BuildingsService.Extractors.Values.Single().Field);
+            Run(game, $"click {spring.x},{spring.y}", "click Panels/Extractor/content/workersPanel/slots/button", "click workersPanel/menu/slots/button", "wait 10");
+            Assert.True(Stored("Clearwater") > 0);
+            Assert.Contains($"Panels/Extractor/content/tankBar/tankCounter: {Stored("Clearwater")}/50", game.Screen());
+        }
+
+        [Fact]
         public void TheDifficultyTooltipShowsTheSeasonalEffectsAndHostilityOfTheDifficulty()
         {
             using var game = new TestGame();
