@@ -116,8 +116,11 @@ namespace Rendania.Services
         void CorruptHearth()
         {
             var corruption = CalculateFrameCorruption();
+            if (corruption <= 0f)
+                return;
+
             var hearth = Serviceable.BuildingsService.GetMainHearth();
-            if (corruption <= 0f || hearth.IsCorrupted())
+            if (hearth.IsCorrupted())
                 return;
 
             hearth.state.corruption = Mathf.Min(hearth.state.corruption + corruption, Serviceable.EffectsService.GetHearthMaxHP());
