@@ -16,7 +16,11 @@ namespace Rendania.Host
             O("GameController/hud/Perks", typeof(PerksHUD)),
             O("GameController/hud/Hostility", typeof(HostilityHUD)),
             O("GameController/hud/SeasonEffects", typeof(SeasonEffectsInitialPanel)),
-            O("GameController/hud/BlightPost", typeof(BlightPostPanel)),
+            O("GameController/hud/Panels/BlightPost", typeof(BlightPostPanel), typeof(BuildingPanelLayout)),
+            O("GameController/hud/Panels/Hydrant", typeof(HydrantPanel), typeof(BuildingPanelLayout)),
+            O("GameController/hud/Panels/Extractor", typeof(ExtractorPanel), typeof(BuildingPanelLayout)),
+            O("GameController/hud/Panels/Rainpunk", typeof(RainpunkPanel)),
+            O("GameController/hud/Rainpunk", typeof(RainpunkHUD)),
             O("Popups/SeasonRewards", typeof(SeasonRewardsPopup)),
             O("Tooltips/Perk", typeof(PerkTooltip)),
         };

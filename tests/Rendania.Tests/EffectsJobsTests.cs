@@ -3,10 +3,13 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json;
+using Rendania.Buildings;
+using Rendania.Services;
 using Rendania.Model;
 using Rendania.Model.State;
 using Rendania.Tools.Runtime;
 using Rendania.WorldMap;
+using UnityEngine;
 using Xunit;
 
 namespace Rendania.Tests
@@ -22,11 +25,13 @@ namespace Rendania.Tests
         }
 
         /// A new settlement embarked on the nearest field of the biome, at the difficulty the embark's picker gives after
-        /// the given clicks on its next button.
-        static TestGame InANewSettlement(string biome, int harderDifficulty = 0)
+        /// the given clicks on its next button, on a profile granted the meta rewards.
+        static TestGame InANewSettlement(string biome, int harderDifficulty = 0, params string[] metaRewards)
         {
             var game = new TestGame();
             MB.TutorialService.SkipTutorial();
+            foreach (var reward in metaRewards)
+                MB.Settings.GetMetaReward(reward).Consume();
             Run(game, "click Continue/button");
             var field = MB.WorldMapService.FieldsMap.Keys.OrderBy(f => f.CubicDistanceToCenter())
                 .First(f => MB.WorldMapService.CanBePicked(f, null) && MB.WorldMapService.GetField(f).Biome.Name == biome);
@@ -228,6 +233,72 @@ namespace Rendania.Tests
             ChangeSeason(game, Season.Drizzle);
             Assert.False(MB.BlightService.AreCystsActive());
             Assert.Equal(1, storage.GetActiveCysts());
+        }
+
+        [Fact]
+        public void ABlightFighterMakesFuelAtItsPostAndBurnsACystThatCorruptedTheHearthInTheStorm()
+        {
+            using var game = InANewSettlement("Mossvale", 1);
+            var storage = MB.BuildingsService.Storages.Values.Single().GetBuildingBlight();
+            BuildingsFactory.CreateCompleted(MB.Settings.GetBuilding("BlightPost"), new Vector2Int(25, 24));
+            BuildingsFactory.CreateCompleted(MB.Settings.GetBuilding("Hydrant"), new Vector2Int(27, 25));
+            Run(game, "key GameSpeed4", "click 25,24", "click Panels/BlightPost/content/workersPanel/slots/button", "click workersPanel/menu/slots/button", "wait 8");
+            Assert.True(Stored("PurgingFire") > 0);
+
+            BlightRuntimeTools.AddBlight(1);
+            ChangeSeason(game, Season.Storm);
+            Run(game, "wait 14");
+            Assert.Equal(0, storage.GetActiveCysts());
+            Assert.Equal(1, MB.StateService.Stats.cystsBurned);
+            var corruption = MB.BuildingsService.GetMainHearth().state.corruption;
+            Assert.True(corruption > 0f);
+
+            Run(game, "click Menu/button", "click Quit/button", "click Continue/button", "click 28,28");
+            Assert.Equal(corruption, MB.BuildingsService.GetMainHearth().state.corruption);
+            Assert.Contains($"Panels/Hearth/content/corruptionText: Blight corruption: {(corruption / MB.EffectsService.GetHearthMaxHP()).RoundToPerc()}%", game.Screen());
+        }
+
+        [Fact]
+        public void RainCatchersFillTheTanksWithTheSeasonsWaterThatAWorkshopsEnginesUseSpawningCysts()
+        {
+            using var game = InANewSettlement("Mossvale", 1, "UnlockRainpunk");
+            BuildingsFactory.CreateCompleted(MB.Settings.GetBuilding("RainCatcher"), new Vector2Int(31, 25));
+            var bakery = (Workshop)BuildingsFactory.CreateCompleted(MB.Settings.GetBuilding("Bakery"), new Vector2Int(25, 24));
+            Run(game, "key GameSpeed4", "click 31,25", "click Panels/Simple/content/workersPanel/slots/button", "click workersPanel/menu/slots/button", "wait 6");
+            Assert.True(Stored("Clearwater") > 0);
+            Assert.Contains($"hud/Rainpunk/content/tanks/tankCounter: {Stored("Clearwater")}/50", game.Screen());
+
+            Run(game, "click 25,24", "click Panels/Rainpunk/content/unlockButton", "click Panels/Simple/content/workersPanel/slots/button", "click workersPanel/menu/slots/button",
+                "click Panels/Simple/content/workersPanel/slots(Clone)/button", "click workersPanel/menu/slots/button", "wait 8");
+            var used = MB.StatsService.GetWaterUsed(bakery.GetWaterType());
+            Assert.True(bakery.state.rainpunkUnlocked);
+            Assert.Equal(MB.StatsService.GetProducedAmount("Clearwater") - used, Stored("Clearwater"));
+            Assert.True(MB.StateService.Stats.cystsSpawned > 0);
+            Assert.Equal(used / MB.RainpunkService.GetWaterPerCysts(), MB.StateService.Stats.cystsSpawned);
+
+            ChangeSeason(game, Season.Storm);
+            Run(game, "wait 6");
+            Assert.True(Stored("Stormwater") > 0);
+            Assert.Contains($"hud/Rainpunk/content/tanks(Clone)/tankCounter: {Stored("Stormwater")}/50", game.Screen());
+        }
+
+        [Fact]
+        public void AnExtractorIsBuiltOnlyOnASpringOfItsWaterAndDrawsItIntoTheTanks()
+        {
+            using var game = InANewSettlement("Mossvale", 0, "UnlockRainpunk");
+            var glade = MB.GladesService.Glades.First(g => g.springs.Any());
+            var spring = glade.springs.Single().field;
+            var edge = glade.fields.SelectMany(f => new[] { Vector2Int.up, Vector2Int.down, Vector2Int.left, Vector2Int.right }.Select(d => f + d))
+                .First(MB.ResourcesService.HasNaturalResource);
+            MB.ResourcesService.GetNaturalResource(edge).Harvest();
+
+            Run(game, "key GameSpeed4", "click Construction/categoriesSlots(Clone)/button#2", "click buildingsSlots(Clone)/button#2", "click 31,25", $"click {spring.x},{spring.y}");
+            Assert.Equal(spring, MB.BuildingsService.Constructions.Values.Single().Field);
+            Run(game, "wait 15");
+            Assert.Equal(spring, MB.BuildingsService.Extractors.Values.Single().Field);
+            Run(game, $"click {spring.x},{spring.y}", "click Panels/Extractor/content/workersPanel/slots/button", "click workersPanel/menu/slots/button", "wait 10");
+            Assert.True(Stored("Clearwater") > 0);
+            Assert.Contains($"Panels/Extractor/content/tankBar/tankCounter: {Stored("Clearwater")}/50", game.Screen());
         }
 
         [Fact]
