@@ -21,17 +21,12 @@ namespace Rendania.Tests
         static readonly Vector2Int OtherFree = new Vector2Int(25, 24);
         const string HearthField = "28,28";
 
-        static void Run(TestGame game, params string[] lines)
-        {
-            foreach (var line in lines)
-                game.Host.Execute(line);
-        }
 
         /// A new settlement whose game runs at its highest speed.
         static TestGame Settlement()
         {
             var game = TestGame.InANewSettlement();
-            Run(game, "key GameSpeed4");
+            game.Play("key GameSpeed4");
             return game;
         }
 
@@ -46,7 +41,7 @@ namespace Rendania.Tests
         {
             var name = target.parent.name + "/" + target.name;
             var same = Object.FindObjectsOfType<Transform>().Where(t => PathOf(t).EndsWith("/" + name)).ToList();
-            Run(game, $"click {name}#{same.IndexOf(target) + 1}");
+            game.Play($"click {name}#{same.IndexOf(target) + 1}");
         }
 
         /// The building's category opened in the build menu and the building picked there: it follows the pointer.
@@ -64,7 +59,7 @@ namespace Rendania.Tests
             => (T)BuildingsFactory.CreateCompleted(MB.Settings.GetBuilding(building), field);
 
         static void AssignWorker(TestGame game, string panel) =>
-            Run(game, $"click Panels/{panel}/content/workersPanel/slots/button", "click workersPanel/menu/slots/button");
+            game.Play($"click Panels/{panel}/content/workersPanel/slots/button", "click workersPanel/menu/slots/button");
 
         // J40
         [Fact]
@@ -73,17 +68,17 @@ namespace Rendania.Tests
             using var game = Settlement();
 
             PickInBuildMenu(game, "WoodcuttersCamp");
-            Run(game, $"hover {At(Free)}", "key Building rotation", $"click {At(Free)}");
+            game.Play($"hover {At(Free)}", "key Building rotation", $"click {At(Free)}");
             var camp = MB.BuildingsService.Constructions.Values.Single();
             Assert.Equal(1, camp.Rotation);
-            Run(game, "wait 10");
+            game.Play("wait 10");
             Assert.True(camp.BuildingState.finished);
             Assert.Equal(16, Stored("Wood"));
 
-            Run(game, $"click {At(Free)}", "click Panels/Camp/content/moveButton", $"click {At(OtherFree)}");
+            game.Play($"click {At(Free)}", "click Panels/Camp/content/moveButton", $"click {At(OtherFree)}");
             Assert.Equal(OtherFree, camp.Field);
 
-            Run(game, "click Construction/destructionButton", $"click {At(OtherFree)}", "click DecisionPopup/content/confirmButton");
+            game.Play("click Construction/destructionButton", $"click {At(OtherFree)}", "click DecisionPopup/content/confirmButton");
             Assert.Empty(MB.BuildingsService.Camps);
             Assert.Equal(20, Stored("Wood"));
         }
@@ -95,10 +90,10 @@ namespace Rendania.Tests
             var hidden = MB.GladesService.Glades.First().fields.First();
 
             PickInBuildMenu(game, "WoodcuttersCamp");
-            Run(game, $"click {HearthField}", $"click {At(hidden)}");
+            game.Play($"click {HearthField}", $"click {At(hidden)}");
             Assert.Empty(MB.BuildingsService.Constructions);
 
-            Run(game, $"click {At(Free)}");
+            game.Play($"click {At(Free)}");
             Assert.Single(MB.BuildingsService.Constructions);
         }
 
@@ -110,18 +105,18 @@ namespace Rendania.Tests
             var stored = 0;
             MB.GameBlackboardService.GoodAdded.Where(g => g.name == "Flatbread").Subscribe(g => stored += g.amount);
 
-            Run(game, "click ReputationReward/content/button", "click ReputationRewards/content/slots/button", "click ReputationRewards/content/closeButton");
+            game.Play("click ReputationReward/content/button", "click ReputationRewards/content/slots/button", "click ReputationRewards/content/closeButton");
             PickInBuildMenu(game, "Bakery");
-            Run(game, $"hover {At(Free)}", $"click {At(Free)}", "wait 15", $"click {At(Free)}");
+            game.Play($"hover {At(Free)}", $"click {At(Free)}", "wait 15", $"click {At(Free)}");
             Assert.Contains("Panels/Simple/content/nameText: Bakery", game.Screen());
             AssignWorker(game, "Simple");
             var bakery = MB.BuildingsService.Workshops.Values.Single();
             var baker = MB.VillagersService.GetVillager(bakery.state.workers[0]);
             Assert.Equal("Baker", baker.Profession);
-            Run(game, "wait 25");
+            game.Play("wait 25");
             Assert.True(stored >= 5);
 
-            Run(game, "rclick Panels/Simple/content/workersPanel/slots/button");
+            game.Play("rclick Panels/Simple/content/workersPanel/slots/button");
             Assert.Equal(0, bakery.state.workers[0]);
             Assert.Equal(MB.Settings.DefaultProfession.Name, baker.Profession);
         }
@@ -135,11 +130,11 @@ namespace Rendania.Tests
             Standing<Workshop>("Bakery", Free);
 
             MB.GameBlackboardService.RecipesPopupRequested.OnNext(new RecipesPopupRequest(false));
-            Run(game, "click Popups/Recipes/content/workshopSlots/recipeSlot/limitPanel/increaseButton");
+            game.Play("click Popups/Recipes/content/workshopSlots/recipeSlot/limitPanel/increaseButton");
             Assert.Contains("Popups/Recipes/content/workshopSlots/recipeSlot/limitText: 1", game.Screen());
-            Run(game, "click Popups/Recipes/content/closeButton", $"click {At(Free)}");
+            game.Play("click Popups/Recipes/content/closeButton", $"click {At(Free)}");
             AssignWorker(game, "Simple");
-            Run(game, "wait 25");
+            game.Play("wait 25");
 
             Assert.Equal(1, MB.WorkshopsService.GetGlobalLimitFor("Flatbread"));
             Assert.Equal(0, produced);
@@ -151,10 +146,10 @@ namespace Rendania.Tests
         {
             using var game = Settlement();
 
-            Run(game, "hover GameController/hud/Goods/goodsParent/goodsSlots/trendMarker/trigger");
+            game.Play("hover GameController/hud/Goods/goodsParent/goodsSlots/trendMarker/trigger");
             Assert.Contains("Now: 20. Average of the last ten minutes", game.Screen());
 
-            Run(game, "click 24,28");
+            game.Play("click 24,28");
             var screen = game.Screen();
             Assert.Contains("Panels/Storage/content/nameText: Main Storage", screen);
             Assert.Contains("Panels/Storage/content/goodsPanel/slots/counter: 20", screen);
@@ -166,9 +161,9 @@ namespace Rendania.Tests
             using var game = Settlement();
             Standing<Camp>("WoodcuttersCamp", Free);
 
-            Run(game, $"click {At(Free)}", "slide Panels/Camp/content/storagePanel/limitSlider 4");
+            game.Play($"click {At(Free)}", "slide Panels/Camp/content/storagePanel/limitSlider 4");
             PickInBuildMenu(game, "WoodcuttersCamp");
-            Run(game, $"hover {At(OtherFree)}", $"click {At(OtherFree)}");
+            game.Play($"hover {At(OtherFree)}", $"click {At(OtherFree)}");
 
             Assert.Equal(4, ((Camp)MB.BuildingsService.Constructions.Values.Single()).storage.GetUnloadLimit());
         }
@@ -180,7 +175,7 @@ namespace Rendania.Tests
             using var game = Settlement();
 
             PickInBuildMenu(game, "TradingPost");
-            Run(game, $"hover {At(Free)}", $"click {At(Free)}", "wait 10", $"click {At(Free)}");
+            game.Play($"hover {At(Free)}", $"click {At(Free)}", "wait 10", $"click {At(Free)}");
 
             Assert.Contains("Popups/Trader/content/noTraderPanel/nameText: Next: ", game.Screen());
             Assert.Equal(15, Stored("Wood"));
@@ -198,14 +193,14 @@ namespace Rendania.Tests
             var relic = MB.BuildingsService.Relics.Values.Single();
             Assert.Equal(0.8f, MB.EffectsService.GetConstructionRate(), 3);
 
-            Run(game, $"click {At(relic.Field)}");
+            game.Play($"click {At(relic.Field)}");
             AssignWorker(game, "Relic");
-            Run(game, "key GameSpeed1", "click Panels/Relic/content/rewards/sets/button", "click Panels/Relic/content/startButton", "wait 45");
+            game.Play("key GameSpeed1", "click Panels/Relic/content/rewards/sets/button", "click Panels/Relic/content/startButton", "wait 45");
             Assert.Equal(Season.Drizzle, MB.CalendarService.Season);
 
             Assert.True(relic.IsInvestigationFinished());
             Assert.Equal(1f, MB.EffectsService.GetConstructionRate(), 3);
-            Run(game, "wait 30");
+            game.Play("wait 30");
             Assert.Equal(35, Stored("Wood"));
         }
 
@@ -217,10 +212,10 @@ namespace Rendania.Tests
             MB.MetaEconomyService.Add(new MetaCurrency("Stormglass", 10));
             Standing<Altar>("Altar", Free);
 
-            Run(game, $"click {At(Free)}");
+            game.Play($"click {At(Free)}");
             var offered = MB.Settings.GetAltarEffect(MB.StateService.Altar.currentPick[0]);
             var price = MB.AltarService.GetFullMetaPriceFor(offered);
-            Run(game, "click Panels/Altar/content/effectsSlots/button");
+            game.Play("click Panels/Altar/content/effectsSlots/button");
 
             Assert.True(MB.PerksService.HasPerk(offered.upgradedEffect));
             Assert.Equal(10 - price, MB.MetaEconomyService.GetAmount("Stormglass"));
@@ -234,13 +229,13 @@ namespace Rendania.Tests
             using var game = Settlement();
             var hearth = MB.BuildingsService.GetMainHearth();
 
-            Run(game, $"click {HearthField}", "click Panels/Hearth/content/fuelsToggles/toggle/button");
+            game.Play($"click {HearthField}", "click Panels/Hearth/content/fuelsToggles/toggle/button");
             AssignWorker(game, "Hearth");
-            Run(game, "wait 10");
+            game.Play("wait 10");
             Assert.True(hearth.IsFireOn());
             Assert.True(Stored("Wood") < 20);
 
-            Run(game, "click Panels/Hearth/content/sacrificesSlots/increaseButton");
+            game.Play("click Panels/Hearth/content/sacrificesSlots/increaseButton");
             Assert.Equal(1.2f, MB.EffectsService.GetConstructionRate(), 3);
             Assert.Contains("Panels/Hearth/content/sacrificesSlots/stacksText: 1/2", game.Screen());
         }
@@ -254,7 +249,7 @@ namespace Rendania.Tests
             MB.GameBlackboardService.OnHearthDiedDown.Subscribe(_ => wentOut = true);
             hearth.AddFuel(new Good("Wood", 1));
 
-            Run(game, "wait 10");
+            game.Play("wait 10");
 
             Assert.False(hearth.IsFireOn());
             Assert.True(wentOut);

@@ -18,11 +18,6 @@ namespace Rendania.Tests
     /// player starts it.
     public class EffectsJobsTests
     {
-        static void Run(TestGame game, params string[] lines)
-        {
-            foreach (var line in lines)
-                game.Host.Execute(line);
-        }
 
         /// A new settlement embarked on the nearest field of the biome, at the difficulty the embark's picker gives after
         /// the given clicks on its next button, on a profile granted the meta rewards.
@@ -32,13 +27,13 @@ namespace Rendania.Tests
             MB.TutorialService.SkipTutorial();
             foreach (var reward in metaRewards)
                 MB.Settings.GetMetaReward(reward).Consume();
-            Run(game, "click Continue/button");
+            game.Play("click Continue/button");
             var field = MB.WorldMapService.FieldsMap.Keys.OrderBy(f => f.CubicDistanceToCenter())
                 .First(f => MB.WorldMapService.CanBePicked(f, null) && MB.WorldMapService.GetField(f).Biome.Name == biome);
-            Run(game, $"click Field {field.x},{field.y},{field.z}", "click caravans/slots/button");
+            game.Play($"click Field {field.x},{field.y},{field.z}", "click caravans/slots/button");
             for (var i = 0; i < harderDifficulty; i++)
-                Run(game, "click difficultyPicker/nextButton");
-            Run(game, "click pickScreen/confirmButton", "click DecisionPopup/content/confirmButton");
+                game.Play("click difficultyPicker/nextButton");
+            game.Play("click pickScreen/confirmButton", "click DecisionPopup/content/confirmButton");
             game.Host.Settle();
             return game;
         }
@@ -68,16 +63,16 @@ namespace Rendania.Tests
             MB.CornerstonesService.GetCurrentPick().options[0] = "FertileSoil";
             var rate = ProductionRate;
 
-            Run(game, "click SeasonRewards/button");
+            game.Play("click SeasonRewards/button");
             Assert.Contains("Popups/SeasonRewards/content/slots/nameText: Fertile Soil", game.Screen());
-            Run(game, "click SeasonRewards/content/slots/button");
+            game.Play("click SeasonRewards/content/slots/button");
 
             var screen = game.Screen();
             Assert.Matches(@"hud/Perks/slots[^/]*/effectSlot/desc: Production in all buildings is 15% faster\.", screen);
             Assert.DoesNotContain("SeasonRewards/button", screen);
             Assert.Equal(rate + 0.15f, ProductionRate, 3);
 
-            Run(game, "click Menu/button", "click Quit/button", "click Continue/button");
+            game.Play("click Menu/button", "click Quit/button", "click Continue/button");
             Assert.True(MB.PerksService.HasPerk("FertileSoil"));
             Assert.Equal(rate + 0.15f, ProductionRate, 3);
         }
@@ -88,16 +83,16 @@ namespace Rendania.Tests
         {
             using var game = TestGame.InANewSettlement();
             MB.CornerstonesService.GetCurrentPick().options[0] = "StormWatch";
-            Run(game, "click SeasonRewards/button", "click SeasonRewards/content/slots/button");
+            game.Play("click SeasonRewards/button", "click SeasonRewards/content/slots/button");
             var berries = Stored("Berries");
 
             ChangeSeason(game, Season.Clearance);
             Assert.Equal(berries, Stored("Berries"));
-            Run(game, "click Menu/button", "click Quit/button", "click Continue/button");
+            game.Play("click Menu/button", "click Quit/button", "click Continue/button");
             ChangeSeason(game, Season.Storm);
             Assert.Equal(berries + 20, Stored("Berries"));
 
-            Run(game, "wait 1", "hover " + PerkSlot("StormWatch"));
+            game.Play("wait 1", "hover " + PerkSlot("StormWatch"));
             Assert.Contains("Tooltips/Perk/singleText: Berries gathered in 1 storms.", game.Screen());
         }
 
@@ -163,7 +158,7 @@ namespace Rendania.Tests
             Assert.All(stormOnVillagers, e => Assert.True(Affected(e), e.Name));
             Assert.Equal(points + 2 * MB.VillagersService.VillagerCount, MB.HostilityService.Points.Value);
             Assert.True(MB.BlightService.AreCystsActive());
-            Run(game, "wait 1");
+            game.Play("wait 1");
             Assert.Matches("hud/Perks/slots[^/]*/effectSlot/desc: The forest grows restless", game.Screen());
 
             ChangeSeason(game, Season.Drizzle);
@@ -180,11 +175,11 @@ namespace Rendania.Tests
 
             var screen = game.Screen();
             Assert.Equal(effects.Count, screen.Split('\n').Count(l => l.Contains("/levelText: ") && l.Contains("SeasonEffects/content/simpleSlots")));
-            Run(game, "hover simpleSlots/tooltipTrigger");
+            game.Play("hover simpleSlots/tooltipTrigger");
             var shown = game.Screen().Split('\n').Single(l => l.Contains("simpleTooltip/nameText: "));
             Assert.Contains(effects, e => shown.EndsWith(": " + e.DisplayName));
 
-            Run(game, "key Pause", "key Pause", "wait 2");
+            game.Play("key Pause", "key Pause", "wait 2");
             Assert.DoesNotContain("SeasonEffects/content", game.Screen());
         }
 
@@ -224,7 +219,7 @@ namespace Rendania.Tests
             Assert.Equal(0f, MB.BlightService.CalculateFrameCorruption());
 
             ChangeSeason(game, Season.Storm);
-            Run(game, $"wait {MB.Settings.blightConfig.transitionDuration + 1}");
+            game.Play($"wait {MB.Settings.blightConfig.transitionDuration + 1}");
             Assert.True(MB.BlightService.AreCystsActive());
             Assert.Equal(1, MB.BlightService.CountGlobalFreeCysts());
             Assert.Equal(MB.Settings.blightConfig.corruptioPerCystPerSecond * MB.MetaStateService.GameConditions.blightCorruptionRate,
@@ -242,18 +237,18 @@ namespace Rendania.Tests
             var storage = MB.BuildingsService.Storages.Values.Single().GetBuildingBlight();
             BuildingsFactory.CreateCompleted(MB.Settings.GetBuilding("BlightPost"), new Vector2Int(25, 24));
             BuildingsFactory.CreateCompleted(MB.Settings.GetBuilding("Hydrant"), new Vector2Int(27, 25));
-            Run(game, "key GameSpeed4", "click 25,24", "click Panels/BlightPost/content/workersPanel/slots/button", "click workersPanel/menu/slots/button", "wait 8");
+            game.Play("key GameSpeed4", "click 25,24", "click Panels/BlightPost/content/workersPanel/slots/button", "click workersPanel/menu/slots/button", "wait 8");
             Assert.True(Stored("PurgingFire") > 0);
 
             BlightRuntimeTools.AddBlight(1);
             ChangeSeason(game, Season.Storm);
-            Run(game, "wait 14");
+            game.Play("wait 14");
             Assert.Equal(0, storage.GetActiveCysts());
             Assert.Equal(1, MB.StateService.Stats.cystsBurned);
             var corruption = MB.BuildingsService.GetMainHearth().state.corruption;
             Assert.True(corruption > 0f);
 
-            Run(game, "click Menu/button", "click Quit/button", "click Continue/button", "click 28,28");
+            game.Play("click Menu/button", "click Quit/button", "click Continue/button", "click 28,28");
             Assert.Equal(corruption, MB.BuildingsService.GetMainHearth().state.corruption);
             Assert.Contains($"Panels/Hearth/content/corruptionText: Blight corruption: {(corruption / MB.EffectsService.GetHearthMaxHP()).RoundToPerc()}%", game.Screen());
         }
@@ -264,11 +259,11 @@ namespace Rendania.Tests
             using var game = InANewSettlement("Mossvale", 1, "UnlockRainpunk");
             BuildingsFactory.CreateCompleted(MB.Settings.GetBuilding("RainCatcher"), new Vector2Int(31, 25));
             var bakery = (Workshop)BuildingsFactory.CreateCompleted(MB.Settings.GetBuilding("Bakery"), new Vector2Int(25, 24));
-            Run(game, "key GameSpeed4", "click 31,25", "click Panels/Simple/content/workersPanel/slots/button", "click workersPanel/menu/slots/button", "wait 6");
+            game.Play("key GameSpeed4", "click 31,25", "click Panels/Simple/content/workersPanel/slots/button", "click workersPanel/menu/slots/button", "wait 6");
             Assert.True(Stored("Clearwater") > 0);
             Assert.Contains($"hud/Rainpunk/content/tanks/tankCounter: {Stored("Clearwater")}/50", game.Screen());
 
-            Run(game, "click 25,24", "click Panels/Rainpunk/content/unlockButton", "click Panels/Simple/content/workersPanel/slots/button", "click workersPanel/menu/slots/button",
+            game.Play("click 25,24", "click Panels/Rainpunk/content/unlockButton", "click Panels/Simple/content/workersPanel/slots/button", "click workersPanel/menu/slots/button",
                 "click Panels/Simple/content/workersPanel/slots(Clone)/button", "click workersPanel/menu/slots/button", "wait 8");
             var used = MB.StatsService.GetWaterUsed(bakery.GetWaterType());
             Assert.True(bakery.state.rainpunkUnlocked);
@@ -277,7 +272,7 @@ namespace Rendania.Tests
             Assert.Equal(used / MB.RainpunkService.GetWaterPerCysts(), MB.StateService.Stats.cystsSpawned);
 
             ChangeSeason(game, Season.Storm);
-            Run(game, "wait 6");
+            game.Play("wait 6");
             Assert.True(Stored("Stormwater") > 0);
             Assert.Contains($"hud/Rainpunk/content/tanks(Clone)/tankCounter: {Stored("Stormwater")}/50", game.Screen());
         }
@@ -292,11 +287,11 @@ namespace Rendania.Tests
                 .First(MB.ResourcesService.HasNaturalResource);
             MB.ResourcesService.GetNaturalResource(edge).Harvest();
 
-            Run(game, "key GameSpeed4", "click Construction/categoriesSlots(Clone)/button#2", "click buildingsSlots(Clone)/button#2", "click 31,25", $"click {spring.x},{spring.y}");
+            game.Play("key GameSpeed4", "click Construction/categoriesSlots(Clone)/button#2", "click buildingsSlots(Clone)/button#2", "click 31,25", $"click {spring.x},{spring.y}");
             Assert.Equal(spring, MB.BuildingsService.Constructions.Values.Single().Field);
-            Run(game, "wait 15");
+            game.Play("wait 15");
             Assert.Equal(spring, MB.BuildingsService.Extractors.Values.Single().Field);
-            Run(game, $"click {spring.x},{spring.y}", "click Panels/Extractor/content/workersPanel/slots/button", "click workersPanel/menu/slots/button", "wait 10");
+            game.Play($"click {spring.x},{spring.y}", "click Panels/Extractor/content/workersPanel/slots/button", "click workersPanel/menu/slots/button", "wait 10");
             Assert.True(Stored("Clearwater") > 0);
             Assert.Contains($"Panels/Extractor/content/tankBar/tankCounter: {Stored("Clearwater")}/50", game.Screen());
         }
@@ -306,9 +301,9 @@ namespace Rendania.Tests
         {
             using var game = new TestGame();
             MB.TutorialService.SkipTutorial();
-            Run(game, "click Continue/button");
+            game.Play("click Continue/button");
             var field = MB.WorldMapService.FieldsMap.Keys.OrderBy(f => f.CubicDistanceToCenter()).First(f => MB.WorldMapService.CanBePicked(f, null));
-            Run(game, $"click Field {field.x},{field.y},{field.z}", "click caravans/slots/button", "hover difficultyPicker");
+            game.Play($"click Field {field.x},{field.y},{field.z}", "click caravans/slots/button", "hover difficultyPicker");
 
             var screen = game.Screen();
             Assert.Contains("Tooltips/Difficulty/positiveEffects: 2", screen);

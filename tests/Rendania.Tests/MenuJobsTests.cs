@@ -19,11 +19,6 @@ namespace Rendania.Tests
     /// The main menu's jobs (issue 8), played through the program as the player starts it.
     public class MenuJobsTests
     {
-        static void Run(TestGame game, params string[] lines)
-        {
-            foreach (var line in lines)
-                game.Host.Execute(line);
-        }
 
         static void StoreGameSave(TestGame game) => File.WriteAllText(Path.Combine(game.DataFolder, GameSaveService.SaveFileName), "{}");
 
@@ -63,7 +58,7 @@ namespace Rendania.Tests
             MB.MetaStateService.Gameplay.hasActiveGame = true;
             var loaded = LoadedScenes();
 
-            Run(game, "click Continue/button");
+            game.Play("click Continue/button");
 
             Assert.False(MB.GameSaveService.IsNewGame());
             Assert.Equal(MainController.GameScene, loaded.First());
@@ -76,7 +71,7 @@ namespace Rendania.Tests
             StoreGameSave(game);
             var loaded = LoadedScenes();
 
-            Run(game, "click Continue/button");
+            game.Play("click Continue/button");
 
             Assert.Equal(MainController.WorldMapScene, loaded.First());
         }
@@ -88,12 +83,12 @@ namespace Rendania.Tests
             StoreGameSave(game);
             var loaded = LoadedScenes();
 
-            Run(game, "click NewGame/button");
+            game.Play("click NewGame/button");
             Assert.Contains("DecisionPopup/content/titleText: Start a new game?", game.Screen());
-            Run(game, "click DecisionPopup/content/cancelButton");
+            game.Play("click DecisionPopup/content/cancelButton");
             Assert.Empty(loaded);
 
-            Run(game, "click NewGame/button", "click DecisionPopup/content/confirmButton");
+            game.Play("click NewGame/button", "click DecisionPopup/content/confirmButton");
             Assert.Equal(MainController.WorldMapScene, loaded.First());
         }
 
@@ -104,7 +99,7 @@ namespace Rendania.Tests
             MB.MetaStateService.Stats.gamesFinished = 3;
             File.Delete(Path.Combine(game.DataFolder, WorldStateService.WorldMapSaveFileName));
 
-            Run(game, "click Quit/button");
+            game.Play("click Quit/button");
 
             Assert.True(FrameLoop.QuitRequested);
             Assert.True(File.Exists(Path.Combine(game.DataFolder, ProfilesService.ManifestFileName)));
@@ -117,7 +112,7 @@ namespace Rendania.Tests
         {
             using var game = new TestGame();
 
-            Run(game, "click Profiles/button", "click slots(Clone)/newButton", "type slots(Clone)/nameInput Anna", "click slots(Clone)/pickButton");
+            game.Play("click Profiles/button", "click slots(Clone)/newButton", "type slots(Clone)/nameInput Anna", "click slots(Clone)/pickButton");
 
             Assert.Contains("Menu/Profiles/profileText: Anna", game.Screen());
             var anna = MB.ProfilesService.Current;
@@ -130,13 +125,13 @@ namespace Rendania.Tests
         public void AProfileKeepsItsSavesInItsOwnFolderUntilItIsRemoved()
         {
             using var game = new TestGame();
-            Run(game, "click Profiles/button", "click slots(Clone)/newButton", "click slots(Clone)/pickButton");
+            game.Play("click Profiles/button", "click slots(Clone)/newButton", "click slots(Clone)/pickButton");
             var second = MB.ProfilesService.Current;
             var folder = Path.Combine(game.DataFolder, second.id);
             Assert.Equal(folder, MB.ProfilesService.GetFolderPath());
             Assert.True(File.Exists(Path.Combine(folder, WorldStateService.WorldMapSaveFileName)));
 
-            Run(game, "click Profiles/button", "click slots(Clone)/removeButton", "click DecisionPopup/content/confirmButton");
+            game.Play("click Profiles/button", "click slots(Clone)/removeButton", "click DecisionPopup/content/confirmButton");
 
             Assert.False(Directory.Exists(folder));
             Assert.Single(MB.ProfilesService.Manifest);
@@ -151,7 +146,7 @@ namespace Rendania.Tests
             MB.MetaStateService.Stats.gamesFinished = 4;
             MB.MetaStateService.SaveState();
 
-            Run(game, "click Profiles/button", "click slots/clearButton", "click DecisionPopup/content/confirmButton");
+            game.Play("click Profiles/button", "click slots/clearButton", "click DecisionPopup/content/confirmButton");
 
             Assert.Equal(0, MB.MetaStateService.Stats.gamesFinished);
             Assert.Equal(0, JsonIO.GetFromFile<MetaState>(Path.Combine(game.DataFolder, MetaStateService.MetaSaveFileName)).stats.gamesFinished);
@@ -162,9 +157,9 @@ namespace Rendania.Tests
         {
             using var game = new TestGame();
 
-            Run(game, "click Options/button", "choose vSyncDropdown 0", "click fuelToggles/toggle/button", "click Options/popup/content/closeButton");
+            game.Play("click Options/button", "choose vSyncDropdown 0", "click fuelToggles/toggle/button", "click Options/popup/content/closeButton");
             game.Restart();
-            Run(game, "click Options/button");
+            game.Play("click Options/button");
 
             Assert.Contains("vSyncDropdown/Label: VSync off", game.Screen());
             Assert.Equal(0, QualitySettings.vSyncCount);
@@ -177,7 +172,7 @@ namespace Rendania.Tests
             using var game = new TestGame();
             Assert.False(MB.TutorialService.IsFinishedOrDisabled());
 
-            Run(game, "click Options/button", "click skipTutorialButton", "click DecisionPopup/content/confirmButton");
+            game.Play("click Options/button", "click skipTutorialButton", "click DecisionPopup/content/confirmButton");
 
             Assert.True(MB.TutorialService.IsFinishedOrDisabled());
             Assert.DoesNotContain("skipTutorialButton", game.Screen());
@@ -192,7 +187,7 @@ namespace Rendania.Tests
             MB.ClientPrefsService.Save();
             game.Restart();
 
-            Run(game, "click Options/button", "click resetButton", "click DecisionPopup/content/confirmButton");
+            game.Play("click Options/button", "click resetButton", "click DecisionPopup/content/confirmButton");
             game.Restart();
 
             Assert.Contains("Menu/Profiles/profileText: Default profile", game.Screen());
@@ -204,10 +199,10 @@ namespace Rendania.Tests
         {
             using var game = new TestGame();
 
-            Run(game, "click Options/button", "click KeyBindingsTab", "click KeyBindings/slots/button", "key <Keyboard>/i", "wait 0.5",
+            game.Play("click Options/button", "click KeyBindingsTab", "click KeyBindings/slots/button", "key <Keyboard>/i", "wait 0.5",
                 "choose KeyBindings/mouseSlots/dropdown 2", "click Options/popup/content/closeButton");
             game.Restart();
-            Run(game, "click Options/button", "click KeyBindingsTab");
+            game.Play("click Options/button", "click KeyBindingsTab");
 
             var screen = game.Screen();
             Assert.Contains("KeyBindings/slots/current: I", screen);
@@ -220,9 +215,9 @@ namespace Rendania.Tests
         {
             using var game = new TestGame();
 
-            Run(game, "click Options/button", "choose languageDropdown 1");
+            game.Play("click Options/button", "choose languageDropdown 1");
             Assert.Contains("DecisionPopup/content/titleText: Community translation", game.Screen());
-            Run(game, "click DecisionPopup/content/confirmButton");
+            game.Play("click DecisionPopup/content/confirmButton");
             Assert.Contains("Menu/Profiles/profileText: Profil domyślny", game.Screen());
 
             game.Restart();
@@ -238,12 +233,12 @@ namespace Rendania.Tests
 
             WaitFor(() => GameObject.Find("Voting") != null);
             Assert.Contains("Menu/Voting/timeText: ", game.Screen());
-            Run(game, "click Voting/button");
+            game.Play("click Voting/button");
             WaitFor(() => GameObject.Find("Menu/Voting/popup/content").activeInHierarchy);
             Assert.Contains("Voting/popup/content/slots/desc: More goods on embark.", game.Screen());
-            Run(game, "click Voting/popup/content/slots/button");
+            game.Play("click Voting/popup/content/slots/button");
             Assert.Contains("DecisionPopup/content/descText: Vote for Caravans?", game.Screen());
-            Run(game, "click DecisionPopup/content/confirmButton");
+            game.Play("click DecisionPopup/content/confirmButton");
 
             Assert.Contains("vote-1", MB.MetaStateService.Marketing.completedVotes);
             Assert.DoesNotContain("Menu/Voting/", game.Screen());
@@ -276,7 +271,7 @@ namespace Rendania.Tests
             Application.logMessageReceived += log;
             try
             {
-                Run(game, "click EarlyAccessPopup/content/closeButton", "click Roadmap/button");
+                game.Play("click EarlyAccessPopup/content/closeButton", "click Roadmap/button");
                 var screen = game.Screen();
                 Assert.Contains("featureSlots/text: Caravans", screen);
                 Assert.Contains("featureSlots(Clone)/text: Seasons", screen);
@@ -284,7 +279,7 @@ namespace Rendania.Tests
                 Assert.Contains("Menu/Version/text: " + Application.version, screen);
                 Assert.Contains("Menu/Store/text: Store page", screen);
 
-                Run(game, "click RoadmapPopup/content/confirmButton", "click Wishlist/button", "click Store/button");
+                game.Play("click RoadmapPopup/content/confirmButton", "click Wishlist/button", "click Store/button");
                 Assert.Contains("OpenURL: " + MB.Settings.platformsConfig.EpicWishlistURL, opened.ToString());
                 Assert.Contains("OpenURL: http://localhost:8731/store/steam", opened.ToString());
             }
@@ -304,9 +299,9 @@ namespace Rendania.Tests
             game.Restart();
             var loaded = LoadedScenes();
 
-            Run(game, "click DemoLandingPopup/content/replayTutorialButton");
+            game.Play("click DemoLandingPopup/content/replayTutorialButton");
             Assert.Contains("DecisionPopup/content/titleText: Replay the tutorial?", game.Screen());
-            Run(game, "click DecisionPopup/content/confirmButton");
+            game.Play("click DecisionPopup/content/confirmButton");
 
             Assert.Equal(TutorialPhase.None, MB.MetaStateService.Tutorial.phase);
             Assert.Equal(MainController.WorldMapScene, loaded.First());
@@ -351,7 +346,7 @@ namespace Rendania.Tests
 
             game.Restart();
             Assert.Contains("SaveCorruptionPopup/content/descText: The file progress could not be read.", game.Screen());
-            Run(game, "click SaveCorruptionPopup/content/backupButton");
+            game.Play("click SaveCorruptionPopup/content/backupButton");
 
             Assert.Equal(40, MB.MetaStateService.Level.exp);
             Assert.Contains("Menu/Profiles/profileText: Default profile", game.Screen());
@@ -365,7 +360,7 @@ namespace Rendania.Tests
             MB.MetaStateService.SaveState();
 
             game.Restart();
-            Run(game, "click WorldSaveSupportPopup/content/confirmButton");
+            game.Play("click WorldSaveSupportPopup/content/confirmButton");
 
             Assert.Equal(MB.Settings.savesSupportConfig.currentWorldCode, MB.MetaStateService.SavesSupport.worldSupportCode);
             Assert.Contains("Menu/Profiles/profileText: Default profile", game.Screen());
@@ -381,7 +376,7 @@ namespace Rendania.Tests
             MB.MetaStateService.SaveState();
 
             game.Restart();
-            Run(game, "click GameSaveSupportPopup/content/confirmButton");
+            game.Play("click GameSaveSupportPopup/content/confirmButton");
 
             Assert.False(MB.GameSaveService.IsSaveStored());
             Assert.Equal(1, MB.MetaStateService.Stats.gamesWon);

@@ -19,16 +19,11 @@ namespace Rendania.Tests
     /// the player starts it.
     public class MenusJobsTests
     {
-        static void Run(TestGame game, params string[] lines)
-        {
-            foreach (var line in lines)
-                game.Host.Execute(line);
-        }
 
         static TutorialPhase Phase => MB.TutorialService.Phase.Value;
 
         /// The tutorial's text has been typed and its button shows: the player closes it.
-        static void CloseTutorialText(TestGame game) => Run(game, "wait 8", "click Tutorial/button");
+        static void CloseTutorialText(TestGame game) => game.Play("wait 8", "click Tutorial/button");
 
         static string[] FilesIn(TestGame game, string folder)
             => Directory.Exists(Path.Combine(game.DataFolder, folder)) ? Directory.GetFiles(Path.Combine(game.DataFolder, folder)) : new string[0];
@@ -39,12 +34,12 @@ namespace Rendania.Tests
         {
             using var game = TestGame.InANewSettlement();
 
-            Run(game, "click Menu/button", "click wikiButton");
+            game.Play("click Menu/button", "click wikiButton");
             Assert.Contains("Popups/Wiki/content/WikiTopicsPanel/preview/labelText: Reputation", game.Screen());
-            Run(game, "click categoryButtons(Clone)/button#2");
+            game.Play("click categoryButtons(Clone)/button#2");
             Assert.Contains("Popups/Wiki/content/WikiRacesPanel/preview/nameText: Humans", game.Screen());
 
-            Run(game, "click Wiki/content/closeButton");
+            game.Play("click Wiki/content/closeButton");
             MB.BlackboardService.WikiTopicRequested.OnNext(MB.Settings.seasonEffectsTopic);
             var screen = game.Screen();
             Assert.Contains("Popups/Wiki/content/WikiTopicsPanel/preview/labelText: Seasons", screen);
@@ -57,15 +52,15 @@ namespace Rendania.Tests
         {
             using var game = TestGame.InANewSettlement();
 
-            Run(game, "click Menu/button", "click optionsButton");
+            game.Play("click Menu/button", "click optionsButton");
             Assert.Contains("Popups/GameMenu/optionsPopup/content/languageDropdown/Label: English", game.Screen());
-            Run(game, "click optionsPopup/content/closeButton");
+            game.Play("click optionsPopup/content/closeButton");
             Assert.Contains("Popups/GameMenu/content/abandonButton", game.Screen());
 
             MB.StateService.GameObjectives.finished = true;
-            Run(game, "click GameMenu/content/closeButton", "click Menu/button");
+            game.Play("click GameMenu/content/closeButton", "click Menu/button");
             Assert.Contains("Popups/GameMenu/content/abandonButtonText: Move on", game.Screen());
-            Run(game, "click abandonButton", "click DecisionPopup/content/confirmButton");
+            game.Play("click abandonButton", "click DecisionPopup/content/confirmButton");
 
             Assert.Equal(MainController.WorldMapScene, SceneManager.GetActiveScene().name);
             Assert.False(MB.MetaStateService.Gameplay.hasActiveGame);
@@ -77,9 +72,9 @@ namespace Rendania.Tests
             using var game = TestGame.InANewSettlement();
             var lost = MB.MetaStateService.Stats.gamesLost;
 
-            Run(game, "click Menu/button", "click abandonButton");
+            game.Play("click Menu/button", "click abandonButton");
             Assert.Contains("Popups/DecisionPopup/content/titleText: Abandon the settlement?", game.Screen());
-            Run(game, "click DecisionPopup/content/confirmButton");
+            game.Play("click DecisionPopup/content/confirmButton");
 
             Assert.True(MB.ReputationService.IsGameFinished());
             Assert.Equal(lost + 1, MB.MetaStateService.Stats.gamesLost);
@@ -91,21 +86,21 @@ namespace Rendania.Tests
         public void EachPhaseOfTheFirstTutorialGameIsCompletedByWhatItAsks()
         {
             using var game = new TestGame();
-            Run(game, "click Continue/button", "key Cancel");
+            game.Play("click Continue/button", "key Cancel");
 
             Assert.Equal(TutorialPhase.CameraControl, Phase);
             Assert.Contains("Tooltips/Tutorial/textTyper/textMesh: Look around the glade", game.Screen());
-            Run(game, "key CameraForward", "wait 2");
+            game.Play("key CameraForward", "wait 2");
             Assert.Equal(TutorialPhase.Impatience, Phase);
             CloseTutorialText(game);
             Assert.Equal(TutorialPhase.Reputation, Phase);
             CloseTutorialText(game);
             Assert.Equal(TutorialPhase.ReputationPick, Phase);
 
-            Run(game, "click ReputationReward/content/button", "click ReputationRewards/content/slots/button");
+            game.Play("click ReputationReward/content/button", "click ReputationRewards/content/slots/button");
             Assert.Equal(TutorialPhase.TimeControl, Phase);
             Assert.Equal(0f, Time.timeScale); // the tutorial's release of the time leaves it to the player
-            Run(game, "click TimeScale/speed1");
+            game.Play("click TimeScale/speed1");
             Assert.Equal(TutorialPhase.Wood, Phase);
             CloseTutorialText(game);
 
@@ -118,23 +113,23 @@ namespace Rendania.Tests
             using var game = new TestGame();
             MB.TutorialService.ResetTo(TutorialPhase.Tut2End);
             MB.TutorialService.MarkIntroCompleted();
-            Run(game, "click Continue/button");
+            game.Play("click Continue/button");
 
             Assert.Equal(TutorialPhase.WorldIntro, Phase);
             CloseTutorialText(game);
             Assert.Equal(TutorialPhase.CapitalGoal, Phase);
             CloseTutorialText(game);
             Assert.Equal(TutorialPhase.CapitalUpgrade, Phase);
-            Run(game, "click HUD/Citadel/button", "wait 2", "click Library", "click preview/buyButton",
+            game.Play("click HUD/Citadel/button", "wait 2", "click Library", "click preview/buyButton",
                 "click CapitalUpgrade/content/closeButton", "click capitalParent/HUD/closeButton", "wait 2");
             Assert.Equal(TutorialPhase.CycleIntro, Phase);
             CloseTutorialText(game);
             Assert.Equal(TutorialPhase.CyclePreFinish, Phase);
-            Run(game, "click Calendar/finishButton", "click CycleEnd/content/confirmButton", "wait 15");
+            game.Play("click Calendar/finishButton", "click CycleEnd/content/confirmButton", "wait 15");
             Assert.Equal(TutorialPhase.EmbarkIntro, Phase);
 
             var field = MB.WorldMapService.FieldsMap.Keys.OrderBy(f => f.CubicDistanceToCenter()).First(f => MB.WorldMapService.CanBePicked(f, null));
-            Run(game, "wait 2", $"click Field {field.x},{field.y},{field.z}");
+            game.Play("wait 2", $"click Field {field.x},{field.y},{field.z}");
             foreach (var phase in new[] { TutorialPhase.EmbarkCaravans, TutorialPhase.EmbarkDifficulty, TutorialPhase.EmbarkPoints, TutorialPhase.WorldCTA })
             {
                 Assert.Equal(phase, Phase);
@@ -149,7 +144,7 @@ namespace Rendania.Tests
         public void TheSettlementPlaysItsSeasonsMusicAndTheAmbientOfItsVillagersAndRaces()
         {
             using var game = TestGame.InANewSettlement();
-            Run(game, "wait 2");
+            game.Play("wait 2");
             var music = MB.Biome.music;
             var playing = Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying).Select(s => s.clip).ToList();
 
@@ -168,7 +163,7 @@ namespace Rendania.Tests
         {
             using var game = TestGame.InANewSettlement();
 
-            Run(game, "click Menu/button", "click reportButton", "type summaryInput The hearth went out", "click sendButton");
+            game.Play("click Menu/button", "click reportButton", "type summaryInput The hearth went out", "click sendButton");
 
             var report = JObject.Parse(File.ReadAllText(FilesIn(game, "UserReports").Single()));
             Assert.Equal("The hearth went out", (string)report["Summary"]);
@@ -184,19 +179,19 @@ namespace Rendania.Tests
             MB.Build.type = BuildType.LocalDebug;
             var overlay = MB.BlackboardService.OverlayCamera.Value;
 
-            Run(game, "key Screenshot");
+            game.Play("key Screenshot");
             Assert.Contains("GameController/hud/Calendar/seasonText: Drizzle", File.ReadAllText(FilesIn(game, "Screenshots").Single()));
-            Run(game, "key HideUI");
+            game.Play("key HideUI");
             Assert.Equal(0, overlay.cullingMask & (1 << LayerMask.NameToLayer("UI")));
             Assert.False(Cursor.visible);
-            Run(game, "key Cancel");
+            game.Play("key Cancel");
             Assert.NotEqual(0, overlay.cullingMask & (1 << LayerMask.NameToLayer("UI")));
             Assert.True(Cursor.visible);
 
             var camera = GameController.Instance.CameraController.CameraTransform;
             var position = camera.position;
             RecordingRuntimeTools.StartOrbitArcTimeLapse();
-            Run(game, "wait 1");
+            game.Play("wait 1");
             Assert.NotEqual(position, camera.position);
         }
 
@@ -207,23 +202,23 @@ namespace Rendania.Tests
             using var game = new TestGame();
             MB.Build.type = BuildType.LocalDebug;
             MB.TutorialService.SkipTutorial();
-            Run(game, "click Continue/button");
+            game.Play("click Continue/button");
             DebugModesRuntimeTools.WorldMap = true;
             BuildDataRuntimeTools.SetDebugBiome("Ashfen");
             try
             {
                 var field = MB.WorldMapService.FieldsMap.Keys.OrderBy(f => f.CubicDistanceToCenter()).First(f => MB.WorldMapService.CanBePicked(f, null));
-                Run(game, $"hover Field {field.x},{field.y},{field.z}");
+                game.Play($"hover Field {field.x},{field.y},{field.z}");
                 Assert.Contains($"Transition/worldParent/HUD/DebugField/text: {field}", game.Screen());
 
-                Run(game, $"click Field {field.x},{field.y},{field.z}", "click caravans/slots/button", "click pickScreen/confirmButton",
+                game.Play($"click Field {field.x},{field.y},{field.z}", "click caravans/slots/button", "click pickScreen/confirmButton",
                     "click DecisionPopup/content/confirmButton");
                 Assert.Equal("Ashfen", MB.Biome.Name);
 
                 // the HUD's dev hotkeys open the reputation rewards' and the season rewards' popups
-                Run(game, "key DevReputationButton");
+                game.Play("key DevReputationButton");
                 Assert.Contains("Popups/ReputationRewards/content/slots/nameText: ", game.Screen());
-                Run(game, "click ReputationRewards/content/closeButton", "key DevSeasonRewardsButton");
+                game.Play("click ReputationRewards/content/closeButton", "key DevSeasonRewardsButton");
                 Assert.Contains("Popups/SeasonRewards/content/slots/nameText: ", game.Screen());
             }
             finally

@@ -25,11 +25,6 @@ namespace Rendania.Tests
     /// as the player starts it.
     public class MetaJobsTests
     {
-        static void Run(TestGame game, params string[] lines)
-        {
-            foreach (var line in lines)
-                game.Host.Execute(line);
-        }
 
         static TestGame InTheMenuWithTheTutorialSkipped()
         {
@@ -97,7 +92,7 @@ namespace Rendania.Tests
             MB.Settings.GetMetaReward("EventExp").MarkForConsumption();
             MB.MetaStateService.Rewards.expToGrant = 100;
 
-            Run(game, "click Continue/button");
+            game.Play("click Continue/button");
             var screen = game.Screen();
             Assert.Contains("Popups/MetaRewards/content/rewardsSlots/nameText: 25 experience", screen);
             Assert.Contains("Popups/LevelUp/content/headerText: Level 2 reached!", screen);
@@ -105,7 +100,7 @@ namespace Rendania.Tests
             Assert.Equal((2, 25, 250), (MB.MetaStateService.Level.level, MB.MetaStateService.Level.exp, MB.MetaStateService.Level.targetExp));
             Assert.True(MB.MetaConditionsService.IsUnlocked(MB.Settings.GetBuilding("Kiln")));
 
-            Run(game, "click LevelUp/content/confirmButton", "click MetaRewards/content/confirmButton", "click HUD/Menu/button", "click Quit/button", "click Continue/button");
+            game.Play("click LevelUp/content/confirmButton", "click MetaRewards/content/confirmButton", "click HUD/Menu/button", "click Quit/button", "click Continue/button");
 
             Assert.DoesNotContain("Popups/LevelUp", game.Screen());
             Assert.Equal((2, 25), (MB.MetaStateService.Level.level, MB.MetaStateService.Level.exp));
@@ -141,7 +136,7 @@ namespace Rendania.Tests
             MB.MetaEconomyService.Remove(new MetaCurrency("Stormglass", 12));
             Assert.False(MB.MetaEconomyService.Have(stormglass));
 
-            Run(game, "click Continue/button");
+            game.Play("click Continue/button");
             Assert.Contains("Transition/worldParent/HUD/Currencies/slots/counter/text: 18", game.Screen());
         }
 
@@ -160,7 +155,7 @@ namespace Rendania.Tests
 
                 MB.GoalsService.MarkAsCompleted(goal);
                 MB.GoalsService.MarkAsCompleted(goal);
-                Run(game, "wait 3");
+                game.Play("wait 3");
 
                 Assert.Equal(new[] { "[ACH] Would unlock 1 achievments" }, unlocks);
             }
@@ -184,7 +179,7 @@ namespace Rendania.Tests
             WaitFor(() => { heard.AddRange(viewer.Heard()); return heard.Count > 0; });
 
             Assert.StartsWith("rendania_live: Join the town with !town", heard.Single());
-            Run(game, "click Options/button");
+            game.Play("click Options/button");
             Assert.Contains("Twitch/accountText: Signed in to Twitch as Rendania_Live", game.Screen());
             Assert.Contains("Twitch/chatStatusText: Chat: connected", game.Screen());
 
@@ -197,7 +192,7 @@ namespace Rendania.Tests
         public void TheCaravanPollCountsEachViewersVoteOnce()
         {
             using var game = InTheMenuWithTheTutorialSkipped();
-            Run(game, "click Continue/button");
+            game.Play("click Continue/button");
             using var twitch = SignedInToTwitch();
             var polls = MB.WorldServices.WorldPollsService;
             var poll = MB.TwitchPollService.StartPoolFor(polls.GetCaravanPickState(), new[] { "1", "2" });
@@ -211,7 +206,7 @@ namespace Rendania.Tests
             mossy.Say("2");
             fan.Say("2");
             Assert.False(polls.CanPickCaravan(0));
-            Run(game, "wait 16");
+            game.Play("wait 16");
             Await(poll);
 
             Assert.True(polls.HavePollForCaravan());
@@ -225,7 +220,7 @@ namespace Rendania.Tests
         {
             using var game = TestGame.InANewSettlement();
             using var twitch = SignedInToTwitch();
-            Run(game, "click OrdersButton/button", "click Orders/content/slots/toPick/button");
+            game.Play("click OrdersButton/button", "click Orders/content/slots/toPick/button");
             var order = MB.OrdersService.GetCurrentlyPickedOrder();
             WaitFor(() => MB.TwitchPollService.GetPhaseFor(order) == TwitchPollPhase.InProgress);
             Assert.Contains("Popups/OrderPick/content/slots/pickButton, Popups/OrderPick/content/slots(Clone)/pickButton", game.Screen());
@@ -234,11 +229,11 @@ namespace Rendania.Tests
 
             ashen.Say("2");
             mossy.Say("2");
-            Run(game, "wait 16");
+            game.Play("wait 16");
             WaitFor(() => MB.TwitchPollService.GetPhaseFor(order) == TwitchPollPhase.Done);
-            Run(game, "click OrderPick/content/slots/pickButton");
+            game.Play("click OrderPick/content/slots/pickButton");
             Assert.False(order.picked);
-            Run(game, "click OrderPick/content/slots(Clone)/pickButton");
+            game.Play("click OrderPick/content/slots(Clone)/pickButton");
 
             Assert.Equal(order.picks[1].model, order.model);
         }
@@ -267,7 +262,7 @@ namespace Rendania.Tests
             var sender = new RecordingSender();
             typeof(AnalyticsService).GetProperty(nameof(AnalyticsService.Sender)).SetValue(MB.AnalyticsService, sender);
 
-            Run(game, "click Continue/button", "click Field 2,-1,-1", "click caravans/slots/button", "type cityNameInput Brightwater",
+            game.Play("click Continue/button", "click Field 2,-1,-1", "click caravans/slots/button", "type cityNameInput Brightwater",
                 "click pickScreen/confirmButton", "click DecisionPopup/content/confirmButton", "wait 3");
 
             var started = sender.events.Single(e => e.name == GameStartAnalytics.GameStarted);

@@ -15,11 +15,6 @@ namespace Rendania.Tests
     /// The settlement's start and its map, time and HUD (issue 12), played through the program as the player starts it.
     public class SettlementTests
     {
-        static void Run(TestGame game, params string[] lines)
-        {
-            foreach (var line in lines)
-                game.Host.Execute(line);
-        }
 
         // J37
         [Fact]
@@ -42,14 +37,14 @@ namespace Rendania.Tests
         public void ALeftSettlementComesBackAfterARestart()
         {
             using var game = TestGame.InANewSettlement();
-            Run(game, "wait 20");
+            game.Play("wait 20");
             var villagers = MB.StateService.Actors.villagers.Select(v => v.name).OrderBy(n => n).ToList();
             var time = MB.GameTimeService.Time;
             var seed = MB.StateService.World.seed;
 
-            Run(game, "click hud/Menu/button", "click GameMenu/content/Quit/button");
+            game.Play("click hud/Menu/button", "click GameMenu/content/Quit/button");
             game.Restart();
-            Run(game, "click Continue/button");
+            game.Play("click Continue/button");
 
             Assert.Equal(MainController.GameScene, SceneManager.GetActiveScene().name);
             Assert.True(GameController.Instance.WasLoaded);
@@ -67,9 +62,9 @@ namespace Rendania.Tests
             var field = MB.MetaStateService.GameConditions.worldField;
             var town = MB.WorldStateService.GetField(field).name;
 
-            Run(game, "quit");
+            game.Play("quit");
             game.Restart();
-            Run(game, "click Continue/button");
+            game.Play("click Continue/button");
 
             Assert.Equal(MainController.GameScene, SceneManager.GetActiveScene().name);
             Assert.True(GameController.Instance.WasLoaded);
@@ -122,11 +117,11 @@ namespace Rendania.Tests
             Assert.Equal(Season.Drizzle, MB.CalendarService.Season);
             Assert.Contains("Calendar/seasonText: Drizzle", game.Screen());
 
-            Run(game, $"wait {MB.CalendarService.GetTimeTillNextSeasonChange() + 1f}");
+            game.Play($"wait {MB.CalendarService.GetTimeTillNextSeasonChange() + 1f}");
 
             Assert.Equal(Season.Clearance, MB.CalendarService.Season);
             Assert.Contains("Calendar/seasonText: Clearance", game.Screen());
-            Run(game, "hover Calendar/tooltipTrigger");
+            game.Play("hover Calendar/tooltipTrigger");
             Assert.Contains("Tooltips/Simple/descText: Year 1. Clearance ends in", game.Screen());
         }
 
@@ -136,19 +131,19 @@ namespace Rendania.Tests
         {
             using var game = TestGame.InANewSettlement();
 
-            Run(game, "key Pause");
+            game.Play("key Pause");
             var paused = MB.GameTimeService.Time;
-            Run(game, "wait 5");
+            game.Play("wait 5");
             Assert.Equal(paused, MB.GameTimeService.Time);
             Assert.Contains("TimeScale/speedText: x0", game.Screen());
 
-            Run(game, "key GameSpeed3", "wait 5");
+            game.Play("key GameSpeed3", "wait 5");
             Assert.Equal(2f, MB.TimeScaleService.Scale.Value);
             Assert.InRange(MB.GameTimeService.Time - paused, 10f, 12f);
 
-            Run(game, "click TimeScale/speed4");
+            game.Play("click TimeScale/speed4");
             Assert.Equal(3f, MB.TimeScaleService.Scale.Value);
-            Run(game, "click TimeScale/pauseButton");
+            game.Play("click TimeScale/pauseButton");
             Assert.True(MB.TimeScaleService.IsPaused());
         }
 
@@ -160,12 +155,12 @@ namespace Rendania.Tests
             var camera = GameController.Instance.CameraController.transform;
             var start = camera.position;
 
-            Run(game, "key CameraRight", "wait 1");
+            game.Play("key CameraRight", "wait 1");
             Assert.True(camera.position.x > start.x);
 
             for (var i = 0; i < 20; i++)
-                Run(game, "key CameraLeft");
-            Run(game, "wait 2");
+                game.Play("key CameraLeft");
+            game.Play("wait 2");
             Assert.Equal(0f, camera.position.x);
         }
 
@@ -195,10 +190,10 @@ namespace Rendania.Tests
         public void AlertsShowOnTheHUDUntilDismissed()
         {
             using var game = TestGame.InANewSettlement();
-            Run(game, "wait 2");
+            game.Play("wait 2");
             Assert.Contains("Monitors/slots/content/contentText: The fire is low", game.Screen());
 
-            Run(game, "click Monitors/slots/content/hideButton", "wait 2");
+            game.Play("click Monitors/slots/content/hideButton", "wait 2");
 
             Assert.DoesNotContain("contentText: The fire is low", game.Screen());
         }
@@ -212,11 +207,11 @@ namespace Rendania.Tests
             var tree = MB.ResourcesService.NaturalResources.Values.Where(t => t.Model.Name == "Oak")
                 .OrderBy(t => Mathf.Abs(t.Field.x - origin.x) + Mathf.Abs(t.Field.y - origin.y)).First();
 
-            Run(game, "click Harvest/Oak/button", $"click {tree.Field.x},{tree.Field.y}");
+            game.Play("click Harvest/Oak/button", $"click {tree.Field.x},{tree.Field.y}");
 
             Assert.True(tree.IsMarked);
             Assert.Contains($"-- picked: NaturalResource {tree.Field.x},{tree.Field.y} (marked)", game.Screen());
-            Run(game, "click Harvest/Cancel/button", $"click {tree.Field.x},{tree.Field.y}");
+            game.Play("click Harvest/Cancel/button", $"click {tree.Field.x},{tree.Field.y}");
             Assert.False(tree.IsMarked);
         }
     }

@@ -48,6 +48,13 @@ namespace Rendania.Tests
             return game;
         }
 
+        /// The player's lines, one after the other.
+        public void Play(params string[] lines)
+        {
+            foreach (var line in lines)
+                Host.Execute(line);
+        }
+
         /// A restart of the program on the same saves.
         public void Restart() => Host.Boot();
 

@@ -15,11 +15,6 @@ namespace Rendania.Tests
     /// Trade, orders, reputation and the game's end (issue 16), played through the program as the player starts it.
     public class TradeJobsTests
     {
-        static void Run(TestGame game, params string[] lines)
-        {
-            foreach (var line in lines)
-                game.Host.Execute(line);
-        }
 
         static int Stored(string good) => MB.StorageService.GetAmount(good);
 
@@ -39,7 +34,7 @@ namespace Rendania.Tests
 
         /// The next trader called to the trading post (its arrival forced for a little impatience) and arrived.
         static void CallTheTrader(TestGame game, string post)
-            => Run(game, "click " + post, "click noTraderPanel/forceButton", "click noTraderPanel/emptyCancelButton", "key Pause", "wait 13", "click " + post);
+            => game.Play("click " + post, "click noTraderPanel/forceButton", "click noTraderPanel/emptyCancelButton", "key Pause", "wait 13", "click " + post);
 
         // J49
         [Fact]
@@ -51,7 +46,7 @@ namespace Rendania.Tests
             Assert.Contains("Popups/Trader/content/tradeContent/nameText: Tinker", game.Screen());
             var wood = Stored("Wood");
 
-            Run(game, "click villagePanel/storageSlots/multiButton", "slide villagePanel/goodSlider/slider 20",
+            game.Play("click villagePanel/storageSlots/multiButton", "slide villagePanel/goodSlider/slider 20",
                 "click traderPanel/storageSlots/multiButton", "slide traderPanel/goodSlider/slider 10", "click tradeContent/confirmButton");
 
             Assert.Equal(wood - 20, Stored("Wood"));
@@ -59,7 +54,7 @@ namespace Rendania.Tests
             Assert.Equal(10, MB.StateService.Trade.visit.goods.Single(g => g.name == "Clay").amount);
 
             var villagers = MB.VillagersService.VillagerCount;
-            Run(game, "click tradeContent/assaultButton", "click TraderAssault/content/confirmButton");
+            game.Play("click tradeContent/assaultButton", "click TraderAssault/content/confirmButton");
 
             Assert.Contains("Popups/TraderAssaultResult/content/villagersKileldCounter: ", game.Screen());
             Assert.True(MB.VillagersService.VillagerCount < villagers);
@@ -76,12 +71,12 @@ namespace Rendania.Tests
             CallTheTrader(game, BuildTradingPost());
             Store("Coins", 30);
 
-            Run(game, "click traderPanel/effectsSlots/button", "click tradeContent/cancelButton");
+            game.Play("click traderPanel/effectsSlots/button", "click tradeContent/cancelButton");
             Assert.Equal(20, Stored("Coins"));
             Assert.Contains("GameController/hud/ReputationReward/content/counter: *", game.Screen());
-            Run(game, "click ReputationReward/content/button");
+            game.Play("click ReputationReward/content/button");
             Assert.Contains("Popups/Wildcard/content/slots/nameText: Bakery", game.Screen());
-            Run(game, "click Wildcard/content/slots/button");
+            game.Play("click Wildcard/content/slots/button");
 
             Assert.True(MB.GameContentService.IsUnlocked(MB.Settings.GetBuilding("Bakery")));
             Assert.Equal(0, MB.EffectsService.GetWildcardPicksLeft());
@@ -119,13 +114,13 @@ namespace Rendania.Tests
             var slot = town.offers.IndexOf(offer) == 0 ? "offersSlots" : "offersSlots(Clone)";
             var carried = Stored(offer.good.name);
 
-            Run(game, "click TradeRoutesButton/button");
+            game.Play("click TradeRoutesButton/button");
             Assert.Contains("Popups/TradeRoutes/content/townsSlots/nameText: Capital", game.Screen());
-            Run(game, $"click TradeRoutes/content/townsSlots/{slot}/acceptButton", "click TradeRoutes/content/closeButton");
+            game.Play($"click TradeRoutes/content/townsSlots/{slot}/acceptButton", "click TradeRoutes/content/closeButton");
             var route = MB.StateService.Trade.routes.Single();
             Assert.Equal(carried - offer.good.amount - (offer.good.name == "Wood" ? offer.fuel : 0), Stored(offer.good.name));
 
-            Run(game, $"wait {route.travelTime + 1}", "key TradeRoutesPopup", "click TradeRoutes/content/routesSlots/collectButton");
+            game.Play($"wait {route.travelTime + 1}", "key TradeRoutesPopup", "click TradeRoutes/content/routesSlots/collectButton");
 
             Assert.Empty(MB.StateService.Trade.routes);
             Assert.Equal(route.price.amount, Stored("Coins"));
@@ -138,20 +133,20 @@ namespace Rendania.Tests
         {
             using var game = TestGame.InANewSettlement();
 
-            Run(game, "key OrdersPopup", "click Orders/content/slots/toPick/button");
+            game.Play("key OrdersPopup", "click Orders/content/slots/toPick/button");
             Assert.Contains("Popups/OrderPick/content/slots(Clone)/nameText: ", game.Screen());
             var timber = MB.OrdersService.Orders[0].picks.FindIndex(p => p.model == "TimberStock");
-            Run(game, $"click OrderPick/content/{(timber == 0 ? "slots" : "slots(Clone)")}/pickButton");
+            game.Play($"click OrderPick/content/{(timber == 0 ? "slots" : "slots(Clone)")}/pickButton");
             Assert.Contains("Popups/Orders/content/slots/active/nameText: Timber for the Crown", game.Screen());
             Assert.Matches("-- not interactable: .*Popups/Orders/content/slots/active/completeButton", game.Screen());
-            Run(game, "click Orders/content/closeButton");
+            game.Play("click Orders/content/closeButton");
             Assert.Contains("GameController/hud/Orders/slots/nameText: Timber for the Crown", game.Screen());
-            Run(game, "click OrdersButton/button", "click Orders/content/slots/active/trackToggle");
+            game.Play("click OrdersButton/button", "click Orders/content/slots/active/trackToggle");
             Assert.DoesNotContain("GameController/hud/Orders/slots/nameText", game.Screen());
 
             var wood = Stored("Wood");
             Store("Wood", 30);
-            Run(game, "wait 1", "click Orders/content/slots/active/completeButton");
+            game.Play("wait 1", "click Orders/content/slots/active/completeButton");
 
             var order = MB.OrdersService.Orders[0];
             Assert.True(order.completed && !order.isFailed);
@@ -192,10 +187,10 @@ namespace Rendania.Tests
             var level = MB.MetaStateService.Level.level;
 
             GameplayRuntimeTools.WinGame();
-            Run(game, "wait 1");
+            game.Play("wait 1");
             Assert.Contains("Popups/GameResult/content/headerText: Victory", game.Screen());
             Assert.Equal(0f, Time.timeScale);
-            Run(game, "click GameResult/content/menuButton");
+            game.Play("click GameResult/content/menuButton");
 
             Assert.Equal(MainController.WorldMapScene, SceneManager.GetActiveScene().name);
             Assert.True(MB.WorldStateService.Cities.ContainsKey(field));
@@ -213,10 +208,10 @@ namespace Rendania.Tests
             var field = MB.MetaStateService.GameConditions.worldField;
 
             ReputationRuntimeTools.AddReputationPenalty(12);
-            Run(game, "wait 1");
+            game.Play("wait 1");
             Assert.Contains("Popups/GameResult/content/headerText: Defeat", game.Screen());
             Assert.True(MB.StateService.GameObjectives.hasLost);
-            Run(game, "click GameResult/content/menuButton");
+            game.Play("click GameResult/content/menuButton");
 
             Assert.Equal(MainController.WorldMapScene, SceneManager.GetActiveScene().name);
             Assert.False(MB.WorldStateService.Cities.ContainsKey(field));
@@ -232,20 +227,20 @@ namespace Rendania.Tests
             using var game = TestGame.InANewSettlement();
             Assert.Contains("GameController/hud/ReputationReward/content/counter: 3", game.Screen());
 
-            Run(game, "click ReputationReward/content/button");
+            game.Play("click ReputationReward/content/button");
             Assert.Contains("Popups/ReputationRewards/content/slots/nameText: ", game.Screen());
             Assert.DoesNotContain("rerollButton", game.Screen());
             var option = MB.ReputationRewardsService.GetCurrentPicks().Single().building;
-            Run(game, "click ReputationRewards/content/slots/button");
+            game.Play("click ReputationRewards/content/slots/button");
 
             Assert.True(MB.GameContentService.IsUnlocked(MB.Settings.GetBuilding(option)));
             Assert.Equal(2, MB.ReputationRewardsService.RewardsToCollect.Value);
-            Run(game, "click ReputationRewards/content/closeButton");
+            game.Play("click ReputationRewards/content/closeButton");
 
             MetaRuntimeTools.GrantMetaReward("UnlockBlueprintsReroll");
             MB.MetaStateService.Content.buildings.Add("Kiln");
             var wood = Stored("Wood");
-            Run(game, "click ReputationReward/content/button", "click ReputationRewards/content/rerollButton");
+            game.Play("click ReputationReward/content/button", "click ReputationRewards/content/rerollButton");
 
             Assert.Equal(wood - 5, Stored("Wood"));
             Assert.Contains("Popups/ReputationRewards/content/rerollPrice/counter: 15", game.Screen());
@@ -274,23 +269,23 @@ namespace Rendania.Tests
         public void AGoalReachedInAGameShowsOnceOnItsResultAndIsClaimedInTheCapital()
         {
             using var game = TestGame.InANewSettlement();
-            Run(game, "click hud/Menu/button", "click GameMenu/content/goalsButton");
+            game.Play("click hud/Menu/button", "click GameMenu/content/goalsButton");
             Assert.Contains("Popups/Goals/content/goalsSlots/progressText: 0/10", game.Screen());
-            Run(game, "click Goals/content/closeButton", "click GameMenu/content/closeButton");
+            game.Play("click Goals/content/closeButton", "click GameMenu/content/closeButton");
             Assert.Equal(1f, Time.timeScale);
 
             ReputationRuntimeTools.AddResolveReputation(10);
             GameplayRuntimeTools.WinGame();
-            Run(game, "wait 1");
+            game.Play("wait 1");
             var goal = MB.MetaStateService.Goals.goals.Single(g => g.model == "ResolvedVictory");
             Assert.True(goal.completed);
             Assert.Contains("Popups/GameResult/content/progressionPanel/goalsSlots/amountText: Resolved Victory", game.Screen());
             Assert.Empty(MB.GameServices.GameGoalsService.GetUnshownCompletedGoals());
 
-            Run(game, "click GameResult/content/menuButton", "click HUD/Citadel/button", "wait 2", "click capitalParent/HUD/Goals/button");
+            game.Play("click GameResult/content/menuButton", "click HUD/Citadel/button", "wait 2", "click capitalParent/HUD/Goals/button");
             Assert.Contains("Popups/Goals/content/goalsSlots/progressText: Completed", game.Screen());
             var experience = MB.MetaStateService.Rewards.expToGrant;
-            Run(game, "click Goals/content/goalsSlots/claimButton");
+            game.Play("click Goals/content/goalsSlots/claimButton");
 
             Assert.True(goal.rewarded);
             Assert.Equal(experience + 50, MB.MetaStateService.Rewards.expToGrant);

@@ -19,17 +19,12 @@ namespace Rendania.Tests
     /// program as the player starts it.
     public class VillagersJobsTests
     {
-        static void Run(TestGame game, params string[] lines)
-        {
-            foreach (var line in lines)
-                game.Host.Execute(line);
-        }
 
         /// Game time passes at the game's highest speed.
         static void Wait(TestGame game, float seconds)
         {
             MB.TimeScaleService.Change(3f, true);
-            Run(game, $"wait {seconds / 3f}");
+            game.Play($"wait {seconds / 3f}");
         }
 
         /// A new settlement on a profile that has the given meta rewards.
@@ -39,9 +34,9 @@ namespace Rendania.Tests
             MB.TutorialService.SkipTutorial();
             foreach (var reward in metaRewards)
                 MB.Settings.GetMetaReward(reward).Consume();
-            Run(game, "click Continue/button");
+            game.Play("click Continue/button");
             var field = MB.WorldMapService.FieldsMap.Keys.OrderBy(f => f.CubicDistanceToCenter()).First(f => MB.WorldMapService.CanBePicked(f, null));
-            Run(game, $"click Field {field.x},{field.y},{field.z}", "click caravans/slots/button", "click pickScreen/confirmButton", "click DecisionPopup/content/confirmButton");
+            game.Play($"click Field {field.x},{field.y},{field.z}", "click caravans/slots/button", "click pickScreen/confirmButton", "click DecisionPopup/content/confirmButton");
             game.Host.Settle();
             return game;
         }
@@ -68,7 +63,7 @@ namespace Rendania.Tests
             Click(game, Object.FindObjectsOfType<BuildingsCategorySlot>().Single(s => s.Category == model.category));
             Click(game, Object.FindObjectsOfType<BuildingSlot>().Single(s => s.transform.Find("nameText").GetComponent<TMP_Text>().text == model.displayName.Text));
             var field = FreeFieldNear(near);
-            Run(game, $"hover {At(field)}", $"click {At(field)}");
+            game.Play($"hover {At(field)}", $"click {At(field)}");
             return field;
         }
 
@@ -77,12 +72,12 @@ namespace Rendania.Tests
         {
             var name = slot.name + "/button";
             var same = Object.FindObjectsOfType<Transform>().Where(t => t.parent != null && t.parent.name + "/" + t.name == name).ToList();
-            Run(game, $"click {name}#{same.IndexOf(slot.transform.Find("button")) + 1}");
+            game.Play($"click {name}#{same.IndexOf(slot.transform.Find("button")) + 1}");
         }
 
         /// A villager of the first race offered given work at the building's first free worker slot, on its panel.
         static void AssignWorker(TestGame game, Vector2Int building, string panel)
-            => Run(game, $"click {At(building)}", $"click Panels/{panel}/content/workersPanel/slots/button", "click workersPanel/menu/slots/button");
+            => game.Play($"click {At(building)}", $"click Panels/{panel}/content/workersPanel/slots/button", "click workersPanel/menu/slots/button");
 
         /// The buttons on the screen that are not interactable.
         static string NotInteractable(TestGame game) => game.Screen().Split('\n').FirstOrDefault(l => l.StartsWith("-- not interactable:")) ?? "";
@@ -127,30 +122,30 @@ namespace Rendania.Tests
         public void AWoodcutterGivenWorkOnTheCampsPanelCutsTheMarkedTreesUpToAGladeAndBringsTheWoodUntilReleased()
         {
             using var game = TestGame.InANewSettlement();
-            Run(game, "key GameSpeed4");
+            game.Play("key GameSpeed4");
             var trees = TreesToAGlade();
             var glade = Sides.Select(s => MB.GladesService.GetGlade(trees.Last() + s)).First(g => g != null);
             var camp = BuildFromMenu(game, "WoodcuttersCamp", trees[0]);
-            Run(game, "wait 10");
+            game.Play("wait 10");
             foreach (var kind in trees.GroupBy(t => MB.ResourcesService.GetNaturalResource(t).Model.Name))
-                Run(game, kind.Select(t => $"click {At(t)}").Prepend($"click Harvest/{kind.Key}/button").ToArray());
-            Run(game, "key Cancel", $"click {At(camp)}", "click Panels/Camp/content/onlyMarked/button");
+                game.Play(kind.Select(t => $"click {At(t)}").Prepend($"click Harvest/{kind.Key}/button").ToArray());
+            game.Play("key Cancel", $"click {At(camp)}", "click Panels/Camp/content/onlyMarked/button");
             AssignWorker(game, camp, "Camp");
             var woodcutter = MB.VillagersService.Villagers.Values.Single(v => v.Profession == "Woodcutter");
 
-            Run(game, $"wait {10 * (trees.Count + 1)}");
+            game.Play($"wait {10 * (trees.Count + 1)}");
             Assert.All(trees, t => Assert.False(MB.ResourcesService.HasNaturalResource(t)));
             Assert.True(glade.wasDiscovered);
             var relic = MB.BuildingsService.Relics.Values.Single();
             Assert.Contains(relic.Field, glade.fields);
 
             var wood = MB.StorageService.Main.GetAmount("Wood");
-            Run(game, $"click {At(camp)}", "click Panels/Camp/content/storagePanel/deliveryButton", "wait 10");
+            game.Play($"click {At(camp)}", "click Panels/Camp/content/storagePanel/deliveryButton", "wait 10");
             Assert.Equal(wood + trees.Count, MB.StorageService.Main.GetAmount("Wood"));
-            Run(game, $"click {At(camp)}", "rclick Panels/Camp/content/workersPanel/slots/button");
+            game.Play($"click {At(camp)}", "rclick Panels/Camp/content/workersPanel/slots/button");
             Assert.Equal(MB.Settings.DefaultProfession.Name, woodcutter.Profession);
 
-            Run(game, $"click {At(relic.Field)}");
+            game.Play($"click {At(relic.Field)}");
             Assert.Contains($"Panels/Relic/content/nameText: {relic.BuildingModel.displayName.Text}", game.Screen());
         }
 
@@ -162,11 +157,11 @@ namespace Rendania.Tests
             var hut = Build<GathererHut>("ForagersHut");
             AssignWorker(game, hut.Field, "GathererHut");
             var worker = MB.VillagersService.GetVillager(hut.Workers[0]);
-            Run(game, "wait 1");
+            game.Play("wait 1");
 
             worker.Die(VillagerLossType.Death, "Command");
             VillagerRuntimeTools.ForceToLeave(RacesPresent().Last());
-            Run(game, "wait 2");
+            game.Play("wait 2");
 
             Assert.Equal(count - 2, MB.VillagersService.VillagerCount);
             Assert.Equal(count - 2, MB.StateService.Actors.villagers.Count);
@@ -183,12 +178,12 @@ namespace Rendania.Tests
             var worker = MB.VillagersService.GetVillager(hut.Workers[0]);
             ResolveRuntimeTools.AddRaceResolveEffect("Hunger", worker.Race);
             ResolveRuntimeTools.AddRaceResolveEffect("Hunger", worker.Race);
-            Run(game, "wait 1");
+            game.Play("wait 1");
             var (id, count, resolve) = (worker.Id, MB.VillagersService.VillagerCount, worker.GetResolveImpact());
 
-            Run(game, "click Menu/button", "click Quit/button");
+            game.Play("click Menu/button", "click Quit/button");
             game.Restart();
-            Run(game, "click Continue/button");
+            game.Play("click Continue/button");
             game.Host.Settle();
 
             Assert.Equal(count, MB.VillagersService.VillagerCount);
@@ -217,10 +212,10 @@ namespace Rendania.Tests
             Assert.Equal(flatbread - villagers.Count, MB.StorageService.Main.GetAmount("Flatbread"));
             Assert.All(villagers.Where(v => v.raceModel.HasNeed("Leisure")), v => Assert.Contains("Leisure", v.state.resolveEffects.Keys));
 
-            Run(game, $"click {At(shelter)}");
+            game.Play($"click {At(shelter)}");
             Assert.Contains($"Residents: {places}/{places}", game.Screen());
 
-            Run(game, $"click {At(tavern)}", "rclick Panels/Institution/content/workersPanel/slots/button");
+            game.Play($"click {At(tavern)}", "rclick Panels/Institution/content/workersPanel/slots/button");
             Assert.Empty(MB.StateService.BuildingsEffects.activeInstitutionsEffects);
         }
 
@@ -230,7 +225,7 @@ namespace Rendania.Tests
             using var game = InANewSettlement("ConsumptionControlActivation");
             var races = RacesPresent();
 
-            Run(game, "click Consumption/button", "click Consumption/content/racesSlots/needsToggles/toggle", "key Cancel");
+            game.Play("click Consumption/button", "click Consumption/content/racesSlots/needsToggles/toggle", "key Cancel");
             Wait(game, 140);
 
             Assert.False(MB.NeedsService.IsPermited(races[0], "Flatbread"));
@@ -246,16 +241,16 @@ namespace Rendania.Tests
         {
             using var game = TestGame.InANewSettlement();
             var races = RacesPresent();
-            Run(game, "click Resolve/button");
+            game.Play("click Resolve/button");
             Wait(game, 21);
             var before = races.Select(MB.ResolveService.GetTargetResolveFor).ToArray();
 
-            Run(game, "click Resolve/content/slots/favoringButton/button");
+            game.Play("click Resolve/content/slots/favoringButton/button");
             Assert.True(MB.ResolveService.IsFavored(races[0]));
             Assert.Equal(before[0] + 5, MB.ResolveService.GetTargetResolveFor(races[0]));
             Assert.Equal(before[1] - 2, MB.ResolveService.GetTargetResolveFor(races[1]));
 
-            Run(game, "click Resolve/content/slots/favoringButton/button");
+            game.Play("click Resolve/content/slots/favoringButton/button");
             Assert.False(MB.ResolveService.IsAnyFavored());
             Assert.Contains("Popups/Resolve/content/slots/favoringButton/button", NotInteractable(game));
         }
@@ -293,10 +288,10 @@ namespace Rendania.Tests
             Assert.True(MB.NewcomersService.AreNewcomersWaitning());
             var group = MB.NewcomersService.GetCurrentNewcomers()[0];
             var goods = group.goods.ToDictionary(g => g.name, g => MB.StorageService.Main.GetAmount(g.name) + g.amount);
-            Run(game, "click Newcomers/button");
+            game.Play("click Newcomers/button");
             Assert.Contains("Popups/Newcomers/content/slots/racesText", game.Screen());
 
-            Run(game, "click Newcomers/content/slots/pickButton");
+            game.Play("click Newcomers/content/slots/pickButton");
             Assert.Equal(count + group.races.Values.Sum(), MB.VillagersService.VillagerCount);
             Assert.All(goods, g => Assert.Equal(g.Value, MB.StorageService.Main.GetAmount(g.Key)));
             Assert.Contains("GameController/hud/Newcomers/button", NotInteractable(game));

@@ -18,11 +18,6 @@ namespace Rendania.Tests
     /// The world map's jobs (issue 9), played through the program as the player starts it.
     public class WorldJobsTests
     {
-        static void Run(TestGame game, params string[] lines)
-        {
-            foreach (var line in lines)
-                game.Host.Execute(line);
-        }
 
         /// The program started on a profile whose tutorial games are over (and that has the given meta rewards), on the world map.
         static TestGame OnTheWorldMap(params string[] metaRewards)
@@ -31,7 +26,7 @@ namespace Rendania.Tests
             MB.TutorialService.SkipTutorial();
             foreach (var reward in metaRewards)
                 MB.Settings.GetMetaReward(reward).Consume();
-            Run(game, "click Continue/button");
+            game.Play("click Continue/button");
             return game;
         }
 
@@ -57,9 +52,9 @@ namespace Rendania.Tests
             MB.Build.isExperimental = true;
             MB.TutorialService.SkipTutorial();
 
-            Run(game, "click Continue/button");
+            game.Play("click Continue/button");
             Assert.Contains("Popups/ExperimentalLanding/content/confirmButton", game.Screen());
-            Run(game, "click ExperimentalLanding/content/confirmButton");
+            game.Play("click ExperimentalLanding/content/confirmButton");
 
             Assert.DoesNotContain("ExperimentalLanding", game.Screen());
         }
@@ -72,7 +67,7 @@ namespace Rendania.Tests
             var town = PlayableField();
             MB.WorldStateService.GetField(town).name = "Brightwater";
 
-            Run(game, "click Menu/button", "click Quit/button");
+            game.Play("click Menu/button", "click Quit/button");
             game.Restart();
 
             Assert.Equal("Brightwater", Saved<WorldState>(game, WorldStateService.WorldMapSaveFileName).fields[town].name);
@@ -130,7 +125,7 @@ namespace Rendania.Tests
             var field = PlayableField();
 
             UIInput.Hover(Find(Name(field)));
-            Run(game, "wait 0.2");
+            game.Play("wait 0.2");
 
             Assert.Contains("Tooltips/Field/nameText: " + MB.WorldMapService.GetField(field).Biome.displayName.Text, game.Screen());
             Assert.True(Find("WorldMap/Path/end").activeSelf);
@@ -145,11 +140,11 @@ namespace Rendania.Tests
             var field = PlayableField();
             var caravan = MB.MetaStateService.EmbarkBonuses.caravans[0];
 
-            Run(game, "click " + Name(field));
+            game.Play("click " + Name(field));
             Assert.Contains("Embark/toShow/difficultyPicker/nameText: Settler", game.Screen());
-            Run(game, "click caravans/slots/button", "type cityNameInput Brightwater", "click pickScreen/confirmButton");
+            game.Play("click caravans/slots/button", "type cityNameInput Brightwater", "click pickScreen/confirmButton");
             Assert.Contains("DecisionPopup/content/titleText: Points left", game.Screen());
-            Run(game, "click DecisionPopup/content/confirmButton");
+            game.Play("click DecisionPopup/content/confirmButton");
 
             var conditions = MB.MetaStateService.GameConditions;
             Assert.Equal(MainController.GameScene, SceneManager.GetActiveScene().name);
@@ -167,7 +162,7 @@ namespace Rendania.Tests
             using var game = OnTheWorldMap();
             MetaRuntimeTools.SetLevel(2);
 
-            Run(game, "click " + Name(PlayableField()));
+            game.Play("click " + Name(PlayableField()));
 
             Assert.Contains("Embark/toShow/difficultyPicker/nameText: Settler", game.Screen());
             Assert.Equal(new[] { "Bakery", "Kiln" }, MB.MetaStateService.EmbarkBonuses.buildingsOptions.Select(b => b.name).OrderBy(n => n));
@@ -179,9 +174,9 @@ namespace Rendania.Tests
         {
             using var game = OnTheWorldMap();
 
-            Run(game, "click " + Name(PlayableField()));
+            game.Play("click " + Name(PlayableField()));
             Assert.Contains("Embark/toShow/pickScreen/costCounter: 2", game.Screen());
-            Run(game, "click goodsOfferSlots/button");
+            game.Play("click goodsOfferSlots/button");
 
             var bonuses = MB.MetaStateService.EmbarkBonuses;
             Assert.Equal("Flatbread", bonuses.goodsPicked.Single().name);
@@ -195,7 +190,7 @@ namespace Rendania.Tests
             using var game = OnTheWorldMap();
             var caravans = MB.MetaStateService.EmbarkBonuses.caravans;
 
-            Run(game, "click " + Name(PlayableField()));
+            game.Play("click " + Name(PlayableField()));
 
             var screen = game.Screen();
             Assert.Equal(MB.Settings.embarkConfig.initialCaravans, caravans.Count);
@@ -210,9 +205,9 @@ namespace Rendania.Tests
             using var game = OnTheWorldMap();
             GiveStormglass(25);
 
-            Run(game, "click HUD/Citadel/button", "wait 2", "click Library");
+            game.Play("click HUD/Citadel/button", "wait 2", "click Library");
             Assert.Contains("Popups/CapitalUpgrade/content/preview/nameText: Envoys", game.Screen());
-            Run(game, "click preview/buyButton");
+            game.Play("click preview/buyButton");
 
             Assert.Equal(5, MB.MetaEconomyService.GetAmount(MB.Settings.GetMetaCurrency("Stormglass")));
             Assert.Contains("Envoys", MB.MetaStateService.Capital.unlockedUpgrades);
@@ -251,9 +246,9 @@ namespace Rendania.Tests
             MB.MetaStateService.Economy.currentCycleMetaCurrencies["Stormglass"] = 12;
             WorldMapRuntimeTools.Finish();
 
-            Run(game, "click Calendar/finishButton");
+            game.Play("click Calendar/finishButton");
             Assert.Contains("Popups/CycleEnd/content/desc: The storm is coming", game.Screen());
-            Run(game, "click CycleEnd/content/confirmButton", "wait 15");
+            game.Play("click CycleEnd/content/confirmButton", "wait 15");
 
             var world = MB.WorldStateService.WorldState;
             Assert.Equal(1, world.finishedCycles);
@@ -291,7 +286,7 @@ namespace Rendania.Tests
             using var game = OnTheWorldMap();
             GiveStormglass(20);
 
-            Run(game, "click HUD/Citadel/button", "wait 2", "click Library", "click preview/buyButton",
+            game.Play("click HUD/Citadel/button", "wait 2", "click Library", "click preview/buyButton",
                 "click CapitalUpgrade/content/closeButton", "click capitalParent/HUD/closeButton", "wait 2");
 
             var ironwardens = MB.WorldStateService.Factions["Ironwardens"];
@@ -325,9 +320,9 @@ namespace Rendania.Tests
             using var game = OnTheWorldMap();
             var field = MB.WorldStateService.Fields.Values.First(f => f.worldEvent.IsNotNone() && MB.WorldMapService.CanReachEvent(f.field, null)).field;
 
-            Run(game, "click " + Name(field));
+            game.Play("click " + Name(field));
             Assert.Contains("Tooltips/FieldText/headerText: Abandoned Cache", game.Screen());
-            Run(game, "wait 2");
+            game.Play("wait 2");
 
             Assert.Null(MB.WorldStateService.GetField(field).worldEvent);
             Assert.Contains("EventExp", MB.MetaStateService.Rewards.rewardsToGrant);
@@ -339,9 +334,9 @@ namespace Rendania.Tests
             using var game = OnTheWorldMap();
             MB.Settings.GetMetaReward("EventExp").MarkForConsumption();
 
-            Run(game, "click HUD/Menu/button", "click Quit/button");
+            game.Play("click HUD/Menu/button", "click Quit/button");
             game.Restart();
-            Run(game, "click Continue/button", "click HUD/Citadel/button", "wait 2");
+            game.Play("click Continue/button", "click HUD/Citadel/button", "wait 2");
 
             Assert.Contains("Transition/capitalParent/HUD/expText: Experience: 25/100", game.Screen());
             Assert.Empty(MB.MetaStateService.Rewards.rewardsToGrant);
@@ -354,7 +349,7 @@ namespace Rendania.Tests
             for (var i = 0; i < 5; i++)
                 MB.Settings.GetMetaReward("EventExp").MarkForConsumption();
 
-            Run(game, "click HUD/Menu/button", "click Quit/button", "click Continue/button");
+            game.Play("click HUD/Menu/button", "click Quit/button", "click Continue/button");
 
             var level = MB.MetaStateService.Level;
             Assert.Equal((2, 25, 250), (level.level, level.exp, level.targetExp));
@@ -368,13 +363,13 @@ namespace Rendania.Tests
         {
             using var game = OnTheWorldMap();
 
-            Run(game, "click Calendar/finishButton");
+            game.Play("click Calendar/finishButton");
 
             Assert.Contains("Tooltips/Simple/descText: Too early: the storm is years away.", game.Screen());
             Assert.DoesNotContain("Popups/CycleEnd/content", game.Screen());
             Assert.Equal(MB.Settings.worldConfig.yearsBetweenStorms, MB.WorldCalendarService.YearsToStorm);
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.clip?.name == "WorldMusic");
-            Run(game, "click HUD/Citadel/button");
+            game.Play("click HUD/Citadel/button");
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.clip?.name == "CapitalMusicLevels1");
         }
 
@@ -385,7 +380,7 @@ namespace Rendania.Tests
             using var game = OnTheWorldMap();
 
             GiveStormglass(42);
-            Run(game, "wait 0.5");
+            game.Play("wait 0.5");
 
             Assert.Contains("HUD/Currencies/slots/counter/text: 42", game.Screen());
             Assert.Contains("HUD/Currencies/slots/nameText: Stormglass", game.Screen());
@@ -397,7 +392,7 @@ namespace Rendania.Tests
         {
             using var game = OnTheWorldMap("UnlockCustomGame");
 
-            Run(game, "click CustomGame/button", "type seedPanel/input 4242", "choose biomeDropdown 1", "click racesPanel/slots/toggle/button",
+            game.Play("click CustomGame/button", "type seedPanel/input 4242", "choose biomeDropdown 1", "click racesPanel/slots/toggle/button",
                 "click modifiersSlots/toggle/button", "click CustomGame/content/startButton");
 
             var conditions = MB.MetaStateService.GameConditions;
@@ -417,9 +412,9 @@ namespace Rendania.Tests
         {
             using var game = OnTheWorldMap("UnlockDailyChallenge");
 
-            Run(game, "click DailyChallenge/button");
+            game.Play("click DailyChallenge/button");
             Assert.Contains("Popups/DailyChallenge/content/rewardsSlots/counter/text: 10", game.Screen());
-            Run(game, "click DailyChallenge/content/startButton");
+            game.Play("click DailyChallenge/content/startButton");
 
             var daily = new DailyChallengeGenerator().GenerateDaily();
             var conditions = MB.MetaStateService.GameConditions;
@@ -434,7 +429,7 @@ namespace Rendania.Tests
         {
             using var game = OnTheWorldMap();
 
-            Run(game, "click DailyChallenge/button");
+            game.Play("click DailyChallenge/button");
 
             Assert.Contains("Tooltips/Simple/descText: Unlock the daily challenge in the Capital.", game.Screen());
             Assert.DoesNotContain("Popups/DailyChallenge/content", game.Screen());
@@ -456,7 +451,7 @@ namespace Rendania.Tests
             using var game = OnTheWorldMap();
             MB.WorldStateService.WorldState.year = 3;
 
-            Run(game, "click HUD/Menu/button", "click Quit/button");
+            game.Play("click HUD/Menu/button", "click Quit/button");
 
             Assert.Equal(MainController.MenuScene, SceneManager.GetActiveScene().name);
             Assert.Equal(3, Saved<WorldState>(game, WorldStateService.WorldMapSaveFileName).year);
@@ -468,14 +463,14 @@ namespace Rendania.Tests
         {
             using var game = new TestGame();
 
-            Run(game, "click Continue/button");
+            game.Play("click Continue/button");
 
             var conditions = MB.MetaStateService.GameConditions;
             Assert.Equal(MainController.IntroScene, SceneManager.GetActiveScene().name);
             Assert.Equal(MB.Settings.tutorialsConfig.tutorial1Field, conditions.worldField);
             Assert.Equal("Tutorial_1_TownName", MB.WorldStateService.GetField(conditions.worldField).name);
             Assert.True(MB.MetaStateService.Tutorial.introCompleted);
-            Run(game, "wait 35");
+            game.Play("wait 35");
             Assert.Equal(MainController.GameScene, SceneManager.GetActiveScene().name);
         }
     }

@@ -121,7 +121,9 @@ namespace Rendania.Characters.Villagers
             }
             catch (OperationCanceledException)
             {
-                storage.Release(Id);
+                // the lock goes with the game when the game itself is left
+                if (IsGameActive)
+                    storage.Release(Id);
                 throw;
             }
 
