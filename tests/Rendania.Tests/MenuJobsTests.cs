@@ -30,17 +30,6 @@ namespace Rendania.Tests
             return loaded;
         }
 
-        /// Frames run, in real time, until the condition holds (e.g. a web answer has come).
-        static void WaitFor(Func<bool> condition)
-        {
-            var timeout = DateTime.UtcNow.AddSeconds(10);
-            while (!condition() && DateTime.UtcNow < timeout)
-            {
-                FrameLoop.RunFrames(1);
-                Thread.Sleep(5);
-            }
-        }
-
         static void ShowMenuAtVotingLevel(TestGame game, Server server)
         {
             MB.Settings.votingConfig.bucketUrl = server.Url;
@@ -231,10 +220,10 @@ namespace Rendania.Tests
             using var server = new Server(new DateTime(2100, 1, 1));
             ShowMenuAtVotingLevel(game, server);
 
-            WaitFor(() => GameObject.Find("Voting") != null);
+            TestGame.WaitFor(() => GameObject.Find("Voting") != null);
             Assert.Contains("Menu/Voting/timeText: ", game.Screen());
             game.Play("click Voting/button");
-            WaitFor(() => GameObject.Find("Menu/Voting/popup/content").activeInHierarchy);
+            TestGame.WaitFor(() => GameObject.Find("Menu/Voting/popup/content").activeInHierarchy);
             Assert.Contains("Voting/popup/content/slots/desc: More goods on embark.", game.Screen());
             game.Play("click Voting/popup/content/slots/button");
             Assert.Contains("DecisionPopup/content/descText: Vote for Caravans?", game.Screen());
@@ -251,7 +240,7 @@ namespace Rendania.Tests
             using var server = new Server(new DateTime(2000, 1, 1));
             ShowMenuAtVotingLevel(game, server);
 
-            WaitFor(() => server.Served > 0);
+            TestGame.WaitFor(() => server.Served > 0);
             game.Host.Execute("wait 1");
             Assert.Equal(1, server.Served);
             Assert.DoesNotContain("Menu/Voting/", game.Screen());

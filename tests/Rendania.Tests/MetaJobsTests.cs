@@ -33,22 +33,10 @@ namespace Rendania.Tests
             return game;
         }
 
-        /// Frames run, in real time, until the condition holds (e.g. a web or chat answer has come).
-        static void WaitFor(Func<bool> condition)
-        {
-            var timeout = DateTime.UtcNow.AddSeconds(10);
-            while (!condition() && DateTime.UtcNow < timeout)
-            {
-                FrameLoop.RunFrames(1);
-                Thread.Sleep(5);
-            }
-            Assert.True(condition());
-        }
-
         static void Await(UniTask task)
         {
             var awaiter = task.GetAwaiter();
-            WaitFor(() => awaiter.IsCompleted);
+            TestGame.WaitFor(() => awaiter.IsCompleted);
             awaiter.GetResult();
         }
 
@@ -74,7 +62,7 @@ namespace Rendania.Tests
             var start = DateTime.UtcNow;
             var server = new TwitchServer(config.localServerUrl, config.chatPort, () => start.AddSeconds(Time.unscaledTime));
             Await(MB.TwitchService.LogIn());
-            WaitFor(() => MB.TwitchService.GetChatStatus() == ChatConnectionStatus.Connected);
+            TestGame.WaitFor(() => MB.TwitchService.GetChatStatus() == ChatConnectionStatus.Connected);
             return server;
         }
 
@@ -176,7 +164,7 @@ namespace Rendania.Tests
 
             viewer.Say("!help");
             var heard = new List<string>();
-            WaitFor(() => { heard.AddRange(viewer.Heard()); return heard.Count > 0; });
+            TestGame.WaitFor(() => { heard.AddRange(viewer.Heard()); return heard.Count > 0; });
 
             Assert.StartsWith("rendania_live: Join the town with !town", heard.Single());
             game.Play("click Options/button");
@@ -196,7 +184,7 @@ namespace Rendania.Tests
             using var twitch = SignedInToTwitch();
             var polls = MB.WorldServices.WorldPollsService;
             var poll = MB.TwitchPollService.StartPoolFor(polls.GetCaravanPickState(), new[] { "1", "2" });
-            WaitFor(() => MB.TwitchPollService.GetPhaseFor(polls.GetCaravanPickState()) == TwitchPollPhase.InProgress);
+            TestGame.WaitFor(() => MB.TwitchPollService.GetPhaseFor(polls.GetCaravanPickState()) == TwitchPollPhase.InProgress);
             using var ashen = Viewer("ashen_fox");
             using var mossy = Viewer("mossy_owl");
             using var fan = Viewer("brightwater_fan");
@@ -222,7 +210,7 @@ namespace Rendania.Tests
             using var twitch = SignedInToTwitch();
             game.Play("click OrdersButton/button", "click Orders/content/slots/toPick/button");
             var order = MB.OrdersService.GetCurrentlyPickedOrder();
-            WaitFor(() => MB.TwitchPollService.GetPhaseFor(order) == TwitchPollPhase.InProgress);
+            TestGame.WaitFor(() => MB.TwitchPollService.GetPhaseFor(order) == TwitchPollPhase.InProgress);
             Assert.Contains("Popups/OrderPick/content/slots/pickButton, Popups/OrderPick/content/slots(Clone)/pickButton", game.Screen());
             using var ashen = Viewer("ashen_fox");
             using var mossy = Viewer("mossy_owl");
@@ -230,7 +218,7 @@ namespace Rendania.Tests
             ashen.Say("2");
             mossy.Say("2");
             game.Play("wait 16");
-            WaitFor(() => MB.TwitchPollService.GetPhaseFor(order) == TwitchPollPhase.Done);
+            TestGame.WaitFor(() => MB.TwitchPollService.GetPhaseFor(order) == TwitchPollPhase.Done);
             game.Play("click OrderPick/content/slots/pickButton");
             Assert.False(order.picked);
             game.Play("click OrderPick/content/slots(Clone)/pickButton");

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Rendania.WorldMap;
 using Rendania.Host;
 using UnityEngine;
@@ -29,6 +30,18 @@ namespace Rendania.Tests
             Host = new GameHost(Output);
             if (boot)
                 Host.Boot();
+        }
+
+        /// Frames run, in real time, until the condition holds (e.g. a web or chat answer has come).
+        public static void WaitFor(Func<bool> condition)
+        {
+            var timeout = DateTime.UtcNow.AddSeconds(10);
+            while (!condition() && DateTime.UtcNow < timeout)
+            {
+                FrameLoop.RunFrames(1);
+                Thread.Sleep(5);
+            }
+            Assert.True(condition());
         }
 
         /// The program started on a profile whose tutorial games are over, in a new settlement embarked on the world
