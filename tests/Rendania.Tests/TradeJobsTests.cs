@@ -189,6 +189,7 @@ namespace Rendania.Tests
             GameplayRuntimeTools.WinGame();
             game.Play("wait 1");
             Assert.Contains("Popups/GameResult/content/headerText: Victory", game.Screen());
+            Assert.Contains("Popups/GameResult/content/Score/scoreSlots/label: Victory", game.Screen());
             Assert.Equal(0f, Time.timeScale);
             game.Play("click GameResult/content/menuButton");
 
