@@ -35,7 +35,7 @@ namespace Rendania.Host
             O("GameController/hud/ConditionsButton", typeof(Button), typeof(ConditionsButton)),
             O("GameController/hud/Menu", typeof(GameMenuButton)),
             O("GameController/hud/Harvest", typeof(HarvestPanel), typeof(HarvestLayout)),
-            O("Map/Fog", typeof(FogController)),
+            O("Map/Fog", typeof(FogController), typeof(FogLayout)),
             O("Map/MainLight", typeof(Light), typeof(MainLightTag)),
             O("Popups/GameMenu", typeof(GameMenuPopup)),
             O("Popups/GameMenu/content/Quit", typeof(QuitGameButton)),
@@ -106,6 +106,17 @@ namespace Rendania.Host
                 var panel = transform.parent.Find("Conditions").gameObject;
                 GetComponent<Button>().onClick.AddListener(() => panel.SetActive(!panel.activeSelf));
             }
+        }
+
+        /// The reveal effect's scale for the glades' sizes, as the editor set them: small, medium and large glades.
+        sealed class FogLayout : MonoBehaviour
+        {
+            void EditorSetUp() => SetField(GetComponent<FogController>(), "sizes", new[]
+            {
+                new FogController.FogParticleSize { minFields = 1, scale = 1f },
+                new FogController.FogParticleSize { minFields = 20, scale = 1.5f },
+                new FogController.FogParticleSize { minFields = 40, scale = 2f },
+            });
         }
 
         /// The scene's sun: the light tagged MainLight.

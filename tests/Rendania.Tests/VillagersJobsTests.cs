@@ -159,6 +159,7 @@ namespace Rendania.Tests
             var worker = MB.VillagersService.GetVillager(hut.Workers[0]);
             game.Play("wait 1");
 
+            HostilityRuntimeTools.AddHostility(100); // the villagers bear hostility's resolve effect as they go
             worker.Die(VillagerLossType.Death, "Command");
             VillagerRuntimeTools.ForceToLeave(RacesPresent().Last());
             game.Play("wait 2");
