@@ -44,6 +44,10 @@ namespace Rendania.Host
             O("Tooltips/Simple", typeof(SimpleTooltip)),
             O("Tooltips/Good", typeof(GoodTooltip)),
             O("Tooltips/Effect", typeof(EffectTooltip)),
+            O("Tooltips/Segments", typeof(SegmentsTooltip)),
+            O("Tooltips/Model", typeof(ModelTooltip)),
+            O("Tooltips/EffectsList", typeof(EffectsListTooltip)),
+            O("Tooltips/OrderObjective", typeof(Rendania.View.HUD.Orders.OrderObjectiveTooltip)),
         };
 
         static readonly string[] GameCoreInactive = { "GameController/hud/Goods/goodsParent", "GameController/hud/Conditions" };

@@ -36,6 +36,8 @@ namespace Rendania.Tests
 
             game.Play("click Menu/button", "click wikiButton");
             Assert.Contains("Popups/Wiki/content/WikiTopicsPanel/preview/labelText: Reputation", game.Screen());
+            game.Play("click categoryButtons(Clone)/button");
+            Assert.Contains("Popups/Wiki/content/WikiBuildingsPanel/workshopPreview/nameText: Bakery", game.Screen()); // every building has its category
             game.Play("click categoryButtons(Clone)/button#2");
             Assert.Contains("Popups/Wiki/content/WikiRacesPanel/preview/nameText: Humans", game.Screen());
 
