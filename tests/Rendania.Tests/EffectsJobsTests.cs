@@ -18,7 +18,6 @@ namespace Rendania.Tests
     /// player starts it.
     public class EffectsJobsTests
     {
-
         /// A new settlement embarked on the nearest field of the biome, at the difficulty the embark's picker gives after
         /// the given clicks on its next button, on a profile granted the meta rewards.
         static TestGame InANewSettlement(string biome, int harderDifficulty = 0, params string[] metaRewards)

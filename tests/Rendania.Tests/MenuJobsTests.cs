@@ -19,7 +19,6 @@ namespace Rendania.Tests
     /// The main menu's jobs (issue 8), played through the program as the player starts it.
     public class MenuJobsTests
     {
-
         static void StoreGameSave(TestGame game) => File.WriteAllText(Path.Combine(game.DataFolder, GameSaveService.SaveFileName), "{}");
 
         /// The scenes loaded from now on, in order.

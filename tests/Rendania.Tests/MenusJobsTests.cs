@@ -19,7 +19,6 @@ namespace Rendania.Tests
     /// the player starts it.
     public class MenusJobsTests
     {
-
         static TutorialPhase Phase => MB.TutorialService.Phase.Value;
 
         /// The tutorial's text has been typed and its button shows: the player closes it.

@@ -25,7 +25,6 @@ namespace Rendania.Tests
     /// as the player starts it.
     public class MetaJobsTests
     {
-
         static TestGame InTheMenuWithTheTutorialSkipped()
         {
             var game = new TestGame();

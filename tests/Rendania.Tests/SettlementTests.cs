@@ -15,7 +15,6 @@ namespace Rendania.Tests
     /// The settlement's start and its map, time and HUD (issue 12), played through the program as the player starts it.
     public class SettlementTests
     {
-
         // J37
         [Fact]
         public void EmbarkingStartsANewSettlementFromTheEmbarksConditions()

@@ -50,13 +50,11 @@ namespace Rendania.Tests
         {
             var game = new TestGame();
             MB.TutorialService.SkipTutorial();
-            game.Host.Execute("click Continue/button");
+            game.Play("click Continue/button");
             var field = MB.WorldMapService.FieldsMap.Keys.OrderBy(f => f.CubicDistanceToCenter()).First(f => MB.WorldMapService.CanBePicked(f, null));
-            foreach (var line in new[] { $"click Field {field.x},{field.y},{field.z}", "click caravans/slots/button" })
-                game.Host.Execute(line);
+            game.Play($"click Field {field.x},{field.y},{field.z}", "click caravans/slots/button");
             UnityEngine.Random.InitState(Seed);
-            foreach (var line in new[] { "click pickScreen/confirmButton", "click DecisionPopup/content/confirmButton" })
-                game.Host.Execute(line);
+            game.Play("click pickScreen/confirmButton", "click DecisionPopup/content/confirmButton");
             game.Host.Settle();
             return game;
         }

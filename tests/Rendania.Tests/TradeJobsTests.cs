@@ -15,7 +15,6 @@ namespace Rendania.Tests
     /// Trade, orders, reputation and the game's end (issue 16), played through the program as the player starts it.
     public class TradeJobsTests
     {
-
         static int Stored(string good) => MB.StorageService.GetAmount(good);
 
         static void Store(string good, int amount) => MB.StorageService.Main.Store(new Good(good, amount));

@@ -19,7 +19,6 @@ namespace Rendania.Tests
     /// program as the player starts it.
     public class VillagersJobsTests
     {
-
         /// Game time passes at the game's highest speed.
         static void Wait(TestGame game, float seconds)
         {

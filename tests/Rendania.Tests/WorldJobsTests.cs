@@ -18,7 +18,6 @@ namespace Rendania.Tests
     /// The world map's jobs (issue 9), played through the program as the player starts it.
     public class WorldJobsTests
     {
-
         /// The program started on a profile whose tutorial games are over (and that has the given meta rewards), on the world map.
         static TestGame OnTheWorldMap(params string[] metaRewards)
         {
