@@ -83,6 +83,20 @@ namespace Rendania.Tests
             Assert.Equal(20, Stored("Wood"));
         }
 
+        // J37, J40, issue 23 (1): the goods locked for a construction when the game is left are brought after Continue
+        [Fact]
+        public void AConstructionLeftWhileItsGoodsAreFetchedIsBuiltAfterContinue()
+        {
+            using var game = Settlement();
+
+            PickInBuildMenu(game, "WoodcuttersCamp");
+            game.Play($"hover {At(Free)}", $"click {At(Free)}", "click hud/Menu/button", "click GameMenu/content/Quit/button");
+            game.Play("click Continue/button", "key GameSpeed4", "wait 12");
+
+            Assert.True(MB.BuildingsService.Camps.Values.Single().BuildingState.finished);
+            Assert.Equal(16, MB.StorageService.Main.GetFullAmount("Wood"));
+        }
+
         [Fact]
         public void ABuildingIsNotPlacedOnATakenFieldNorOnAGladeNotYetRevealed()
         {

@@ -22,8 +22,9 @@ public class BuildingState
     public float lastUpdate;
 
     public float buildingProgress;
-    public int builders;
-    public int villagersInside;
+    // counted by the villagers at work, who start their tasks anew on a load
+    [JsonIgnore] public int builders;
+    [JsonIgnore] public int villagersInside;
     public int constructionPriority;
     public LimitedGoodsCollection deliveredGoods;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 using Newtonsoft.Json;
 using Rendania.Model;
 
@@ -42,5 +43,9 @@ public class LimitedGoodsCollection : GoodsCollection
     public void Reserve(Good good) => reserved[good.name] = reserved.GetValueOrDefault(good.name) + good.amount;
 
     public void ReleaseReservation(Good good) => reserved[good.name] = reserved.GetValueOrDefault(good.name) - good.amount;
+
+    // The goods on their way are fetched anew after a load.
+    [OnDeserialized]
+    void ClearReservations(StreamingContext context) => reserved.Clear();
 }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 using Rendania.Model;
 using UnityEngine.Assertions;
 
@@ -46,5 +47,14 @@ public class LockedGoodsCollection : GoodsCollection
         GetAmount(goodName) + locks.Values.Where(g => g.name == goodName).Sum(g => g.amount);
 
     public int FullSum() => Sum() + locks.Values.Sum(g => g.amount);
+
+    // The owners start their tasks anew on a load: what was locked for them is available again.
+    [OnDeserialized]
+    void ReleaseAll(StreamingContext context)
+    {
+        foreach (var good in locks.Values)
+            Add(good);
+        locks.Clear();
+    }
 }
 }
