@@ -191,6 +191,19 @@ namespace Rendania.Tests
             Assert.Equal(resolve, MB.VillagersService.GetVillager(id).GetResolveImpact());
         }
 
+        // J45, J58, issue 23 (2): the new game's first save keeps its villagers where they stand, by the hearth
+        [Fact]
+        public void TheVillagersOfANewGameStartAtTheHearthAfterARestart()
+        {
+            using var game = TestGame.InANewSettlement();
+
+            game.Play("quit");
+            game.Restart();
+            game.Play("click Continue/button");
+
+            Assert.All(MB.VillagersService.Villagers.Values, v => Assert.InRange(((Vector2)v.Position.ToGrid() - Hearth).magnitude, 0f, 4f));
+        }
+
         // J46
         [Fact]
         public void AShelterAndATavernBuiltFromTheMenuHouseVillagersAndServeTheirLeisureWhileItsInnkeeperWorks()

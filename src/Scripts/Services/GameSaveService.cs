@@ -55,7 +55,8 @@ public class GameSaveService : MetaService, IGameSaveService {
   public async UniTask SaveState(GameState state) {
     IsSaving.Value = true;
     try {
-      await UniTask.Yield(PlayerLoopTiming.Update, DestroyToken);
+      // at the frame's end, once the actors have stored where they stand
+      await UniTask.Yield(PlayerLoopTiming.PostLateUpdate, DestroyToken);
       ForceSaveState(state);
     } catch (Exception e) when (!(e is OperationCanceledException)) {
       Log.Exception(e);
