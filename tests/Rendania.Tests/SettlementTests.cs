@@ -70,18 +70,24 @@ namespace Rendania.Tests
             Assert.Equal(town, MB.WorldStateService.GetField(field).name);
         }
 
-        // J04, issue 19 (9): a game save that cannot be written tells the player
+        // J04, issue 19 (9), issue 23 (3): a game save that cannot be written tells the player and stops the Quit; the
+        // popup's button saves and leaves
         [Fact]
         public void AGameSaveThatFailsShowsTheErrorPopup()
         {
             using var game = TestGame.InANewSettlement();
-            var save = System.IO.Path.Combine(MB.ProfilesService.GetFolderPath(), "Save.save");
-            System.IO.File.Delete(save);
-            System.IO.Directory.CreateDirectory(save);
+            var backup = System.IO.Path.Combine(MB.ProfilesService.GetFolderPath(), "Save_Backup.save");
+            System.IO.File.Delete(backup);
+            System.IO.Directory.CreateDirectory(backup);
 
-            TestGame.Run(MB.StateService.SaveState());
-
+            game.Play("click hud/Menu/button", "click GameMenu/content/Quit/button");
             Assert.True(GameObject.Find("errorPopup")?.activeInHierarchy);
+            Assert.Equal(MainController.GameScene, SceneManager.GetActiveScene().name);
+
+            System.IO.Directory.Delete(backup);
+            game.Play("click errorPopup/menuButton");
+            Assert.Equal(MainController.MenuScene, SceneManager.GetActiveScene().name);
+            Assert.True(System.IO.File.Exists(backup)); // saved: the save before became the backup
         }
 
         // J38: the settlement's map is what its seed generates, and another seed makes another map

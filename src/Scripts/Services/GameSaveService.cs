@@ -59,8 +59,9 @@ public class GameSaveService : MetaService, IGameSaveService {
       await UniTask.Yield(PlayerLoopTiming.PostLateUpdate, DestroyToken);
       ForceSaveState(state);
     } catch (Exception e) when (!(e is OperationCanceledException)) {
-      Log.Exception(e);
       Serviceable.Controller.ShowErrorPopup(ErrorPopupMode.SavesIO);
+      // what awaits the save stops (the Quit stays, for the popup's button to save and leave)
+      throw;
     } finally {
       IsSaving.Value = false;
     }
