@@ -17,7 +17,7 @@ namespace Rendania.View.HUD.Perks {
     int reducedAmount = 6;
 
     void Start() {
-      SetUpSlowUpdate(SlowUpdate, true);
+      CallWhenGameReady(() => SetUpSlowUpdate(SlowUpdate, true));
       CallWhenGameReady(SetUpButton);
     }
 
