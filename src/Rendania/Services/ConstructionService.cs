@@ -50,7 +50,9 @@ namespace Rendania.Services
             finally
             {
                 canceled.Dispose();
-                Serviceable.ModeService.ConstructionCompleted();
+                // the mode goes with the game when the game itself is left
+                if (Serviceable.IsGameActive)
+                    Serviceable.ModeService.ConstructionCompleted();
             }
         }
 

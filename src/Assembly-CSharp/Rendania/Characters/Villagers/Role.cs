@@ -72,9 +72,13 @@ namespace Rendania.Characters.Villagers
             }
             catch (OperationCanceledException)
             {
-                LogInfo($"{this} stopped: {GetState()}");
-                OnTaskCanceled();
-                ReturnCarriedGood();
+                // the task goes with the game when the game itself is left
+                if (IsGameActive)
+                {
+                    LogInfo($"{this} stopped: {GetState()}");
+                    OnTaskCanceled();
+                    ReturnCarriedGood();
+                }
             }
             finally
             {
