@@ -25,6 +25,7 @@ namespace Rendania.Host
     ///   click X,Y / hover X,Y  in the settlement, a click on (the pointer over) field X,Y of the map
     ///   rclick NAME / rclick X,Y  a right click on the UI object, or on field X,Y of the map
     ///   key ACTION             an input action (InputConfig's name, e.g. Pause) or a key path (e.g. <Keyboard>/escape)
+    ///   scroll AMOUNT          the mouse wheel turned by that amount where the pointer is (over the UI or the map)
     ///   type NAME TEXT         text typed into an input field
     ///   slide NAME VALUE       a slider moved
     ///   choose NAME INDEX      a dropdown option picked
@@ -65,7 +66,7 @@ namespace Rendania.Host
             }) { IsBackground = true };
             reader.Start();
             if (interactive)
-                output.WriteLine("Rendania is running. Commands: screen, click NAME, hover NAME, key ACTION, type NAME TEXT, slide NAME VALUE, choose NAME INDEX, wait SECONDS, quit; other lines go to the dev console.");
+                output.WriteLine("Rendania is running. Commands: screen, click NAME, hover NAME, key ACTION, scroll AMOUNT, type NAME TEXT, slide NAME VALUE, choose NAME INDEX, wait SECONDS, quit; other lines go to the dev console.");
 
             while (!FrameLoop.QuitRequested)
             {
@@ -122,6 +123,10 @@ namespace Rendania.Host
                     break;
                 case "key":
                     Report(InputSimulation.Trigger(rest) || InputSimulation.PressPath(rest), $"key {rest}", $"no enabled action or key '{rest}'");
+                    break;
+                case "scroll":
+                    Input.mouseScrollDelta = new Vector2(0f, float.Parse(rest, CultureInfo.InvariantCulture));
+                    output.WriteLine($"scrolled {rest}" + (EventSystem.current.IsPointerOverGameObject() ? " over the UI" : ""));
                     break;
                 case "type":
                     var typed = rest.Split(' ', 2);
