@@ -33,7 +33,7 @@ namespace Rendania.Host
             O("Popups/Wildcard", typeof(WildcardPopup)),
             O("Popups/Goals", typeof(GoalsPopup)),
             O("Popups/Goals/content/Stats", typeof(GoalsStatsPanel)),
-            O("Popups/GameResult", typeof(GameResultPopup)),
+            O("Popups/GameResult", typeof(GameResultPopup), typeof(GameResultLayout)),
             O("Popups/GameResult/content/Score", typeof(GameScorePanel)),
         };
 
@@ -47,6 +47,13 @@ namespace Rendania.Host
         sealed class OrdersButtonLayout : MonoBehaviour
         {
             void EditorSetUp() => SetField(GetComponent<OrdersPopupButton>(), "animate", true);
+        }
+
+        /// The result popup's own decision popup (continue playing?) is its own, not the scene's global one: its hiding
+        /// leaves the global decision popup registered.
+        sealed class GameResultLayout : MonoBehaviour
+        {
+            void EditorSetUp() => SetField(Field<Rendania.View.DecisionPopup>(GetComponent<GameResultPopup>(), "decisionPopup"), "isGlobalInstance", false);
         }
 
         /// The trader panel's parts sit in its two contents: the trade's in the trade content, the cancel button of the
