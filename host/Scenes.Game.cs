@@ -131,7 +131,7 @@ namespace Rendania.Host
 
         /// The game camera as the scene holds it: the main camera sits on the camera controller's rotator, which looks
         /// down on the map, behind it at the middle of its zoom range; the controller's reseter brings both back; the
-        /// overlay camera draws the UI.
+        /// overlay camera draws the UI, the HUD's canvas is the main canvas.
         sealed class GameCameraLayout : MonoBehaviour
         {
             const float Tilt = 55f;
@@ -147,6 +147,7 @@ namespace Rendania.Host
                 var reseter = controller.CameraController.gameObject.AddComponent<CameraReseter>();
                 SetField(reseter, "toTrack", new[] { rotator, controller.MainCamera.transform });
                 controller.OverlayCamera.gameObject.AddComponent<OverlayCamera>();
+                controller.HUD.gameObject.AddComponent<MainCanvas>();
             }
         }
     }

@@ -196,6 +196,18 @@ namespace Rendania.Tests
             Assert.NotEqual(position, camera.position);
         }
 
+        // issue 25, point 5: the main canvas is known, so the HUD hidden by its key is gone from the screen
+        [Fact]
+        public void TheHideUIKeyHidesTheHUDAndCancelBringsItBack()
+        {
+            using var game = TestGame.InANewSettlement();
+
+            game.Play("key HideUI");
+            Assert.DoesNotContain("GameController/hud/", game.Screen());
+            game.Play("key Cancel");
+            Assert.Contains("GameController/hud/Calendar/seasonText: Drizzle", game.Screen());
+        }
+
         // J81
         [Fact]
         public void TheBuildsOverridesChooseTheNextGameTheWorldDebugModeShowsTheFieldUnderThePointerAndTheDevHotkeysOpenTheRewards()
