@@ -18,7 +18,7 @@ namespace Rendania.Host
 {
     /// Unity's part: loads the first scene, runs the frame loop, and turns the player's lines into input:
     ///   screen                 the active scene, the texts on the screen, the buttons that can be clicked and those that
-    ///                          are not interactable
+    ///                          are not interactable, and what the audio sources play (clip and volume)
     ///   click NAME             a click on the UI object with that name (or the end of its path; NAME#2: the second);
     ///                          a button that is not interactable is said to be so, as the click does nothing
     ///   hover NAME             the pointer over that object (tooltips show)
@@ -265,6 +265,9 @@ namespace Rendania.Host
                 output.WriteLine("-- not interactable: " + string.Join(", ", inactive));
             foreach (var line in GameMap.Lines())
                 output.WriteLine(line);
+            var playing = Object.FindObjectsOfType<AudioSource>().Where(s => s.isActiveAndEnabled && s.isPlaying)
+                .Select(s => $"{PathOf(s.transform)}: {s.clip.name} at volume {s.volume.ToString("0.##", CultureInfo.InvariantCulture)}").ToList();
+            output.WriteLine($"-- audio (master volume {AudioListener.volume.ToString("0.##", CultureInfo.InvariantCulture)}): " + (playing.Count == 0 ? "none" : string.Join(", ", playing)));
         }
 
         static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
