@@ -18,13 +18,14 @@ namespace Rendania.Host
 {
     /// Unity's part: loads the first scene, runs the frame loop, and turns the player's lines into input:
     ///   screen                 the active scene, the texts on the screen, the buttons that can be clicked and those that
-    ///                          are not interactable
+    ///                          are not interactable, and what the audio sources play (clip and volume)
     ///   click NAME             a click on the UI object with that name (or the end of its path; NAME#2: the second);
     ///                          a button that is not interactable is said to be so, as the click does nothing
     ///   hover NAME             the pointer over that object (tooltips show)
     ///   click X,Y / hover X,Y  in the settlement, a click on (the pointer over) field X,Y of the map
     ///   rclick NAME / rclick X,Y  a right click on the UI object, or on field X,Y of the map
     ///   key ACTION             an input action (InputConfig's name, e.g. Pause) or a key path (e.g. <Keyboard>/escape)
+    ///   scroll AMOUNT          the mouse wheel turned by that amount where the pointer is (over the UI or the map)
     ///   type NAME TEXT         text typed into an input field
     ///   slide NAME VALUE       a slider moved
     ///   choose NAME INDEX      a dropdown option picked
@@ -65,7 +66,7 @@ namespace Rendania.Host
             }) { IsBackground = true };
             reader.Start();
             if (interactive)
-                output.WriteLine("Rendania is running. Commands: screen, click NAME, hover NAME, key ACTION, type NAME TEXT, slide NAME VALUE, choose NAME INDEX, wait SECONDS, quit; other lines go to the dev console.");
+                output.WriteLine("Rendania is running. Commands: screen, click NAME, hover NAME, key ACTION, scroll AMOUNT, type NAME TEXT, slide NAME VALUE, choose NAME INDEX, wait SECONDS, quit; other lines go to the dev console.");
 
             while (!FrameLoop.QuitRequested)
             {
@@ -122,6 +123,10 @@ namespace Rendania.Host
                     break;
                 case "key":
                     Report(InputSimulation.Trigger(rest) || InputSimulation.PressPath(rest), $"key {rest}", $"no enabled action or key '{rest}'");
+                    break;
+                case "scroll":
+                    Input.mouseScrollDelta = new Vector2(0f, float.Parse(rest, CultureInfo.InvariantCulture));
+                    output.WriteLine($"scrolled {rest}" + (EventSystem.current.IsPointerOverGameObject() ? " over the UI" : ""));
                     break;
                 case "type":
                     var typed = rest.Split(' ', 2);
@@ -260,6 +265,9 @@ namespace Rendania.Host
                 output.WriteLine("-- not interactable: " + string.Join(", ", inactive));
             foreach (var line in GameMap.Lines())
                 output.WriteLine(line);
+            var playing = Object.FindObjectsOfType<AudioSource>().Where(s => s.isActiveAndEnabled && s.isPlaying)
+                .Select(s => $"{PathOf(s.transform)}: {s.clip.name} at volume {s.volume.ToString("0.##", CultureInfo.InvariantCulture)}").ToList();
+            output.WriteLine($"-- audio (master volume {AudioListener.volume.ToString("0.##", CultureInfo.InvariantCulture)}): " + (playing.Count == 0 ? "none" : string.Join(", ", playing)));
         }
 
         static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
