@@ -254,7 +254,7 @@ namespace Rendania.Host
             foreach (var (path, text) in ScreenText.Visible())
                 output.WriteLine($"{path}: {text.Replace("\n", " ")}");
             var buttons = Object.FindObjectsOfType<MonoBehaviour>()
-                .Where(b => b is IPointerClickHandler && b.isActiveAndEnabled)
+                .Where(b => b is IPointerClickHandler && b.isActiveAndEnabled && ScreenText.IsDrawn(b.gameObject))
                 .Select(b => b.gameObject)
                 .Distinct()
                 .ToList();

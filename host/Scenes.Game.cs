@@ -131,7 +131,7 @@ namespace Rendania.Host
 
         /// The game camera as the scene holds it: the main camera sits on the camera controller's rotator, which looks
         /// down on the map, behind it at the middle of its zoom range; the controller's reseter brings both back; the
-        /// overlay camera draws the UI, the HUD's canvas is the main canvas.
+        /// overlay camera draws the UI layer, where the HUD's canvas, the main canvas, stands.
         sealed class GameCameraLayout : MonoBehaviour
         {
             const float Tilt = 55f;
@@ -148,6 +148,9 @@ namespace Rendania.Host
                 SetField(reseter, "toTrack", new[] { rotator, controller.MainCamera.transform });
                 controller.OverlayCamera.gameObject.AddComponent<OverlayCamera>();
                 controller.HUD.gameObject.AddComponent<MainCanvas>();
+                controller.HUD.renderMode = RenderMode.ScreenSpaceCamera;
+                controller.HUD.worldCamera = controller.OverlayCamera;
+                controller.HUD.gameObject.layer = LayerMask.NameToLayer("UI");
             }
         }
     }

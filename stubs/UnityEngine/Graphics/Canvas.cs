@@ -12,6 +12,7 @@ namespace UnityEngine
     public sealed class Canvas : Behaviour
     {
         public RenderMode renderMode { get; set; }
+        public Camera worldCamera { get; set; }
     }
 
     public sealed class CanvasGroup : Behaviour
