@@ -222,14 +222,14 @@ namespace Rendania.Tests
             Assert.Contains($"Value of the allowed treasures: {10 - price}", game.Screen());
         }
 
-        // J62
+        // J62; issue 24, point 1: a new profile's hearth burns what can be burned
         [Fact]
         public void AFireKeeperBurnsTheAllowedFuelAndASacrificeGivesItsEffect()
         {
             using var game = Settlement();
             var hearth = MB.BuildingsService.GetMainHearth();
 
-            game.Play($"click {HearthField}", "click Panels/Hearth/content/fuelsToggles/toggle/button");
+            game.Play($"click {HearthField}");
             AssignWorker(game, "Hearth");
             game.Play("wait 10");
             Assert.True(hearth.IsFireOn());

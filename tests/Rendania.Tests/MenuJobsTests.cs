@@ -151,7 +151,7 @@ namespace Rendania.Tests
 
             Assert.Contains("vSyncDropdown/Label: VSync off", game.Screen());
             Assert.Equal(0, QualitySettings.vSyncCount);
-            Assert.Contains("Wood", MB.ClientPrefsService.FuelAllowedByDefault);
+            Assert.DoesNotContain("Wood", MB.ClientPrefsService.FuelAllowedByDefault);
         }
 
         [Fact]

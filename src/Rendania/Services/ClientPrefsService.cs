@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Cysharp.Threading.Tasks;
 using Rendania.Model.Options;
 using UniRx;
@@ -261,11 +262,13 @@ namespace Rendania.Services
         {
             const string key = KeyPrefix + nameof(FuelAllowedByDefault);
             var stored = Serviceable.PrefsService.GetString(key, null);
-            if (stored != null)
-                FuelAllowedByDefault = JSON.FromJson<List<string>>(stored);
+            FuelAllowedByDefault = stored != null ? JSON.FromJson<List<string>>(stored) : GetFuels();
             savers.Add(() => Serviceable.PrefsService.SetString(key, JSON.ToJson(FuelAllowedByDefault)));
-            resetters.Add(() => FuelAllowedByDefault.Clear());
+            resetters.Add(() => FuelAllowedByDefault = GetFuels());
         }
+
+        // A new profile burns every fuel; the options' toggles turn one off.
+        List<string> GetFuels() => Serviceable.Settings.Goods.Where(g => g.canBeBurned).Select(g => g.Name).ToList();
 
         // The keys rebound in the options (KeyBindingsPanel) are the input config's binding overrides.
         void BindKeyBindings()
