@@ -1,6 +1,7 @@
 using System.Linq;
 using Rendania.Buildings;
 using Rendania.Buildings.UI;
+using Rendania.Buildings.UI.Altar;
 using Rendania.Model;
 using Rendania.Services;
 using Rendania.Tools.Runtime;
@@ -204,22 +205,21 @@ namespace Rendania.Tests
             Assert.Equal(35, Stored("Wood"));
         }
 
-        // J61
+        // J61; issue 24, point 2: the altar comes with its first charge, built from the build menu, its effect paid with a villager
         [Fact]
-        public void AnAltarEffectIsPickedForTheMetaCurrenciesItCosts()
+        public void AnAltarBuiltFromTheBuildMenuGrantsTheEffectPickedForTheVillagersItCosts()
         {
             using var game = Settlement();
-            MB.MetaEconomyService.Add(new MetaCurrency("Stormglass", 10));
-            Standing<Altar>("Altar", Free);
+            var villagers = MB.VillagersService.VillagerCount;
 
-            game.Play($"click {At(Free)}");
-            var offered = MB.Settings.GetAltarEffect(MB.StateService.Altar.currentPick[0]);
-            var price = MB.AltarService.GetFullMetaPriceFor(offered);
-            game.Play("click Panels/Altar/content/effectsSlots/button");
+            PickInBuildMenu(game, "Altar");
+            game.Play($"hover {At(Free)}", $"click {At(Free)}", "wait 15", $"click {At(Free)}");
+            var slot = Object.FindObjectsOfType<AltarEffectSlot>().First(s => s.transform.Find("nameText").GetComponent<TMP_Text>().text == "Builders' Blessing");
+            Click(game, slot.transform.Find("button"));
 
-            Assert.True(MB.PerksService.HasPerk(offered.upgradedEffect));
-            Assert.Equal(10 - price, MB.MetaEconomyService.GetAmount("Stormglass"));
-            Assert.Contains($"Value of the allowed treasures: {10 - price}", game.Screen());
+            Assert.True(MB.PerksService.HasPerk("BuildersBlessing"));
+            Assert.Equal(villagers - 1, MB.VillagersService.VillagerCount);
+            Assert.Contains("Value of the allowed treasures: 0", game.Screen());
         }
 
         // J62; issue 24, point 1: a new profile's hearth burns what can be burned

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Cysharp.Threading.Tasks;
+using Rendania.Buildings;
 using Rendania.Characters.Villagers;
 using Rendania.Model;
 using Rendania.Model.Configs;
@@ -10,10 +11,11 @@ using UnityEngine;
 
 namespace Rendania.Services
 {
-    // The altar's picks: while an altar stands, each charge the reputation reaches offers altar effects to pick. One is
-    // paid in the allowed meta currencies (by their meta value) and with villagers of the allowed races; while
-    // villagers are not allowed, each of them is paid in meta value instead. An effect whose regular version the
-    // settlement has replaces it.
+    // The altar's picks: the altar comes into the game with the first of the blueprints config's charges (reputation
+    // steps) and can be built from then on; while an altar stands, each charge the reputation reaches offers altar
+    // effects to pick. One is paid in the allowed meta currencies (by their meta value) and with villagers of the
+    // allowed races; while villagers are not allowed, each of them is paid in meta value instead. An effect whose
+    // regular version the settlement has replaces it.
     public class AltarService : GameService, IAltarService
     {
         public Subject<Unit> OnPickChanged { get; } = new Subject<Unit>();
@@ -22,6 +24,7 @@ namespace Rendania.Services
 
         AltarChargesState State => Serviceable.StateService.Altar;
         AltarConfig Config => Serviceable.Settings.altarConfig;
+        int[] Charges => Serviceable.BiomeService.Blueprints.altarCharges;
 
         IEnumerable<MetaCurrencyModel> AllowedCurrencies =>
             State.allowedCurrency.Select(Serviceable.Settings.GetMetaCurrency).ToList();
@@ -39,12 +42,26 @@ namespace Rendania.Services
         void PrepareForEvents()
         {
             Serviceable.ReputationService.Reputation
-                .Subscribe(_ => TryToCreatePick())
+                .Subscribe(_ => OnReputationChanged())
                 .AddTo(destroyDisposables);
 
             Serviceable.GameBlackboardService.AltarFinished
                 .Subscribe(_ => TryToCreatePick())
                 .AddTo(destroyDisposables);
+        }
+
+        void OnReputationChanged()
+        {
+            if (!Serviceable.EffectsService.IsAltarActive() && HasChargeFor(0))
+                Activate();
+
+            TryToCreatePick();
+        }
+
+        void Activate()
+        {
+            Serviceable.StateService.Effects.altarActive = true;
+            Serviceable.GameContentService.Unlock(Serviceable.Settings.Buildings.OfType<AltarModel>().First());
         }
 
         // the effects the next charge offers, once the reputation reaches it
@@ -67,8 +84,8 @@ namespace Rendania.Services
 
         public bool HasChargeFor(int index) =>
             index > State.lastPickedCharge
-            && index < Config.charges.Length
-            && Serviceable.ReputationService.Reputation.Value >= Config.charges[index].reputationIndex;
+            && index < Charges.Length
+            && Serviceable.ReputationService.Reputation.Value >= Charges[index];
 
         public bool IsUpgrade(AltarEffectModel model) =>
             model.regularEffect != null && Serviceable.PerksService.HasPerk(model.regularEffect);

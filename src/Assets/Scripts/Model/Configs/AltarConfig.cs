@@ -10,7 +10,6 @@ namespace Rendania.Model.Configs
         public string   villagersTextTag = "villager";
         public int      priceIncreaseForVillager = 20;
         public int      effectsOptions = 3;
-        public AltarChargeModel[] charges = new AltarChargeModel[0];
     }
 
 
