@@ -46,7 +46,7 @@ namespace Rendania.Tests
         }
 
         /// The building's category opened in the build menu and the building picked there: it follows the pointer.
-        static void PickInBuildMenu(TestGame game, string building)
+        internal static void PickInBuildMenu(TestGame game, string building)
         {
             var model = MB.Settings.GetBuilding(building);
             var category = Object.FindObjectsOfType<BuildingsCategorySlot>().First(s => s.Category == model.category);

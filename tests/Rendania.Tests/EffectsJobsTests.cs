@@ -229,14 +229,26 @@ namespace Rendania.Tests
             Assert.Equal(1, storage.GetActiveCysts());
         }
 
+        /// A blight post built from the build menu at 25,24 (and a hydrant at 27,25), a fighter set to work there, who makes fuel.
+        static void BuildABlightPost(TestGame game, bool hydrant)
+        {
+            game.Play("key GameSpeed4");
+            BuildingsJobsTests.PickInBuildMenu(game, "BlightPost");
+            game.Play("hover 25,24", "click 25,24", "wait 6", "click 25,24", "click Panels/BlightPost/content/workersPanel/slots/button", "click workersPanel/menu/slots/button");
+            if (hydrant)
+            {
+                BuildingsJobsTests.PickInBuildMenu(game, "Hydrant");
+                game.Play("hover 27,25", "click 27,25");
+            }
+            game.Play("wait 8");
+        }
+
         [Fact]
         public void ABlightFighterMakesFuelAtItsPostAndBurnsACystThatCorruptedTheHearthInTheStorm()
         {
             using var game = InANewSettlement("Mossvale", 1);
             var storage = MB.BuildingsService.Storages.Values.Single().GetBuildingBlight();
-            BuildingsFactory.CreateCompleted(MB.Settings.GetBuilding("BlightPost"), new Vector2Int(25, 24));
-            BuildingsFactory.CreateCompleted(MB.Settings.GetBuilding("Hydrant"), new Vector2Int(27, 25));
-            game.Play("key GameSpeed4", "click 25,24", "click Panels/BlightPost/content/workersPanel/slots/button", "click workersPanel/menu/slots/button", "wait 8");
+            BuildABlightPost(game, true);
             Assert.True(Stored("PurgingFire") > 0);
 
             BlightRuntimeTools.AddBlight(1);
@@ -250,6 +262,20 @@ namespace Rendania.Tests
             game.Play("click Menu/button", "click Quit/button", "click Continue/button", "click 28,28");
             Assert.Equal(corruption, MB.BuildingsService.GetMainHearth().state.corruption);
             Assert.Contains($"Panels/Hearth/content/corruptionText: Blight corruption: {(corruption / MB.EffectsService.GetHearthMaxHP()).RoundToPerc()}%", game.Screen());
+        }
+
+        // issue 24, point 3: with no hydrant to take the fuel at, the fighter leaves the cyst free
+        [Fact]
+        public void ABlightFighterWithNoHydrantLeavesTheCystFree()
+        {
+            using var game = InANewSettlement("Mossvale", 1);
+            BuildABlightPost(game, false);
+
+            BlightRuntimeTools.AddBlight(1);
+            ChangeSeason(game, Season.Storm);
+            game.Play("wait 3");
+
+            Assert.Matches(@"Panels/BlightPost/content/fuelPanel/counter: \d+/1\n", game.Screen());
         }
 
         [Fact]

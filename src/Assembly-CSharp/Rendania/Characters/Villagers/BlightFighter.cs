@@ -10,7 +10,7 @@ using UniRx;
 namespace Rendania.Characters.Villagers
 {
     // Works in a blight post: while cysts are active takes fuel at a hydrant and burns them,
-    // otherwise brings ingredients and produces fuel.
+    // otherwise (or while no hydrant stands) brings ingredients and produces fuel.
     public class BlightFighter : WorkplaceRole<BlightPost>
     {
         public enum DeliveryPhase
@@ -69,7 +69,7 @@ namespace Rendania.Characters.Villagers
 
         public override void LookForNewTask()
         {
-            if (BlightService.AreCystsActive() && Workplace.HasFuel() && TryTargetCyst())
+            if (BlightService.AreCystsActive() && Workplace.HasFuel() && BuildingsService.Hydrants.Count > 0 && TryTargetCyst())
             {
                 Run(Fight);
                 return;
