@@ -84,6 +84,22 @@ namespace Rendania.Tests
             Assert.Equal(20, Stored("Wood"));
         }
 
+        // J40; issue 24, point 4: a move is cancelled with the back key or the cancel click, the building left where it stood
+        [Fact]
+        public void ABuildingsMoveIsCancelledWithTheBackKeyOrARightClick()
+        {
+            using var game = Settlement();
+            PickInBuildMenu(game, "WoodcuttersCamp");
+            game.Play($"hover {At(Free)}", $"click {At(Free)}", "wait 10");
+            var camp = MB.BuildingsService.Camps.Values.Single();
+
+            game.Play($"click {At(Free)}", "click Panels/Camp/content/moveButton", $"hover {At(OtherFree)}", "key Cancel", $"click {At(OtherFree)}");
+            Assert.Equal(Free, camp.Field);
+            game.Play($"click {At(Free)}", "click Panels/Camp/content/moveButton", $"hover {At(OtherFree)}", $"rclick {At(OtherFree)}", $"click {At(OtherFree)}");
+            Assert.Equal(Free, camp.Field);
+            Assert.False(camp.BuildingState.lifted);
+        }
+
         [Fact]
         public void ABuildingIsNotPlacedOnATakenFieldNorOnAGladeNotYetRevealed()
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using Cysharp.Threading.Tasks;
 using Rendania.Characters.Villagers;
 using Rendania.MapObjects;
@@ -102,7 +103,8 @@ namespace Rendania.Buildings
             OnConstructionFinished();
         }
 
-        public async UniTask StartPlacing()
+        // the placing ends when the building is clicked down, destroyed or the cancellation is requested
+        public async UniTask StartPlacing(CancellationToken cancellation = default)
         {
             SetPointerPosition();
             SetInitialRotation();
@@ -114,6 +116,7 @@ namespace Rendania.Buildings
             {
                 while (!MB.InputService.IsWorldClicked() || !CanBePlaced())
                 {
+                    cancellation.ThrowIfCancellationRequested();
                     await AdjustToPlacingInput();
                 }
             }

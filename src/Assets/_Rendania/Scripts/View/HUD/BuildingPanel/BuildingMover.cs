@@ -1,12 +1,17 @@
 using System;
+using System.Threading;
 using Cysharp.Threading.Tasks;
 using Rendania.Services;
+using UniRx;
 
 namespace Rendania.Buildings.UI
 {
-  // Lifts a finished building and lets the player place it again; the moving cost is paid once it is placed.
-  public class BuildingMover : Serviceable
+  // Lifts a finished building and lets the player place it again; the moving cost is paid once it is placed. The back
+  // key or the cancel mouse button puts it back where it stood.
+  public class BuildingMover : Serviceable, IBackable
   {
+    readonly CancellationTokenSource cancellation = new CancellationTokenSource();
+
     public void MoveBuilding(Building building) => MoveAsync(building).Forget();
 
     async UniTaskVoid MoveAsync(Building building)
@@ -19,10 +24,12 @@ namespace Rendania.Buildings.UI
       GameBlackboardService.BuildingMoveStarted.OnNext(building);
       ConstructionService.RemoveFromGrid(building);
       state.lifted = true;
+      var canceled = InputService.OnCancel.Subscribe(_ => Back());
+      BackableService.Register(this);
 
       try
       {
-        await building.StartPlacing();
+        await building.StartPlacing(cancellation.Token);
       }
       catch (OperationCanceledException)
       {
@@ -33,6 +40,11 @@ namespace Rendania.Buildings.UI
         GameBlackboardService.BuildingMoveCanceled.OnNext(building);
         return;
       }
+      finally
+      {
+        canceled.Dispose();
+        BackableService.Unregister(this);
+      }
 
       ConstructionService.PlaceOnGrid(building);
       PayMovingCost(building);
@@ -40,6 +52,8 @@ namespace Rendania.Buildings.UI
       building.BuildingMoved();
       GameBlackboardService.BuildingMoveFinished.OnNext(building);
     }
+
+    public void Back() => cancellation.Cancel();
 
     void PayMovingCost(Building building)
     {
