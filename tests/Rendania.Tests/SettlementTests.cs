@@ -146,6 +146,18 @@ namespace Rendania.Tests
             Assert.True(MB.TimeScaleService.IsPaused());
         }
 
+        // J39; issue 24, point 5: a new settlement opens with its hearth in view
+        [Fact]
+        public void ANewSettlementOpensOverItsHearth()
+        {
+            using var game = TestGame.InANewSettlement();
+
+            var hearth = GameController.Instance.MainCamera.WorldToScreenPoint(MB.BuildingsService.GetMainHearth().transform.position);
+
+            Assert.InRange(hearth.x, 0f, Screen.width);
+            Assert.InRange(hearth.y, 0f, Screen.height);
+        }
+
         // J39: the camera moves with the movement keys and stays over the map
         [Fact]
         public void TheCameraMovesWithTheKeysWithinTheMap()
@@ -157,7 +169,7 @@ namespace Rendania.Tests
             game.Play("key CameraRight", "wait 1");
             Assert.True(camera.position.x > start.x);
 
-            for (var i = 0; i < 20; i++)
+            for (var i = 0; i < 40; i++)
                 game.Play("key CameraLeft");
             game.Play("wait 2");
             Assert.Equal(0f, camera.position.x);

@@ -119,8 +119,12 @@ namespace Rendania.View.Cameras
 
         private void SetUp()
         {
+            // a new settlement opens over its hearth, where the camera's reset brings it
             if (State.position == Vector3.zero)
+            {
+                transform.position = StateService.World.origin.ToWorld();
                 return;
+            }
 
             rotator.rotation = State.rotation;
             transform.position = State.position;
