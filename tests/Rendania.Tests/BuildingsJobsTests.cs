@@ -122,7 +122,7 @@ namespace Rendania.Tests
             var stored = 0;
             MB.GameBlackboardService.GoodAdded.Where(g => g.name == "Flatbread").Subscribe(g => stored += g.amount);
 
-            game.Play("click ReputationReward/content/button", "click ReputationRewards/content/slots/button", "click ReputationRewards/content/closeButton");
+            game.Play("click ReputationReward/content/button", "click ReputationRewards/content/slots/button");
             PickInBuildMenu(game, "Bakery");
             game.Play($"hover {At(Free)}", $"click {At(Free)}", "wait 15", $"click {At(Free)}");
             Assert.Contains("Panels/Simple/content/nameText: Bakery", game.Screen());

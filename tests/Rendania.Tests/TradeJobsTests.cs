@@ -225,12 +225,13 @@ namespace Rendania.Tests
         public void AReputationPickUnlocksABlueprintAndOnceThePerkIsGrantedThePicksOptionsAreRerolledForGoods()
         {
             using var game = TestGame.InANewSettlement();
+            MB.MetaStateService.Content.buildings.Add("Kiln");
             Assert.Contains("GameController/hud/ReputationReward/content/counter: 3", game.Screen());
 
             game.Play("click ReputationReward/content/button");
             Assert.Contains("Popups/ReputationRewards/content/slots/nameText: ", game.Screen());
             Assert.DoesNotContain("rerollButton", game.Screen());
-            var option = MB.ReputationRewardsService.GetCurrentPicks().Single().building;
+            var option = MB.ReputationRewardsService.GetCurrentPicks()[0].building;
             game.Play("click ReputationRewards/content/slots/button");
 
             Assert.True(MB.GameContentService.IsUnlocked(MB.Settings.GetBuilding(option)));
@@ -238,13 +239,25 @@ namespace Rendania.Tests
             game.Play("click ReputationRewards/content/closeButton");
 
             MetaRuntimeTools.GrantMetaReward("UnlockBlueprintsReroll");
-            MB.MetaStateService.Content.buildings.Add("Kiln");
             var wood = Stored("Wood");
             game.Play("click ReputationReward/content/button", "click ReputationRewards/content/rerollButton");
 
             Assert.Equal(wood - 5, Stored("Wood"));
             Assert.Contains("Popups/ReputationRewards/content/rerollPrice/counter: 15", game.Screen());
-            Assert.Contains("Popups/ReputationRewards/content/slots/nameText: Kiln", game.Screen());
+            Assert.Contains("Popups/ReputationRewards/content/slots/nameText: " + (option == "Kiln" ? "Bakery" : "Kiln"), game.Screen());
+        }
+
+        // J53; issue 24, point 6: once no blueprint is left to draw, the picks left are used up
+        [Fact]
+        public void OnceNoBlueprintIsLeftToDrawThePicksLeftAreUsedUp()
+        {
+            using var game = TestGame.InANewSettlement();
+
+            game.Play("click ReputationReward/content/button", "click ReputationRewards/content/slots/button");
+
+            var screen = game.Screen();
+            Assert.DoesNotContain("ReputationReward/content/counter", screen);
+            Assert.DoesNotContain("Popups/ReputationRewards", screen);
         }
 
         [Fact]

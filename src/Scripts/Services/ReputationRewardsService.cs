@@ -14,7 +14,8 @@ namespace Rendania.Services
 {
     // The blueprints the settlement earns with reputation: picks granted at the game's start, at every reputation
     // point of the blueprints config's ranges and by effects (wild picks), collected one at a time from the options
-    // of the current pick. Every reputation point also lowers the reputation penalty as the biome says.
+    // of the current pick; once no blueprint is left to draw, the picks left are used up. Every reputation point also
+    // lowers the reputation penalty as the biome says.
     public class ReputationRewardsService : GameService, IReputationRewardsService
     {
         public Subject<Unit> PickPopupRequested { get; } = new Subject<Unit>();
@@ -57,7 +58,10 @@ namespace Rendania.Services
                 State.lastGrantedReputationReward = point;
                 State.lastGrantedPenaltyLowering = point;
                 if (HasRewardFor(point))
+                {
                     State.picksLeft++;
+                    GetCurrentPicks();
+                }
 
                 Serviceable.ReputationService.AddReputationPenalty(
                     ReputationConfig.reputationPenaltyPerReputation + Serviceable.StateService.Effects.bonusReputationPenaltyPerReputation,
@@ -78,10 +82,21 @@ namespace Rendania.Services
 
         public List<ReputationReward> GetCurrentPicks()
         {
-            if (State.currentPick == null && RewardsToCollect.Value > 0)
+            if (State.currentPick == null && State.picksLeft + State.wildPicksLeft > 0)
                 State.currentPick = CreatePick(State.picksLeft == 0);
 
+            if (State.currentPick?.options.Count == 0)
+                UseUpPicks();
+
             return State.currentPick?.options ?? new List<ReputationReward>();
+        }
+
+        void UseUpPicks()
+        {
+            State.currentPick = null;
+            State.picksLeft = 0;
+            State.wildPicksLeft = 0;
+            UpdateRewardsToCollect();
         }
 
         ReputationPickState CreatePick(bool isWild)
@@ -117,6 +132,7 @@ namespace Rendania.Services
             State.currentPick = null;
             State.currentRerolls = 0;
             UpdateRewardsToCollect();
+            GetCurrentPicks();
         }
 
         static void RecordPickedSet(ReputationRewardsState state, ReputationReward option)
