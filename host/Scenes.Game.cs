@@ -130,7 +130,7 @@ namespace Rendania.Host
         }
 
         /// The game camera as the scene holds it: the main camera sits on the camera controller's rotator, which looks
-        /// down on the map, behind it at the middle of its zoom range; the controller's reseter brings both back; the
+        /// down on the map, behind it at the middle of its zoom range; the controller's reseter brings the three back; the
         /// overlay camera draws the UI layer, where the HUD's canvas, the main canvas, stands.
         sealed class GameCameraLayout : MonoBehaviour
         {
@@ -145,7 +145,7 @@ namespace Rendania.Host
                 controller.MainCamera.transform.SetParent(rotator, false);
                 controller.MainCamera.transform.localPosition = new Vector3(0f, 0f, Zoom);
                 var reseter = controller.CameraController.gameObject.AddComponent<CameraReseter>();
-                SetField(reseter, "toTrack", new[] { rotator, controller.MainCamera.transform });
+                SetField(reseter, "toTrack", new[] { controller.CameraController.transform, rotator, controller.MainCamera.transform });
                 controller.OverlayCamera.gameObject.AddComponent<OverlayCamera>();
                 controller.HUD.gameObject.AddComponent<MainCanvas>();
                 controller.HUD.renderMode = RenderMode.ScreenSpaceCamera;

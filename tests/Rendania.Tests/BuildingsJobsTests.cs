@@ -1,6 +1,7 @@
 using System.Linq;
 using Rendania.Buildings;
 using Rendania.Buildings.UI;
+using Rendania.Buildings.UI.Altar;
 using Rendania.Model;
 using Rendania.Services;
 using Rendania.Tools.Runtime;
@@ -45,7 +46,7 @@ namespace Rendania.Tests
         }
 
         /// The building's category opened in the build menu and the building picked there: it follows the pointer.
-        static void PickInBuildMenu(TestGame game, string building)
+        internal static void PickInBuildMenu(TestGame game, string building)
         {
             var model = MB.Settings.GetBuilding(building);
             var category = Object.FindObjectsOfType<BuildingsCategorySlot>().First(s => s.Category == model.category);
@@ -97,6 +98,22 @@ namespace Rendania.Tests
             Assert.Equal(16, MB.StorageService.Main.GetFullAmount("Wood"));
         }
 
+        // J40; issue 24, point 4: a move is cancelled with the back key or the cancel click, the building left where it stood
+        [Fact]
+        public void ABuildingsMoveIsCancelledWithTheBackKeyOrARightClick()
+        {
+            using var game = Settlement();
+            PickInBuildMenu(game, "WoodcuttersCamp");
+            game.Play($"hover {At(Free)}", $"click {At(Free)}", "wait 10");
+            var camp = MB.BuildingsService.Camps.Values.Single();
+
+            game.Play($"click {At(Free)}", "click Panels/Camp/content/moveButton", $"hover {At(OtherFree)}", "key Cancel", $"click {At(OtherFree)}");
+            Assert.Equal(Free, camp.Field);
+            game.Play($"click {At(Free)}", "click Panels/Camp/content/moveButton", $"hover {At(OtherFree)}", $"rclick {At(OtherFree)}", $"click {At(OtherFree)}");
+            Assert.Equal(Free, camp.Field);
+            Assert.False(camp.BuildingState.lifted);
+        }
+
         [Fact]
         public void ABuildingIsNotPlacedOnATakenFieldNorOnAGladeNotYetRevealed()
         {
@@ -119,7 +136,7 @@ namespace Rendania.Tests
             var stored = 0;
             MB.GameBlackboardService.GoodAdded.Where(g => g.name == "Flatbread").Subscribe(g => stored += g.amount);
 
-            game.Play("click ReputationReward/content/button", "click ReputationRewards/content/slots/button", "click ReputationRewards/content/closeButton");
+            game.Play("click ReputationReward/content/button", "click ReputationRewards/content/slots/button");
             PickInBuildMenu(game, "Bakery");
             game.Play($"hover {At(Free)}", $"click {At(Free)}", "wait 15", $"click {At(Free)}");
             Assert.Contains("Panels/Simple/content/nameText: Bakery", game.Screen());
@@ -218,32 +235,31 @@ namespace Rendania.Tests
             Assert.Equal(35, Stored("Wood"));
         }
 
-        // J61
+        // J61; issue 24, point 2: the altar comes with its first charge, built from the build menu, its effect paid with a villager
         [Fact]
-        public void AnAltarEffectIsPickedForTheMetaCurrenciesItCosts()
+        public void AnAltarBuiltFromTheBuildMenuGrantsTheEffectPickedForTheVillagersItCosts()
         {
             using var game = Settlement();
-            MB.MetaEconomyService.Add(new MetaCurrency("Stormglass", 10));
-            Standing<Altar>("Altar", Free);
+            var villagers = MB.VillagersService.VillagerCount;
 
-            game.Play($"click {At(Free)}");
-            var offered = MB.Settings.GetAltarEffect(MB.StateService.Altar.currentPick[0]);
-            var price = MB.AltarService.GetFullMetaPriceFor(offered);
-            game.Play("click Panels/Altar/content/effectsSlots/button");
+            PickInBuildMenu(game, "Altar");
+            game.Play($"hover {At(Free)}", $"click {At(Free)}", "wait 15", $"click {At(Free)}");
+            var slot = Object.FindObjectsOfType<AltarEffectSlot>().First(s => s.transform.Find("nameText").GetComponent<TMP_Text>().text == "Builders' Blessing");
+            Click(game, slot.transform.Find("button"));
 
-            Assert.True(MB.PerksService.HasPerk(offered.upgradedEffect));
-            Assert.Equal(10 - price, MB.MetaEconomyService.GetAmount("Stormglass"));
-            Assert.Contains($"Value of the allowed treasures: {10 - price}", game.Screen());
+            Assert.True(MB.PerksService.HasPerk("BuildersBlessing"));
+            Assert.Equal(villagers - 1, MB.VillagersService.VillagerCount);
+            Assert.Contains("Value of the allowed treasures: 0", game.Screen());
         }
 
-        // J62
+        // J62; issue 24, point 1: a new profile's hearth burns what can be burned
         [Fact]
         public void AFireKeeperBurnsTheAllowedFuelAndASacrificeGivesItsEffect()
         {
             using var game = Settlement();
             var hearth = MB.BuildingsService.GetMainHearth();
 
-            game.Play($"click {HearthField}", "click Panels/Hearth/content/fuelsToggles/toggle/button");
+            game.Play($"click {HearthField}");
             AssignWorker(game, "Hearth");
             game.Play("wait 10");
             Assert.True(hearth.IsFireOn());
