@@ -1,5 +1,5 @@
-// Stand-in for Steamworks.NET's SteamManager script (global namespace, as shipped): it starts Steam when it wakes;
-// no Steam client runs here, so Initialized stays false.
+// Stand-in for Steamworks.NET's SteamManager script (global namespace, as shipped): it starts Steam when it wakes
+// (the stand-in's signed-in client, so Initialized is true) and shuts it down when destroyed.
 using Steamworks;
 using UnityEngine;
 
@@ -21,8 +21,6 @@ public class SteamManager : MonoBehaviour
         instance = this;
         DontDestroyOnLoad(gameObject);
         initialized = SteamAPI.Init();
-        if (!initialized)
-            Debug.LogWarning("[Steamworks.NET] SteamAPI_Init() failed: no Steam client runs here.");
     }
 
     void OnDestroy()

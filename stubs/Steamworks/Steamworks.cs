@@ -1,14 +1,15 @@
-// Stand-in for Steamworks.NET: no Steam client runs here, so Steam never initializes; as in Steamworks.NET, calls
-// that need the client throw InvalidOperationException("Steamworks is not initialized."), callbacks never fire,
-// and RunCallbacks has nothing to dispatch.
+// Stand-in for Steamworks.NET, with a plain Steam client signed in: the game runs as Steamworks' test app 480
+// (Spacewar, which any developer may use) for the user "Player". Nothing reaches Steam: an achievement set and
+// stored and the overlay's store page are printed, and their callbacks are dispatched by RunCallbacks, as Steam's are.
+// As in Steamworks.NET, calls before SteamAPI.Init throw InvalidOperationException("Steamworks is not initialized.").
 using System;
+using System.Collections.Generic;
+using UnityEngine;
 
 namespace Steamworks
 {
     public struct AppId_t : IEquatable<AppId_t>
     {
-        public static readonly AppId_t Invalid = new AppId_t(0u);
-
         public uint m_AppId;
 
         public AppId_t(uint value) => m_AppId = value;
@@ -60,11 +61,25 @@ namespace Steamworks
     {
         public delegate void DispatchDelegate(T param);
 
-        public Callback(DispatchDelegate func) { }
+        static readonly List<Callback<T>> registered = new List<Callback<T>>();
+        readonly DispatchDelegate func;
+
+        public Callback(DispatchDelegate func)
+        {
+            this.func = func;
+            registered.Add(this);
+        }
 
         public static Callback<T> Create(DispatchDelegate func) => new Callback<T>(func);
 
-        public void Dispose() { }
+        public void Dispose() => registered.Remove(this);
+
+        // Steam's answer, dispatched to the registered callbacks at the next RunCallbacks
+        internal static void Post(T param) => SteamAPI.pending.Enqueue(() =>
+        {
+            foreach (var callback in registered.ToArray())
+                callback.func(param);
+        });
     }
 
     static class Client
@@ -79,14 +94,22 @@ namespace Steamworks
     public static class SteamAPI
     {
         internal static bool initialized;
+        internal static readonly Queue<Action> pending = new Queue<Action>();
 
-        // No Steam client runs here: initialization fails.
-        public static bool Init() => initialized = false;
+        // The client is running and signed in.
+        public static bool Init() => initialized = true;
 
-        public static void Shutdown() => initialized = false;
+        public static void Shutdown()
+        {
+            initialized = false;
+            pending.Clear();
+        }
 
-        // No callback is ever pending.
-        public static void RunCallbacks() { }
+        public static void RunCallbacks()
+        {
+            while (initialized && pending.Count > 0)
+                pending.Dequeue()();
+        }
     }
 
     public static class SteamFriends
@@ -94,24 +117,43 @@ namespace Steamworks
         public static string GetPersonaName()
         {
             Client.Test();
-            return "";
+            return "Player";
         }
 
-        public static void ActivateGameOverlayToStore(AppId_t nAppID, EOverlayToStoreFlag eFlag) => Client.Test();
+        // The overlay opens on the app's store page.
+        public static void ActivateGameOverlayToStore(AppId_t nAppID, EOverlayToStoreFlag eFlag)
+        {
+            Client.Test();
+            Debug.Log($"[Steamworks] Overlay: the store page of app {nAppID}");
+            Callback<GameOverlayActivated_t>.Post(new GameOverlayActivated_t { m_bActive = 1, m_nAppID = SteamUtils.GetAppID() });
+        }
     }
 
     public static class SteamUserStats
     {
+        static readonly HashSet<string> achieved = new HashSet<string>();
+        static readonly List<string> unstored = new List<string>();
+
+        // An achievement not yet achieved is unlocked once the stats are stored.
         public static bool SetAchievement(string pchName)
         {
             Client.Test();
-            return false;
+            if (achieved.Add(pchName))
+                unstored.Add(pchName);
+            Debug.Log($"[Steamworks] Achievement set: {pchName}");
+            return true;
         }
 
         public static bool StoreStats()
         {
             Client.Test();
-            return false;
+            foreach (var name in unstored)
+            {
+                Debug.Log($"[Steamworks] Achievement stored: {name}");
+                Callback<UserAchievementStored_t>.Post(new UserAchievementStored_t { m_nGameID = SteamUtils.GetAppID().m_AppId, m_rgchAchievementName = name });
+            }
+            unstored.Clear();
+            return true;
         }
     }
 
@@ -120,7 +162,7 @@ namespace Steamworks
         public static AppId_t GetAppID()
         {
             Client.Test();
-            return AppId_t.Invalid;
+            return new AppId_t(480);
         }
     }
 }
