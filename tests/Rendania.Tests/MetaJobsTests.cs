@@ -312,5 +312,43 @@ namespace Rendania.Tests
             Assert.Equal(7, MB.MetaEconomyService.GetAmount("Stormglass"));
             Assert.Contains("UnlockSaltmonger", MB.MetaStateService.Rewards.activeRewards);
         }
+
+        // J81: the debug modes read where they decide: a building without goods or time, a tree cut at once, one-second
+        // seasons, every cornerstone offered, a goal completed at the game's end, the chat's connection broken
+        [Fact]
+        public void TheDebugModesSkipTheirPartsWorkAndBreakTheChat()
+        {
+            using var game = TestGame.InANewSettlement();
+            using var twitch = SignedInToTwitch();
+            var trees = MB.ResourcesService.NaturalResources.Count;
+            var wood = MB.StorageService.Main.GetAmount("Wood");
+            try
+            {
+                DebugModesRuntimeTools.DebugeMode();
+                DebugModesRuntimeTools.Seasons = DebugModesRuntimeTools.Cornerstones = DebugModesRuntimeTools.Goals = DebugModesRuntimeTools.TwitchChatProblems = true;
+                game.Play("click Construction/categoriesSlots(Clone)/button", "click Construction/buildingsSlots/button", "hover 31,25", "click 31,25");
+                Assert.Single(MB.BuildingsService.Camps);
+                Assert.Equal(wood, MB.StorageService.Main.GetAmount("Wood"));
+
+                // the woodcutter's first tree is cut as he reaches it (its 10 s of cutting would end after this wait)
+                game.Play("click 31,25", "click Panels/Camp/content/workersPanel/slots/button", "click workersPanel/menu/slots/button", "wait 15");
+                Assert.Equal(trees - 1, MB.ResourcesService.NaturalResources.Count);
+                Assert.True(MB.CalendarService.Year > 1);
+                game.Play("click hud/SeasonRewards/button", "click SeasonRewards/content/slots/button");
+                Assert.Equal(9, game.Screen().Split('\n').Count(l => l.StartsWith("Popups/SeasonRewards/content/slots") && l.Contains("/nameText: ")));
+
+                GameplayRuntimeTools.LooseGame();
+                Assert.True(MB.MetaStateService.Goals.goals.Single(g => g.model == "ResolvedVictory").completed);
+
+                using var viewer = Viewer("ashen_fox");
+                viewer.Say("!help");
+                TestGame.WaitFor(() => MB.TwitchService.GetChatStatus() == ChatConnectionStatus.Disconnected);
+            }
+            finally
+            {
+                DebugModesRuntimeTools.NaturalResources = DebugModesRuntimeTools.Construction = DebugModesRuntimeTools.Seasons = DebugModesRuntimeTools.Cornerstones
+                    = DebugModesRuntimeTools.Goals = DebugModesRuntimeTools.TwitchChatProblems = false;
+            }
+        }
     }
 }

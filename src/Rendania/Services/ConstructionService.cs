@@ -60,7 +60,7 @@ namespace Rendania.Services
                 construction.UpdateConstructionCost();
         }
 
-        public Model.Good[] GetConstructionCostFor(BuildingModel building) => building.requiredGoods
+        public Model.Good[] GetConstructionCostFor(BuildingModel building) => DebugModes.Construction ? new Model.Good[0] : building.requiredGoods
             .Select(g => g.ToGood() * Serviceable.EffectsService.GetConstructionCostRate())
             .ToArray();
 

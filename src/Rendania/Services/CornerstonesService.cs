@@ -74,7 +74,7 @@ namespace Rendania.Services
         {
             var rng = new System.Random(seed);
             var table = reward.effectsTable;
-            var amount = Serviceable.MetaPerksService.GetSeasonRewardsAmount(rng.Next(table.amounts.x, table.amounts.y + 1))
+            var amount = DebugModes.Cornerstones ? table.effects.Length : Serviceable.MetaPerksService.GetSeasonRewardsAmount(rng.Next(table.amounts.x, table.amounts.y + 1))
                          + Serviceable.StateService.Effects.bonusSeasonalRewardsOptions;
 
             return table.effects

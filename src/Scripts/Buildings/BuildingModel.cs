@@ -50,7 +50,7 @@ namespace Rendania.Buildings
         public virtual string Description => description.Text;
         public virtual string ListDescription => Description;
 
-        public bool RequiresConstruction => constructionPerSec > 0f;
+        public bool RequiresConstruction => constructionPerSec > 0f && !DebugModes.Construction;
 
         bool HasFootprint => footprint != null && footprint.fields != null && footprint.fields.Length > 0;
 

@@ -12,7 +12,7 @@ namespace Rendania.Model.Goals
 
         public void OnUpdate(GoalState state)
         {
-            if (ResolveService.GetAmountOfFulfilled(need) >= amount)
+            if (DebugModes.Goals || ResolveService.GetAmountOfFulfilled(need) >= amount)
                 GoalsService.MarkAsCompleted(state);
         }
     }

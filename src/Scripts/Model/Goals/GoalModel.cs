@@ -38,7 +38,7 @@ namespace Rendania.Model.Goals
         protected void AddProgress(GoalState state, float value)
         {
             state.progress += value;
-            if (state.progress >= amount)
+            if (DebugModes.Goals || state.progress >= amount)
                 GoalsService.MarkAsCompleted(state);
         }
     }

@@ -5,7 +5,7 @@ namespace Rendania.Model.Goals
     {
         public override void GameFinished(GoalState state, bool hasWon)
         {
-            if (hasWon && state.progress >= amount)
+            if (DebugModes.Goals || hasWon && state.progress >= amount)
                 GoalsService.MarkAsCompleted(state);
 
             state.progress = 0;

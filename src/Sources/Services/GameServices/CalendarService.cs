@@ -116,7 +116,7 @@ namespace Rendania.Services
 
         public float GetTimeTillNextSeasonChange() => GetNextSeasonChangeTime() - Now;
 
-        public float GetDuration(Season season) => Serviceable.EffectsService.GetSeasonLenght(season, GetBaseDuration(season));
+        public float GetDuration(Season season) => DebugModes.Seasons ? 1f : Serviceable.EffectsService.GetSeasonLenght(season, GetBaseDuration(season));
 
         private float GetBaseDuration(Season season) => season switch
         {

@@ -116,6 +116,7 @@ public class Camp : ProductionBuilding {
 			mainProduct = GameMB.EffectsService.GetProduction(this, recipe.refGood.ToGood(), recipe)
 		};
 		production.SetAsStarted(GameMB.GameTime, recipe.productionTime);
+		production.progress = DebugModes.NaturalResources ? 1 : 0;
 		state.production[workplace] = production;
 		return production;
 	}

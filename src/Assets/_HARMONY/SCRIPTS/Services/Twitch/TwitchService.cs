@@ -287,6 +287,8 @@ public class TwitchService : Service, ITwitchService {
 
     while (!token.IsCancellationRequested) {
       var line = await ReadLine(reader, token);
+      if (DebugModes.TwitchChatProblems)
+        throw new IOException("Debug exception.");
       if (line == null)
         throw new IOException("Chat closed the connection");
 
