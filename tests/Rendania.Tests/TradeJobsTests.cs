@@ -106,8 +106,8 @@ namespace Rendania.Tests
         {
             using var game = TestGame.InANewSettlement();
             Assert.True(MB.MetaPerksService.AreTradeRoutesEnabled());
-            foreach (var good in new[] { "Wood", "Bricks", "Flatbread" })
-                Store(good, 100);
+            foreach (var good in MB.Settings.GetBiome("Capital").wantedGoods)
+                Store(good.Name, 100);
             var town = MB.StateService.Trade.tradeTowns.First();
             var offer = town.offers.OrderBy(o => o.travelTime).First();
             var slot = town.offers.IndexOf(offer) == 0 ? "offersSlots" : "offersSlots(Clone)";
@@ -124,6 +124,24 @@ namespace Rendania.Tests
             Assert.Empty(MB.StateService.Trade.routes);
             Assert.Equal(route.price.amount, Stored("Coins"));
             Assert.Equal(1, town.currentStandingOffers);
+        }
+
+        // J50, issue 24 point 7: the Capital's offers extended for coins; an offer's Accept as its goods come in
+        [Fact]
+        public void ATownsOffersAreExtendedForCoinsAndAnOffersAcceptFollowsTheGoodsInStorage()
+        {
+            using var game = TestGame.InANewSettlement();
+            Store("Coins", 5);
+
+            game.Play("click TradeRoutesButton/button", "click TradeRoutes/content/townsSlots/extendButton");
+            Assert.Equal(0, Stored("Coins"));
+            Assert.Equal(3, MB.StateService.Trade.tradeTowns.Single().offers.Count);
+            Assert.Matches("-- not interactable: .*acceptButton", game.Screen());
+
+            foreach (var good in MB.Settings.GetBiome("Capital").wantedGoods)
+                Store(good.Name, 100);
+            game.Play("wait 1");
+            Assert.DoesNotMatch("-- not interactable: .*acceptButton", game.Screen());
         }
 
         // J51

@@ -28,8 +28,16 @@ namespace Rendania.View.HUD.TradeRoutes
             fuelSlot.SetUp(TradeRoutesService.GetFullFuel(offer));
             priceSlot.SetUp(TradeRoutesService.GetFullPrice(offer));
             timeText.text = RichTextService.GetMinSecTimer(EffectsService.GetTradeRoutesTravelTime(TradeRoutesService.GetFullTravelTime(offer)));
-            acceptButton.interactable = TradeRoutesService.CanAccept(offer);
+            Update();
             SetActive(true);
+        }
+
+        private void Update()
+        {
+            if (offer == null)
+                return;
+
+            acceptButton.interactable = TradeRoutesService.CanAccept(offer);
         }
     }
 }
