@@ -32,6 +32,7 @@ namespace Rendania.Tests
             game.Play($"click Field {field.x},{field.y},{field.z}", "click caravans/slots/button");
             for (var i = 0; i < harderDifficulty; i++)
                 game.Play("click difficultyPicker/nextButton");
+            UnityEngine.Random.InitState(TestGame.Seed);
             game.Play("click pickScreen/confirmButton", "click DecisionPopup/content/confirmButton");
             game.Host.Settle();
             return game;

@@ -20,7 +20,7 @@ namespace Rendania.Tests
 
         /// The engine's random numbers start from the same seed in every test, and again as a settlement is embarked (the
         /// frames before it depend on the web stand-ins' answers), so a test plays the same game each run.
-        const int Seed = 20261210;
+        public const int Seed = 20261210;
 
         public TestGame(bool boot = true)
         {
