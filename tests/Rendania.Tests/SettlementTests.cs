@@ -71,9 +71,9 @@ namespace Rendania.Tests
         }
 
         // J04, issue 19 (9), issue 23 (3): a game save that cannot be written tells the player and stops the Quit; the
-        // popup's button saves and leaves
+        // popup's button saves and leaves; a save that cannot be read, deleted, leaves the settlement gone (issue 28)
         [Fact]
-        public void AGameSaveThatFailsShowsTheErrorPopup()
+        public void AGameSaveThatFailsShowsTheErrorPopupAndOneThatCannotBeReadIsDeleted()
         {
             using var game = TestGame.InANewSettlement();
             var backup = System.IO.Path.Combine(MB.ProfilesService.GetFolderPath(), "Save_Backup.save");
@@ -88,6 +88,15 @@ namespace Rendania.Tests
             game.Play("click errorPopup/menuButton");
             Assert.Equal(MainController.MenuScene, SceneManager.GetActiveScene().name);
             Assert.True(System.IO.File.Exists(backup)); // saved: the save before became the backup
+
+            // J20
+            var save = System.IO.Path.Combine(MB.ProfilesService.GetFolderPath(), "Save.save");
+            var field = MB.MetaStateService.GameConditions.worldField;
+            System.IO.File.WriteAllText(save, System.IO.File.ReadAllText(save).Substring(0, 3000));
+            game.Play("click Continue/button", "click SaveCorruptionPopup/content/deleteButton");
+            Assert.Equal(MainController.WorldMapScene, SceneManager.GetActiveScene().name);
+            Assert.False(System.IO.File.Exists(save));
+            Assert.True(MB.WorldMapService.CanBePicked(field, null));
         }
 
         // J38: the settlement's map is what its seed generates, and another seed makes another map

@@ -42,8 +42,15 @@ public class StateService : GameService, IStateService {
 
   protected override async UniTask OnLoading() {
     state = Serviceable.WasLoaded
-      ? await Serviceable.GameSaveService.LoadState() ?? CreateNewState()
+      ? await Serviceable.GameSaveService.LoadState()
       : CreateNewState();
+    if (state == null) {
+      // the unreadable save was deleted (the corruption popup): the settlement is gone, and the player goes on to the
+      // world map, as Continue does with no settlement in progress; the game's loading stops here
+      Serviceable.MetaStateService.Gameplay.hasActiveGame = false;
+      Serviceable.Controller.LoadWorldMap().Forget();
+      throw new System.OperationCanceledException();
+    }
     if (!Serviceable.WasLoaded)
       AddServicesLoadingCallback(StoreNewGame);
   }
