@@ -392,7 +392,13 @@ namespace Rendania.Tests
             using var game = OnTheWorldMap("UnlockCustomGame");
 
             game.Play("click CustomGame/button", "type seedPanel/input 4242", "choose biomeDropdown 1", "click racesPanel/slots/toggle/button",
-                "click modifiersSlots/toggle/button", "click CustomGame/content/startButton");
+                "click modifiersSlots/toggle/button");
+            // issue 28 (2): the effects are picked with random off, and the biome's static storm is not among them
+            Assert.DoesNotContain("pickButton", game.Screen());
+            game.Play("click seasonalEffectsPanel/randomButton/button", "click manualContent/pickButton");
+            Assert.DoesNotContain("nameText: The Storm", game.Screen());
+            game.Play("click seasonalEffectsPickPopup/content/slots/button", "click seasonalEffectsPickPopup/content/confirmButton",
+                "click CustomGame/content/startButton");
 
             var conditions = MB.MetaStateService.GameConditions;
             Assert.Equal(MainController.GameScene, SceneManager.GetActiveScene().name);
@@ -401,6 +407,7 @@ namespace Rendania.Tests
             Assert.Equal("Ashfen", conditions.biome);
             Assert.Equal("Humans", conditions.races[0]);
             Assert.Equal(new[] { "SwiftBuilders" }, conditions.lateEffects);
+            Assert.Single(conditions.seasonalEffects);
             Assert.Equal(4242, MB.MetaServices.CustomGamesService.State.layouts.Single().seed);
             Assert.True(File.Exists(Path.Combine(game.DataFolder, CustomGamesService.SaveFileName)));
         }
