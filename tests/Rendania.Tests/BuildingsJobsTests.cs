@@ -98,9 +98,10 @@ namespace Rendania.Tests
             Assert.Equal(16, MB.StorageService.Main.GetFullAmount("Wood"));
         }
 
-        // J40; issue 24, point 4: a move is cancelled with the back key or the cancel click, the building left where it stood
+        // J40; issue 24, point 4, issue 28 (3, 4): a move is cancelled with the back key, the cancel click or the game menu,
+        // the building left where it stood; a new pick in the build menu drops the building still in hand
         [Fact]
-        public void ABuildingsMoveIsCancelledWithTheBackKeyOrARightClick()
+        public void ABuildingsMoveIsCancelledWithTheBackKeyARightClickOrTheGameMenuAndANewPickDropsTheOneInHand()
         {
             using var game = Settlement();
             PickInBuildMenu(game, "WoodcuttersCamp");
@@ -112,6 +113,17 @@ namespace Rendania.Tests
             game.Play($"click {At(Free)}", "click Panels/Camp/content/moveButton", $"hover {At(OtherFree)}", $"rclick {At(OtherFree)}", $"click {At(OtherFree)}");
             Assert.Equal(Free, camp.Field);
             Assert.False(camp.BuildingState.lifted);
+            game.Play($"click {At(Free)}", "click Panels/Camp/content/moveButton", $"hover {At(OtherFree)}", "click hud/Menu/button");
+            Assert.Equal(Free, camp.Field);
+            Assert.False(camp.BuildingState.lifted);
+
+            game.Play("key Cancel");
+            PickInBuildMenu(game, "WoodcuttersCamp");
+            game.Play($"hover {HearthField}", $"click {HearthField}");
+            PickInBuildMenu(game, "WoodcuttersCamp");
+            game.Play($"hover {At(OtherFree)}", $"click {At(OtherFree)}", "hover 24,24", $"click {HearthField}");
+            Assert.Equal(OtherFree, MB.BuildingsService.Constructions.Values.Single().Field);
+            Assert.Contains("Panels/Hearth/content/nameText: Hearth", game.Screen());
         }
 
         [Fact]

@@ -32,10 +32,15 @@ namespace Rendania.Services
 
         #region Constructing
 
-        // the new building follows the pointer until it is placed; the cancel input drops it
+        // the building in hand, while it is being placed
+        Building placing;
+
+        // the new building follows the pointer until it is placed; the cancel input drops it, as a new pick drops the
+        // one still in hand
         async UniTaskVoid Construct(BuildingModel model)
         {
-            var building = BuildingsFactory.Create(model);
+            placing?.Destroy();
+            var building = placing = BuildingsFactory.Create(model);
             Serviceable.ModeService.ConstructionStarted();
             var canceled = Serviceable.InputService.OnCancel.Subscribe(_ => building.Destroy());
 
@@ -50,8 +55,10 @@ namespace Rendania.Services
             finally
             {
                 canceled.Dispose();
-                // the mode goes with the game when the game itself is left
-                if (Serviceable.IsGameActive)
+                // the mode goes with the game when the game itself is left, and stays for the next pick in hand
+                if (placing == building)
+                    placing = null;
+                if (Serviceable.IsGameActive && placing == null)
                     Serviceable.ModeService.ConstructionCompleted();
             }
         }

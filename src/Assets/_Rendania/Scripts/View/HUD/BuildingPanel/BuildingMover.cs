@@ -7,7 +7,7 @@ using UniRx;
 namespace Rendania.Buildings.UI
 {
   // Lifts a finished building and lets the player place it again; the moving cost is paid once it is placed. The back
-  // key or the cancel mouse button puts it back where it stood.
+  // key, the cancel mouse button or the game menu's opening puts it back where it stood.
   public class BuildingMover : Serviceable, IBackable
   {
     readonly CancellationTokenSource cancellation = new CancellationTokenSource();
@@ -25,6 +25,7 @@ namespace Rendania.Buildings.UI
       ConstructionService.RemoveFromGrid(building);
       state.lifted = true;
       var canceled = InputService.OnCancel.Subscribe(_ => Back());
+      var menuOpened = GameBlackboardService.OnGameMenuRequested.Subscribe(_ => Back());
       BackableService.Register(this);
 
       try
@@ -43,6 +44,7 @@ namespace Rendania.Buildings.UI
       finally
       {
         canceled.Dispose();
+        menuOpened.Dispose();
         BackableService.Unregister(this);
       }
 
