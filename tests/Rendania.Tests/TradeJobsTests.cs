@@ -79,6 +79,8 @@ namespace Rendania.Tests
 
             Assert.True(MB.GameContentService.IsUnlocked(MB.Settings.GetBuilding("Bakery")));
             Assert.Equal(0, MB.EffectsService.GetWildcardPicksLeft());
+            // issue 28 (5): the last blueprint to draw taken, the picks left are used up at once
+            Assert.DoesNotContain("ReputationReward/content/counter", game.Screen());
         }
 
         [Fact]
@@ -126,14 +128,17 @@ namespace Rendania.Tests
             Assert.Equal(1, town.currentStandingOffers);
         }
 
-        // J50, issue 24 point 7: the Capital's offers extended for coins; an offer's Accept as its goods come in
+        // J50, issue 24 point 7, issue 28 (6): the Capital's offers extended for coins, its Extend as the coins come in; an
+        // offer's Accept as its goods come in
         [Fact]
         public void ATownsOffersAreExtendedForCoinsAndAnOffersAcceptFollowsTheGoodsInStorage()
         {
             using var game = TestGame.InANewSettlement();
-            Store("Coins", 5);
 
-            game.Play("click TradeRoutesButton/button", "click TradeRoutes/content/townsSlots/extendButton");
+            game.Play("click TradeRoutesButton/button");
+            Assert.Matches("-- not interactable: .*extendButton", game.Screen());
+            Store("Coins", 5);
+            game.Play("wait 1", "click TradeRoutes/content/townsSlots/extendButton");
             Assert.Equal(0, Stored("Coins"));
             Assert.Equal(3, MB.StateService.Trade.tradeTowns.Single().offers.Count);
             Assert.Matches("-- not interactable: .*acceptButton", game.Screen());

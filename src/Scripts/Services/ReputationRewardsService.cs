@@ -168,6 +168,9 @@ namespace Rendania.Services
         {
             Serviceable.GameContentService.Unlock(building);
             Serviceable.EffectsService.GrantWildcardPick(-1);
+            // the current pick loses the blueprint unlocked, and the picks are used up once none is left to draw
+            ValidateCurrentOptions();
+            GetCurrentPicks();
         }
 
         #endregion

@@ -28,7 +28,7 @@ namespace Rendania.View.HUD.TradeRoutes
             nameText.text = town.hasStaticName ? GetText(town.townName) : town.townName;
             standingText.text = TradeRoutesService.GetStandingLabelFor(town);
             extendPrice.SetUp(TradeRoutesService.GetOfferExtendingPrice(town));
-            extendButton.interactable = TradeRoutesService.CanExtendOffer(town);
+            Update();
 
             var index = 0;
             foreach (var offer in town.offers)
@@ -36,6 +36,14 @@ namespace Rendania.View.HUD.TradeRoutes
             offersSlots.HideRest(index);
 
             SetActive(true);
+        }
+
+        private void Update()
+        {
+            if (town == null)
+                return;
+
+            extendButton.interactable = TradeRoutesService.CanExtendOffer(town);
         }
     }
 }
