@@ -134,10 +134,12 @@ namespace Rendania.Host
                     break;
                 case "slide":
                     var slid = rest.Split(' ', 2);
+                    if (slid.Length < 2) { output.WriteLine("Usage: slide NAME VALUE"); return; }
                     Act(slid[0], go => UIInput.Slide(go, float.Parse(slid[1], CultureInfo.InvariantCulture)), "moved");
                     break;
                 case "choose":
                     var chosen = rest.Split(' ', 2);
+                    if (chosen.Length < 2) { output.WriteLine("Usage: choose NAME INDEX"); return; }
                     Act(chosen[0], go => UIInput.Choose(go, int.Parse(chosen[1], CultureInfo.InvariantCulture)), "chose on");
                     break;
                 case "wait":
