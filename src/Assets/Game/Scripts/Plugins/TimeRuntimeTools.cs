@@ -3,7 +3,6 @@ using Rendania.Services;
 using QFSW.QC;
 using System;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 namespace Rendania.Tools.Runtime
 {
@@ -45,7 +44,11 @@ namespace Rendania.Tools.Runtime
         [Command("time.set-season", "Switches to the season with the given name.")]
         public static void SetSeason(string season)
         {
-            Assert.IsTrue(Enum.TryParse(season, out Season newSeason), $"{season} does not exist!");
+            if (!Enum.TryParse(season, out Season newSeason))
+            {
+                Debug.LogError($"{season} does not exist!");
+                return;
+            }
             CalendarService.SetNewSeason(newSeason);
         }
 
@@ -60,7 +63,11 @@ namespace Rendania.Tools.Runtime
         [Command("time.set-quarter", "Switches to the season quarter with the given name.")]
         public static void SetSeasonQuarter(string quarter)
         {
-            Assert.IsTrue(Enum.TryParse(quarter, out SeasonQuarter q), $"{quarter} does not exist!");
+            if (!Enum.TryParse(quarter, out SeasonQuarter q))
+            {
+                Debug.LogError($"{quarter} does not exist!");
+                return;
+            }
             CalendarService.SetNewQuarter(q);
         }
 
