@@ -51,9 +51,15 @@ namespace Rendania.Services
         private async UniTask<Sprite> GetFromWeb(string url)
         {
             MarkAsInProgress(url);
-            Sprite sprite = await GetTextureFromWeb(url);
-            AddToRuntimeCache(url, sprite);
-            MarkAsFinished(url);
+            try
+            {
+                Sprite sprite = await GetTextureFromWeb(url);
+                AddToRuntimeCache(url, sprite);
+            }
+            finally
+            {
+                MarkAsFinished(url);
+            }
 
             return GetFromRuntimeCache(url);
         }
@@ -69,7 +75,7 @@ namespace Rendania.Services
 
         private async UniTask<Sprite> GetFromCacheWhenReady(string url)
         {
-            await UniTask.WaitUntil(() => IsCachedInRuntime(url), PlayerLoopTiming.Update, Serviceable.Controller.GetToken());
+            await UniTask.WaitUntil(() => IsCachedInRuntime(url) || !IsInProgress(url), PlayerLoopTiming.Update, Serviceable.Controller.GetToken());
             return GetFromRuntimeCache(url);
         }
 
