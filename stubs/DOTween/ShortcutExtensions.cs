@@ -1,4 +1,5 @@
-// Stand-in for DOTween (DG.Tweening): the Transform shortcuts (move, scale, rotate) tweening the transform itself.
+// Stand-in for DOTween (DG.Tweening): the Transform shortcuts (move, scale, rotate) tweening the transform itself, and the
+// kill of a component's tweens.
 using UnityEngine;
 
 namespace DG.Tweening
@@ -22,6 +23,8 @@ namespace DG.Tweening
 
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
             => DOTween.Rotation(() => target.localRotation, q => target.localRotation = q, endValue, duration, mode, target);
+
+        public static int DOKill(this Component target, bool complete = false) => TweenManager.Kill(target, complete);
 
         internal static Vector3 Snap(Vector3 v, bool snapping)
             => snapping ? new Vector3(Mathf.Round(v.x), Mathf.Round(v.y), Mathf.Round(v.z)) : v;

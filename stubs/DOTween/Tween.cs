@@ -312,6 +312,13 @@ namespace DG.Tweening
 
         internal static void Remove(Tween tween) => tweens.Remove(tween);
 
+        internal static int Kill(object target, bool complete)
+        {
+            var killed = tweens.FindAll(t => t.target == target);
+            killed.ForEach(t => t.DoKill(complete));
+            return killed.Count;
+        }
+
         static void Update()
         {
             foreach (var tween in tweens.ToArray())

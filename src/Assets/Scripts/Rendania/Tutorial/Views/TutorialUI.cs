@@ -74,6 +74,7 @@ namespace Rendania.Tutorial.Views
 
         void Hide()
         {
+            canvasGroup.DOKill();
             canvasGroup.alpha = 0f;
             canvasGroup.blocksRaycasts = false;
         }
