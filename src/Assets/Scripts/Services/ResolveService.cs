@@ -364,7 +364,7 @@ public class ResolveService : GameService, IResolveService {
 	public void SetRaceResolve(string race, float amount) 
 		=> Resolve[race] = ClampResolve(GetModel(race), amount);
 
-	public float GetResolve() => Serviceable.VillagersService.Villagers.Count == 0 ? 0 : Resolve.Values.Average();
+	public float GetResolve() => Serviceable.VillagersService.Villagers.Count == 0 ? 0 : Resolve.Where(r => !HasNoMembers(r.Key)).Average(r => r.Value);
 	public float GetResolveFor(string race) => HasNoMembers(race) ? 0 : Resolve[race];
 	public int GetRoundedResolveFor(string race) => GetResolveFor(race).RoundToIntMath();
 	public int GetRawChangeFor(string race) => GetTargetResolveFor(race) - GetRoundedResolveFor(race);
