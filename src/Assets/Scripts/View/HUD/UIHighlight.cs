@@ -12,6 +12,7 @@ namespace Rendania.View.HUD
         
         public void Highlight()
         {
+            image.DOKill();
             image.SetActive(true);
             image.DOFade(targetAlpha, .2f).SetEase(ease);
         }
