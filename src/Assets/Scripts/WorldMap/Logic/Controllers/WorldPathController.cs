@@ -88,7 +88,7 @@ namespace Rendania.WorldMap.Controllers
         .Where(c => WorldMapService.IsFactionMatching(faction, WorldMapService.GetField(c.field)))
         .OrderBy(c => c.field.CubicDistanceTo(targetField.CubicPos))
         .FirstOrDefault(c => IsCityInRange(targetField, c));
-      return WorldMapService.GetField(city.field);
+      return city == null ? null : WorldMapService.GetField(city.field);
     }
 
     bool IsCityInRange(WorldField targetField, WorldCityState city) =>
