@@ -80,7 +80,7 @@ public class TwitchPollService : Service, ITwitchPollService {
       poll.phase = TwitchPollPhase.ObtainingResults;
       poll.winner = await ObtainWinner(poll.id);
       poll.phase = TwitchPollPhase.Done;
-    } catch (OperationCanceledException) {
+    } catch (Exception) {
       polls.Remove(KeyOf(pick));
       throw;
     }
