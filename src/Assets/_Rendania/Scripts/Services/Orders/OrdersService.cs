@@ -172,7 +172,7 @@ public class OrdersService : GameService, IOrdersService {
 
   void UpdateFailingOrders() {
     foreach (var order in Orders) {
-      if (order.picked) {
+      if (order.picked && order.started) {
         UpdateFailingOrder(order, GetOrderModel(order));
       }
     }
