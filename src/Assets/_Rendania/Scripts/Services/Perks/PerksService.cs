@@ -50,7 +50,7 @@ public class PerksService : GameService, IPerksService {
 
     var state = Perks[name];
     if (duration > 0f) {
-      state.endTime += duration;
+      if (state.endTime > 0f) state.endTime += duration;
       return;
     }
 
