@@ -256,6 +256,8 @@ namespace Rendania.Tests
             Assert.Equal(18, MB.MetaEconomyService.GetAmount(MB.Settings.GetMetaCurrency("Stormglass"))); // x1.5: one faction outdone
             Assert.Empty(MB.MetaStateService.Economy.currentCycleMetaCurrencies);
             Assert.Single(world.cities);
+            Assert.Equal(MB.WorldStateService.Fields.Values.Count(f => f.worldEvent.IsNotNone()),
+                UnityEngine.Object.FindObjectsOfType<Rendania.WorldMap.Controllers.WorldEvent>().Length);
         }
 
         [Fact]

@@ -27,6 +27,7 @@ public class WorldEventsController : WorldMB
     private void SetUp()
     {
         RemoveFactionsEvents();
+        ClearEvents();
         SpawnEvents();
     }
 
