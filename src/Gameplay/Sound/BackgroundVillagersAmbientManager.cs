@@ -95,6 +95,8 @@ public class BackgroundVillagersAmbientManager : Serviceable, IDisposable {
     }
 
     public void StopAmbient() {
+        changeRoutine?.Dispose();
+        changeRoutine = null;
         blender.Stop();
     }
 
