@@ -99,6 +99,7 @@ public class RaceAmbientManager : Serviceable, IDisposable {
     }
 
     public void StopAmbient() {
+        changeRoutine?.Dispose();
         blender.Stop();
     }
 
