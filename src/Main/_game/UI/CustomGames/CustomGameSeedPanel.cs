@@ -26,7 +26,12 @@ namespace Rendania.WorldMap.UI.CustomGames
 
         public int GetSeed()
         {
-            return int.Parse(input.text);
+            if (!int.TryParse(input.text, out int seed))
+            {
+                SetRandomSeed();
+                seed = int.Parse(input.text);
+            }
+            return seed;
         }
 
         private void SetRandomSeed()
