@@ -32,7 +32,7 @@ namespace Rendania.Model.Effects
             }
         }
 
-        private int GetMaxAmountToRemove(GoodRef good) => Mathf.Min(this.GetScaledAmount(), SO.StorageService.GetStorage().GetAmount(good.Name));
+        private int GetMaxAmountToRemove(GoodRef good) => Mathf.Min(Mathf.Abs(this.GetScaledAmount()), SO.StorageService.GetStorage().GetAmount(good.Name));
 
         public override string GetAmountText() => this.GetScaledAmount().ToString();
 
