@@ -76,7 +76,11 @@ namespace Rendania.Tutorial.Views
             HideButton();
             isShown = false;
 
-            if (!trigger.hideAnim) return;
+            if (!trigger.hideAnim)
+            {
+                TryToDisable();
+                return;
+            }
 
             canvasGroup
                 .DOFade(0f, hideDuration)
