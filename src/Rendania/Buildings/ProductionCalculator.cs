@@ -41,6 +41,8 @@ namespace Rendania.Buildings
 
     private float GetNoProductionChance( Villager villager )
     {
+      if ( villager == null ) return 0;
+
       return villager.state.perks.chanceForNoProduction;
     }
 
