@@ -105,6 +105,9 @@ namespace Rendania.Buildings
     {
       RemoveTicksEffects();
 
+      if (model.hasDynamicEffects && state.currentDynamicEffect < 0)
+        return;
+
       foreach (var effect in model.hasDynamicEffects ? GetCurrentDynamicEffects() : model.activeEffects)
         effect.Remove(EffectContextType.Building, Id);
     }
