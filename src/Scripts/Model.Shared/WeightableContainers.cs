@@ -44,7 +44,7 @@ namespace Rendania.Model
         
             var random = rng ?? internalRng;
             var weight = SumSlotsWeight(weights, toExclude);
-            var choice = random.Next(0, weight + 1);
+            var choice = random.Next(1, weight + 1);
             for (var i = 0; i < weights.Count; i++)
             {
                 if (toExclude.Contains(weights[i].Value))
@@ -84,7 +84,7 @@ namespace Rendania.Model
 
             var random = rng ?? internalRng;
             var weight = SumSlotsWeight(weights, predicate);
-            var choice = random.Next(0, weight + 1);
+            var choice = random.Next(1, weight + 1);
             for (var i = 0; i < weights.Count; i++)
             {
                 if (!predicate(weights[i].Value))
