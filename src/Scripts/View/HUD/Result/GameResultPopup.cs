@@ -141,6 +141,7 @@ namespace Rendania.View.HUD.Result
         private void DisableButtons()
         {
             continueButton.interactable = false;
+            menuButton.interactable = false;
         }
 
         private async UniTask SaveProgress()
