@@ -137,8 +137,8 @@ namespace Rendania.View.HUD.Perks {
       base.EditorSetUp();
       this.EnsureComponent(ref stackedParent, "State");
       this.EnsureComponent(ref singleParent, "Footnote");
-      this.EnsureComponent(ref stackedText, "Footnote/Text");
-      this.EnsureComponent(ref singleText, "State/Text");
+      this.EnsureComponent(ref stackedText, "State/Text");
+      this.EnsureComponent(ref singleText, "Footnote/Text");
       this.EnsureComponent(ref stacksParent, "StacksBadge");
       this.EnsureComponent(ref stacksText, "StacksBadge/Counter");
     }
