@@ -87,6 +87,8 @@ namespace Rendania.Buildings.UI
 
     private void OnPerkSlotClicked(UpgradePerkSlot perkSlot, BuildingLevelSlot levelSlot)
     {
+      if (currentLevelSlot != levelSlot)
+        goodsIndexesCache.Clear();
       currentPerkSlot = perkSlot;
       currentLevelSlot = levelSlot;
       SetUpGoods();
@@ -125,7 +127,7 @@ namespace Rendania.Buildings.UI
       levelsParent.SetBottom(num != 0 ? upgradePanelHeight : 0.0f);
       levelsLayout.SetResizeOffset(num != 0 ? defaultHeightOffset : defaultHeightOffset - upgradePanelHeight);
       levelsLayout.Rebuild<BuildingLevelSlot>(levels);
-      if (!flag)
+      if (flag)
         return;
       parentPanel.UpdateLayouts();
     }
