@@ -172,7 +172,7 @@ namespace Rendania.View.HUD
         private void HideTooltip()
         {
             tooltipHelper.HideTooltip(RectTransform);
-            model.PreviewEnd(contextType, contextId);
+            shownOnTooltip?.PreviewEnd(contextType, contextId);
             shownOnTooltip = null;
         }
 
