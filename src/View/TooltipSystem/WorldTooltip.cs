@@ -37,7 +37,10 @@ namespace Rendania
         private void AnimateShow()
         {
             if (settings.noAnimation)
+            {
+                OnShow();
                 return;
+            }
 
             transform.localScale = Vector3.zero;
             showTween?.Kill();

@@ -47,7 +47,11 @@ namespace Rendania
 
         private void AnimateShow()
         {
-            if (settings.noAnimation) return;
+            if (settings.noAnimation)
+            {
+                OnShow();
+                return;
+            }
 
             transform.localScale = Vector3.zero;
             showTween?.Kill();
