@@ -1,6 +1,7 @@
 using Cysharp.Threading.Tasks;
 using DG.Tweening;
 using Rendania.Tutorial.Model;
+using System;
 using System.Threading;
 using System.Threading.Tasks;
 using UniRx;
@@ -54,11 +55,17 @@ namespace Rendania.Tutorial.Controllers {
 		}
 
 		private async UniTaskVoid ShowWorldTutorial() {
-			LockCamera();
-			LockInput();
-			await ShowWorldIntroTutorial();
-			await ShowCycleTutorial();
-			await ShowEmbarkTutorial();
+			try {
+				LockCamera();
+				LockInput();
+				await ShowWorldIntroTutorial();
+				await ShowCycleTutorial();
+				await ShowEmbarkTutorial();
+			} catch (OperationCanceledException) {
+				ReleaseLoadingScreen();
+				ReleaseCamera();
+				ReleaseInput();
+			}
 		}
 
 		private async UniTask ShowWorldIntroTutorial() {
