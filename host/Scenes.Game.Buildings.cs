@@ -21,7 +21,7 @@ namespace Rendania.Host
 {
     public static partial class Scenes
     {
-        /// The Game scene's objects of buildings: construction, panels, production, storage, relics, the altar and the hearth (issue 13).
+        /// The Game scene's objects of buildings: construction, panels, production, storage, relics, the altar and the hearth.
         static readonly (string path, Type[] components)[] GameBuildings =
         {
             O("GameController/BuildingsLayout", typeof(MainCameraTag), typeof(BuildingPrefabsLayout)),

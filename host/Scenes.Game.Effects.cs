@@ -10,7 +10,7 @@ namespace Rendania.Host
 {
     public static partial class Scenes
     {
-        /// The Game scene's objects of effects, cornerstones, seasons, hostility, blight and rainpunk (issue 15).
+        /// The Game scene's objects of effects, cornerstones, seasons, hostility, blight and rainpunk.
         static readonly (string path, Type[] components)[] GameEffects =
         {
             O("GameController/hud/SeasonRewards", typeof(SeasonRewardsButton)),

@@ -18,7 +18,7 @@ namespace Rendania.Host
 {
     public static partial class Scenes
     {
-        /// The Game scene's objects of the game's menu, wiki, tutorial, audio, reports and debug tools (issue 17).
+        /// The Game scene's objects of the game's menu, wiki, tutorial, audio, reports and debug tools.
         static readonly (string path, Type[] components)[] GameMenus =
         {
             O("GameController/Menus", typeof(GameMenusLayout)),

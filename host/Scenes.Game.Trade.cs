@@ -14,7 +14,7 @@ namespace Rendania.Host
 {
     public static partial class Scenes
     {
-        /// The Game scene's objects of trade, orders, reputation and the game's end (issue 16).
+        /// The Game scene's objects of trade, orders, reputation and the game's end.
         static readonly (string path, Type[] components)[] GameTrade =
         {
             O("GameController/hud/ReputationReward", typeof(ReputationRewardButton)),

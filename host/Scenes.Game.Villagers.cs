@@ -12,7 +12,7 @@ namespace Rendania.Host
 {
     public static partial class Scenes
     {
-        /// The Game scene's objects of villagers: professions, needs, housing, resolve and newcomers (issue 14).
+        /// The Game scene's objects of villagers: professions, needs, housing, resolve and newcomers.
         static readonly (string path, Type[] components)[] GameVillagers =
         {
             O("GameController/Villagers", typeof(VillagerPrefabsLayout)),

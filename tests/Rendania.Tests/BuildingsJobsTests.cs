@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Rendania.Tests
 {
-    /// The settlement's buildings (issue 13): construction, panels and workers, production and recipes, storage and
+    /// The settlement's buildings: construction, panels and workers, production and recipes, storage and
     /// goods, glade events, the altar and the hearth, played through the program as the player starts it.
     public class BuildingsJobsTests
     {
@@ -62,7 +62,6 @@ namespace Rendania.Tests
         static void AssignWorker(TestGame game, string panel) =>
             game.Play($"click Panels/{panel}/content/workersPanel/slots/button", "click workersPanel/menu/slots/button");
 
-        // J40
         [Fact]
         public void ABuildingPickedInTheBuildMenuIsBuiltMovedAndRemovedWithItsMaterialsBack()
         {
@@ -84,7 +83,7 @@ namespace Rendania.Tests
             Assert.Equal(20, Stored("Wood"));
         }
 
-        // J37, J40, issue 23 (1): the goods locked for a construction when the game is left are brought after Continue
+        // the goods locked for a construction when the game is left are brought after Continue
         [Fact]
         public void AConstructionLeftWhileItsGoodsAreFetchedIsBuiltAfterContinue()
         {
@@ -98,7 +97,7 @@ namespace Rendania.Tests
             Assert.Equal(16, MB.StorageService.Main.GetFullAmount("Wood"));
         }
 
-        // J40; issue 24, point 4, issue 28 (3, 4): a move is cancelled with the back key, the cancel click or the game menu,
+        // a move is cancelled with the back key, the cancel click or the game menu,
         // the building left where it stood; a new pick in the build menu drops the building still in hand
         [Fact]
         public void ABuildingsMoveIsCancelledWithTheBackKeyARightClickOrTheGameMenuAndANewPickDropsTheOneInHand()
@@ -140,7 +139,6 @@ namespace Rendania.Tests
             Assert.Single(MB.BuildingsService.Constructions);
         }
 
-        // J41, J42
         [Fact]
         public void ABakeryPickedAsABlueprintAndBuiltGetsABakerFromItsPanelWhoBakesFlatbreadUntilReleased()
         {
@@ -183,7 +181,6 @@ namespace Rendania.Tests
             Assert.Equal(0, produced);
         }
 
-        // J43
         [Fact]
         public void TheGoodsHUDAndTheMainStorageShowTheStoredGoodsAndTheirTrends()
         {
@@ -211,7 +208,7 @@ namespace Rendania.Tests
             Assert.Equal(4, ((Camp)MB.BuildingsService.Constructions.Values.Single()).storage.GetUnloadLimit());
         }
 
-        // J49: the trading post that the traders come to
+        // the trading post that the traders come to
         [Fact]
         public void ATradingPostBuiltFromTheBuildMenuShowsTheNextTraderWhenPicked()
         {
@@ -224,7 +221,6 @@ namespace Rendania.Tests
             Assert.Equal(15, Stored("Wood"));
         }
 
-        // J60
         [Fact]
         public void AGladeEventIsSearchedByAScoutAndItsRewardReplacesItsPenalty()
         {
@@ -247,7 +243,7 @@ namespace Rendania.Tests
             Assert.Equal(35, Stored("Wood"));
         }
 
-        // J61; issue 24, point 2: the altar comes with its first charge, built from the build menu, its effect paid with a villager
+        // the altar comes with its first charge, built from the build menu, its effect paid with a villager
         [Fact]
         public void AnAltarBuiltFromTheBuildMenuGrantsTheEffectPickedForTheVillagersItCosts()
         {
@@ -264,7 +260,7 @@ namespace Rendania.Tests
             Assert.Contains("Value of the allowed treasures: 0", game.Screen());
         }
 
-        // J62; issue 24, point 1: a new profile's hearth burns what can be burned
+        // a new profile's hearth burns what can be burned
         [Fact]
         public void AFireKeeperBurnsTheAllowedFuelAndASacrificeGivesItsEffect()
         {

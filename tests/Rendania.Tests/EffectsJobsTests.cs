@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Rendania.Tests
 {
-    /// The settlement's effects, cornerstones, seasons, hostility and blight (issue 15), played through the program as the
+    /// The settlement's effects, cornerstones, seasons, hostility and blight, played through the program as the
     /// player starts it.
     public class EffectsJobsTests
     {
@@ -55,7 +55,6 @@ namespace Rendania.Tests
             game.Host.Settle();
         }
 
-        // J54
         [Fact]
         public void APickedCornerstoneGrantsWhatItNamesAndStaysInTheSave()
         {
@@ -77,7 +76,6 @@ namespace Rendania.Tests
             Assert.Equal(rate + 0.15f, ProductionRate, 3);
         }
 
-        // J55
         [Fact]
         public void AHookedCornerstoneFiresEachTimeItsHookDoesAfterALoadToo()
         {
@@ -142,7 +140,6 @@ namespace Rendania.Tests
             Assert.Empty(MB.StateService.HookedEffects.activeEffects);
         }
 
-        // J56
         [Fact]
         public void TheStormBringsItsEffectsAndHostility()
         {
@@ -183,7 +180,6 @@ namespace Rendania.Tests
             Assert.DoesNotContain("SeasonEffects/content", game.Screen());
         }
 
-        // J57
         [Fact]
         public void HostilityLevelsFromTheirSources()
         {
@@ -204,7 +200,6 @@ namespace Rendania.Tests
             Assert.Equal(0, MB.ResolveService.GetGlobalEffectStacks(config.resolveEffect));
         }
 
-        // J58
         [Fact]
         public void BlightCystsGrowOnTheBuildingsAndWakeInTheStorm()
         {
@@ -265,7 +260,7 @@ namespace Rendania.Tests
             Assert.Contains($"Panels/Hearth/content/corruptionText: Blight corruption: {(corruption / MB.EffectsService.GetHearthMaxHP()).RoundToPerc()}%", game.Screen());
         }
 
-        // issue 24, point 3: with no hydrant to take the fuel at, the fighter leaves the cyst free
+        // with no hydrant to take the fuel at, the fighter leaves the cyst free
         [Fact]
         public void ABlightFighterWithNoHydrantLeavesTheCystFree()
         {

@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Rendania.Tests
 {
-    /// The main menu's jobs (issue 8), played through the program as the player starts it.
+    /// The main menu's jobs, played through the program as the player starts it.
     public class MenuJobsTests
     {
         static void StoreGameSave(TestGame game) => File.WriteAllText(Path.Combine(game.DataFolder, GameSaveService.SaveFileName), "{}");

@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Rendania.Tests
 {
-    /// The settlement's menu, wiki, tutorials, audio, reports and debug tools (issue 17), played through the program as
+    /// The settlement's menu, wiki, tutorials, audio, reports and debug tools, played through the program as
     /// the player starts it.
     public class MenusJobsTests
     {
@@ -27,7 +27,6 @@ namespace Rendania.Tests
         static string[] FilesIn(TestGame game, string folder)
             => Directory.Exists(Path.Combine(game.DataFolder, folder)) ? Directory.GetFiles(Path.Combine(game.DataFolder, folder)) : new string[0];
 
-        // J65
         [Fact]
         public void TheWikiOpensFromTheMenuOnItsCategoriesAndAtTheTopicThatIsAskedFor()
         {
@@ -47,7 +46,6 @@ namespace Rendania.Tests
             Assert.DoesNotContain("WikiRacesPanel", screen);
         }
 
-        // J66
         [Fact]
         public void TheGameMenuOpensTheOptionsBesideItAndAFinishedGameMovesOnToTheWorldMap()
         {
@@ -82,7 +80,6 @@ namespace Rendania.Tests
             Assert.False(MB.MetaStateService.Gameplay.hasActiveGame);
         }
 
-        // J67
         [Fact]
         public void EachPhaseOfTheFirstTutorialGameIsCompletedByWhatItAsks()
         {
@@ -140,7 +137,6 @@ namespace Rendania.Tests
             Assert.True(MB.TutorialService.IsFnished());
         }
 
-        // J68
         [Fact]
         public void TheSettlementPlaysItsSeasonsMusicAndTheAmbientOfItsVillagersAndRaces()
         {
@@ -158,7 +154,6 @@ namespace Rendania.Tests
             Assert.Contains(music.GetMusicFor(Season.Storm).sounds[0].Clip, Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying).Select(s => s.clip));
         }
 
-        // J76
         [Fact]
         public void AReportFromTheMenuIsSentWithTheScreensCaptureAndTheMenuComesBack()
         {
@@ -172,7 +167,6 @@ namespace Rendania.Tests
             Assert.Contains("Popups/GameMenu/content/abandonButton", game.Screen());
         }
 
-        // J80
         [Fact]
         public void TheScreenshotKeyCapturesTheScreenAndTheRecordingToolsHideTheUIAndMoveTheCamera()
         {
@@ -196,7 +190,7 @@ namespace Rendania.Tests
             Assert.NotEqual(position, camera.position);
         }
 
-        // issue 25, point 5: the main canvas is known, so the HUD hidden by its key is gone from the screen
+        // the main canvas is known, so the HUD hidden by its key is gone from the screen
         [Fact]
         public void TheHideUIKeyHidesTheHUDAndCancelBringsItBack()
         {
@@ -208,7 +202,6 @@ namespace Rendania.Tests
             Assert.Contains("GameController/hud/Calendar/seasonText: Drizzle", game.Screen());
         }
 
-        // J81
         [Fact]
         public void TheBuildsOverridesChooseTheNextGameTheWorldDebugModeShowsTheFieldUnderThePointerAndTheDevHotkeysOpenTheRewards()
         {

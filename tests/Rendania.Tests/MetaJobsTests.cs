@@ -21,7 +21,7 @@ using Xunit;
 
 namespace Rendania.Tests
 {
-    /// Meta progression, Steam, Twitch, analytics, logs, Corsair and the dev console (issue 18), through the program
+    /// Meta progression, Steam, Twitch, analytics, logs, Corsair and the dev console, through the program
     /// as the player starts it.
     public class MetaJobsTests
     {
@@ -71,7 +71,7 @@ namespace Rendania.Tests
             return new TwitchViewer(config.localServerUrl, config.localAuthUrl, "localhost", config.chatPort, login, MB.TwitchService.Broadcaster.login);
         }
 
-        // J69, and its rule: a level reached by its experience grants its rewards once
+        // a level reached by its experience grants its rewards once
         [Fact]
         public void TheWorldMapGrantsTheWaitingRewardsAndTheLevelsTheirExperienceReachesOnceWithTheirPopups()
         {
@@ -94,7 +94,6 @@ namespace Rendania.Tests
             Assert.Single(MB.MetaStateService.Rewards.activeRewards, "UnlockKiln");
         }
 
-        // J71
         [Fact]
         public void ABuildingOfALevelStaysLockedUntilTheLevelIsReached()
         {
@@ -111,7 +110,6 @@ namespace Rendania.Tests
             Assert.Equal(250, MB.MetaStateService.Level.targetExp);
         }
 
-        // J72
         [Fact]
         public void MetaCurrenciesAreAddedAndPaidAndShownOnTheWorldMap()
         {
@@ -127,7 +125,7 @@ namespace Rendania.Tests
             Assert.Contains("Transition/worldParent/HUD/Currencies/slots/counter/text: 18", game.Screen());
         }
 
-        // J73, and its rule: an achievement granted once from its goal
+        // an achievement granted once from its goal
         [Fact]
         public void AGoalThatIsAnAchievementUnlocksItOnceOnThePlatform()
         {
@@ -152,7 +150,7 @@ namespace Rendania.Tests
             }
         }
 
-        // J74: signing in, the chat's commands, a poll made from the console
+        // signing in, the chat's commands, a poll made from the console
         [Fact]
         public void TheStreamerSignsInToTwitchAndTheChatsHelpIsAnswered()
         {
@@ -170,11 +168,11 @@ namespace Rendania.Tests
             Assert.Contains("Twitch/accountText: Signed in to Twitch as Rendania_Live", game.Screen());
             Assert.Contains("Twitch/chatStatusText: Chat: connected", game.Screen());
 
-            // a console command's task is awaited and its result printed (J79)
+            // a console command's task is awaited and its result printed
             Assert.Contains("\"title\":\"Supper\",\"choices\":[{", QuantumConsoleProcessor.InvokeCommand("twitch.create-poll Supper Bread Berries Fish 30"));
         }
 
-        // J74's rule: a chat vote counted once per viewer
+        // a chat vote counted once per viewer
         [Fact]
         public void TheCaravanPollCountsEachViewersVoteOnce()
         {
@@ -201,7 +199,7 @@ namespace Rendania.Tests
             Assert.True(polls.CanPickCaravan(1));
         }
 
-        // J74: the chat votes on an order's picks in its pick popup
+        // the chat votes on an order's picks in its pick popup
         [Fact]
         public void TheChatsPollOnAnOrdersPicksLeavesOnlyTheWinnerToPick()
         {
@@ -239,7 +237,7 @@ namespace Rendania.Tests
             public void Dispose() { }
         }
 
-        // J75: the game's events go to the meta layer's sender (here one that records them instead of Kinesis)
+        // the game's events go to the meta layer's sender (here one that records them instead of Kinesis)
         [Fact]
         public void ANewSettlementsStartIsHandedToTheAnalyticsSender()
         {
@@ -256,7 +254,6 @@ namespace Rendania.Tests
             Assert.Equal(MB.MetaStateService.GameConditions.biome, started.parameters[GameStartAnalytics.BiomeParam]);
         }
 
-        // J77
         [Fact]
         public void TheExperimentalBuildWritesItsLogToTheProfileFolderKeepingThePreviousOne()
         {
@@ -279,7 +276,6 @@ namespace Rendania.Tests
             }
         }
 
-        // J78
         [Fact]
         public void WithNoCorsairDeviceTheLightingCallsRunAndSendNothing()
         {
@@ -293,7 +289,6 @@ namespace Rendania.Tests
             Assert.Equal(CgSdkError.CG_ServerNotFound, CgSdkClient.GetInstance().LastError);
         }
 
-        // J79
         [Fact]
         public void TheConsoleListsEveryCommandAndTheMetaOnesRunOnTheirServices()
         {
@@ -313,7 +308,7 @@ namespace Rendania.Tests
             Assert.Contains("UnlockSaltmonger", MB.MetaStateService.Rewards.activeRewards);
         }
 
-        // J81: the debug modes read where they decide: a building without goods or time, a tree cut at once, one-second
+        // the debug modes read where they decide: a building without goods or time, a tree cut at once, one-second
         // seasons, every cornerstone offered, a goal completed at the game's end, the chat's connection broken
         [Fact]
         public void TheDebugModesSkipTheirPartsWorkAndBreakTheChat()

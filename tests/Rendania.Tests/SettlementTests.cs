@@ -12,10 +12,9 @@ using Xunit;
 
 namespace Rendania.Tests
 {
-    /// The settlement's start and its map, time and HUD (issue 12), played through the program as the player starts it.
+    /// The settlement's start and its map, time and HUD, played through the program as the player starts it.
     public class SettlementTests
     {
-        // J37
         [Fact]
         public void EmbarkingStartsANewSettlementFromTheEmbarksConditions()
         {
@@ -31,7 +30,6 @@ namespace Rendania.Tests
             Assert.Contains("-- pickable Hearth: Hearth", game.Screen());
         }
 
-        // J19, J37
         [Fact]
         public void ALeftSettlementComesBackAfterARestart()
         {
@@ -53,7 +51,7 @@ namespace Rendania.Tests
             Assert.Contains("-- pickable Storage: MainStorage", game.Screen());
         }
 
-        // issue 19 (9): what the embark set is stored once the game has started, so a closed window keeps it
+        // what the embark set is stored once the game has started, so a closed window keeps it
         [Fact]
         public void ASettlementStartedIsStoredEvenIfTheWindowCloses()
         {
@@ -70,8 +68,8 @@ namespace Rendania.Tests
             Assert.Equal(town, MB.WorldStateService.GetField(field).name);
         }
 
-        // J04, issue 19 (9), issue 23 (3): a game save that cannot be written tells the player and stops the Quit; the
-        // popup's button saves and leaves; a save that cannot be read, deleted, leaves the settlement gone (issue 28)
+        // a game save that cannot be written tells the player and stops the Quit; the
+        // popup's button saves and leaves; a save that cannot be read, deleted, leaves the settlement gone
         [Fact]
         public void AGameSaveThatFailsShowsTheErrorPopupAndOneThatCannotBeReadIsDeleted()
         {
@@ -89,7 +87,6 @@ namespace Rendania.Tests
             Assert.Equal(MainController.MenuScene, SceneManager.GetActiveScene().name);
             Assert.True(System.IO.File.Exists(backup)); // saved: the save before became the backup
 
-            // J20
             var save = System.IO.Path.Combine(MB.ProfilesService.GetFolderPath(), "Save.save");
             var field = MB.MetaStateService.GameConditions.worldField;
             System.IO.File.WriteAllText(save, System.IO.File.ReadAllText(save).Substring(0, 3000));
@@ -99,7 +96,7 @@ namespace Rendania.Tests
             Assert.True(MB.WorldMapService.CanBePicked(field, null));
         }
 
-        // J38: the settlement's map is what its seed generates, and another seed makes another map
+        // the settlement's map is what its seed generates, and another seed makes another map
         [Fact]
         public void TheMapIsWhatTheGamesSeedGenerates()
         {
@@ -123,7 +120,7 @@ namespace Rendania.Tests
             static int Key(Vector2Int field) => field.x * 1000 + field.y;
         }
 
-        // J64: time and the calendar go on; a season ends after its length and the HUD shows the next one
+        // time and the calendar go on; a season ends after its length and the HUD shows the next one
         [Fact]
         public void TheCalendarMovesToTheNextSeasonWhenItsTimeIsUp()
         {
@@ -139,7 +136,7 @@ namespace Rendania.Tests
             Assert.Contains("Tooltips/Simple/descText: Year 1. Clearance ends in", game.Screen());
         }
 
-        // J64: the pause key stops the game's time, a speed key and the HUD's speed buttons change its pace
+        // the pause key stops the game's time, a speed key and the HUD's speed buttons change its pace
         [Fact]
         public void PauseAndSpeedsFromTheKeysAndTheHUD()
         {
@@ -161,7 +158,7 @@ namespace Rendania.Tests
             Assert.True(MB.TimeScaleService.IsPaused());
         }
 
-        // J39; issue 24, point 5: a new settlement opens with its hearth in view
+        // a new settlement opens with its hearth in view
         [Fact]
         public void ANewSettlementOpensOverItsHearth()
         {
@@ -173,7 +170,7 @@ namespace Rendania.Tests
             Assert.InRange(hearth.y, 0f, Screen.height);
         }
 
-        // J39: the camera moves with the movement keys and stays over the map
+        // the camera moves with the movement keys and stays over the map
         [Fact]
         public void TheCameraMovesWithTheKeysWithinTheMap()
         {
@@ -190,7 +187,7 @@ namespace Rendania.Tests
             Assert.Equal(0f, camera.position.x);
         }
 
-        // J59: cutting the last tree between the settlement and a glade reveals the glade, its deposits and its fog
+        // cutting the last tree between the settlement and a glade reveals the glade, its deposits and its fog
         [Fact]
         public void CuttingATreeBesideAGladeRevealsIt()
         {
@@ -211,7 +208,7 @@ namespace Rendania.Tests
                 => new[] { new Vector2Int(f.x + 1, f.y), new Vector2Int(f.x - 1, f.y), new Vector2Int(f.x, f.y + 1), new Vector2Int(f.x, f.y - 1) };
         }
 
-        // J63: the monitors' alerts show on the HUD while their condition holds; a dismissed one goes
+        // the monitors' alerts show on the HUD while their condition holds; a dismissed one goes
         [Fact]
         public void AlertsShowOnTheHUDUntilDismissed()
         {
@@ -224,7 +221,7 @@ namespace Rendania.Tests
             Assert.DoesNotContain("contentText: The fire is low", game.Screen());
         }
 
-        // J44: a harvest slot puts the map in harvest mode, and a click marks the tree under the pointer
+        // a harvest slot puts the map in harvest mode, and a click marks the tree under the pointer
         [Fact]
         public void AHarvestSlotMarksTheClickedTrees()
         {

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Rendania.Tests
 {
-    /// Trade, orders, reputation and the game's end (issue 16), played through the program as the player starts it.
+    /// Trade, orders, reputation and the game's end, played through the program as the player starts it.
     public class TradeJobsTests
     {
         static int Stored(string good) => MB.StorageService.GetAmount(good);
@@ -35,7 +35,6 @@ namespace Rendania.Tests
         static void CallTheTrader(TestGame game, string post)
             => game.Play("click " + post, "click noTraderPanel/forceButton", "click noTraderPanel/emptyCancelButton", "key Pause", "wait 13", "click " + post);
 
-        // J49
         [Fact]
         public void TheTraderTakesGoodsForItsGoodsAndAnAssaultTakesThemByForce()
         {
@@ -62,7 +61,6 @@ namespace Rendania.Tests
             Assert.Contains("Tinker", MB.StateService.Trade.assaultedTraders);
         }
 
-        // J49's merchandise; J53's wildcard
         [Fact]
         public void TheTraderSellsAWildcardForCoinsThatUnlocksAnyBlueprintStillAvailable()
         {
@@ -79,7 +77,7 @@ namespace Rendania.Tests
 
             Assert.True(MB.GameContentService.IsUnlocked(MB.Settings.GetBuilding("Bakery")));
             Assert.Equal(0, MB.EffectsService.GetWildcardPicksLeft());
-            // issue 28 (5): the last blueprint to draw taken, the picks left are used up at once
+            // the last blueprint to draw taken, the picks left are used up at once
             Assert.DoesNotContain("ReputationReward/content/counter", game.Screen());
         }
 
@@ -102,7 +100,6 @@ namespace Rendania.Tests
             Assert.True(MB.TradeService.GetTradeRatio(village, trader) < 0);
         }
 
-        // J50
         [Fact]
         public void ARouteCarriesGoodsToATradeTownAndBringsBackItsPayment()
         {
@@ -128,7 +125,7 @@ namespace Rendania.Tests
             Assert.Equal(1, town.currentStandingOffers);
         }
 
-        // J50, issue 24 point 7, issue 28 (6): the Capital's offers extended for coins, its Extend as the coins come in; an
+        // the Capital's offers extended for coins, its Extend as the coins come in; an
         // offer's Accept as its goods come in
         [Fact]
         public void ATownsOffersAreExtendedForCoinsAndAnOffersAcceptFollowsTheGoodsInStorage()
@@ -149,7 +146,6 @@ namespace Rendania.Tests
             Assert.DoesNotMatch("-- not interactable: .*acceptButton", game.Screen());
         }
 
-        // J51
         [Fact]
         public void AnOrderPickedTrackedAndDeliveredTakesItsGoodsAndGrantsItsRewards()
         {
@@ -200,7 +196,6 @@ namespace Rendania.Tests
             Assert.False(MB.OrdersService.CanComplete(order, model));
         }
 
-        // J52, J69
         [Fact]
         public void ReputationToTheGoalWinsAndTheWinIsRecordedOnTheWorldMap()
         {
@@ -243,7 +238,6 @@ namespace Rendania.Tests
             Assert.Equal(MB.Settings.GetBiome("Mossvale").expForLooseWithoutPoints, MB.MetaStateService.Level.exp);
         }
 
-        // J53
         [Fact]
         public void AReputationPickUnlocksABlueprintAndOnceThePerkIsGrantedThePicksOptionsAreRerolledForGoods()
         {
@@ -270,7 +264,7 @@ namespace Rendania.Tests
             Assert.Contains("Popups/ReputationRewards/content/slots/nameText: " + (option == "Kiln" ? "Bakery" : "Kiln"), game.Screen());
         }
 
-        // J53; issue 24, point 6: once no blueprint is left to draw, the picks left are used up
+        // once no blueprint is left to draw, the picks left are used up
         [Fact]
         public void OnceNoBlueprintIsLeftToDrawThePicksLeftAreUsedUp()
         {
@@ -300,7 +294,6 @@ namespace Rendania.Tests
             Assert.False(MB.ReputationRewardsService.HasRewardFor(5));
         }
 
-        // J70
         [Fact]
         public void AGoalReachedInAGameShowsOnceOnItsResultAndIsClaimedInTheCapital()
         {

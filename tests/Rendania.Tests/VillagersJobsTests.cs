@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Rendania.Tests
 {
-    /// The settlement's villagers: professions, needs, housing, resolve and newcomers (issue 14), played through the
+    /// The settlement's villagers: professions, needs, housing, resolve and newcomers, played through the
     /// program as the player starts it.
     public class VillagersJobsTests
     {
@@ -116,7 +116,6 @@ namespace Rendania.Tests
             }
         }
 
-        // J45, J44, J59
         [Fact]
         public void AWoodcutterGivenWorkOnTheCampsPanelCutsTheMarkedTreesUpToAGladeAndBringsTheWoodUntilReleased()
         {
@@ -191,7 +190,7 @@ namespace Rendania.Tests
             Assert.Equal(resolve, MB.VillagersService.GetVillager(id).GetResolveImpact());
         }
 
-        // J45, J58, issue 23 (2): the new game's first save keeps its villagers where they stand, by the hearth
+        // the new game's first save keeps its villagers where they stand, by the hearth
         [Fact]
         public void TheVillagersOfANewGameStartAtTheHearthAfterARestart()
         {
@@ -204,7 +203,6 @@ namespace Rendania.Tests
             Assert.All(MB.VillagersService.Villagers.Values, v => Assert.InRange(((Vector2)v.Position.ToGrid() - Hearth).magnitude, 0f, 4f));
         }
 
-        // J46
         [Fact]
         public void AShelterAndATavernBuiltFromTheMenuHouseVillagersAndServeTheirLeisureWhileItsInnkeeperWorks()
         {
@@ -248,7 +246,6 @@ namespace Rendania.Tests
             Assert.True(MB.ResolveService.GetTargetResolveFor(races[0]) < MB.ResolveService.GetTargetResolveFor(races[1]));
         }
 
-        // J47
         [Fact]
         public void FavoringARaceInTheResolvePopupRaisesItsResolveLowersTheOthersAndThenCoolsDown()
         {
@@ -289,7 +286,6 @@ namespace Rendania.Tests
             Assert.True(MB.VillagersService.GetRaceAmount(races[1]) < count);
         }
 
-        // J48
         [Fact]
         public void NewcomersArriveOnTheirTimeAndTheGroupPickedJoinsTheSettlement()
         {

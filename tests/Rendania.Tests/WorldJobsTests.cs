@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Rendania.Tests
 {
-    /// The world map's jobs (issue 9), played through the program as the player starts it.
+    /// The world map's jobs, played through the program as the player starts it.
     public class WorldJobsTests
     {
         /// The program started on a profile whose tutorial games are over (and that has the given meta rewards), on the world map.
@@ -43,7 +43,6 @@ namespace Rendania.Tests
 
         static void GiveStormglass(int amount) => MB.MetaEconomyService.Add(new MetaCurrency("Stormglass", amount));
 
-        // J16
         [Fact]
         public void AnExperimentalBuildWelcomesThePlayerOnTheWorldMap()
         {
@@ -58,7 +57,6 @@ namespace Rendania.Tests
             Assert.DoesNotContain("ExperimentalLanding", game.Screen());
         }
 
-        // J18
         [Fact]
         public void TheWorldIsSavedOnLeavingAndLoadedOnTheNextStart()
         {
@@ -89,7 +87,6 @@ namespace Rendania.Tests
             Assert.True(File.Exists(Path.Combine(game.DataFolder, "WorldSave_Backup.save")));
         }
 
-        // J23
         [Fact]
         public void TheWorldMapShowsTheFieldsAroundTheCapitalAsTheSeedGeneratedThem()
         {
@@ -116,7 +113,6 @@ namespace Rendania.Tests
             Assert.Equal(MB.Settings.worldConfig.capitalBiome.Name, new WorldGenerator(model, 7).GenerateNewMap()[Vector3Int.zero].biome);
         }
 
-        // J24
         [Fact]
         public void PointingAtAFieldShowsItsTooltipAndThePathFromTheNearestTown()
         {
@@ -131,7 +127,6 @@ namespace Rendania.Tests
             Assert.Equal(field.CubicToWorld(), Find("WorldMap/Path/end").transform.localPosition);
         }
 
-        // J25
         [Fact]
         public void EmbarkingSavesTheNewGamesConditionsAndLoadsTheGame()
         {
@@ -167,7 +162,6 @@ namespace Rendania.Tests
             Assert.Equal(new[] { "Bakery", "Kiln" }, MB.MetaStateService.EmbarkBonuses.buildingsOptions.Select(b => b.name).OrderBy(n => n));
         }
 
-        // J26
         [Fact]
         public void AtLevelOneTheEmbarkPointsBuyTheOfferedGoodsAndEffects()
         {
@@ -197,7 +191,6 @@ namespace Rendania.Tests
             Assert.Contains($"caravans/slots(Clone)/goodsSlots/counter: {caravans[1].embarkGoods[0].amount}", screen);
         }
 
-        // J27
         [Fact]
         public void BuyingAnUpgradeInTheCitadelPaysItsPriceAndGrantsItsReward()
         {
@@ -236,7 +229,6 @@ namespace Rendania.Tests
             Assert.False(capital.IsReached(library, charts));
         }
 
-        // J28
         [Fact]
         public void EndingTheCycleRegeneratesTheMapResetsTheCalendarAndPaysTheCyclesRewards()
         {
@@ -280,7 +272,6 @@ namespace Rendania.Tests
             Assert.Equal(20, influences.CalculatePlayerRewards().Single().amount);
         }
 
-        // J29
         [Fact]
         public void UnlockedFactionsAimAtTownsAndShowTheirInfluence()
         {
@@ -314,7 +305,6 @@ namespace Rendania.Tests
             Assert.Equal(field.CubicPos.CubicDistanceToCenter() * 10, player.influencesAmounts[InfluenceSource.FarthestTown]);
         }
 
-        // J30
         [Fact]
         public void ClickingAWorldEventInReachGrantsItsRewards()
         {
@@ -358,7 +348,6 @@ namespace Rendania.Tests
             Assert.Contains(MB.MetaStateService.EmbarkBonuses.buildingsOptions, b => b.name == "Kiln");
         }
 
-        // J31
         [Fact]
         public void TheCalendarKeepsTheStormAwayUntilItsYearAndTheWorldHasItsMusic()
         {
@@ -374,7 +363,6 @@ namespace Rendania.Tests
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.clip?.name == "CapitalMusicLevels1");
         }
 
-        // J32
         [Fact]
         public void TheCurrenciesBarShowsTheMetaCurrenciesHad()
         {
@@ -387,7 +375,6 @@ namespace Rendania.Tests
             Assert.Contains("HUD/Currencies/slots/nameText: Stormglass", game.Screen());
         }
 
-        // J33
         [Fact]
         public void ACustomGameStartsOnThePlayersTermsAndKeepsItsLayout()
         {
@@ -395,7 +382,7 @@ namespace Rendania.Tests
 
             game.Play("click CustomGame/button", "type seedPanel/input 4242", "choose biomeDropdown 1", "click racesPanel/slots/toggle/button",
                 "click modifiersSlots/toggle/button");
-            // issue 28 (2): the effects are picked with random off, and the biome's static storm is not among them
+            // the effects are picked with random off, and the biome's static storm is not among them
             Assert.DoesNotContain("pickButton", game.Screen());
             game.Play("click seasonalEffectsPanel/randomButton/button", "click manualContent/pickButton");
             Assert.DoesNotContain("nameText: The Storm", game.Screen());
@@ -414,7 +401,6 @@ namespace Rendania.Tests
             Assert.True(File.Exists(Path.Combine(game.DataFolder, CustomGamesService.SaveFileName)));
         }
 
-        // J34
         [Fact]
         public void TheDailyChallengeStartsTodaysGame()
         {
@@ -452,7 +438,6 @@ namespace Rendania.Tests
             Assert.Equal(new System.Random(day).Next(), new DailyChallengeGenerator().GenerateDaily().seed);
         }
 
-        // J35
         [Fact]
         public void TheWorldMenuLeavesForTheMainMenuWithTheWorldSaved()
         {
@@ -465,7 +450,6 @@ namespace Rendania.Tests
             Assert.Equal(3, Saved<WorldState>(game, WorldStateService.WorldMapSaveFileName).year);
         }
 
-        // J36
         [Fact]
         public void AFirstTimePlayerIsTakenThroughTheIntroToTheFirstTutorialGame()
         {
