@@ -57,13 +57,13 @@ namespace Rendania.Buildings.UI
     {
       slot.SetUp(building, perk, optionIndex, new System.Action<UpgradePerkSlot>(OnPerkSlotClicked));
       slot.SetInteractable(ShouldSlotBeInteractable());
-      slot.SetDimmed(ShouldSlotBeDimmed(optionIndex));
+      slot.SetInColor(ShouldSlotBeInColor(optionIndex));
       slot.SetCompleted(ShouldSlotBeCompleted(optionIndex));
     }
 
     private bool ShouldSlotBeInteractable() => building.GetCurrentLevel() == level - 1;
 
-    private bool ShouldSlotBeDimmed(int perkIndex) => ShouldSlotBeInteractable() || ShouldSlotBeCompleted(perkIndex);
+    private bool ShouldSlotBeInColor(int perkIndex) => ShouldSlotBeInteractable() || ShouldSlotBeCompleted(perkIndex);
 
     private bool ShouldSlotBeCompleted(int perkIndex) => building.IsUpgraded(level, perkIndex);
 

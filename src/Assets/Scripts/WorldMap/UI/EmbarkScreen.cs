@@ -166,7 +166,7 @@ public class EmbarkScreen : WorldMB {
       return WorldStateService.GetRandomTownName();
     }
 
-    int GetEmbarkPointsUsed() => pickScreen.GetPointsLeft();
+    int GetEmbarkPointsUsed() => pickScreen.GetPointsUsed();
 
     #endregion
 

@@ -62,8 +62,8 @@ public class UpgradePerkSlot : GameMB, ISlot {
         button.interactable = interactable;
     }
 
-    public void SetDimmed(bool dimmed) {
-        icon.material = dimmed ? null : Prefabs.UIGreyscaleMaterial;
+    public void SetInColor(bool inColor) {
+        icon.material = inColor ? null : Prefabs.UIGreyscaleMaterial;
     }
 
     public void SetCompleted(bool isCompleted) {

@@ -215,7 +215,7 @@ namespace Rendania.View.Menu.Pick
                     GetText("MenuUI_BuildingsPick_ClosePrompt_Description"));
         }
 
-        public int GetPointsLeft()
+        public int GetPointsUsed()
         {
             return GetMaxPreparationPoints() - CalculatePointsLeft();
         }
