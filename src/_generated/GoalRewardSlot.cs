@@ -14,7 +14,7 @@ namespace Rendania.WorldMap.UI.Goals {
     }
     private void SetUpSlot(Rendania.Model.Meta.MetaRewardModel reward) => slot.SetUp(reward);
     private void SetUpCheckmark(bool isCompleted) => checkmark.SetActive(isCompleted);
-    private void SetUpIcon(bool isCompleted) => icon.material = isCompleted ? MB.Prefabs.UIGreyscaleMaterial : (UnityEngine.Material) null;
+    private void SetUpIcon(bool isCompleted) => icon.material = isCompleted ? MB.Prefabs.UIGreyscaleMaterial : null;
     private void EditorSetUp() {
       this.EnsureComponent<Rendania.View.HUD.MetaRewardSimpleSlot>(slot, out slot, null, 0);
       this.EnsureComponent<UnityEngine.UI.Image>(icon, out icon, "Icon", 0);

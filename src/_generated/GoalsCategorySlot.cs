@@ -22,7 +22,7 @@ namespace Rendania.WorldMap.UI.Goals {
       SetActive(true);
     }
     private void SetUpName() {
-      nameText.text = (UnityEngine.Object) category != (UnityEngine.Object) null ? category.displayName.ToString() : GetText("GameUI_RecipesPopup_Categories_All");
+      nameText.text = category != null ? category.displayName.ToString() : GetText("GameUI_RecipesPopup_Categories_All");
     }
     private void OnClick() {
       callback(this);

@@ -25,10 +25,10 @@ namespace Rendania.WorldMap.UI {
       PrepareForEvents();
     }
     private void StartButtons() {
-      confirmButton.OnClickAsObservable().Subscribe(Confirm).AddTo((UnityEngine.Component) this);
-      closeButton.OnClickAsObservable().Subscribe(Hide).AddTo((UnityEngine.Component) this);
+      confirmButton.OnClickAsObservable().Subscribe(Confirm).AddTo(this);
+      closeButton.OnClickAsObservable().Subscribe(Hide).AddTo(this);
     }
-    private void PrepareForEvents() => this.GetWorldBlackboardService().CycleEndRequested.Subscribe(Show).AddTo((UnityEngine.Component) this);
+    private void PrepareForEvents() => this.GetWorldBlackboardService().CycleEndRequested.Subscribe(Show).AddTo(this);
     private void Show() {
       SetUpSlots();
       SetUpLevelPanel();

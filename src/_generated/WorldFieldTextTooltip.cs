@@ -35,9 +35,9 @@ namespace Rendania.WorldMap.UI {
       {
         FactionState factionTargeting = this.GetWorldMapService().GetFactionTargeting(field.CubicPos);
         Rendania.WorldMap.Model.FactionModel faction = MB.Settings.GetFaction(factionTargeting.model);
-        int num = factionTargeting.targetYear - MB.WorldStateService.WorldState.year;
+        int yearsLeft = factionTargeting.targetYear - MB.WorldStateService.WorldState.year;
         factionPanelContent.SetActive(true);
-        factionPanelDesc.text = GetText("WorldUI_FieldTooltip_FactionDesc", (object) UnityEngine.ColorUtility.ToHtmlStringRGB(faction.color), (object) faction.displayName, (object) num);
+        factionPanelDesc.text = GetText("WorldUI_FieldTooltip_FactionDesc", UnityEngine.ColorUtility.ToHtmlStringRGB(faction.color), faction.displayName, yearsLeft);
       }
     }
     protected override void EditorSetUp() {

@@ -10,11 +10,11 @@ namespace Rendania.WorldMap.UI {
     private bool isLocked;
     private void Start() => PrepareForEvents();
     private void PrepareForEvents() {
-      WorldMB.WorldBlackboardService.OnPointerMovedOnField.Where<UnityEngine.Vector3Int>(new System.Func<bool>(IsNotLocked)).Subscribe<UnityEngine.Vector3Int>(new System.Action<UnityEngine.Vector3Int>(OnPointerMovedOnField)).AddTo((UnityEngine.Component) this);
-      WorldMB.WorldBlackboardService.OnPlayableFieldClicked.Subscribe(Lock).AddTo((UnityEngine.Component) this);
-      WorldMB.WorldBlackboardService.OnFieldPreviewClosed.Subscribe(Release).AddTo((UnityEngine.Component) this);
-      WorldMB.WorldBlackboardService.CustomGamePopupRequested.Subscribe(Hide).AddTo((UnityEngine.Component) this);
-      WorldMB.WorldBlackboardService.DailyChallengePopupRequested.Subscribe(Hide).AddTo((UnityEngine.Component) this);
+      WorldMB.WorldBlackboardService.OnPointerMovedOnField.Where(IsNotLocked).Subscribe(OnPointerMovedOnField).AddTo(this);
+      WorldMB.WorldBlackboardService.OnPlayableFieldClicked.Subscribe(Lock).AddTo(this);
+      WorldMB.WorldBlackboardService.OnFieldPreviewClosed.Subscribe(Release).AddTo(this);
+      WorldMB.WorldBlackboardService.CustomGamePopupRequested.Subscribe(Hide).AddTo(this);
+      WorldMB.WorldBlackboardService.DailyChallengePopupRequested.Subscribe(Hide).AddTo(this);
     }
     private void OnPointerMovedOnField(UnityEngine.Vector3Int cubicPos) {
       if (!InBounds(cubicPos) || !IsRevealed(cubicPos) || IsStormAboutToCome())

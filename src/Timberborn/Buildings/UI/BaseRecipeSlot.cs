@@ -46,7 +46,7 @@ namespace Rendania.Buildings.UI
     protected virtual void Start()
     {
       toggleButton.onClick.AddListener(new UnityAction(ToggleClicked));
-      gradeTrigger.SetUp(new System.Func<string>(GetGradeDesc));
+      gradeTrigger.SetUp(GetGradeDesc);
     }
 
     protected void SetUp(
@@ -69,7 +69,7 @@ namespace Rendania.Buildings.UI
     private void SetUpGrade()
     {
       gradeIcon.sprite = useRegularGradeIcon ? recipeModel.grade.icon : recipeModel.grade.frameIcon;
-      gradeIcon.enabled = recipeModel.grade.frameIcon != (UnityEngine.Object) null;
+      gradeIcon.enabled = recipeModel.grade.frameIcon != null;
     }
 
     protected virtual void SetUpGood() => goodSlot.SetUp(GameMB.EffectsService.GetProduction(building, GetProduct(), GetRecipe(), false));

@@ -36,13 +36,13 @@ namespace Rendania.Buildings.UI
       this.model = model;
       this.clickCallback = clickCallback;
       this.level = level;
-      current = (UpgradePerkSlot) null;
+      current = null;
       SetUpHeader();
       SetUpSlots();
       SetActive(true);
     }
 
-    private void SetUpHeader() => header.text = GetText(Texts.Level, (object) level);
+    private void SetUpHeader() => header.text = GetText(Texts.Level, level);
 
     private void SetUpSlots()
     {
@@ -55,7 +55,7 @@ namespace Rendania.Buildings.UI
 
     private void SetUpSlot(UpgradePerkSlot slot, BuildingPerkModel perk, int optionIndex)
     {
-      slot.SetUp(building, perk, optionIndex, new System.Action<UpgradePerkSlot>(OnPerkSlotClicked));
+      slot.SetUp(building, perk, optionIndex, OnPerkSlotClicked);
       slot.SetInteractable(ShouldSlotBeInteractable());
       slot.SetInColor(ShouldSlotBeInColor(optionIndex));
       slot.SetCompleted(ShouldSlotBeCompleted(optionIndex));

@@ -74,14 +74,14 @@ namespace Rendania.Buildings.UI
       BuildingLevelModel[] levels = building.UpgradableModel.levels;
       int index = 0;
       for (int level = 1; level < levels.Length; ++level)
-        this.GetOrCreate<BuildingLevelSlot>(this.levels, index++).SetUp(building, levels[level], level, new System.Action<UpgradePerkSlot, BuildingLevelSlot>(OnPerkSlotClicked));
+        this.GetOrCreate<BuildingLevelSlot>(this.levels, index++).SetUp(building, levels[level], level, OnPerkSlotClicked);
       this.HideRest<BuildingLevelSlot>(this.levels, index);
     }
 
     private void ResetPick()
     {
-      currentPerkSlot = (UpgradePerkSlot) null;
-      currentLevelSlot = (BuildingLevelSlot) null;
+      currentPerkSlot = null;
+      currentLevelSlot = null;
       goodsIndexesCache.Clear();
     }
 
@@ -101,7 +101,7 @@ namespace Rendania.Buildings.UI
       GoodsSet[] requiredGoods = currentLevelSlot.Model.requiredGoods;
       int index = 0;
       foreach (GoodsSet set in requiredGoods)
-        this.GetOrCreate<GoodsSetSlot>(goods, index).SetUpActive(set, set.goods[GetGoodIndexPickedAt(index)].ToGood(), index++, (HashSet<string>) null, new System.Action<int, int>(OnGoodChanged));
+        this.GetOrCreate<GoodsSetSlot>(goods, index).SetUpActive(set, set.goods[GetGoodIndexPickedAt(index)].ToGood(), index++, null, OnGoodChanged);
       this.HideRest<GoodsSetSlot>(goods, index);
       goodsLayout.Rebuild<GoodsSetSlot>(goods);
     }
@@ -121,22 +121,22 @@ namespace Rendania.Buildings.UI
 
     private void UpdateContent()
     {
-      int num = building.BuildingState.finished && !building.IsMaxLevelReached() ? 1 : 0;
-      bool flag = num == (upgradeParent.activeSelf ? 1 : 0);
-      upgradeParent.SetActive(num != 0);
-      levelsParent.SetBottom(num != 0 ? upgradePanelHeight : 0.0f);
-      levelsLayout.SetResizeOffset(num != 0 ? defaultHeightOffset : defaultHeightOffset - upgradePanelHeight);
+      bool upgradable = building.BuildingState.finished && !building.IsMaxLevelReached();
+      bool unchanged = upgradable == upgradeParent.activeSelf;
+      upgradeParent.SetActive(upgradable);
+      levelsParent.SetBottom(upgradable ? upgradePanelHeight : 0.0f);
+      levelsLayout.SetResizeOffset(upgradable ? defaultHeightOffset : defaultHeightOffset - upgradePanelHeight);
       levelsLayout.Rebuild<BuildingLevelSlot>(levels);
-      if (flag)
+      if (unchanged)
         return;
       parentPanel.UpdateLayouts();
     }
 
-    private void UpdateButton() => upgradeButton.interactable = (currentPerkSlot != (UpgradePerkSlot) null && building.CanUpgrade(currentLevelSlot.Level, currentPerkSlot.UpgradeIndex, new System.Func<int, Good>(GetGoodPickedAt)));
+    private void UpdateButton() => upgradeButton.interactable = (currentPerkSlot != null && building.CanUpgrade(currentLevelSlot.Level, currentPerkSlot.UpgradeIndex, GetGoodPickedAt));
 
     private void UpdateGoodsHighlights()
     {
-      if (currentPerkSlot == (UpgradePerkSlot) null)
+      if (currentPerkSlot == null)
         return;
       GoodsSet[] requiredGoods = currentLevelSlot.Model.requiredGoods;
       int index = 0;
@@ -147,7 +147,7 @@ namespace Rendania.Buildings.UI
 
     private void UpgradeClicked()
     {
-      building.Upgrade(currentLevelSlot.Level, currentPerkSlot.UpgradeIndex, new System.Func<int, Good>(GetGoodPickedAt));
+      building.Upgrade(currentLevelSlot.Level, currentPerkSlot.UpgradeIndex, GetGoodPickedAt);
       SetUp(building, parentPanel);
     }
 

@@ -76,7 +76,7 @@ namespace Rendania.Buildings.UI
       this.HideRest<CampProductionSlot>(productionSlots, index);
     }
 
-    private Forager GetWorker(int id) => id <= 0 ? (Forager) null : GameMB.VillagersService.GetVillager(id).GetRole<Forager>();
+    private Forager GetWorker(int id) => id <= 0 ? null : GameMB.VillagersService.GetVillager(id).GetRole<Forager>();
 
     protected override void ShowProductionFinished(int index, int multiplier) => this.GetOrCreate<CampProductionSlot>(productionSlots, index).ShowProductionFinished(multiplier);
 
@@ -97,8 +97,8 @@ namespace Rendania.Buildings.UI
       }
       foreach (Building building in GameMB.BuildingsService.Constructions.Values)
       {
-        if (building.BuildingModel == (BuildingModel) camp.BuildingModel && building != (Building) camp)
-          ((Camp) (object) building).SetMode(camp.state.mode);
+        if (building.BuildingModel == camp.BuildingModel && building != camp)
+          ((Camp) building).SetMode(camp.state.mode);
       }
     }
 

@@ -44,13 +44,13 @@ namespace Rendania.Buildings.UI
       switch (worker.Gathering)
       {
         case Forager.GatheringPhase.GoingToResource:
-          ShowSimpleMoving(new System.Func<string>(GetMovingToResourceDesc));
+          ShowSimpleMoving(GetMovingToResourceDesc);
           break;
         case Forager.GatheringPhase.Gathering:
           ShowOngoingProduction(camp.GetProductionFor(worker.Id));
           break;
         case Forager.GatheringPhase.ReturningToCamp:
-          ShowTransportingGood(worker.CarriedGood, new System.Func<string>(GetMovingBackWithResourceDesc));
+          ShowTransportingGood(worker.CarriedGood, GetMovingBackWithResourceDesc);
           break;
         default:
           throw new System.NotImplementedException(worker.Gathering.ToString());
@@ -62,16 +62,16 @@ namespace Rendania.Buildings.UI
       switch (worker.Storing)
       {
         case Forager.StoringPhase.GoingToCamp:
-          ShowSimpleMoving(new System.Func<string>(GetMovingToStoreDesc));
+          ShowSimpleMoving(GetMovingToStoreDesc);
           break;
         case Forager.StoringPhase.ReturningToStorage:
-          ShowTransportingGood(worker.CarriedGood, new System.Func<string>(GetStoringDesc));
+          ShowTransportingGood(worker.CarriedGood, GetStoringDesc);
           break;
         default:
           throw new System.NotImplementedException(worker.Storing.ToString());
       }
     }
 
-    private void ShowOngoingProduction(CampProductionState production) => ShowProduction(production.mainProduct, production.progress, new System.Func<string>(GetGatheringDesc));
+    private void ShowOngoingProduction(CampProductionState production) => ShowProduction(production.mainProduct, production.progress, GetGatheringDesc);
   }
 }

@@ -53,7 +53,7 @@ namespace Rendania.Buildings.UI
       this.HideRest<CollectorProductionSlot>(productionSlots, index);
     }
 
-    private CollectorWorker GetWorker(int id) => id <= 0 ? (CollectorWorker) null : GameMB.VillagersService.GetVillager(id).GetRole<CollectorWorker>();
+    private CollectorWorker GetWorker(int id) => id <= 0 ? null : GameMB.VillagersService.GetVillager(id).GetRole<CollectorWorker>();
 
     protected override void ShowProductionFinished(int index, int multiplier) => this.GetOrCreate<CollectorProductionSlot>(productionSlots, index).ShowProductionFinished(multiplier);
 

@@ -42,7 +42,7 @@ namespace Rendania.Buildings.UI
       switch (worker.Producing)
       {
         case CollectorWorker.ProducingPhase.GoingToCollector:
-          ShowSimpleMoving(new System.Func<string>(GetMovingToProduceDesc));
+          ShowSimpleMoving(GetMovingToProduceDesc);
           break;
         case CollectorWorker.ProducingPhase.Producing:
           ShowOngoingProduction(collector.GetProductionFor(worker.Id));
@@ -57,16 +57,16 @@ namespace Rendania.Buildings.UI
       switch (worker.Storing)
       {
         case CollectorWorker.StoringPhase.GoingToCollector:
-          ShowSimpleMoving(new System.Func<string>(GetMovingToStoreDesc));
+          ShowSimpleMoving(GetMovingToStoreDesc);
           break;
         case CollectorWorker.StoringPhase.ReturningToStorage:
-          ShowTransportingGood(worker.CarriedGood, new System.Func<string>(GetStoringDesc));
+          ShowTransportingGood(worker.CarriedGood, GetStoringDesc);
           break;
         default:
           throw new System.NotImplementedException(worker.Storing.ToString());
       }
     }
 
-    private void ShowOngoingProduction(CollectorProductionState production) => ShowProduction(production.product, production.progress, new System.Func<string>(GetProducingDesc));
+    private void ShowOngoingProduction(CollectorProductionState production) => ShowProduction(production.product, production.progress, GetProducingDesc);
   }
 }
