@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using QFSW.QC;
+using Rendania.Services.Twitch;
 using TwitchMock;
 using UnityEngine;
 
@@ -22,6 +23,12 @@ namespace Rendania.Host
             var streamer = MB.TwitchService.Broadcaster;
             if (streamer == null)
                 return "No streamer is signed in to Twitch.";
+            // the game's chat connection (its TLS handshake) comes up first: a line reaches only those who have joined
+            for (var i = 0; i < Frames && MB.TwitchService.GetChatStatus() == ChatConnectionStatus.Connecting; i++)
+            {
+                Thread.Sleep(ChatMilliseconds);
+                FrameLoop.RunFrames(1);
+            }
             if (!joined.TryGetValue(viewer, out var client))
             {
                 var config = MB.Settings.twitchConfig;

@@ -5,13 +5,20 @@
 // (`mock/users`, `mock/polls`, `mock/chat/chatters`); beside them, the chat on TwitchConfig's chat port. Its clients
 // and users are the data of Units.json beside this file (copied beside the program). Polls run for their duration on
 // the clock it is given; a viewer votes by writing a choice's title in the channel's chat while the poll is active,
-// once per poll. The chatters are the users whose chat connection has joined the channel.
+// once per poll. The chatters are the users whose chat connection has joined the channel. The chat speaks TLS, as
+// Twitch's does, with a certificate for localhost made once and kept beside the program; the process that starts the
+// stand-in trusts it (OpenSSL's SSL_CERT_DIR names its folder), since the game checks the chat server's certificate.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
+using System.Runtime.InteropServices;
+using System.Security.Authentication;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using Newtonsoft.Json;
@@ -23,6 +30,8 @@ namespace TwitchMock
     {
         static readonly string dataFile = Path.Combine(AppContext.BaseDirectory, "TwitchMock", "Units.json");
         static readonly string tokensFile = Path.Combine(AppContext.BaseDirectory, "TwitchMock", "Tokens.json");
+        static readonly string keyFile = Path.Combine(AppContext.BaseDirectory, "TwitchMock", "Chat.pfx");
+        static readonly string trustedFolder = Path.Combine(AppContext.BaseDirectory, "TwitchMock", "Trusted");
         const int TokenSeconds = 86399;
         const int PingSeconds = 30;
 
@@ -73,6 +82,7 @@ namespace TwitchMock
         readonly Func<DateTime> clock;
         readonly HttpListener listener = new HttpListener();
         readonly TcpListener chat;
+        readonly X509Certificate2 certificate = TrustedCertificate();
         readonly Timer pings;
 
         public TwitchServer(string url, int chatPort, Func<DateTime> clock)
@@ -241,6 +251,27 @@ namespace TwitchMock
 
         #region Chat
 
+        static X509Certificate2 TrustedCertificate()
+        {
+            if (!File.Exists(keyFile))
+            {
+                using var key = RSA.Create(2048);
+                var request = new CertificateRequest("CN=localhost", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+                var names = new SubjectAlternativeNameBuilder();
+                names.AddDnsName("localhost");
+                request.CertificateExtensions.Add(names.Build());
+                using var made = request.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddYears(10));
+                Directory.CreateDirectory(trustedFolder);
+                File.WriteAllText(Path.Combine(trustedFolder, "localhost.pem"), made.ExportCertificatePem());
+                File.WriteAllBytes(keyFile, made.Export(X509ContentType.Pkcs12));
+            }
+            setenv("SSL_CERT_DIR", trustedFolder, 1);
+            return X509CertificateLoader.LoadPkcs12FromFile(keyFile, null);
+        }
+
+        [DllImport("libc")]
+        static extern int setenv(string name, string value, int overwrite);
+
         void ServeChat()
         {
             while (true)
@@ -256,12 +287,14 @@ namespace TwitchMock
         // One chat connection: PASS oauth:TOKEN, NICK login, then JOIN, PRIVMSG, PART, PING.
         void Talk(TcpClient connection)
         {
-            var stream = connection.GetStream();
-            var reader = new StreamReader(stream);
-            var client = new ChatClient { writer = new StreamWriter(stream) { NewLine = "\r\n", AutoFlush = true } };
+            var stream = new SslStream(connection.GetStream());
+            var client = new ChatClient();
             string token = null;
             try
             {
+                stream.AuthenticateAsServer(certificate);
+                var reader = new StreamReader(stream);
+                client.writer = new StreamWriter(stream) { NewLine = "\r\n", AutoFlush = true };
                 string line;
                 while ((line = reader.ReadLine()) != null)
                 {
@@ -303,6 +336,7 @@ namespace TwitchMock
                 }
             }
             catch (IOException) { }
+            catch (AuthenticationException) { }
             catch (ObjectDisposedException) { }
             finally
             {

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Net.Security;
 using System.Net.Sockets;
 using System.Threading;
 using Newtonsoft.Json.Linq;
@@ -32,8 +33,10 @@ namespace TwitchMock
             var token = (string)JObject.Parse(answer.EnsureSuccessStatusCode().Content.ReadAsStringAsync().Result)["access_token"];
 
             connection = new TcpClient(chatHost, chatPort);
-            reader = new StreamReader(connection.GetStream());
-            writer = new StreamWriter(connection.GetStream()) { NewLine = "\r\n", AutoFlush = true };
+            var stream = new SslStream(connection.GetStream());
+            stream.AuthenticateAsClient(chatHost);
+            reader = new StreamReader(stream);
+            writer = new StreamWriter(stream) { NewLine = "\r\n", AutoFlush = true };
             writer.WriteLine($"PASS oauth:{token}");
             writer.WriteLine($"NICK {login}");
             writer.WriteLine($"JOIN {this.channel}");
@@ -49,8 +52,11 @@ namespace TwitchMock
         // Writes a line in the chat; returns once the chat server has passed it on (its answer to a ping that follows).
         public void Say(string text)
         {
-            writer.WriteLine($"PRIVMSG {channel} :{text}");
-            writer.WriteLine("PING :viewer");
+            lock (writer)
+            {
+                writer.WriteLine($"PRIVMSG {channel} :{text}");
+                writer.WriteLine("PING :viewer");
+            }
             pongs.Wait(TimeSpan.FromSeconds(5));
         }
 
@@ -73,7 +79,8 @@ namespace TwitchMock
                 {
                     var parts = line.Split(new[] { ' ' }, 4);
                     if (parts[0] == "PING")
-                        writer.WriteLine("PONG " + parts[1]);
+                        lock (writer)
+                            writer.WriteLine("PONG " + parts[1]);
                     else if (parts.Length > 1 && parts[1] == "PONG")
                         pongs.Release();
                     else if (parts.Length == 4 && parts[1] == "PRIVMSG")

@@ -28,7 +28,7 @@ namespace Rendania.Model.Configs
 
         [Header("CHAT API")]
         public string       chatUrl                 = "irc.twitch.tv";
-        public int          chatPort                = 6667;
+        public int          chatPort                = 6697;
         public int          maxChattersPerPage      = 1000;
         public int          secondsToTimeoutChat    = 60;
         public long         chattersUpdateIntervalMs = 1000 * 120; // 2min

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
@@ -277,7 +278,8 @@ public class TwitchService : Service, ITwitchService {
   private async UniTask ReadChat(CancellationToken token) {
     chatClient = new TcpClient();
     await chatClient.ConnectAsync(Config.chatUrl, Config.chatPort);
-    var stream = chatClient.GetStream();
+    var stream = new SslStream(chatClient.GetStream());
+    await stream.AuthenticateAsClientAsync(Config.chatUrl);
     var reader = new StreamReader(stream);
     chatWriter = new StreamWriter(stream) { NewLine = "\r\n", AutoFlush = true };
 
