@@ -82,7 +82,7 @@ namespace TwitchMock
         readonly Func<DateTime> clock;
         readonly HttpListener listener = new HttpListener();
         readonly TcpListener chat;
-        readonly X509Certificate2 certificate = TrustedCertificate();
+        static readonly X509Certificate2 certificate = TrustedCertificate();
         readonly Timer pings;
 
         public TwitchServer(string url, int chatPort, Func<DateTime> clock)
